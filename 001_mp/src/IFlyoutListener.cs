@@ -1,0 +1,11 @@
+using System.ComponentModel.DataAnnotations;
+using System.Web.Services.Description;
+using Java.Lang;
+
+/// <summary>
+/// Listener notified when a flyout closes; the argument identifies which flyout by resource id.
+/// </summary>
+internal interface IFlyoutListener
+{
+    void OnFlyoutClosed(int resId);
+}

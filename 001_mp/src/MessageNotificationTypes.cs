@@ -1,0 +1,4 @@
+class MessageNotificationTypes
+{
+    public const string NewMessageType = "newmessage";
+}

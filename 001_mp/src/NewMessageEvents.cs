@@ -1,0 +1,4 @@
+class NewMessageEvents
+{
+    public const string NewMessageEvent = "newmessage";
+}

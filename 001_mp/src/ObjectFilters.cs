@@ -1,0 +1,54 @@
+using RalmeMex;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using static Android.Provider.DocumentsContract;
+using Object = System.Object;
+
+internal class ObjectFilters
+{
+    public ObjectFilters()
+    {
+    }
+
+    public static IEnumerable<StringId> S(List<StringId> strIds)
+    {
+        // Keeps only entries for which StringIdResolver.a returns 1. FindAll builds a new list and
+        // leaves the input untouched, so empty input gives an empty result.
+        return strIds.FindAll(id => StringIdResolver.a(id) == 1L);
+    }
+
+    /// <summary>
+    /// 예 | 1,2,3,4,5
+    /// </summary>
+    public static string join<T>(IEnumerable<T> list, string delimiter = ",") =>
+            string.Join(delimiter, list);
+
+    /// <summary>
+    /// 예 | 1,2,3,4,5
+    /// </summary>
+    public static string join(StringId idx_arr)
+    {
+        List<long> longList = new List<long>();
+        // Bounded by Count rather than the length of Data, so any slots past Count are left out.
+        for (int index = 0; index < idx_arr.Count; ++index)
+            longList.Add(idx_arr.Data[index]);
+        return string.Join(",", longList);
+    }
+
+    // 직업
+    public static IEnumerable<long> K(IEnumerable<EJobType> eJobTypes)
+    {
+        // The cast goes through int to the enum's numeric value. The query is lazy and runs again
+        // on every enumeration.
+        return from jobType in eJobTypes
+               select (long)(int)jobType;
+    }
+
+    // 학력
+    public static IEnumerable<long> M(IEnumerable<EEducationLevel> eEducationLevels)
+    {
+        return from level in eEducationLevels
+               select (long)(int)level;
+    }
+}

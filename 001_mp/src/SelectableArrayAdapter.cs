@@ -1,0 +1,40 @@
+using System;
+using Android.Runtime;
+using Android.Widget;
+using Android.Views;
+using Android.Content;
+
+partial class SelectableArrayAdapter : ArrayAdapter
+{
+    bool isSelectable;
+
+    /// <summary>
+    /// Has no bounds check and sends no change notification.
+    /// </summary>
+    public void RemoveItem ( int index )
+    {
+        mSalaries.RemoveAt(index);
+    }
+
+    public void SelectItem ( int index )
+    {
+        // Only one item is selected at a time, because all the others are cleared first.
+        DeselectAll();
+        mSalaries[index].Selected = true;
+    }
+
+    public override Java.Lang.Object GetItem (int position)
+    {
+        return mSalaries [position].JavaCast<Java.Lang.Object> ();
+    }
+
+    public override long GetItemId (int position)
+    {
+        return mSalaries [position].GetId ();
+    }
+
+    /// <summary>
+    /// Count follows the backing list directly, so removals show up on the next layout.
+    /// </summary>
+    public override int Count => mSalaries.Count;
+}

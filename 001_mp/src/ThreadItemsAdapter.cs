@@ -1,0 +1,268 @@
+using RalmeMex;
+
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+using Android.Graphics;
+using Android.Graphics.Drawables;
+using Android.Text;
+using Android.Views;
+using Android.Webkit;
+using Android.Widget;
+
+using Com.Bumptech.Glide.Load.Resource.Bitmap;
+
+using Java.Util;
+
+using External.FWClasses;
+
+using AndroidX.RecyclerView.Widget;
+using Uri = Android.Net.Uri;
+
+partial class ThreadItemsAdapter : RecyclerView.Adapter
+{
+	private RecyclerView _rv;
+
+	public List<ThreadItemInfo> threads;
+
+	public bool hasFooter;
+
+	protected int footerViewType;
+
+	protected int footerStatus = 0;
+
+	private int _selectedPosition;
+
+	private bool _triggerWatchlistChange;
+	private const int ITEM_STATE_ALTERNAMES = 1;
+	private const int ITEM_STATE_ALTERNAMES_2 = 2;
+
+	/// <summary>
+	/// The footer takes one extra position after the data, so ItemCount is DataCount + 1 while it
+	/// is shown.
+	/// </summary>
+	public override int ItemCount => threads.Count() + (hasFooter ? 1 : 0);
+	public int DataCount => threads.Count();
+
+	public ThreadItemsAdapter(RecyclerView rv)
+	{
+		_rv = rv;
+		threads = new List<ThreadItemInfo>();
+
+		hasFooter = false;
+		footerViewType = 0;
+		_selectedPosition = -1;
+		_triggerWatchlistChange = false;
+	}
+
+	public ThreadItemInfo GetItem(int position)
+	{
+		return threads[position];
+	}
+
+	public int IndexOfThread(long id)
+	{
+		return threads.FindIndex(ii => ii.id == id);
+	}
+
+	public void Clear()
+	{
+		threads.Clear();
+		hasFooter = false;
+		_selectedPosition = -1;
+
+		NotifyDataSetChanged();
+	}
+
+	public void SetItems(List<ThreadItemInfo> items, int selectedPosition = -1)
+	{
+		threads.Clear();
+		threads.AddRange(items);
+		_selectedPosition = selectedPosition;
+
+		NotifyDataSetChanged();
+	}
+
+	public int GetSelectedPosition()
+	{
+		return _selectedPosition;
+	}
+
+	public void SetSelectedPosition(int p)
+	{
+		if (p != _selectedPosition)
+		{
+			if (_selectedPosition >= 0)
+			{
+				// Redraws the old row with a payload so only its highlight changes instead of a
+				// full rebind.
+				NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
+			}
+			_selectedPosition = p;
+			NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
+		}
+	}
+
+	public void SetHighlightEnabled(bool triggerWatchlistChange)
+	{
+		_triggerWatchlistChange = triggerWatchlistChange;
+
+		// Refreshes the selected row so it picks up the new setting at once.
+		if (_selectedPosition > -1) NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
+	}
+
+	public void AppendItems(List<ThreadItemInfo> items)
+	{
+		int o = threads.Count;
+
+		threads.AddRange(items);
+
+		if (hasFooter)
+		{
+			// With a footer, position o held the footer and now holds the first new item, so it is
+			// changed rather than inserted; the footer moves to the end. For example, with 5 items
+			// and a footer, adding 3 changes 5 and inserts 6 to 8.
+			NotifyItemChanged(o);
+			NotifyItemRangeInserted(o + 1, items.Count);
+		}
+		else
+		{
+			NotifyItemRangeInserted(o, items.Count());
+		}
+	}
+
+	public void MoveToTop(int p)
+	{
+		// Position 0 is already on top and out-of-range positions are ignored; footer positions
+		// can never be moved.
+		if (p >= threads.Count || p <= 0) return;
+
+		// Only a selection on the moved row follows it. Rows between 0 and p shift down one, but a
+		// selection there keeps its old index.
+		if (_selectedPosition == p) _selectedPosition = 0;
+
+		// Checked before the move, because afterwards the list is no longer at its old scroll
+		// state. When the top row was fully visible, the view scrolls back so the moved thread
+		// shows.
+		var atTop = DetermineIfAtTop();
+
+		var i = threads[p];
+		threads.RemoveAt(p);
+		threads.Insert(0, i);
+		NotifyItemMoved(p, 0);
+
+		if (atTop) ScrollToTop();
+	}
+
+	public void UpdateItem(int p, ThreadItemInfo i)
+	{
+		if (p >= threads.Count) return;
+
+		threads[p] = i;
+		NotifyItemChanged(p, ITEM_STATE_ALTERNAMES_2);
+	}
+
+	public void InsertItem(int p, ThreadItemInfo i)
+	{
+		// p equal to Count appends, placing the item just before any footer.
+		if (p > threads.Count) return;
+
+		var recentTop = false;
+		if (p == 0)
+		{
+			recentTop = DetermineIfAtTop();
+		}
+
+		threads.Insert(p, i);
+		NotifyItemInserted(p);
+
+		if (recentTop)
+		{
+			ScrollToTop();
+		}
+	}
+
+	public void RemoveItem(int i)
+	{
+		if (i >= threads.Count) return;
+
+		threads.RemoveAt(i);
+		NotifyItemRemoved(i);
+
+		// Clamps the selection after removal. An empty list leaves it at -1, so no row gets
+		// refreshed.
+		if (_selectedPosition >= threads.Count) _selectedPosition = threads.Count - 1;
+		if (_selectedPosition >= 0) NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
+	}
+
+	public void ShowFooter(bool p, int status, int viewType = 101)
+	{
+		footerStatus = status;
+		footerViewType = viewType;
+		SetFooter(p);
+	}
+
+	public void SetFooter(bool p)
+	{
+		if (hasFooter != p)
+		{
+			hasFooter = p;
+			if (hasFooter)
+			{
+				// The footer always sits at index DataCount, right after the last thread.
+				NotifyItemInserted(DataCount);
+			}
+			else
+			{
+				NotifyItemRemoved(DataCount);
+			}
+		}
+	}
+
+	#region Overrides
+
+	public override int GetItemViewType(int position)
+	{
+		// Only the last position is the footer; every data row uses view type 0.
+		if (hasFooter && position == ItemCount - 1)
+		{
+			return footerViewType;
+		}
+		else
+		{
+			return 0;
+		}
+	}
+
+	public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+	{
+		// Binding with an empty payload list makes a full bind, the same as having no partial
+		// update.
+		OnBindViewHolder(holder, position, new List<Java.Lang.Object>());
+	}
+
+	#endregion
+
+	#region Auxiliaries
+
+	private bool DetermineIfAtTop()
+	{
+		// Requires a LinearLayoutManager; any other layout manager makes this cast throw.
+		var llm = (LinearLayoutManager)_rv.GetLayoutManager();
+
+		if (llm.FindFirstCompletelyVisibleItemPosition() == 0)
+		{
+			return true;
+		}
+
+		return false;
+	}
+
+	private void ScrollToTop()
+	{
+		_rv.ScrollToPosition(0);
+	}
+
+	#endregion
+}

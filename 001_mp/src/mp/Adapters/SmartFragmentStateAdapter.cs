@@ -1,0 +1,62 @@
+using AndroidX.Fragment.App;
+using AndroidX.ViewPager2.Adapter;
+using System.Collections.Generic;
+
+namespace mp.Adapters
+{
+	/// <summary>
+	/// The new ViewPager 2 can take advantage of smarter behaviour from Adaptors both upstream to Fragments 
+	/// and downstream in terms of who needs to know about the data it is holding.
+	/// 
+	/// Whilst this small helper backs-up it delivers on a number of new features.
+	/// 
+	///		A.) Smart Instantiations
+	///		
+	///		   The method invoked to create fragments such as CreateFragment (and InstantiateItem in ViewPager 1) 
+	///		   preferred to guarantee there are not new instantiations of items (creating new fragments) when 
+	///		   fragments already exist, such as when attached to navigation.
+	///		   
+	///		B.) Fragments Availability
+	///		
+	///		   Provides basic referencing downstream for other components to quick resolve fragments without 
+	///		   having to themselves implement the fragment factory.
+	/// </summary>
+	public abstract class SmartFragmentStateAdapter : FragmentStateAdapter
+	{
+		// Dictionary to keep track of registered fragments in memory
+		Dictionary<int, Fragment> _registeredFragments;
+
+		public SmartFragmentStateAdapter(Fragment parent) : base(parent) {
+			_registeredFragments = new Dictionary<int, Fragment>();
+		}
+
+		/// <summary>
+		/// A fragment already built for a position is returned again instead of building a new one.
+		/// </summary>
+		public override Fragment CreateFragment(int p0)
+		{
+			// Override to dynamically create fragments but first check if already instantiated
+			Fragment fragment = GetFragment(p0);
+			if (null == fragment)
+			{
+				fragment = InstantiateItem(p0);	   // <- this performs the actual factory work
+				// Add throws on a duplicate key, but it is only reached when the position has no
+				// entry yet. Entries are never removed.
+				_registeredFragments.Add(p0, fragment);
+			}
+
+			return fragment;
+		}
+
+		public abstract Fragment InstantiateItem(int p0);
+
+		// Facilitate referencing of a fragment from its position
+		public Fragment GetFragment(int position) {
+
+			if (_registeredFragments.ContainsKey(position))
+				return _registeredFragments[position];
+
+			return null;
+		}
+	}
+}

@@ -1,0 +1,398 @@
+using System;
+using Android.Content;
+using Android.Gms.Common;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using Autofac;
+using RalmeMex;
+using MPServicesAbstract;
+using MPServicesCommon;
+using Newtonsoft.Json;
+
+namespace mp.Fragments
+{
+    [FragmentOptions(HasDefaultMenu = true)]
+    public partial class AddListingFragment : BaseFragment, IWizardContainer
+    {
+        const string modelKey = "model";
+        const string buttonStateKey = "buttonstate";
+
+        const int imgUploadEnvStage = 1;
+        const int imgUploadEnvStaging = 2;
+        const int imgUploadEnvProd = 3;
+
+        Button btnNext;
+        Button btnBack;
+        Button btnDone;
+        Button btnCancel;
+        View vLinkingBackground;
+        IWizardFragment currentWizardFragment;
+        View vLinkingCircle;
+
+        ButtonStates btnBarStateOnLinking;
+        bool allowWizardMove;
+
+        public AddListingFragment()
+        {
+            btnBarStateOnLinking = new ButtonStates();
+            allowWizardMove = true;
+        }
+
+        /// <summary>
+        /// Fills the model with fixed sample values so every step can be walked through without
+        /// typing.
+        /// </summary>
+        void CreateDefaultsForDebugging()
+        {
+            Model.Title = GetString(Resource.String.init_title) + DateTime.Now.ToLongTimeString();
+            Model.Description = GetString(Resource.String.init_descr);
+            Model.Condition = RalmeMex.ItemCondition.New;
+            Model.ContactTel = GetString(Resource.String.init_contact);
+            Model.Price = 123;
+            Model.Bedrooms = 3;
+            Model.PropertyType = 2;
+            Model.Pool = 1;
+            Model.FinishLevel = 1;
+            Model.GardenOrYard = 1;
+            Model.LocalityId = 14;
+            Model.RegYear = 2000;
+            Model.Mileage = 20000;
+            Model.Imported = 0;
+            Model.VehicleModel = GetString(Resource.String.init_vehmodel);
+            Model.VehicleMake = GetString(Resource.String.init_vehmake);
+            Model.Fuel = 1;
+            Model.EngineSize = 1000;
+            Model.Doors = 4;
+            Model.Transmission = 1;
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            var v = inflater.Inflate(Resource.Layout.AddListingLayout, container, false);
+            return v;
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            Logger.Debug(GetString(Resource.String.fragm_oncreateview));
+            base.OnViewCreated(view, savedInstanceState);
+
+            // Capture references to Layout components
+            btnNext = view.FindViewById<Button>(Resource.Id.btnNext);
+            btnBack = view.FindViewById<Button>(Resource.Id.btnBack);
+            btnDone = view.FindViewById<Button>(Resource.Id.btnSubmit);
+            btnCancel = view.FindViewById<Button>(Resource.Id.btnCancel);
+
+            btnNext.Click += OnNext_Click;
+            btnBack.Click += OnBack_Click;
+            btnDone.Click += OnDone_Click;
+            btnCancel.Click += OnCancel_Click;
+
+            vLinkingBackground = view.FindViewById(Resource.Id.linkWrapper);
+            vLinkingCircle = view.FindViewById(Resource.Id.linkProgress);
+        }
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            SaveState(outState);
+        }
+
+        public override void OnViewStateRestored(Bundle savedInstanceState)
+        {
+            Logger.Debug(GetString(Resource.String.fragm_onviewstaterestored));
+            base.OnViewStateRestored(savedInstanceState);
+            //Get and set values
+            ButtonStates newState = new ButtonStates();
+
+            // Starts from a fresh ButtonStates so a missing bundle leaves all flags at their
+            // defaults when applied below.
+            RestoreState(savedInstanceState, ref newState);
+
+            ApplyButtonBarState(newState);
+
+            // The child step is read from the container after restore, because the step fragment
+            // itself is recreated by the child fragment manager, not kept in the field.
+            currentWizardFragment = GetCurrentStepFragment();
+        }
+
+        private void SaveState(Bundle outState)
+        {
+            if (outState == null)
+                return;
+
+            outState.PutString(modelKey, JsonConvert.SerializeObject(Model));
+
+            //Get and set values
+            ButtonStates state = new ButtonStates();
+            GetButtonBarState(state);
+
+            outState.PutString(buttonStateKey, JsonConvert.SerializeObject(state));
+        }
+
+        private void GetButtonBarState(ButtonStates state)
+        {
+            // Before OnViewCreated has run the button fields are null, so saving state that early
+            // leaves the default ButtonStates untouched.
+            if (state == null || btnNext == null)
+                return;
+
+            // The log line reads only the Next button's state, which is why the guard above checks
+            // btnNext alone.
+            Logger.Debug(string.Format(GetString(Resource.String.addlist_get_btns), (btnNext.Enabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
+
+            state.NextEnabled = btnNext.Enabled;
+            state.BackEnabled = btnBack.Enabled;
+            state.DoneEnabled = btnDone.Enabled;
+            state.CancelEnabled = btnCancel.Enabled;
+
+            // ButtonsVisible mirrors the linking background, so restoring it also restores whether
+            // the whole bar is shown.
+            state.ButtonsVisible = vLinkingBackground.Visibility == ViewStates.Visible;
+        }
+
+        private void ApplyButtonBarState(ButtonStates state)
+        {
+            // Restore can run before the views exist; without this guard the button assignments
+            // below would throw.
+            if (state == null || btnNext == null)
+                return;
+
+            Logger.Debug(string.Format(GetString(Resource.String.addlist_set_btns), (state.NextEnabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
+
+            btnNext.Enabled = state.NextEnabled;
+            btnBack.Enabled = state.BackEnabled;
+            btnDone.Enabled = state.DoneEnabled;
+            btnCancel.Enabled = state.CancelEnabled;
+
+            ShowButtonBar(state.ButtonsVisible);
+        }
+
+        /// <summary>
+        /// Each wizard step gets a back reference to this host as soon as it is attached, including
+        /// steps recreated after a restore.
+        /// </summary>
+        public override void OnAttachFragment(AndroidX.Fragment.App.Fragment childFragment)
+        {
+            base.OnAttachFragment(childFragment);
+
+            if (childFragment is IWizardFragment)
+            {
+                IWizardFragment wizardFragment = childFragment as IWizardFragment;
+                wizardFragment.SetWizardContainer(this);
+            }
+        }
+
+        public override async void OnTokenAcquired()
+        {
+            await CheckListingAvailability();
+        }
+
+        void OnCancel_Click(object sender, EventArgs e)
+        {
+            if (currentWizardFragment == null)
+                return;
+
+            CancelAction.Execute(currentWizardFragment);
+        }
+
+        void OnDone_Click(object sender, EventArgs e)
+        {
+            if (currentWizardFragment == null)
+                return;
+
+            DoneAction.Execute(currentWizardFragment);
+        }
+
+        void OnBack_Click(object sender, EventArgs e)
+        {
+            if (currentWizardFragment == null)
+                return;
+
+            BackAction.Execute(currentWizardFragment);
+        }
+
+        void OnNext_Click(object sender, EventArgs e)
+        {
+            if (currentWizardFragment == null)
+                return;
+
+            NextAction.Execute(currentWizardFragment);
+        }
+
+        /// <summary>
+        /// Returning true consumes the system back press: past the first step it moves the wizard
+        /// back, and with no current step it still swallows the press. On step 1 it returns false
+        /// so the host handles it.
+        /// </summary>
+        public override bool OnBackPressed()
+        {
+            if ((int)StepCounter.GetStep(Model) > 1)
+            {
+                if (currentWizardFragment == null)
+                    return true;
+
+                BackAction.Execute(currentWizardFragment);
+                return true;
+            }
+
+            return false;
+        }
+
+        #region IWizardContainer implementation
+
+        /// <summary>
+        /// Hiding uses Gone, not Invisible, so a hidden button frees its space in the bar.
+        /// </summary>
+        public void ShowButton(WizardButton button, bool show, bool enable)
+        {
+            Button btn = GetButtonById(button);
+
+            if (btn != null)
+            {
+                btn.Visibility = show ? ViewStates.Visible : ViewStates.Gone;
+                btn.Enabled = enable;
+            }
+        }
+
+        public void ShowButtonBar(bool show)
+        {
+            if (vLinkingBackground != null)
+            {
+                vLinkingBackground.Visibility = show ? ViewStates.Visible : ViewStates.Gone;
+            }
+        }
+
+        /// <summary>
+        /// Blurring snapshots the bar first and unblurring reapplies that snapshot, so calls must
+        /// pair: a second blur without an unblur overwrites the snapshot with the all-disabled
+        /// state.
+        /// </summary>
+        public void BlurButtonBar(bool blur)
+        {
+            if (vLinkingBackground != null)
+            {
+                if (blur)
+                {
+                    // Capture the enabled flags before disabling them, otherwise the later restore
+                    // would bring back all buttons disabled.
+                    GetButtonBarState(btnBarStateOnLinking);
+
+                    btnNext.Enabled = false;
+                    btnBack.Enabled = false;
+                    btnDone.Enabled = false;
+                    btnCancel.Enabled = false;
+
+                    // Start from transparent so the progress circle fades in instead of popping
+                    // up.
+                    vLinkingCircle.Alpha = 0;
+                    vLinkingCircle.Visibility = ViewStates.Visible;
+
+                    vLinkingCircle.Animate()
+                    .Alpha(1);
+                }
+                else
+                {
+                    // Buttons come back at once while the circle is still fading out; it is hidden
+                    // only when the fade ends.
+                    ApplyButtonBarState(btnBarStateOnLinking);
+
+                    vLinkingCircle.Animate()
+                    .Alpha(0)
+                    .WithEndAction(new AlphaEndHider(this));
+                }
+            }
+        }
+
+        /// <summary>
+        /// An unknown WizardButton yields null, and callers skip it.
+        /// </summary>
+        private Button GetButtonById(WizardButton buttonId)
+        {
+            switch (buttonId)
+            {
+                case WizardButton.Next:
+                    return btnNext;
+                case WizardButton.Back:
+                    return btnBack;
+                case WizardButton.Cancel:
+                    return btnCancel;
+                case WizardButton.Done:
+                    return btnDone;
+            }
+
+            return null;
+        }
+        #endregion
+
+        /// <summary>
+        /// The current step is whichever fragment sits in the wizardLayout container; returns null
+        /// if it is not a wizard step.
+        /// </summary>
+        public IWizardFragment GetCurrentStepFragment()
+        {
+            if (ChildFragmentManager != null)
+            {
+                AndroidX.Fragment.App.Fragment fragment = ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout);
+                return fragment as IWizardFragment;
+            }
+
+            return null;
+        }
+
+        /// <summary>
+        /// Only Next and Back are touched here; Done and Cancel keep their state.
+        /// </summary>
+        public void DisableButtons()
+        {
+            btnNext.Enabled = false;
+            btnBack.Enabled = false;
+            allowWizardMove = false;
+        }
+
+        public void EnableButtons()
+        {
+            btnNext.Enabled = true;
+            btnBack.Enabled = true;
+            allowWizardMove = true;
+        }
+
+        public void SetButtonText(WizardButton button, string text)
+        {
+            Button btn = GetButtonById(button);
+
+            if (btn != null)
+            {
+                btn.Text = text;
+            }
+        }
+
+        private static object lockObject = new object();
+
+        /// <summary>
+        /// Runs on the UI thread at the end of the fade to take the circle out of layout.
+        /// </summary>
+        class AlphaEndHider : Java.Lang.Object, Java.Lang.IRunnable
+        {
+            AddListingFragment owner;
+
+            public AlphaEndHider(AddListingFragment fragment)
+            {
+                this.owner = fragment;
+            }
+
+            public void Run()
+            {
+                owner.vLinkingCircle.Visibility = ViewStates.Gone;
+            }
+        }
+    }
+}

@@ -1,0 +1,400 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Threading;
+using System.Threading.Tasks;
+using Android.App;
+using Android.Content.PM;
+using Android.Hardware;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using Autofac;
+using AndroidX.Fragment.App;
+using Java.IO;
+using RalmeMex;
+using Newtonsoft.Json;
+using static Android.Views.ViewGroup;
+using Exception = System.Exception;
+
+namespace mp.Fragments
+{
+	/// <summary>
+	/// A simple <see cref="Fragment"/> subclass.
+	/// Use the <see cref="NewInstance"/> factory method to
+	/// create an instance of this fragment.
+	/// </summary>
+	[FragmentOptions(HasDefaultMenu = true)]
+	public partial class ApplyJobFragment : BaseFragment
+	{
+		TextView tvHeaderName, tvHeaderADName, tvErrorInfo;
+		ImageView ivHeaderCompanyLogo;
+		EditText edtName, edtEmail, edtTelephone, edtCoveringLetter;
+		Spinner spinEmploymentStatus, spinEducationLevel, spinCVOption;
+		Button btnPostApplication, btnCancel;
+		ImageButton btnOpenCVFile;
+
+		private const string ApplyJobModelKey = "model";
+		private bool isPosting;
+		/// <summary>
+		/// The item id travels inside the serialized model stored under ApplyJobModelKey, so
+		/// LoadModel must read the same key and format that SaveModel writes.
+		/// </summary>
+		public static ApplyJobFragment NewInstance(long itemId)
+		{
+			ApplyJobFragment fragment = new ApplyJobFragment();
+
+			Bundle args = new Bundle();
+			fragment.applyJobModel.ItemID = itemId;
+			fragment.SaveModel(args);
+			fragment.Arguments = args;
+			return fragment;
+		}
+
+
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+		}
+
+		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+		{
+			View view = inflater.Inflate(Resource.Layout.fragment_applyjob, container, false);
+			return view;
+		}
+
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+			tvHeaderName = view.FindViewById<TextView>(Resource.Id.job_name);
+			tvHeaderADName = view.FindViewById<TextView>(Resource.Id.ad_name);
+			ivHeaderCompanyLogo = view.FindViewById<ImageView>(Resource.Id.comp_logo);
+			edtName = view.FindViewById<EditText>(Resource.Id.name);
+			edtEmail = view.FindViewById<EditText>(Resource.Id.email);
+			edtTelephone = view.FindViewById<EditText>(Resource.Id.telephone);
+			spinEmploymentStatus = view.FindViewById<Spinner>(Resource.Id.employment_status);
+			spinEducationLevel = view.FindViewById<Spinner>(Resource.Id.education_level);
+			edtCoveringLetter = view.FindViewById<EditText>(Resource.Id.covering_letter);
+			spinCVOption = view.FindViewById<Spinner>(Resource.Id.cv_options);
+			btnOpenCVFile = view.FindViewById<ImageButton>(Resource.Id.open_files);
+			tvErrorInfo = view.FindViewById<TextView>(Resource.Id.tv_info);
+			btnCancel = view.FindViewById<Button>(Resource.Id.btn_cancel);
+			btnPostApplication = view.FindViewById<Button>(Resource.Id.btn_apply);
+
+			btnOpenCVFile.Click += BtnOpenCVFile_Click;
+			btnCancel.Click += BtnCancel_Click;
+			btnPostApplication.Click += BtnPostApplication_Click;
+
+			// With no saved state the model comes from the arguments written by NewInstance; after
+			// recreation the saved bundle holds the newer model, so it wins and the views are
+			// restored from it.
+			if (savedInstanceState == null)
+			{
+				LoadModel(Arguments);
+			}
+			else
+			{
+				LoadModel(savedInstanceState);
+				
+				RestoreViews();
+			}
+		}
+
+		public override void OnDestroy()
+		{
+			base.OnDestroy();
+		}
+
+		private void PermissionRequestCallback(object sender, PermissionRequestEventArgs e)
+		{
+			// Request id 1 matches the id passed to VerifyPermission in BtnOpenCVFile_Click; on
+			// grant the picker is reopened with null sender and args, which that handler does not
+			// read.
+			if (e.RequestId == 1 && e.Result == Permission.Granted)
+			{
+				BtnOpenCVFile_Click(null, null);
+			}
+		}
+
+		private async void BtnOpenCVFile_Click(object sender, EventArgs e)
+		{
+			// Returns silently when offline or when the permission is not yet granted; in the
+			// latter case PermissionRequestCallback retries once the user answers.
+			if (!Activity.IsNetworkConnected() || Activity.VerifyPermission(Android.Manifest.Permission.ReadExternalStorage, 1,
+				GetString(Resource.String.Permission_Required), GetString(Resource.String.Permission_OpenCVFileRequired), PermissionRequestCallback) != PermissionResult.Granted)
+			{
+				return;
+			}
+
+			try
+			{
+				var customFileType =
+					new Xamarin.Essentials.FilePickerFileType(new Dictionary<Xamarin.Essentials.DevicePlatform, IEnumerable<string>>
+					{
+						{ Xamarin.Essentials.DevicePlatform.Android, new[] { "application/pdf" } }
+					});
+
+				var options = new Xamarin.Essentials.PickOptions
+				{
+					PickerTitle = GetString(Resource.String.cv_options_select_file),
+					FileTypes = customFileType,
+				};
+				var file = await Xamarin.Essentials.FilePicker.PickAsync(options);
+
+				if (file != null)
+				{
+					Activity.ShowSpinner(true);
+					var fileExt = Path.GetExtension(file.FileName);
+					// A file name without an extension is ignored, so no CV path is recorded and
+					// the spinner is hidden with no message.
+					if (!string.IsNullOrWhiteSpace(fileExt)) // should be nonempty
+					{
+						// The picked file is copied into the app cache so the path stays readable
+						// when posting later and can be stored in the saved model.
+						var localFile = Java.IO.File.CreateTempFile("syrerel_cv", fileExt, Context.CacheDir);
+						var fileStream = await file.OpenReadAsync();
+						var newStream = System.IO.File.OpenWrite(localFile.AbsolutePath);
+						await fileStream.CopyToAsync(newStream);
+						newStream.Flush();
+						newStream.Close();
+						fileStream.Close();
+						applyJobModel.NewCVFilePath = localFile.AbsolutePath; // copy file to local cache and refer to it
+						applyJobModel.NewCVFileOriginalName = file.FileName;
+						UpdateCVButtons();
+						localFile = null;
+						fileStream = null;
+						newStream = null;
+					}
+					// Any exception thrown after ShowSpinner(true) skips this line, because the
+					// catch blocks below swallow it without hiding the spinner.
+					Activity.ShowSpinner(false);
+				}
+				file = null;
+			}
+			catch (Java.Lang.NullPointerException)
+			{
+				// it seems there is no resulting file, do nothing
+			}
+			catch (Exception)
+			{
+			}
+		}
+
+		public async Task PostApplication()
+		{
+			// isPosting blocks a second tap from starting another submission while one is
+			// awaiting; when offline the tap does nothing.
+			if (Activity.IsNetworkConnected() && !isPosting)
+			{
+				isPosting = true;
+				btnPostApplication.Enabled = false;
+				CommitModel();
+				try
+				{
+					var application = CommitModel();
+					var client = ClientFact.CreateJobsClient(AuthorizationProvider.GetAuthorization(Activity), 0, Activity, ClientSettings.GetCancellationToken(Activity));
+
+					// The application is sent once without a file and then again with the
+					// attachment; a failure on this first call throws and skips the upload.
+					var appJobResult = await client.SubmitApplication(application);
+					if (appJobResult == null)
+						throw new ApplyJobException();
+
+					else if (!appJobResult.Success)
+						throw new ApplyJobException(appJobResult);
+
+					var filePath = "";
+					// Only the UploadNew option sends a local file; for any other option an empty
+					// path goes to SubmitApplicationWithAttachment.
+					if (spinCVOption.SelectedItemId == (long)ECVOption.UploadNew)
+					{
+						filePath = GetCurrentNewCVFilePath(applyJobModel);
+					}
+
+					Activity.ShowSpinner(true);
+					appJobResult = await client.SubmitApplicationWithAttachment(application, filePath);
+					Activity.ShowSpinner(false);
+
+					// A failed second call shows its errors on this screen, while a success closes
+					// the activity with Result.Ok for the caller.
+					if (appJobResult == null)
+						throw new ApplyJobException();
+
+					else if (!appJobResult.Success)
+						UpdateViews(appJobResult);
+					else
+					{
+						Activity.SetResult(Result.Ok);
+						Activity.Finish();
+					}
+						
+				}
+				catch (Java.Lang.NullPointerException)
+				{
+					// do nothing
+				}
+				catch (ApplyJobException exp)
+				{
+					// A null result means no reply was parsed, so a generic error is shown;
+					// otherwise the server's own errors are listed.
+					if (exp.Result == null)
+						ShowApplyJobError();
+					else
+						UpdateViews(exp.Result);
+				}
+				// Only the two caught exception types reach here; any other exception leaves
+				// isPosting true and the button disabled.
+				isPosting = false;
+				btnPostApplication.Enabled = true;
+			}
+		}
+
+		private JobApplication CommitModel()
+		{
+			// Spinner item ids are cast straight to the enums, so each adapter's ids must match
+			// the enum values.
+			var profile = new JobApplication
+			{
+				JobId = applyJobModel.ItemID,
+				Name = edtName.Text,
+				Email = edtEmail.Text,
+				Telephone = edtTelephone.Text,
+				EmploymentStatus = (ECandidateStatus)spinEmploymentStatus.SelectedItemId,
+				EducationLevel = (EEducationLevel)spinEducationLevel.SelectedItemId,
+				CoveringLetter = edtCoveringLetter.Text,
+				CVOption = (ECVOption)spinCVOption.SelectedItemId,
+				CVName = spinCVOption.SelectedItemId == (long)ECVOption.UploadNew ? (string)spinCVOption.SelectedItem : String.Empty,
+				CVPrivacy = ECVPrivacy.Private
+			};
+
+			return profile;
+		}
+
+		private void ShowApplyJobError()
+		{
+			var profile = new ApplyJobResult();
+			profile.Success = false;
+			profile.Errors = new string[]
+			{
+				GetString(Resource.String.Err_ApplyJob_Generic)
+			};
+			UpdateViews(profile);
+		}
+
+		private void UpdateViews(ApplyJobResult profile)
+		{
+			if (profile.Success)
+			{
+				tvErrorInfo.Visibility = ViewStates.Gone;
+				tvErrorInfo.Text = "";
+			}
+			else
+			{
+				tvErrorInfo.Visibility = ViewStates.Visible;
+				// An unsuccessful result with no error strings still shows the generic message, so
+				// the error view is never visible but empty.
+				if (profile.Errors != null && profile.Errors.Count() > 0)
+				{
+					tvErrorInfo.Text = profile.Errors.ToNewlineSeparatedString();
+				}
+				else
+				{
+					tvErrorInfo.Text = new string[]
+					{
+						GetString(Resource.String.Err_ApplyJob_Generic)
+					}.ToNewlineSeparatedString();
+				}
+
+			}
+
+		}
+
+		private void UpdateViews()
+		{
+			tvErrorInfo.Text = "";
+			tvErrorInfo.Visibility = ViewStates.Gone;
+		}
+
+		public void UploadProgressChanged(object sender, System.Net.UploadProgressChangedEventArgs e)
+		{
+		}
+
+		public void UploadCompleted(object sender, System.Net.UploadFileCompletedEventArgs e)
+		{
+		}
+
+		private async void BtnPostApplication_Click(object sender, EventArgs e)
+		{
+			await PostApplication();
+		}
+
+		private void BtnCancel_Click(object sender, EventArgs e)
+		{
+			Activity.Finish();
+		}
+
+		/// <summary>
+		/// The model is rewritten on every save, so the picked CV path and loaded data survive
+		/// recreation; base.OnSaveInstanceState is not called.
+		/// </summary>
+		public override void OnSaveInstanceState(Bundle outState)
+		{
+			SaveModel(outState);
+		}
+
+		private void SaveModel(Bundle bundle)
+		{
+			if (bundle != null)
+			{
+				bundle.PutString(ApplyJobModelKey, JsonConvert.SerializeObject(applyJobModel));
+			}
+		}
+
+		/// <summary>
+		/// The CV buttons are refreshed only after UpdateModel has loaded the profile and job,
+		/// since they may depend on both.
+		/// </summary>
+		public override async void OnTokenAcquired()
+		{
+			await UpdateModel();
+			UpdateCVButtons();
+		}
+
+		private async Task UpdateModel()
+		{
+			if (Activity.IsNetworkConnected())
+			{
+				Activity.ShowSpinner(true);
+				try
+				{
+					var client = ClientFact.CreateMarketplaceClient(AuthorizationProvider.GetAuthorization(Activity), 0, Activity, ClientSettings.GetCancellationToken(Activity));
+					var profileResult = await client.TestApplicantToken();
+					// A non-OK status or an empty profile is turned into an ApiException so both
+					// cases show through ShowLoadError.
+					if ((profileResult.Item1 != HttpStatusCode.OK) || profileResult.Item2 == null)
+						throw new ApiException(profileResult.Item1, "", true);
+					applyJobModel.ApplicantProfile = profileResult.Item2;
+
+					// Job details are fetched with an empty authorization and no cancellation
+					// token, separate from the authorized applicant call.
+					var anonClient = ClientFact.CreateJobsClient("", 0, null, default(CancellationToken));
+					applyJobModel.Job = await anonClient.GetJobDetail(applyJobModel.ItemID);
+					if (applyJobModel.Job == null)
+						throw new ApiException(HttpStatusCode.InternalServerError, "", true);
+				}
+				catch (ApiException exp)
+				{
+					ShowLoadError(exp.ErrorMessage);
+				}
+				// The spinner stays visible if the connection dropped during loading.
+				if (this.Activity.IsNetworkConnected())
+				{
+					Activity.ShowSpinner(false);
+				}
+			}
+
+		}
+	}
+}

@@ -1,0 +1,129 @@
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using AndroidX.AppCompat.Widget;
+using AndroidX.Lifecycle;
+using Autofac;
+using GenericAdapter.AdapterComponentsInterface;
+using MPCrossPlatformHelpers;
+using Java.Lang;
+using RalmeMex;
+using MPModels.Model;
+using Newtonsoft.Json;
+using System.Threading.Tasks;
+
+
+using Fragment = AndroidX.Fragment.App.Fragment;
+
+namespace mp.Fragments
+{
+    public abstract partial class CategoriesGenericFragment : BaseFragment
+    {
+        /// <summary>
+        /// Bundle key for the JSON-serialized Model, read back through LoadInstanceState.
+        /// </summary>
+        private const string TAG_MODEL = "model";
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            View root = inflater.Inflate(Resource.Layout.generic_fragment, container, false);
+
+            return root;
+        }
+
+        public async override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            // After a recreation the model comes from the bundle and no reload happens; only a
+            // first creation fetches the model and builds the child list.
+            if (savedInstanceState != null)
+            {
+                LoadInstanceState(savedInstanceState);
+            }
+            else
+            {
+                LoadInstanceState(Arguments);
+
+                //update ViewModel
+                await UpdateViewModel();
+
+                // Runs after the awaited update, so the child list is built from the refreshed
+                // model.
+                LoadData();
+            }
+        }
+
+        private void SaveInstanceState(Bundle outState)
+        {
+            if (outState != null)
+            {
+                //save other view props
+                outState.PutString(TAG_MODEL, JsonConvert.SerializeObject(Model));
+            }
+        }
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            SaveInstanceState(outState);
+        }
+
+        public override void OnActivityCreated(Bundle savedInstanceState)
+        {
+            base.OnActivityCreated(savedInstanceState);
+        }
+
+        public int GetCategoryCount()
+        {
+            return ResponseDataWrapper.GetNumCategories(Model);
+        }
+
+        private void LoadData()
+        {
+            try
+            {
+                BaseFragment controlFrag;
+                // With at least one category a selectable list is shown; with none, a progress
+                // screen showing the "no items" text takes its place.
+                if (ResponseDataWrapper.GetNumCategories(Model) > 0)
+                {
+                    controlFrag = SelectListFragment.NewInstance(ResponseDataWrapper.GetPrimaryCategoryList(Model), true, OnItemSelected);
+                }
+                else
+                {
+                    controlFrag = ProgressFragment.NewInstance(StringHelper.Read(Resource.String.NoItems));
+                }
+
+                //we are no longer storing these in the back-stack - switching fragments back and forth recreates the fragment
+                SwitchChildFragment(Resource.Id.container, controlFrag, "", 0, 0);
+            }
+            catch (NullPointerException)
+            {
+                //this happens on some devices when we overplay the fragments with a transaction
+            }
+            catch (IllegalStateException)
+            {
+                //handle the exception type we know about and let the appliation crash on other types...
+            }
+        }
+
+        private void OnListViewItemClicked()
+        {
+            //open multi-picker activity
+            Intent mpickerIntent = MultiPickerActivity.GetIntent(this.Activity, ResponseDataWrapper.GetPrimaryCategoryList(Model), ResponseDataWrapper.GetStoreList(Model), Model.BannerUrl);
+            StartActivity(mpickerIntent);
+        }
+
+        private async Task UpdateViewModelForPopular()
+        {
+            //update ViewModel
+            await UpdateViewModel();
+
+            // Looks up the current child in the container; the cast assumes it is a
+            // SelectListFragment, and if nothing is there the update is skipped.
+            SelectListFragment fragment = (SelectListFragment)SupportUI.SafeGetSupportFragmentManager(this).FindFragmentById(Resource.Id.container);
+
+            fragment?.UpdateData(ResponseDataWrapper.GetPrimaryCategoryList(Model));
+        }
+    }
+}

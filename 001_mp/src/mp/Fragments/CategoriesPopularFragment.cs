@@ -1,0 +1,25 @@
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using Autofac;
+using MPCrossPlatformHelpers;
+using Fragment = AndroidX.Fragment.App.Fragment;
+using Android.Content;
+using GenericAdapter.AdapterComponentsInterface;
+using Java.Lang;
+using MPModels.Model;
+using RalmeMex;
+
+namespace mp.Fragments
+{
+    /// <summary>
+    /// Concrete popular-items screen; all of its behaviour comes from CategoriesGenericFragment.
+    /// </summary>
+    public class CategoriesPopularFragment : CategoriesGenericFragment
+    {
+        public CategoriesPopularFragment()
+        {
+        }
+    }
+}

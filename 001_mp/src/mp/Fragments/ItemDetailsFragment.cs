@@ -1,0 +1,566 @@
+using Android.OS;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using AndroidX.LocalBroadcastManager.Content;
+using DataServices;
+using Android.Content;
+using RalmeMex;
+using AndroidX.ConstraintLayout.Widget;
+using AndroidX.RecyclerView.Widget;
+using Android.Content.Res;
+using Android.Gms.Ads;
+using mp.Adapters;
+
+namespace mp.Fragments
+{
+    public partial class ItemDetailsFragment : BaseFragment
+    {
+        private const int EDIT = 1;
+        private const int LOGIN = 2;
+        private const int CHAT = 3;
+        private const int PREMIUM = 4;
+        private const int GALLERY = 5;
+        private const int MANAGE_LISTINGS = 6;
+
+        private const int ANDROID_SUBMENU_ID_LOGGEDIN = 1;
+        private const int ANDROID_SUBMENU_ID_NOTLOGGEDIN = 2;
+        private const int ANDROID_SUBMENU_ID_OTHERSLISTING = 3;
+        private const int ANDROID_SUBMENU_ID_MYLISTING = 4;
+
+        private AdView _mAdView;
+
+        private TextView name, cat, desc;
+        private ImageView nfImageView;
+        private TextView nfImageTextView;
+        private TextView price;
+        private TextView loc;
+        private TextView repost;
+        private ImageView imageView1;
+        private ImageView avatarView;
+        private Button btnShare, seller, btnWatch, btnCall, btnMessage, btnEdit;
+        private AndroidX.RecyclerView.Widget.RecyclerView _secondaryRecyclerView;
+        private LinearLayout messageContainer;
+        private TableLayout extendedContainer;
+        private TableLayout additionalMeetupDetailContainer;
+        private LinearLayout deliveryContainer;
+        private TextView deliveryDetailsLabel;
+        private TextView imageCounter;
+        private PreviewImagesAdapter _adapter;
+        private TextView adViewCount;
+        private ListingSection listingSection;
+        private TextView membershipLabel;
+        private ConstraintLayout metUpMethodContainer;
+
+        const string ARG_param_itemid = "itemid";
+        const string ARG_param_preloaded = "preloaded";
+        const string ARG_param_title = "title";
+        const string ARG_param_preimageurl = "preimageurl";
+
+        private const bool IsUserLoading = true;
+        private bool navfavorite = false;
+
+        public static ItemDetailsFragment NewInstance(long itemid, bool preloaded = false, string pretitle = "", string preimageurl = "")
+        {
+            ItemDetailsFragment fragment = new ItemDetailsFragment();
+            Bundle args = new Bundle();
+            args.PutLong(ARG_param_itemid, itemid);
+            args.PutBoolean(ARG_param_preloaded, preloaded);
+            args.PutString(ARG_param_title, pretitle);
+            args.PutString(ARG_param_preimageurl, preimageurl);
+            fragment.Arguments = args;
+            return fragment;
+        }
+
+        void LoadPreLoadedValues(Bundle bundle)
+        {
+            if (bundle != null)
+            {
+                // The bundle keys are the view-model property names, not the ARG_param_ keys that
+                // NewInstance writes. If a key is absent, ItemID becomes -1 and PreLoaded becomes
+                // false.
+                viewModel.ItemID = bundle.GetLong(nameof(viewModel.ItemID), -1);
+                viewModel.PreLoaded = bundle.GetBoolean(nameof(viewModel.PreLoaded), false);
+                viewModel.PreTitle = bundle.GetString(nameof(viewModel.PreTitle));
+                viewModel.PreImageUrl = bundle.GetString(nameof(viewModel.PreImageUrl));
+                // Loading from a bundle always starts outside the preloaded-preview state.
+                viewModel.PreLoadedState = false;
+            }
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            var view = inflater.Inflate(Resource.Layout.ItemDetailsLayout, container, false);
+
+            MobileAds.Initialize(Context);
+            _mAdView = view.FindViewById<AdView>(Resource.Id.banner);
+            var adRequest = new AdRequest.Builder().Build();
+            _mAdView.LoadAd(adRequest);
+
+            listingSection = new ListingSection(Context, true, false);
+
+            return view;
+        }
+
+        public override void OnConfigurationChanged(Configuration newConfig)
+        {
+            base.OnConfigurationChanged(newConfig);
+            // Rotating to landscape opens the full-screen gallery by itself, but only when the
+            // listing has at least one image and the gallery was not just opened by a tap.
+            if (!viewModel.ManuallyInvokedGallery)
+            {
+                if (newConfig.Orientation == Android.Content.Res.Orientation.Landscape && viewModel.GetSelectedItem().ImageUrls.Length != 0)
+                {
+                    ShowFullScreenGallery(true);
+                    return;
+                }
+            }
+            else
+            {
+                viewModel.ManuallyInvokedGallery = false;
+            }
+
+        }
+
+        public override void OnResume()
+        {
+            base.OnResume();
+            // Coming back from any started activity clears the flag, so a later rotation can open
+            // the gallery again.
+            viewModel.ManuallyInvokedGallery = false;
+        }
+
+        private void ShowPreLoadedValues()
+        {
+            if (viewModel.PreLoaded)
+            {
+                // PreTitle and PreImageUrl come from the arguments bundle; both default to "" in
+                // NewInstance.
+                if (viewModel.PreTitle.Length > 0)
+                {
+                    name.Text = viewModel.PreTitle;
+                }
+
+                // With a preview URL, a one-image adapter is shown right away and PreLoadedState
+                // is set. LoadImages then appends the remaining images instead of rebuilding the
+                // list.
+                if (viewModel.PreImageUrl.Length > 0)
+                {
+                    _recyclerView.Visibility = ViewStates.Visible;
+                    _adapter = new PreviewImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
+                    _adapter.SetImages(new List<string>(new string[] { viewModel.PreImageUrl }), false);
+                    _adapter.ItemClick += OnImageClick;
+                    _recyclerView.SetAdapter(_adapter);
+                    viewModel.PreLoadedState = true;
+                    return;
+                }
+
+                // Preloaded without an image URL shows the no-image placeholder until the details
+                // load.
+                ShowNoImage(true);
+            }
+        }
+
+        void itemDetailsButtonShare_Click(object sender, System.EventArgs e)
+        {
+            Intent intent = new Intent(StringTable.GetString(5997));
+            intent.SetType(StringTable.GetString(5954));
+            intent.PutExtra(StringTable.GetString(5975), StringTable.GetString(6058));
+            intent.PutExtra(StringTable.GetString(6076), viewModel.GetSelectedItem().Url);
+            StartActivity(Intent.CreateChooser(intent, StringTable.GetString(6034)));
+        }
+
+        void UserView_Click(object sender, EventArgs e)
+        {
+            Intent intent = ButtonActionDetails.NewInstance(this.Activity, viewModel.GetSelectedItem().Seller);
+            StartActivity(intent);
+        }
+
+        async void btnWatch_Click(object sender, EventArgs e)
+        {
+            await ToggleWatch();
+        }
+
+        void btnMessage_Click(object sender, EventArgs e)
+        {
+            // Listings in sections shown as an agent open a chat keyed by the listing alone: no
+            // thread and no user id.
+            if (viewModel.CurrentAd != null && DisplayAsAgent(viewModel.CurrentAd.SectionId))
+            {
+                StartChatActivity(-1L, viewModel.ItemID, -1L, false);
+                return;
+            }
+
+            // With exactly one contact, an existing thread is reopened when known. Otherwise a
+            // chat with that contact is started and asked to load its last thread. Zero or several
+            // contacts go to the presentation share instead.
+            if (viewModel.GetSelectedItem().Contacts.Length == 1)
+            {
+                if (viewModel.ThreadId > 0L)
+                {
+                    StartChatActivity(viewModel.ThreadId, -1L, -1L, false);
+                    return;
+                }
+
+                long id = viewModel.GetSelectedItem().Contacts[0].ToContactDetails().UserId;
+                StartChatActivity(-1L, viewModel.ItemID, id, true);
+                return;
+            }
+
+            StartPresentationShare(false);
+        }
+
+        void StartChatActivity(long threadid, long adid, long userid, bool loadLastThread)
+        {
+            Intent intent = mp.ChatActivity.NewInstance(this.Activity, threadid, adid, userid, loadLastThread, false);
+            intent.SetFlags(ActivityFlags.ReorderToFront);
+            StartActivityForResult(intent, CHAT);
+
+        }
+
+        void btnEdit_Click(object sender, EventArgs e)
+        {
+            Intent intent = mp.UserItemsActivity.NewInstance(this.Activity, viewModel.ItemID, -1L);
+            StartActivityForResult(intent, MANAGE_LISTINGS);
+        }
+
+        void btnCall_Click(object sender, EventArgs e)
+        {
+            var selectedItem = viewModel.GetSelectedItem();
+
+            if (selectedItem.Contacts != null)
+            {
+                // Only contacts with at least one phone number count. With several, the user picks
+                // through the presentation share; with one, its numbers are listed.
+                var _users = selectedItem.Contacts.Where(contact => ContactFormatter.GetTelephones(contact).Length != 0).ToList();
+
+                if (_users.Count > 1)
+                {
+                    StartPresentationShare(true);
+                    return;
+                }
+
+                if (_users.Count == 1)
+                {
+                    ShowPhoneNumbers(ContactFormatter.GetTelephones(_users[0]));
+                    return;
+                }
+            }
+
+            // This is the fallback when no contact has a phone. The single Telephone string is
+            // dialled only if the Telephones array is null or empty.
+            if (selectedItem.Telephones == null || selectedItem.Telephones.Length == 0)
+            {
+                if (selectedItem.Telephone.Length > 0)
+                {
+                    CallPhoneNumber(selectedItem.Telephone);
+                    return;
+                }
+            }
+
+            if (selectedItem.Telephones != null && selectedItem.Telephones.Length != 0)
+            {
+                ShowPhoneNumbers(selectedItem.Telephones);
+            }
+        }
+
+        private void CheckWatching()
+        {
+            // The watch state is read from the local cache only when not already watching and the
+            // device is online.
+            if (!viewModel.IsWatching && ConnectivityChecker.IsConnected(base.Activity))
+            {
+                base.Activity.RunOnUiThread(() =>
+                {
+                    LocalCache.WatchStore store = LocalCache.LoadWatches();
+                    viewModel.IsWatching = store.Watches.Count(entry => entry.WatchId == viewModel.ItemID) > 0;
+                });
+            }
+        }
+
+        private void LoadImages()
+        {
+            var selectedItem = viewModel.GetSelectedItem();
+
+            if (selectedItem.ImageUrls.Length != 0)
+            {
+                ShowNoImage(false);
+
+                if (_adapter == null)
+                {
+                    _adapter = new PreviewImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
+                }
+
+                // In the preloaded state the adapter holds only the single preview image. The rest
+                // are appended after it rather than replacing it, so the visible first image does
+                // not reload.
+                if (viewModel.PreLoadedState)
+                {
+                    // This runs only when the preview is still the sole entry and more images
+                    // exist. With five URLs, four are added and positions 1 to 4 are refreshed. If
+                    // the listing has only one image, the preloaded state stays set.
+                    if (_adapter.ItemCount == 1 && selectedItem.ImageUrls.Length > 1)
+                    {
+                        _adapter.AddImages(selectedItem.ImageUrls.Skip(1).ToList(), true);
+                        _adapter.NotifyItemRangeChanged(1, selectedItem.ImageUrls.Count() - 1);
+                        viewModel.PreLoadedState = false;
+                    }
+                }
+                else
+                {
+                    // The full image list replaces the adapter contents. ItemClick is subscribed
+                    // again on every such load, so a reused adapter can end up with more than one
+                    // handler.
+                    _adapter.SetImages(selectedItem.ImageUrls.ToList(), false);
+                    _adapter.ItemClick += OnImageClick;
+                    _recyclerView.SetAdapter(_adapter);
+                    viewModel.PreLoadedState = false;
+                }
+
+                // This restores the photo that was visible before the reload or the return from
+                // the gallery. Index 0 needs no scroll.
+                if (viewModel.PhotoIndex > 0)
+                {
+                    _recyclerView.ScrollToPosition(viewModel.PhotoIndex);
+                }
+            }
+            else
+            {
+                ShowNoImage(true);
+            }
+
+            UpdateImageCounter();
+        }
+
+        private void ShowNoImage(bool noImage)
+        {
+            if (noImage)
+            {
+                _recyclerView.Visibility = ViewStates.Gone;
+                nfImageView.Visibility = ViewStates.Visible;
+                nfImageTextView.Visibility = ViewStates.Visible;
+                return;
+            }
+
+            nfImageView.Visibility = ViewStates.Gone;
+            nfImageTextView.Visibility = ViewStates.Gone;
+            _recyclerView.Visibility = ViewStates.Visible;
+        }
+
+        void OnImageClick(object sender, RVItemDetailsImagesAdapterClickEventArgs e)
+        {
+            ShowFullScreenGallery(false);
+        }
+
+        void ShowFullScreenGallery(bool fullScreen)
+        {
+            // A tap opens the gallery with fullScreen false, so this flag is set; the next
+            // configuration change then only clears it instead of opening the gallery a second
+            // time for the same rotation.
+            viewModel.ManuallyInvokedGallery = !fullScreen;
+            var itemPhotoIndex = GetRecycleViewPostion();
+            Intent intent = EditPostGalleryActivity.NewInstance(Context, viewModel.GetSelectedItem().ImageUrls.ToList(), itemPhotoIndex, fullScreen);
+            StartActivityForResult(intent, GALLERY);
+        }
+
+        /// <summary>
+        /// This returns the first visible adapter position. It can be -1 when nothing is laid out,
+        /// which would make the counter show 0.
+        /// </summary>
+        private int GetRecycleViewPostion()
+        {
+            var layoutManager = (LinearLayoutManager)_recyclerView.GetLayoutManager();
+            var firstVisibleItemPosition = layoutManager.FindFirstVisibleItemPosition();
+            return firstVisibleItemPosition;
+
+        }
+
+        private void UpdateImageCounter()
+        {
+            // PhotoIndex is stored on every scroll, so a reload and the gallery start from the
+            // photo in view. For example, at position 2 of 5 the counter reads "3/5". It is hidden
+            // when there is only one image.
+            viewModel.PhotoIndex = GetRecycleViewPostion();
+            if (viewModel.GetSelectedItem().ImageUrls.Length != 0 && _adapter != null)
+            {
+                ViewStateHelper.SetVisible(this.imageCounter, _adapter.ItemCount > 1);
+
+                this.imageCounter.Text = string.Format("{0}/{1}", viewModel.PhotoIndex + 1, _adapter.ItemCount);
+                return;
+            }
+
+            this.imageCounter.Visibility = ViewStates.Gone;
+        }
+
+        private void ResetCallButton()
+        {
+            btnCall.Text = StringTable.GetString(5848);
+            btnCall.Enabled = true;
+        }
+
+        private void UpdateWatchButton()
+        {
+            btnWatch.Text = viewModel.IsWatching ? StringTable.GetString(6430) : StringTable.GetString(6420);
+        }
+
+        public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+            menu.Clear();
+
+            // Agent-section listings get the others-listing menu; every other listing gets the
+            // my-listing menu.
+            if (viewModel.CurrentAd != null && DisplayAsAgent(viewModel.CurrentAd.SectionId))
+            {
+                inflater.Inflate(Resource.Menu.listview_item_others_listing_menu, menu);
+                return;
+            }
+
+            inflater.Inflate(Resource.Menu.listview_item_my_listing_menu, menu);
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            switch (item.ItemId)
+            {
+                case Resource.Id.edit:
+                    StartEditActivity();
+                    break;
+                case Resource.Id.deletemylisting:
+                    StartDeleteActivity();
+                    break;
+                case Resource.Id.ItemDetailsPhotosActivity:
+                    StartPhotosActivity();
+                    break;
+                case Resource.Id.ExtraDetailsPremiumActivity:
+                    StartPremiumActivity();
+                    break;
+            }
+            // The base handler is still called after any matched item.
+            return base.OnOptionsItemSelected(item);
+        }
+
+        public void StartPremiumActivity()
+        {
+            Intent intent = ExtraDetailsPremiumActivity.NewInstance(Context, viewModel.GetSelectedItem().SectionId, viewModel.ItemID);
+            StartActivityForResult(intent, PREMIUM);
+        }
+
+        async Task DeleteItem()
+        {
+            var context = ActivityProgress.GetContext(this);
+            if (!ConnectivityChecker.IsConnected(context))
+            {
+                return;
+            }
+            MarketplaceClient clientServices = ClientFact.MakeMarketplaceClient(AuthorizationProvider.Get(context), 4, context, ClientSettings.Get(context));
+            // The listing counts as deleted only on HTTP 200. The broadcast and the finishing of
+            // the host activity happen only if the device is still online afterwards.
+            if (await clientServices.DeleteListing(viewModel.ItemID) == HttpStatusCode.OK && ConnectivityChecker.IsConnected(context))
+            {
+                NavigateToUser("user.ItemDeleted");
+                Activity.Finish();
+            }
+
+        }
+
+        private void NavigateToUser(string Str)
+        {
+            if (!ConnectivityChecker.IsConnected(Context))
+            {
+                return;
+            }
+            // A local broadcast whose action is the given string and which carries the listing id.
+            // Nothing is sent when offline.
+            Intent Intent = new Intent(Str);
+
+            Intent.PutExtra(BroadcastIntents.ListingIdExtra, viewModel.ItemID);
+            LocalBroadcastManager.GetInstance(Context).SendBroadcast(Intent);
+        }
+
+        public override async void OnActivityResult(int requestCode, int resultCode, Android.Content.Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+
+            switch (requestCode)
+            {
+                case EDIT:
+                    // -1 is Android's Result.Ok. Edit and premium results other than OK leave the
+                    // screen unchanged.
+                    if (resultCode != -1)
+                        break;
+
+                    if (await LoadItemDetails())
+                    {
+                        RefreshItem(false, false);
+                        AlertHelper.Show(Activity, StringTable.GetString(6600));
+                    }
+
+                    break; //EDIT
+
+                // Login reloads regardless of the result code, since rights and visible actions
+                // may differ once signed in.
+                case LOGIN:
+                    if (await LoadItemDetails())
+                        RefreshItem(true, false);
+
+                    break; //LOGIN
+
+                case CHAT:
+                    await LoadRightsAndUserInfo();
+
+                    break; //CHAT
+
+                case PREMIUM:
+                    if (resultCode != -1)
+                        break;
+
+                    if (await LoadItemDetails())
+                        RefreshItem(false, false);
+
+                    break; //PREMIUM
+
+                case GALLERY:
+                    // The gallery hands back the photo it was on, so the pager scrolls there. A
+                    // null result keeps the current position.
+                    if (data != null)
+                    {
+                        var photoindex = 0;
+                        EditPostGalleryActivity.GetEditDetailsFromIntent(data, ref photoindex);
+                        viewModel.PhotoIndex = photoindex;
+                        _recyclerView.ScrollToPosition(viewModel.PhotoIndex);
+                    }
+
+                    break; // GALLERY
+            }
+
+        }
+
+        /// <summary>
+        /// This keeps the "n/total" counter in step with horizontal paging through the photos.
+        /// </summary>
+        private class ImagesScrollListener : AndroidX.RecyclerView.Widget.RecyclerView.OnScrollListener
+        {
+            public ItemDetailsFragment fragment;
+
+            public ImagesScrollListener(ItemDetailsFragment fragment)
+            {
+                this.fragment = fragment;
+            }
+
+            public override void OnScrolled(AndroidX.RecyclerView.Widget.RecyclerView recyclerView, int dx, int dy)
+            {
+                base.OnScrolled(recyclerView, dx, dy);
+                fragment.UpdateImageCounter();
+            }
+        }
+
+    }
+
+
+
+}

@@ -1,0 +1,90 @@
+using System;
+using Android.OS;
+using Android.Text;
+using Android.Views;
+using Android.Widget;
+using Android.Runtime;
+using AndroidX.Fragment.App;
+using AndroidX.RecyclerView.Widget;
+using System.Net.Http;
+using Android.Content;
+using Android.Net;
+using AlvoRa.Api;
+using RalmeMex;
+using Newtonsoft.Json;
+using MP.Utils;
+
+namespace mp.Fragments
+{
+    public partial class ListingSortContainerFragment : BaseFragment
+    {
+        TextView done;
+        
+        /// <summary>
+        /// argitems is not read or written in this file. Only the selected sort value is kept.
+        /// </summary>
+        const string argitems = "items";
+        const string argselitem = "selitem";
+
+        long selValue;
+        
+        public static ListingSortContainerFragment NewInstance(long lSelVal)
+        {
+            var f = new ListingSortContainerFragment();
+            // selValue goes into Arguments right away, so it survives recreation even if the
+            // fragment never saves its own state.
+            f.selValue = lSelVal;
+            Bundle args = f.Arguments ?? new Bundle();
+
+            f.SaveState(args);
+            f.Arguments = args;
+            return f;
+        }
+
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            // Saved state takes priority over the creation arguments. There is no override of
+            // OnSaveInstanceState here, so a restore normally reads Arguments.
+            LoadState(savedInstanceState ?? this.Arguments);
+
+            View view = inflater.Inflate(Resource.Layout.fragment_listingsortcontainer, container, false);
+
+            return view;
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            done = view.FindViewById<TextView>(Resource.Id.doneButton);
+            done.Click += Done_Click;
+        }
+
+        private void SaveState(Bundle b)
+        {
+            if (b != null)
+            {
+                b.PutLong(argselitem, selValue);
+            }
+        }
+
+        private void LoadState(Bundle b)
+        {
+            if (b != null)
+            {
+                selValue = b.GetLong(argselitem);
+            }
+        }
+
+        private void Done_Click(object sender, EventArgs e)
+        {
+            Done();
+        }
+
+    }
+}

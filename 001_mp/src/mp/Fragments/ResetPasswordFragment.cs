@@ -1,0 +1,165 @@
+using System;
+using System.Net;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace mp.Fragments {
+    public partial class ResetPasswordFragment : BaseFragment {
+        #region Constructors
+        public ResetPasswordFragment() {
+        }
+        #endregion
+
+        #region Fields
+        public static string ARG_RESETTOKEN = "resettoken";
+        Button buttonRequest;
+        TextView textError;
+        LinearLayout panelPasswordIsChanged;
+        LinearLayout panelRequestSuccessful;
+        LinearLayout panelLinkInvalid;
+        Button buttonCancel;
+        Button buttonLogin;
+        string resetToken;
+        #endregion
+
+        #region Class Methods
+        public static ResetPasswordFragment NewInstance(string resettoken) {
+            var frag = new ResetPasswordFragment();
+            frag.resetToken = resettoken;
+
+            var b = new Bundle();
+            frag.SaveState(b);
+            frag.Arguments = b;
+            return frag;
+        }
+
+        public void SaveState(Bundle b) {
+            if(b != null) {
+                b.PutString(ARG_RESETTOKEN, resetToken);
+            }
+        }
+
+        public void LoadState(Bundle b) {
+            if(b != null) {
+                resetToken = b.GetString(ARG_RESETTOKEN);
+            }
+        }
+        #endregion
+
+        #region Event Handlers
+        public override void OnCreate(Bundle savedInstanceState) {
+            base.OnCreate(savedInstanceState);
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
+            // The token has to be loaded before init_UI, because init_UI queries the server with
+            // it. Saved state takes priority over the NewInstance arguments.
+            LoadState(savedInstanceState ?? Arguments);
+            init_UI();
+            var r = inflater.Inflate(Resource.Layout.fragment_reset_password, container, false);
+            return r;
+        }
+
+        public override void OnSaveInstanceState(Bundle outState) {
+            base.OnSaveInstanceState(outState);
+            SaveState(outState);
+        }
+
+        void buttonCancel_Click(object sender, EventArgs e) {
+            var intent = ResetNavigation.CreateLoginIntent(Activity);
+            StartActivity(intent);
+            ((Activity)Activity).Finish();
+        }
+
+        async void buttonRequest_Click(object sender, EventArgs e) {
+            var spinner = ActivityProgress.Create(this); if(!ConnectivityChecker.IsConnected(spinner)) return;
+
+            FormResetHelper.Reset(this);
+            // The two entries are compared after hashing. A blank hash result is treated as "no
+            // password entered".
+            var password = PasswordHasher.Hash(password1);
+            if(string.IsNullOrWhiteSpace(password)) {
+                show_error("Geben Sie ein Passwort ein.");
+                return;
+            }
+            if(password != PasswordHasher.Hash(password2)) {
+                show_error("Passwörter müssen übereinstimmen.");
+                return;
+            }
+            spinner.ShowSpinner(true);
+
+            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.FromProgress(spinner));
+            // The token restored in LoadState is sent together with the hashed new password.
+            var response = await abc.ResetPassword(resetToken, PasswordHasher.Hash(password1));
+
+            spinner.ShowSpinner(false);
+            // Success needs both an HTTP 200 and a non-null body. After that, ResetResultChecker
+            // decides whether the result is valid or is an error to show.
+            if(response.Item1 == HttpStatusCode.OK && response.Item2 != null) {
+                var data2 = response.Item2;
+                if(ResetResultChecker.IsValid(data2)) {
+                    show_pane(ResetState.Success);
+                }
+                else {
+                    show_error(ResetResultMessages.ErrorString(data2));
+                }
+            }
+            else {
+                show_error("Ungültige Serverantwort");
+            }
+        }
+        #endregion
+
+        #region Methods
+        enum ResetState {
+            Form,
+            InvalidToken,
+            Success
+        }
+
+        void show_error(string errorMessage) {
+            textError.Text = errorMessage;
+            textError.Visibility = ViewStates.Visible;
+        }
+
+        void hide_error() {
+            textError.Text = "";
+            textError.Visibility = ViewStates.Gone;
+        }
+
+        /// <summary>
+        /// Checks the reset link when the view is created. Only a 404 switches to the invalid-link
+        /// pane; other responses leave the form as it is.
+        /// </summary>
+        async void init_UI() {
+            var spinner = ActivityProgress.Create(this); if(!ConnectivityChecker.IsConnected(spinner)) return;
+
+            spinner.ShowSpinner(true);
+
+            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.FromProgress(spinner));
+            var response = await abc.GetByQuery(resetToken);
+
+            spinner.ShowSpinner(false);
+            if(response.StatusCode == HttpStatusCode.NotFound) {
+                show_pane(ResetState.InvalidToken);
+            }
+        }
+
+        /// <summary>
+        /// Shows exactly one pane for the given state and hides the other two.
+        /// </summary>
+        void show_pane(ResetState visiblePane) {
+            bool showRequest = visiblePane == ResetState.Form;
+            bool showSuccess = visiblePane == ResetState.Success;
+            bool showError = visiblePane == ResetState.InvalidToken;
+
+            ViewStateHelper.VisibleOrGone(panelPasswordIsChanged, showRequest);
+            ViewStateHelper.VisibleOrGone(panelRequestSuccessful, showSuccess);
+            ViewStateHelper.VisibleOrGone(panelLinkInvalid, showError);
+        }
+        #endregion
+    }
+}

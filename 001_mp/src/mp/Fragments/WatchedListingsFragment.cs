@@ -1,0 +1,246 @@
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Fragment.App;
+using AndroidX.ViewPager.Widget;
+using Google.Android.Material.Tabs;
+using RalmeMex;
+using MPWrapper;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
+using Xamarin.Essentials;
+
+namespace mp.Fragments
+{
+    [FragmentOptions(HasDefaultMenu = true)]
+    public partial class WatchedListingsFragment : BaseFragment
+    {
+        private ViewPager _pager;
+        private TabLayout _tbMyListings;
+        private ListingPagerAdapter _pagerAdapter;
+        private LinearLayout _llNoResults;
+
+        public static WatchedListingsFragment NewInstance()
+        {
+            var fragment = new WatchedListingsFragment();
+            return fragment;
+        }
+
+        public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
+        {
+            return inflater.Inflate(2131493015, container, false);
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            _pager = view.FindViewById<ViewPager>(2131296963);
+            // The pager's own saved state is skipped; pages are rebuilt from the cached watch list
+            // instead.
+            _pager.SaveFromParentEnabled = false;
+
+            _tbMyListings = View.FindViewById<TabLayout>(2131297157);
+            _tbMyListings.SetupWithViewPager(_pager);
+
+            _tbMyListings.TabSelected += _tbMyListings_TabSelected;
+
+            _llNoResults = view.FindViewById<LinearLayout>(2131296843);
+        }
+
+
+
+        public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+            // Edit mode uses its own menu without the base fragment's items; the normal mode adds
+            // the base menu first.
+            if(IsEditMode)
+            {
+                inflater.Inflate(2131558416, menu);
+            }
+            else
+            {
+                base.OnCreateOptionsMenu(menu, inflater);
+                inflater.Inflate(2131558415, menu);
+            }
+        }
+
+        private void _tbMyListings_TabSelected(object sender, TabLayout.TabSelectedEventArgs e)
+        {
+            // Tab positions map one-to-one onto PageIds, so the tab index selects the current page
+            // id.
+            GlobalCache.WatchList.CurrentPageId = GlobalCache.WatchList.PageIds[e.Tab.Position];
+        }
+
+        // Load data
+        public override async void OnTokenAcquired()
+        {
+            await GetData();
+        }
+
+        public override async void OnTokenAlreadyAcquired()
+        {
+            await GetData();
+        }
+
+
+        private async Task<bool> CheckLoggedIn()
+        {
+            var statusCode = await UserService.CheckLoggedInAsync(_ => TokenRetryHandler.HandleLoginRequired(this));
+
+            var loggedIn = statusCode == HttpStatusCode.OK;
+
+            return loggedIn;
+        }
+
+
+        private async void RebuildPages()
+        {
+            List<long> pageIds = GlobalCache.WatchList.PageIds;
+
+            if (pageIds == null)
+                return;
+
+            // Reset adapter before the pages are reloaded
+            _pager.Adapter = null;
+
+            await DataService.GetPages(pageIds);
+
+            // A fresh adapter starts with an empty fragment cache, so nothing cached for old pages
+            // survives a rebuild.
+            _pagerAdapter = new ListingPagerAdapter(ChildFragmentManager, DataService);
+
+            _pager.Adapter = _pagerAdapter;
+            _pager.Adapter.NotifyDataSetChanged();
+            _pager.Invalidate();
+
+            _tbMyListings.Visibility = ViewStates.Visible;
+
+            bool isNoResults = false;
+            // An empty id list counts as no results; a null list leaves the pager untouched.
+            if (pageIds.Count == 0)
+                isNoResults = true;
+
+            _llNoResults.SetVisible(!isNoResults);
+        }
+
+        private void SelectCurrentPage()
+        {
+            // Set Current page Id to watch list when we cancel edit mode
+            var pageIndex = GlobalCache.WatchList.PageIds.FindIndex(this.PageFound);
+
+            // If the current page id is no longer in the list, the first tab is selected.
+            if (pageIndex == -1) pageIndex = 0;
+
+            TabLayout.Tab tab = _tbMyListings.GetTabAt(pageIndex);
+            // GetTabAt returns null when there are no tabs, so selecting is skipped.
+            tab?.Select();
+        }
+
+        public override bool OnOptionsItemSelected(IMenuItem item)
+        {
+            switch (item.ItemId)
+            {
+                case 2131296329:
+
+                    EditClicked();
+
+                    return true;
+
+                case 2131296326:
+
+                    SaveClicked();
+
+                    return true;
+            }
+
+            // Handled items return true; anything else returns false regardless of the base
+            // result.
+            base.OnOptionsItemSelected(item);
+            return false;
+        }
+
+        private void EditClicked()
+        {
+            // The menu is invalidated after entering edit mode so OnCreateOptionsMenu inflates the
+            // edit menu.
+            EnableEditMode(true);              
+            Activity.InvalidateOptionsMenu();
+
+            GlobalCache.WatchList.ShowChecks = true;
+
+            TellUserToSaveChanges();
+        }
+
+        public override void OnEditModeCancelled()
+        {
+            GlobalCache.WatchList.ShowChecks = false;
+
+            Activity.InvalidateOptionsMenu();
+
+            TellUserToSaveChanges();
+        }
+
+        private void TellUserToSaveChanges()
+        {
+            // Only the visible page's cached fragment is updated; pages not yet created have
+            // nothing to update.
+            WatchedListingsPageFragment fragment = this.GetCurrentFragment(GlobalCache.WatchList.CurrentPageIndex);
+
+            if(fragment != null)
+            {
+                fragment.SetShowChecks(GlobalCache.WatchList.ShowChecks);
+
+                fragment.InitList();
+            }
+        }
+
+
+        private async void SaveClicked()
+        {
+            // Saving applies only to the current page; with no cached fragment nothing is saved.
+            WatchedListingsPageFragment fragment = GetCurrentFragment(DataService.CurrentPageIndex);
+
+            if (fragment == null)
+                return;
+
+            await fragment.SaveChanges();
+        }
+
+        
+
+
+
+        private WatchedListingsPageFragment GetCurrentFragment(int pageIndex)
+        {
+            // With no child views the adapter has created no pages, so there is no fragment to
+            // find.
+            if (_pager.ChildCount == 0) return null;
+
+            var adapter = _pager.Adapter as ListingPagerAdapter;
+            if (adapter == null) return null;
+
+            return adapter.FindCachedFragment(pageIndex) as WatchedListingsPageFragment;
+        }
+
+
+        private bool PageFound(long id)
+        {
+            return id == GlobalCache.WatchList.CurrentPageId;
+        }
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+        }
+
+        public override void OnViewStateRestored(Bundle savedInstanceState)
+        {
+            base.OnViewStateRestored(savedInstanceState);
+        }
+    }
+}

@@ -1,0 +1,79 @@
+using System;
+using Android.App;
+using Firebase.Messaging;
+using Org.Json;
+
+namespace mp.Services
+{
+    [Service(Name = "com.wellania.app.mp.Services.MPFirebaseMessagingService")]
+    [IntentFilter(new[] { "com.google.firebase.MESSAGING_EVENT" })]
+    public partial class MPFirebaseMessagingService : FirebaseMessagingService
+    {
+        #region FirebaseMessagingService
+        // async void: an exception thrown by RegisterAsync cannot be caught by the caller.
+        public async override void OnNewToken(string newToken)
+        {
+            base.OnNewToken(newToken);
+
+            DebugLog.Status("##WellaNia## Received New Token");
+
+            TokenLogger.Save(newToken);
+
+            // The token is saved locally before registration is awaited, so it is kept even if
+            // registration fails.
+            await TokenRegistrar.RegisterAsync(newToken);
+        }
+
+        public override void OnMessageReceived(RemoteMessage remoteMessage)
+        {
+            // The notification and data payloads are checked separately, so one message can
+            // trigger both.
+            if (remoteMessage == null)
+                return;
+
+            // Check if message contains a Notification Payload.
+            if (remoteMessage.GetNotification() != null)
+            {
+                sendNotification(remoteMessage.GetNotification().Body);
+            }
+
+            // Check if message contains a data payload.
+            if (remoteMessage.Data.Count > 0)
+            {
+                // A bad data payload is dropped silently so it cannot crash message handling.
+                try {
+                    JSONObject json = new JSONObject(remoteMessage.Data);
+                    handleNotificationJsonObj(json);
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+        #endregion FirebaseMessagingService
+
+        void sendNotification(string messageBody)
+        {
+        }
+
+        void handleNotificationJsonObj(JSONObject json)
+        {
+            // Only the types "1" and "2" are handled; any other type is ignored.
+            if (json.Has("messageType"))
+            {
+                string notificationType = json.GetString("messageType");
+                switch (notificationType)
+                {
+                    case "1":
+                        // Seller Comment
+                        handleSellerCommentJsonObj(json);
+                        break;
+                    case "2":
+                        // Buyer Comment
+                        handleBuyerCommentJsonObj(json);
+                        break;
+                }
+            }
+        }
+    }
+}
