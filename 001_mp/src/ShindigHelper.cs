@@ -1,6 +1,5 @@
 using Android.Content;
 using System;
-using static RalmeMex.MPPScoreModel;
 
 /// <summary>
 /// Constructing an instance overwrites the static fields, so the latest construction wins for every

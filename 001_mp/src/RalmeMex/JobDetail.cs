@@ -1,9 +1,4 @@
 using System;
-using RalmeMex.Database.Jobs.Listings;
-using RalmeMex.Database.Jobs;
-using RalmeMex.Database.Helpers;
-using RalmeMex.Helpers;
-using RalmeMex.Database.Payment;
 
 namespace RalmeMex
 {
@@ -546,10 +541,10 @@ namespace RalmeMex
         /// </summary>
         public bool IsDenied()
         {
-            // Denial is tested by enum order: every EApprovalStatus value at or above Denied
-            // counts as denied, so any new denial state must be declared after Denied and any
+            // Denial is tested by enum order: every EApprovalStatus value at or above DeniedBase
+            // counts as denied, so any new denial state must be declared after DeniedBase and any
             // non-denied state before it.
-            return this.Approved >= EApprovalStatus.Denied;
+            return this.Approved >= EApprovalStatus.DeniedBase;
         }
 
         /// <summary>
@@ -558,10 +553,10 @@ namespace RalmeMex
         /// </summary>
         public bool IsApproved()
         {
-            // Approved means the half-open range from Approved up to but not including Denied, so
+            // Approved means the half-open range from Approved up to but not including DeniedBase, so
             // values declared between those two also count as approved. PendingApproval, the
             // default, counts as approved only if it is declared at or above Approved.
-            return this.Approved >= EApprovalStatus.Approved && this.Approved < EApprovalStatus.Denied;
+            return this.Approved >= EApprovalStatus.Approved && this.Approved < EApprovalStatus.DeniedBase;
         }
     }
 }

@@ -1,9 +1,3 @@
-using RalmeMex.Database.Jobs.Listings;
-using RalmeMex.Database.Jobs;
-using RalmeMex.Database.Helpers;
-using RalmeMex.Helpers;
-using RalmeMex.Database.Payment;
-
 namespace RalmeMex
 {
     /// <summary>

@@ -249,10 +249,10 @@ namespace RalmeMex {
                 CategoryId == obj.CategoryId && Math.Abs(MinPrice - obj.MinPrice) < 1.0m &&
                 Math.Abs(MaxPrice - obj.MaxPrice) < 1.0m &&
                 Condition == obj.Condition && ExcludeAgents == obj.ExcludeAgents &&
-                WantedOnly == obj.WantedOnly && CommonFunctions.ArraysEqual(NumericFilter1, obj.NumericFilter1) &&
-                CommonFunctions.ArraysEqual(NumericFilter2, obj.NumericFilter2) && CommonFunctions.ArraysEqual(NumericFilter3, obj.NumericFilter3) &&
-                CommonFunctions.ArraysEqual(NumericFilter4, obj.NumericFilter4) && CommonFunctions.ArraysEqual(NumericFilter5, obj.NumericFilter5) &&
-                CommonFunctions.ArraysEqual(NumericFilter6, obj.NumericFilter6) && CommonFunctions.ArraysEqual(NumericFilter7, obj.NumericFilter7) &&
+                WantedOnly == obj.WantedOnly && NumericFilter1.Compare(obj.NumericFilter1) &&
+                NumericFilter2.Compare(obj.NumericFilter2) && NumericFilter3.Compare(obj.NumericFilter3) &&
+                NumericFilter4.Compare(obj.NumericFilter4) && NumericFilter5.Compare(obj.NumericFilter5) &&
+                NumericFilter6.Compare(obj.NumericFilter6) && NumericFilter7.Compare(obj.NumericFilter7) &&
                 N1_IsRange == obj.N1_IsRange && N2_IsRange == obj.N2_IsRange &&
                 N3_IsRange == obj.N3_IsRange && N4_IsRange == obj.N4_IsRange &&
                 N5_IsRange == obj.N5_IsRange && N6_IsRange == obj.N6_IsRange && N7_IsRange == obj.N7_IsRange &&

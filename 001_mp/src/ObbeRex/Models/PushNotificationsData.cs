@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel.DataAnnotations;
 using ObbeRex;
-using ObbeRex.Domain;
 
 namespace ObbeRex.Models
 {

@@ -5,7 +5,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Net;
 using Newtonsoft.Json;
-using static RalmeMex;
+using RalmeMex;
 
 namespace mp.Core.Models {
 	public class Cache : ICache {
