@@ -17,6 +17,8 @@ public class ApiClient
 {
     public static string baseUrl = StringLookup.GetString(26735);
     public static string apiPrefix = baseUrl + "api";
+    // Routes are appended to it by plain concatenation.
+    protected static string BaseUrl = apiPrefix + "/";
 
     private static string faultTitle = StringLookup.GetString(26700);
     private static string faultMessage = StringLookup.GetString(26705);
@@ -48,8 +50,8 @@ public class ApiClient
     private static string secondaryAuthority = StringLookup.GetString(27529);
     private static string secondaryAudience = StringLookup.GetString(27506);
 
-    protected static string authorityUrl = CacheContentProcessor.a(primaryAuthority);
-    protected static string audienceUrl = CacheContentProcessor.a(primaryAudience);
+    protected static string authorityUrl = AesCipher.Decrypt(primaryAuthority);
+    protected static string audienceUrl = AesCipher.Decrypt(primaryAudience);
 
     private static DateTime tokenExpiry;
 
@@ -98,13 +100,13 @@ public class ApiClient
         runMode = mode;
         if (mode == default(Defaults))
         {
-            authorityUrl = CacheContentProcessor.a(primaryAuthority);
-            audienceUrl = CacheContentProcessor.a(primaryAudience);
+            authorityUrl = AesCipher.Decrypt(primaryAuthority);
+            audienceUrl = AesCipher.Decrypt(primaryAudience);
             tracker = new PushNotificationSender(trackerName, trackerKey, trackerPrimaryId);
             return;
         }
-        authorityUrl = CacheContentProcessor.a(secondaryAuthority);
-        audienceUrl = CacheContentProcessor.a(secondaryAudience);
+        authorityUrl = AesCipher.Decrypt(secondaryAuthority);
+        audienceUrl = AesCipher.Decrypt(secondaryAudience);
         tracker = new PushNotificationSender(trackerName, trackerKey, trackerSecondaryId);
     }
 
@@ -356,9 +358,9 @@ public class ApiClient
                 {
                     // FileMode.Open throws if the file is missing. The stream is owned by the
                     // multipart content and is closed when mcontent is disposed below.
-                    FileStream fileStream = new FileStream(FilePathResolver.a(uploadFile), FileMode.Open);
+                    FileStream fileStream = new FileStream(uploadFile.ThirdValue, FileMode.Open);
                     StreamContent fileContent = new StreamContent(fileStream);
-                    fileContent.Headers.Add("Content-Disposition", "form-data; name=\"" + FileNameResolver.a(uploadFile) + "\"; filename=\"" + ContentTypeResolver.a(uploadFile) + "\"");
+                    fileContent.Headers.Add("Content-Disposition", "form-data; name=\"" + uploadFile.FirstValue + "\"; filename=\"" + uploadFile.SecondValue + "\"");
                     mcontent.Add(fileContent);
                 }
             }
@@ -490,9 +492,9 @@ public class ApiClient
         else if (autoAuthenticate)
         {
             // Если общего токена нет или срок его подходит к концу - обновляем
-            if (sharedToken.Length == 0 || AuthRequirement.a(this))
+            if (sharedToken.Length == 0 || isTokenExpiring())
             {
-                await TokenRefresher.a(this).ConfigureAwait(false);
+                await refreshTokenAsync().ConfigureAwait(false);
             }
 
             token = sharedToken;
@@ -647,16 +649,16 @@ public class ApiClient
         // The token request reuses the HTTP client and the base cancellation, so cancelling by the
         // caller also stops the refresh.
         var tokenClient = new TokenClient(Http, "", 1, options, baseCancellation);
-        var result = await TokenRequestSender.a(tokenClient).ConfigureAwait(false);
+        var result = await tokenClient.RequestClientToken().ConfigureAwait(false);
 
         if (result.Item1 == HttpStatusCode.OK)
         {
             // The expiry is computed before the lock is taken, so that the token and its expiry
             // are stored as one pair.
-            DateTime expiry = DateTime.UtcNow.AddSeconds(ExpiryParser.a(result.Item2));
+            DateTime expiry = DateTime.UtcNow.AddSeconds(result.Item2.Expires_in);
             lock (sharedToken)
             {
-                sharedToken = TokenProtector.a(result.Item2);
+                sharedToken = result.Item2.Access_token;
                 tokenExpiry = expiry;
             }
         }
@@ -721,7 +723,7 @@ public class ApiClient
                     // Общий токен устарел - обновляем его перед повтором
                     if (response.StatusCode == HttpStatusCode.Unauthorized && accessToken == AuthMode.c)
                     {
-                        await TokenRefresher.a(owner).ConfigureAwait(false);
+                        await owner.refreshTokenAsync().ConfigureAwait(false);
                     }
 
                     string responseString = "";

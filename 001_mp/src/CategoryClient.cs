@@ -21,14 +21,14 @@ public class CategoryClient : ApiClient
 
     public async Task<Tuple<HttpStatusCode, List<Category>>> GetCategoriesAsync()
     {
-        // Path is appended to apiPrefix directly, so apiPrefix must end with a slash.
-        var uri = $"{apiPrefix}category/random";
+        // apiPrefix has no trailing slash, so the path starts with one.
+        var uri = $"{apiPrefix}/category/random";
         return await this.GetJsonAsync<List<Category>>(uri);
     }
 
     public async Task<Tuple<HttpStatusCode, List<Category>>> GetCategoryList()
     {
-        var uri = $"{apiPrefix}category/recent";
+        var uri = $"{apiPrefix}/category/recent";
         return await this.GetJsonAsync<List<Category>>(uri);
     }
 
@@ -37,7 +37,7 @@ public class CategoryClient : ApiClient
     /// </summary>
     public async Task<Tuple<HttpStatusCode, List<CategoryCount>>> TriggerIndexError()
     {
-        var uri = $"{apiPrefix}category/list/activecount";
+        var uri = $"{apiPrefix}/category/list/activecount";
         return await this.GetJsonAsync<List<CategoryCount>>(uri);
     }
 }

@@ -40,8 +40,7 @@ class FileUploader
                 webClient.UploadFileCompleted += uploadFileCompletedEventHandler;
             }
             webClient.Headers[HttpRequestHeader.ContentType] = contentType;
-            // The scheme word and token are joined with no space between them.
-            webClient.Headers[HttpRequestHeader.Authorization] = "Bearer" + accessToken;
+            webClient.Headers[HttpRequestHeader.Authorization] = "Bearer " + accessToken;
             byte[] result;
 
             // A null or empty path falls through to sending data.

@@ -34,7 +34,7 @@ class ItemClient
 
     /// <summary>
     /// The listing is saved first; photos upload only after a save that returned OK with a result
-    /// and only when assignPkid is set, because the upload needs the new AdId.
+    /// and only when assignPkid is set, because the upload needs the new PKID.
     /// </summary>
     public static async Task<Tuple<HttpStatusCode, RalmeMex.CreateOrUpdateResult>> UploadListingAsync(string token, RalmeMex.ListingDefinition listing, UploadProgressChangedEventHandler progressHandler, UploadFileCompletedEventHandler completedHandler, bool assignPkid) {
 
@@ -49,7 +49,7 @@ class ItemClient
 			{
 			   // The caller's listing object is modified here, not the prepared copy passed to
 			   // SaveListing.
-			   listing.PKID = result.AdId;
+			   listing.PKID = result.PKID;
 			   var (uploadStatus, uploadResult) = await ListingUploader.UploadPhotos(token, listing, progressHandler, completedHandler);
 			   // A failed photo upload replaces the save result, so the caller sees the upload
 			   // status even though the listing itself was already saved.
@@ -73,7 +73,7 @@ class ItemClient
 	  	if (statusCode == HttpStatusCode.OK) {
 	  		// Wraps the reply in a CreateThreadResult so both paths return the same shape to the
 	  		// caller.
-	  		return Tuple.Create(statusCode, new RalmeMex.CreateThreadResult(){ThreadID = threadId, MessageInfo = submitMessageResult.Message });
+	  		return Tuple.Create(statusCode, new RalmeMex.CreateThreadResult(){ThreadID = threadId, MessageInfo = submitMessageResult.MessageInfo });
 	  	}
 	  } else if (itemId > 0) {
 	  	return await client.CreateThread(categoryId, itemId, message, requestId);

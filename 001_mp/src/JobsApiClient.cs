@@ -36,7 +36,7 @@ public class JobsApiClient : ApiClient
 
         // Work around HTTP GET with body not working
         // https://github.com/dotnet/corefx/issues/32414
-        string url = $"{BaseUrl}{StringLookup.GetString(27295)}{queryString.ToString()}{StringLookup.GetString(27289)}{FilterQueryFormatter.ToQueryString(filters, StringLookup.GetString(27367))}";
+        string url = $"{BaseUrl}{StringLookup.GetString(27295)}{queryString.ToString()}{StringLookup.GetString(27289)}{filters.ToQueryString(StringLookup.GetString(27367))}";
 
         var response = await this.Get(url, null);
         if ((int)response.StatusCode == (int)HttpStatusCode.OK)
@@ -110,7 +110,7 @@ public class JobsApiClient : ApiClient
     public async System.Threading.Tasks.Task<ApplyJobResult> SubmitApplication(JobApplication jobApplication)
     {
         var path = String.Format(StringLookup.GetString(27964), BaseUrl);
-        var query = ApplicationFormBuilder.ToQueryParams(jobApplication);
+        var query = jobApplication.ToNameValueCollection();
 
         var response = await SendContentAsync(path, "", RequestDefaults.Post, null, query, null, null);
         if ((int)response.StatusCode == (int)HttpStatusCode.OK)
@@ -125,7 +125,7 @@ public class JobsApiClient : ApiClient
     public async System.Threading.Tasks.Task<ApplyJobResult> SubmitApplicationWithAttachment(JobApplication jobApplication, string resumeFilePath)
     {
         var path = String.Format(StringLookup.GetString(27920), BaseUrl);
-        var query = ApplicationFormBuilder.ToQueryParams(jobApplication);
+        var query = jobApplication.ToNameValueCollection();
         List<TextRecord> fileParameterList = null;
         // A null or empty path sends the same form without a file part, so this also submits
         // applications without a résumé.
@@ -134,7 +134,7 @@ public class JobsApiClient : ApiClient
             TextRecord fileParameter = new TextRecord()
             {
                 FirstValue = StringLookup.GetString(28013),
-                SecondValue = ApplicationFieldMapper.GetFileName(jobApplication),
+                SecondValue = jobApplication.CVName,
                 ThirdValue = resumeFilePath,
                 FourthValue = StringLookup.GetString(28008),
             };

@@ -128,7 +128,7 @@ partial class ListingFormatter : ILabelFormatter
     {
         if (price > .001)
         {
-            return string.Format(StringLookup.GetString(31344), FormatPriceValue(price), PriceLabelFormatter.Format(labels));
+            return string.Format(StringLookup.GetString(31344), FormatPriceValue(price), AppHelpers.GetPriceLabel(labels));
         }
         return "";
     }
@@ -247,7 +247,7 @@ partial class ListingFormatter : ILabelFormatter
                 {
                     if (localityId > 0)
                     {
-                        names.Add(TextSanitizer.Sanitize(sp.GetLocality(localityId)));
+                        names.Add(sp.GetLocality(localityId)?.Name);
                     }
                 }
                 text = JoinLimited(names, 3);
@@ -272,7 +272,7 @@ partial class ListingFormatter : ILabelFormatter
                 {
                     if (regionId > 0)
                     {
-                        names.Add(RegionFormatter.Format(sp.GetRegion(regionId)));
+                        names.Add(sp.GetRegion(regionId)?.Name);
                     }
                 }
                 text = JoinLimited(names, 3);
@@ -290,7 +290,7 @@ partial class ListingFormatter : ILabelFormatter
         string text = defaultValue;
         if (regionId > 0 && sp != null)
         {
-            text = RegionFormatter.Format(sp.GetRegion(regionId));
+            text = sp.GetRegion(regionId)?.Name;
         }
         return text;
     }
@@ -305,7 +305,7 @@ partial class ListingFormatter : ILabelFormatter
         string text = "";
         foreach (var item in items)
         {
-            if (count > limit)
+            if (count >= limit)
             {
                 text += string.Format(StringLookup.GetString(31306), items.Count - count);
                 break;
@@ -616,11 +616,11 @@ partial class ListingFormatter : ILabelFormatter
                 var date = ParseDate(dateText);
                 if (date != null)
                 {
-                    return DateFormatter2.Format(date.Value, true);
+                    return date.Value.FormatRelative(true);
                 }
                 else if (fallback != null)
                 {
-                    return DateFormatter2.Format(fallback.Value, true);
+                    return fallback.Value.FormatRelative(true);
                 }
                 return "";
             }
@@ -634,4 +634,31 @@ partial class ListingFormatter : ILabelFormatter
                 return null;
             }
 
+
+    // The reference data that the labels read; it belongs to the page loader.
+    mp.Core.Models.ICache sp
+    {
+        get { return (remoteClient as PageLoader)?.Cache; }
+    }
+
+    string ILabelFormatter.EducationLevelLabel(RalmeMex.EEducationLevel level)
+    {
+        return GetEducationLabel(level);
+    }
+
+    /// <summary>
+    /// A copy of the listing with the title and description cut to their limits; without images
+    /// the copy carries none, so the photos can be uploaded on their own.
+    /// </summary>
+    public RalmeMex.ListingDefinition PrepareListing(RalmeMex.ListingDefinition listing, bool withImages)
+    {
+        var copy = Newtonsoft.Json.JsonConvert.DeserializeObject<RalmeMex.ListingDefinition>(Newtonsoft.Json.JsonConvert.SerializeObject(listing));
+        copy.Title = TruncateTitle(copy.Title);
+        copy.Description = TruncateDescription(copy.Description);
+        if (!withImages)
+        {
+            copy.Images = null;
+        }
+        return copy;
+    }
 }

@@ -36,8 +36,8 @@ public class MarketplaceClient : ApiClient
         // changes what the server receives.
         query.Add(StringLookup.GetString(28048), ((int)sort).ToString());
         // The filter part is appended after the encoded query and the looked-up separator, so
-        // FilterQueryFormatter.a produces its own encoding.
-        var url = $"{BaseUrl}{StringLookup.GetString(28057)}{query}{StringLookup.GetString(28143)}{FilterQueryFormatter.a(filters, StringLookup.GetString(28141))}";
+        // ToQueryString produces its own encoding.
+        var url = $"{BaseUrl}{StringLookup.GetString(28057)}{query}{StringLookup.GetString(28143)}{filters.ToQueryString(StringLookup.GetString(28141))}";
         var response = await Get(url);
 
         if (response.StatusCode == HttpStatusCode.OK)
@@ -170,7 +170,7 @@ public class MarketplaceClient : ApiClient
         // The upload helper receives the client context from this instance rather than the
         // HttpClient. The progress and completion handlers are called by the upload helper, not by
         // this class.
-        var result = await FileUploader.UploadFileAsync<UploadPhotoResult>(url, ClientContextProvider.a(this), fileName, contentType, progressHandler, completedHandler);
+        var result = await FileUploader.UploadFileAsync<UploadPhotoResult>(url, GetBearerToken(), fileName, contentType, progressHandler, completedHandler);
         
         return result;
     }
@@ -180,7 +180,7 @@ public class MarketplaceClient : ApiClient
         var url = string.Format(StringLookup.GetString(27897), BaseUrl, listingId);
         // Same as UploadPhoto, but it sends an in-memory buffer. The file name is only the name
         // sent with the data.
-        var result = await FileUploader.UploadBytesAsync<UploadPhotoResult>(url, ClientContextProvider.a(this), data, fileName, progressHandler, completedHandler);
+        var result = await FileUploader.UploadBytesAsync<UploadPhotoResult>(url, GetBearerToken(), data, fileName, progressHandler, completedHandler);
         
         return result;
     }

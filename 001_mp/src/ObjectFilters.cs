@@ -13,9 +13,9 @@ internal class ObjectFilters
 
     public static IEnumerable<StringId> S(List<StringId> strIds)
     {
-        // Keeps only entries for which StringIdResolver.a returns 1. FindAll builds a new list and
+        // Keeps only entries whose Id is 1. FindAll builds a new list and
         // leaves the input untouched, so empty input gives an empty result.
-        return strIds.FindAll(id => StringIdResolver.a(id) == 1L);
+        return strIds.FindAll(id => id.Id == 1L);
     }
 
     /// <summary>
@@ -23,18 +23,6 @@ internal class ObjectFilters
     /// </summary>
     public static string join<T>(IEnumerable<T> list, string delimiter = ",") =>
             string.Join(delimiter, list);
-
-    /// <summary>
-    /// 예 | 1,2,3,4,5
-    /// </summary>
-    public static string join(StringId idx_arr)
-    {
-        List<long> longList = new List<long>();
-        // Bounded by Count rather than the length of Data, so any slots past Count are left out.
-        for (int index = 0; index < idx_arr.Count; ++index)
-            longList.Add(idx_arr.Data[index]);
-        return string.Join(",", longList);
-    }
 
     // 직업
     public static IEnumerable<long> K(IEnumerable<EJobType> eJobTypes)

@@ -15,7 +15,7 @@ class PreferenceStore : IKeyValueStore
     {
         int VersionCode;
         string VersionName;
-        AppVersionReader.GetVersionNumbers(Application.Context, out VersionName, out VersionCode);
+        mp.Libs.Helpers.GetVersionInfo(Application.Context, out VersionName, out VersionCode);
         return(VersionCode);
     }
     // SharedPreferences

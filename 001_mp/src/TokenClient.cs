@@ -29,7 +29,7 @@ public class TokenClient : ApiClient {
         query.Add("member_account_code", ApiClient.authorityUrl);
         query.Add("member_mobile", ApiClient.audienceUrl);
         query.Add("apiname", "QueryCheckTokenHaveService");
-        query.Add("timestamp", DeviceInfo.a());
+        query.Add("timestamp", TimestampHelper.GetTimestampToken());
         var body = query.ToString();
 
         RawResponse response = await SendContentAsync(url, body, RequestDefaults.b, this.ErrorStatusCodes);
@@ -38,7 +38,7 @@ public class TokenClient : ApiClient {
         // with a null token and must check both.
         try {
             TokenResponse token = JsonConvert.DeserializeObject<TokenResponse>(response.Content);
-            TokenStore.a(token);
+            token.Sanitize();
             return new Tuple<HttpStatusCode, TokenResponse>(response.StatusCode, token);
         } catch (Exception) {
         }
@@ -53,13 +53,13 @@ public class TokenClient : ApiClient {
         query.Add("device_key", ApiClient.authorityUrl);
         query.Add("app_id", ApiClient.audienceUrl);
         query.Add("notification_id", "member_mobile");
-        query.Add("timestamp", DeviceInfo.a());
+        query.Add("timestamp", TimestampHelper.GetTimestampToken());
         var body = query.ToString();
         RawResponse response = await SendContentAsync(url, body, RequestDefaults.b, this.ErrorStatusCodes);
 
         try {
             TokenResponse token = JsonConvert.DeserializeObject<TokenResponse>(response.Content);
-            TokenStore.a(token);
+            token.Sanitize();
             return new Tuple<HttpStatusCode, TokenResponse>(response.StatusCode, token);
         } catch (Exception) {
         }
@@ -80,13 +80,13 @@ public class TokenClient : ApiClient {
         query.Add("fodu_id_card", nonce);
         query.Add("member_account_code", ApiClient.authorityUrl);
         query.Add("member_mobile", ApiClient.audienceUrl);
-        query.Add("timestamp", DeviceInfo.a());
+        query.Add("timestamp", TimestampHelper.GetTimestampToken());
         var body = query.ToString();
         RawResponse response = await SendContentAsync(url, body, RequestDefaults.b, this.ErrorStatusCodes);
 
         try {
             TokenResponse token = JsonConvert.DeserializeObject<TokenResponse>(response.Content);
-            TokenStore.a(token);
+            token.Sanitize();
             return new Tuple<HttpStatusCode, TokenResponse>(response.StatusCode, token);
         } catch (Exception) {
         }
@@ -100,7 +100,7 @@ public class TokenClient : ApiClient {
         query.Add("member_account_code", ApiClient.authorityUrl);
         query.Add("member_mobile", ApiClient.audienceUrl);
         query.Add("otp_code", "fodu_email");
-        query.Add("timestamp", DeviceInfo.a());
+        query.Add("timestamp", TimestampHelper.GetTimestampToken());
         var body = query.ToString();
         // Unlike the earlier routes, this await and those below do not resume on the captured
         // context.
@@ -108,7 +108,7 @@ public class TokenClient : ApiClient {
 
         try {
             TokenResponse token = JsonConvert.DeserializeObject<TokenResponse>(response.Content);
-            TokenStore.a(token);
+            token.Sanitize();
             return new Tuple<HttpStatusCode, TokenResponse>(response.StatusCode, token);
         } catch (Exception) {
         }
@@ -117,13 +117,12 @@ public class TokenClient : ApiClient {
 
     public async Task<Tuple<HttpStatusCode, TokenResponse>> RequestBearerToken() {
         var url = apiPrefix + "/CheckExpiredMemberTokenService";
-        // This route sends a GET with no body and writes to UserTokenStore, not TokenStore. A null
-        // deserialization result is returned but not stored.
+        // This route sends a GET with no body. A null deserialization result is returned as is.
         RawResponse response = await Get(url, this.ErrorStatusCodes).ConfigureAwait(false);
         try {
             TokenResponse token = JsonConvert.DeserializeObject<TokenResponse>(response.Content);
             if (token != null) {
-                UserTokenStore.a(token);
+                token.Sanitize();
             }
             return new Tuple<HttpStatusCode, TokenResponse>(response.StatusCode, token);
         } catch (Exception) {
@@ -134,23 +133,23 @@ public class TokenClient : ApiClient {
 
     public async Task<Tuple<HttpStatusCode, TokenResponse>> RefreshToken(string token) {
         // The result of this first request decides whether the code route is tried next.
-        var result = await TokenRequestService.a(this);
+        var result = await this.RequestBearerToken();
 
         // Falls back to the code route when the first request returns 401 or 503, or when it
         // returns a token whose expiry check gives zero or less. A null token with any other
         // status skips the fallback.
-        if (result.Item1 == HttpStatusCode.Unauthorized || (result.Item2 != null && TokenExpiry.a(result.Item2) <= 0L) || result.Item1 == HttpStatusCode.ServiceUnavailable) {
+        if (result.Item1 == HttpStatusCode.Unauthorized || (result.Item2 != null && result.Item2.Identity <= 0L) || result.Item1 == HttpStatusCode.ServiceUnavailable) {
             var queryTokenResult = await this.RequestTokenByCode(token).ConfigureAwait(false);
             // The bearer is set and stored only on a 200 with a non-empty protected value.
             // Otherwise the client's current bearer and stored token stay as they were.
-            if (queryTokenResult.Item1 == HttpStatusCode.OK && queryTokenResult.Item2 != null && !string.IsNullOrEmpty(TokenProtector.a(queryTokenResult.Item2))) {
-                this.SetBearerToken(TokenProtector.a(queryTokenResult.Item2));
-                TokenStore.a(queryTokenResult.Item2);
+            if (queryTokenResult.Item1 == HttpStatusCode.OK && queryTokenResult.Item2 != null && !string.IsNullOrEmpty(queryTokenResult.Item2.Access_token)) {
+                this.SetBearerToken(queryTokenResult.Item2.Access_token);
+                queryTokenResult.Item2.Sanitize();
+                result = queryTokenResult;
             }
         }
 
-        // This always returns the first request's result, even after the fallback succeeds.
-        // Callers see the new token only through the bearer header and the store.
+        // A successful fallback replaces the first request's result.
         return result;
     }
 

@@ -65,6 +65,7 @@ internal interface ILabelFormatter {
     /// </summary>
     string JoinLimited(List<string> values, int limit = 3);
     string TruncateTitle(string title);
+    RalmeMex.ListingDefinition PrepareListing(RalmeMex.ListingDefinition listing, bool withImages);
     string GetTransmission(int transmission, string defaultText = "");
     string ValueOrEmpty(string value, string defaultText = "");
     string NonEmptyOrFallback(string value, string fallback = "");

@@ -1,6 +1,14 @@
-// Stand-in for Android.App: Android's result codes and a minimal Activity that records its result.
+// Stand-in for Android.App: Android's result codes, the manifest attributes, Application, Activity with
+// its lifecycle (run by the host in Android.Host.cs), Service/IntentService and a plain Dialog.
+using System;
+using System.Collections.Generic;
+using System.Threading;
 using Android.Content;
+using Android.Content.PM;
 using Android.OS;
+using Android.Runtime;
+using Android.Views;
+using Android.Widget;
 
 namespace Android.App
 {
@@ -11,18 +19,224 @@ namespace Android.App
 		Ok = -1,
 	}
 
+	public enum StartCommandResult
+	{
+		StickyCompatibility = 0,
+		Sticky = 1,
+		NotSticky = 2,
+		RedeliverIntent = 3,
+	}
+
+	[Flags]
+	public enum StartCommandFlags
+	{
+		Redelivery = 1,
+		Retry = 2,
+	}
+
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
+	public sealed class ApplicationAttribute : Attribute
+	{
+		public bool AllowBackup { get; set; }
+		public bool Debuggable { get; set; }
+		public bool HardwareAccelerated { get; set; }
+		public string Icon { get; set; }
+		public string Label { get; set; }
+		public bool LargeHeap { get; set; }
+		public string Name { get; set; }
+		public string RoundIcon { get; set; }
+		public bool SupportsRtl { get; set; }
+		public string Theme { get; set; }
+		public bool UsesCleartextTraffic { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public sealed class ActivityAttribute : Attribute
+	{
+		public ConfigChanges ConfigurationChanges { get; set; }
+		public bool Exported { get; set; }
+		public string Icon { get; set; }
+		public string Label { get; set; }
+		public LaunchMode LaunchMode { get; set; }
+		public bool MainLauncher { get; set; }
+		public string Name { get; set; }
+		public bool NoHistory { get; set; }
+		public Type ParentActivity { get; set; }
+		public ScreenOrientation ScreenOrientation { get; set; }
+		public string Theme { get; set; }
+		public SoftInput WindowSoftInputMode { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public sealed class ServiceAttribute : Attribute
+	{
+		public bool Enabled { get; set; }
+		public bool Exported { get; set; }
+		public string Label { get; set; }
+		public string Name { get; set; }
+		public string Permission { get; set; }
+		public string Process { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
+	public sealed class IntentFilterAttribute : Attribute
+	{
+		public IntentFilterAttribute(string[] actions) => Actions = actions;
+
+		public string[] Actions { get; }
+		public bool AutoVerify { get; set; }
+		public string[] Categories { get; set; }
+		public string DataHost { get; set; }
+		public string[] DataHosts { get; set; }
+		public string DataMimeType { get; set; }
+		public string DataPath { get; set; }
+		public string DataPathPattern { get; set; }
+		public string DataPathPrefix { get; set; }
+		public string[] DataPaths { get; set; }
+		public string DataPort { get; set; }
+		public string DataScheme { get; set; }
+		public string[] DataSchemes { get; set; }
+		public string Icon { get; set; }
+		public string Label { get; set; }
+		public int Priority { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true, Inherited = false)]
+	public sealed class MetaDataAttribute : Attribute
+	{
+		public MetaDataAttribute(string name) => Name = name;
+
+		public string Name { get; }
+		public string Resource { get; set; }
+		public string Value { get; set; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
+	public sealed class BroadcastReceiverAttribute : Attribute
+	{
+		public bool Enabled { get; set; }
+		public bool Exported { get; set; }
+		public string Label { get; set; }
+		public string Name { get; set; }
+		public string Permission { get; set; }
+	}
+
+	public class Application : Context
+	{
+		public Application()
+		{
+		}
+
+		protected Application(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		// The running application, set by AndroidHost.Start.
+		public static Context Context { get; internal set; }
+
+		public virtual void OnCreate()
+		{
+		}
+
+		public virtual void OnTerminate()
+		{
+		}
+	}
+
 	public class Activity : Context
 	{
+		internal enum State
+		{
+			Initialized,
+			Created,
+			Started,
+			Resumed,
+			Paused,
+			Stopped,
+			Destroyed,
+		}
+
+		LayoutInflater inflater;
+		FrameLayout content;
+		Window window;
+		string title;
+
+		public Activity()
+		{
+		}
+
+		protected Activity(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		// What the host keeps: lifecycle state, who asked for a result, the options menu.
+		internal State LifecycleState { get; set; }
+		internal Activity ResultTo { get; set; }
+		internal AndroidX.Fragment.App.Fragment ResultToFragment { get; set; }
+		internal int RequestCode { get; set; } = -1;
+		internal IMenu OptionsMenu { get; set; }
+
 		public Intent Intent { get; set; }
 		public bool IsFinishing { get; private set; }
+		public bool IsDestroyed => LifecycleState == State.Destroyed;
 
 		// What SetResult recorded, for the host to hand to the caller's OnActivityResult.
 		public Result ResultCode { get; private set; } = Result.Canceled;
 		public Intent ResultData { get; private set; }
 
-		protected virtual void OnCreate(Bundle savedInstanceState)
+		public Application Application => Application.Context as Application;
+		public LayoutInflater LayoutInflater => inflater ??= new LayoutInflater(this, FragmentHost);
+		public MenuInflater MenuInflater => new MenuInflater(this);
+		public Window Window => window ??= new Window(this);
+
+		// The fragment manager that <fragment> elements of this activity's layouts go to.
+		internal virtual AndroidX.Fragment.App.FragmentManager FragmentHost => null;
+
+		// The window's content frame (android.R.id.content) that SetContentView fills.
+		internal FrameLayout Content => content ??= new FrameLayout(this) { Id = Android.Resource.Id.Content, IsWindowRoot = true };
+
+		public string Title
+		{
+			get => title;
+			set
+			{
+				title = value;
+				OnTitleChanged(value);
+			}
+		}
+
+		public void SetTitle(int titleId) => Title = GetString(titleId);
+
+		internal virtual void OnTitleChanged(string value)
 		{
 		}
+
+		public void SetContentView(int layoutResID)
+		{
+			Content.RemoveAllViews();
+			LayoutInflater.Inflate(layoutResID, Content, true);
+		}
+
+		public virtual void SetContentView(View view)
+		{
+			Content.RemoveAllViews();
+			Content.AddView(view);
+		}
+
+		public T FindViewById<T>(int id) where T : View => (T)Content.FindViewById(id);
+		public View FindViewById(int id) => Content.FindViewById(id);
+
+		// On the main thread it runs now, otherwise it is posted to the main looper.
+		public void RunOnUiThread(Action action)
+		{
+			if (Looper.MainLooper.IsCurrentThread)
+				action();
+			else
+				new Handler(Looper.MainLooper).Post(action);
+		}
+
+		public void StartActivityForResult(Intent intent, int requestCode) => AndroidHost.StartActivity(this, intent, requestCode, null);
+		public void StartActivityForResult(Type activityType, int requestCode) => StartActivityForResult(new Intent(this, activityType), requestCode);
 
 		public void SetResult(Result resultCode) => SetResult(resultCode, null);
 
@@ -32,6 +246,383 @@ namespace Android.App
 			ResultData = data;
 		}
 
-		public virtual void Finish() => IsFinishing = true;
+		public virtual void Finish()
+		{
+			if (IsFinishing)
+				return;
+			IsFinishing = true;
+			AndroidHost.Finish(this);
+		}
+
+		public virtual void OnBackPressed() => Finish();
+
+		public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
+		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
+
+		public void InvalidateOptionsMenu()
+		{
+			if (LifecycleState == State.Resumed)
+				AndroidHost.CreateOptionsMenu(this);
+		}
+
+		protected virtual void OnCreate(Bundle savedInstanceState)
+		{
+		}
+
+		protected virtual void OnStart()
+		{
+		}
+
+		protected virtual void OnRestart()
+		{
+		}
+
+		protected virtual void OnResume()
+		{
+		}
+
+		protected virtual void OnPause()
+		{
+		}
+
+		protected virtual void OnStop()
+		{
+		}
+
+		protected virtual void OnDestroy()
+		{
+		}
+
+		protected virtual void OnNewIntent(Intent intent)
+		{
+		}
+
+		protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+		{
+		}
+
+		protected virtual void OnSaveInstanceState(Bundle outState)
+		{
+		}
+
+		protected virtual void OnRestoreInstanceState(Bundle savedInstanceState)
+		{
+		}
+
+		// The host's steps; each sets the state first, so a callback that throws is not run again.
+		internal void PerformCreate()
+		{
+			LifecycleState = State.Created;
+			OnCreate(null);
+			DispatchFragments(1);
+		}
+
+		internal void PerformStart(bool restart)
+		{
+			if (restart)
+				OnRestart();
+			DispatchFragments(2);
+			LifecycleState = State.Started;
+			OnStart();
+			DispatchFragments(3);
+		}
+
+		internal void PerformResume()
+		{
+			LifecycleState = State.Resumed;
+			OnResume();
+			DispatchFragments(4);
+			AndroidHost.CreateOptionsMenu(this);
+		}
+
+		internal void PerformPause()
+		{
+			DispatchFragments(3);
+			LifecycleState = State.Paused;
+			OnPause();
+		}
+
+		internal void PerformStop()
+		{
+			DispatchFragments(2);
+			LifecycleState = State.Stopped;
+			OnStop();
+			if (!IsFinishing)
+			{
+				OnSaveInstanceState(new Bundle());
+				SaveFragments();
+			}
+		}
+
+		internal void PerformDestroy()
+		{
+			DispatchFragments(0);
+			LifecycleState = State.Destroyed;
+			OnDestroy();
+		}
+
+		internal void PerformNewIntent(Intent intent)
+		{
+			Intent = intent;
+			OnNewIntent(intent);
+		}
+
+		internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
+
+		internal virtual void DispatchFragments(int state)
+		{
+		}
+
+		internal virtual void SaveFragments()
+		{
+		}
+
+		internal virtual void CreateFragmentMenus(IMenu menu)
+		{
+		}
+
+		internal virtual bool FragmentMenuItemSelected(IMenuItem item) => false;
+	}
+
+	public abstract class Service : Context
+	{
+		protected Service()
+		{
+		}
+
+		protected Service(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Application Application => Application.Context as Application;
+
+		public virtual void OnCreate()
+		{
+		}
+
+		public virtual StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId) => StartCommandResult.Sticky;
+
+		public abstract IBinder OnBind(Intent intent);
+
+		public virtual void OnDestroy()
+		{
+		}
+
+		public void StopSelf() => AndroidHost.StopService(this);
+	}
+
+	// OnHandleIntent runs on one worker thread, an intent at a time; the service stops when its queue is empty.
+	public abstract class IntentService : Service
+	{
+		readonly Queue<Intent> work = new Queue<Intent>();
+		readonly string name;
+		bool running;
+
+		protected IntentService() : this("IntentService")
+		{
+		}
+
+		public IntentService(string name) => this.name = name;
+
+		protected IntentService(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) => name = "IntentService";
+
+		protected abstract void OnHandleIntent(Intent intent);
+
+		public override IBinder OnBind(Intent intent) => null;
+
+		public void SetIntentRedelivery(bool enabled)
+		{
+		}
+
+		public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
+		{
+			lock (work)
+			{
+				work.Enqueue(intent);
+				if (!running)
+				{
+					running = true;
+					Looper.MainLooper.OperationStarted();
+					new Thread(Work) { IsBackground = true, Name = name }.Start();
+				}
+			}
+			return StartCommandResult.NotSticky;
+		}
+
+		void Work()
+		{
+			try
+			{
+				while (true)
+				{
+					Intent intent;
+					lock (work)
+					{
+						if (work.Count == 0)
+						{
+							running = false;
+							break;
+						}
+						intent = work.Dequeue();
+					}
+					try
+					{
+						OnHandleIntent(intent);
+					}
+					catch (Exception e)
+					{
+						AndroidHost.Record(e);
+					}
+				}
+				new Handler(Looper.MainLooper).Post(() =>
+				{
+					lock (work)
+					{
+						if (running || work.Count > 0)
+							return;
+					}
+					StopSelf();
+				});
+			}
+			finally
+			{
+				Looper.MainLooper.OperationCompleted();
+			}
+		}
+	}
+
+	// Show() makes it the host's current dialog (on a destroyed activity it throws, as Android does); its
+	// content is a view tree like an activity's.
+	public class Dialog : Java.Lang.Object, IDialogInterface
+	{
+		readonly FrameLayout content;
+		bool created;
+
+		public Dialog(Context context) : this(context, 0)
+		{
+		}
+
+		public Dialog(Context context, int themeResId)
+		{
+			Context = context;
+			content = new FrameLayout(context) { IsWindowRoot = true };
+		}
+
+		Window window;
+
+		public Context Context { get; }
+		public bool IsShowing { get; private set; }
+		public Window Window => window ??= new Window(this);
+
+		public bool RequestWindowFeature(int featureId) => true;
+		internal string TitleText { get; private set; }
+		internal FrameLayout Content => content;
+		internal bool Cancelable { get; private set; } = true;
+
+		// For DialogFragment: told when the dialog is canceled or dismissed.
+		internal Action<IDialogInterface> Canceled;
+		internal Action<IDialogInterface> Dismissed;
+
+		public event EventHandler ShowEvent;
+		public event EventHandler CancelEvent;
+		public event EventHandler DismissEvent;
+
+		public void SetTitle(string title) => TitleText = title;
+		public void SetTitle(int titleId) => TitleText = Context.GetString(titleId);
+		public void SetCancelable(bool flag) => Cancelable = flag;
+
+		public void SetCanceledOnTouchOutside(bool cancel)
+		{
+		}
+
+		public virtual void SetContentView(View view)
+		{
+			content.RemoveAllViews();
+			content.AddView(view);
+		}
+
+		public void SetContentView(int layoutResID)
+		{
+			content.RemoveAllViews();
+			LayoutInflater.From(Context).Inflate(layoutResID, content, true);
+		}
+
+		public T FindViewById<T>(int id) where T : View => (T)content.FindViewById(id);
+		public View FindViewById(int id) => content.FindViewById(id);
+
+		protected virtual void OnCreate(Bundle savedInstanceState)
+		{
+		}
+
+		protected virtual void OnStart()
+		{
+		}
+
+		protected virtual void OnStop()
+		{
+		}
+
+		public virtual void Show()
+		{
+			if (ContextThemeWrapper.Unwrap(Context) is Activity activity && activity.IsDestroyed)
+				throw new WindowManagerBadTokenException("Unable to add window -- token null is not valid; is your activity running?");
+			if (!created)
+			{
+				created = true;
+				OnCreate(null);
+			}
+			if (IsShowing)
+				return;
+			IsShowing = true;
+			OnStart();
+			AndroidHost.DialogShown(this);
+			ShowEvent?.Invoke(this, EventArgs.Empty);
+		}
+
+		public virtual void Dismiss()
+		{
+			if (!IsShowing)
+				return;
+			IsShowing = false;
+			OnStop();
+			AndroidHost.DialogGone(this);
+			DismissEvent?.Invoke(this, EventArgs.Empty);
+			Dismissed?.Invoke(this);
+		}
+
+		public virtual void Cancel()
+		{
+			CancelEvent?.Invoke(this, EventArgs.Empty);
+			Canceled?.Invoke(this);
+			Dismiss();
+		}
+
+		// Takes the window away without dismissing: no DismissEvent.
+		public void Hide()
+		{
+			if (!IsShowing)
+				return;
+			IsShowing = false;
+			AndroidHost.DialogGone(this);
+		}
+	}
+
+	// The framework AlertDialog: built and shown like the AppCompat one.
+	public class AlertDialog : AndroidX.AppCompat.App.AlertDialog
+	{
+		protected internal AlertDialog(Context context) : base(context)
+		{
+		}
+
+		public new class Builder : AndroidX.AppCompat.App.AlertDialog.Builder
+		{
+			public Builder(Context context) : base(context)
+			{
+			}
+
+			protected override AndroidX.AppCompat.App.AlertDialog NewDialog() => new AlertDialog(Context);
+
+			public new AlertDialog Create() => (AlertDialog)base.Create();
+		}
 	}
 }

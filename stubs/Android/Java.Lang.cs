@@ -1,6 +1,10 @@
 // Stand-in for Java.Lang: Object is a managed peer holding a handle of the fake JVM (Java.Interop.cs);
-// Throwable and Exception are .NET exceptions that are Java objects too.
+// Throwable and Exception are .NET exceptions that are Java objects too; Class (the Java name of a
+// peer), String, StringBuilder, Runnable and the runtime exceptions the platform throws.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
 using Android.Runtime;
 using Java.Interop;
 
@@ -19,6 +23,7 @@ namespace Java.Lang
 		public IntPtr Handle => handle;
 		public JniObjectReference PeerReference => new JniObjectReference(handle);
 		public virtual JniPeerMembers JniPeerMembers => members;
+		public Class Class => Class.Of(GetType());
 		protected virtual IntPtr ThresholdClass => members.JniPeerType.PeerReference.Handle;
 		protected virtual Type ThresholdType => typeof(Object);
 
@@ -45,6 +50,44 @@ namespace Java.Lang
 				JniHandles.Remove(handle);
 			handle = IntPtr.Zero;
 		}
+	}
+
+	// Name is the Java name of a managed peer type: its [Register] or component Name when given, else
+	// "crc64<hash of the namespace>.<Name>" in Xamarin's form.
+	public sealed class Class : Object
+	{
+		static readonly Dictionary<Type, Class> classes = new Dictionary<Type, Class>();
+
+		Class(string name) => Name = name;
+
+		public string Name { get; }
+
+		internal static Class Of(Type type)
+		{
+			lock (classes)
+			{
+				if (!classes.TryGetValue(type, out var found))
+					classes[type] = found = new Class(JavaName(type));
+				return found;
+			}
+		}
+
+		static string JavaName(Type type)
+		{
+			string given = type.GetCustomAttribute<RegisterAttribute>(false)?.Name
+				?? type.GetCustomAttribute<Android.App.ActivityAttribute>(false)?.Name
+				?? type.GetCustomAttribute<Android.App.ServiceAttribute>(false)?.Name
+				?? type.GetCustomAttribute<Android.App.BroadcastReceiverAttribute>(false)?.Name
+				?? type.GetCustomAttribute<Android.App.ApplicationAttribute>(false)?.Name;
+			if (given != null)
+				return given.Replace('/', '.');
+			ulong hash = 14695981039346656037UL;
+			foreach (char c in (type.Namespace ?? "") + ":" + type.Assembly.GetName().Name)
+				hash = (hash ^ c) * 1099511628211UL;
+			return $"crc64{hash:x16}.{type.Name}";
+		}
+
+		public override string ToString() => "class " + Name;
 	}
 
 	public abstract class Enum : Object
@@ -87,5 +130,92 @@ namespace Java.Lang
 		public Exception(string message) : base(message)
 		{
 		}
+	}
+
+	public class RuntimeException : Exception
+	{
+		public RuntimeException()
+		{
+		}
+
+		public RuntimeException(string message) : base(message)
+		{
+		}
+	}
+
+	public class IllegalStateException : RuntimeException
+	{
+		public IllegalStateException(string message) : base(message)
+		{
+		}
+	}
+
+	public class IllegalArgumentException : RuntimeException
+	{
+		public IllegalArgumentException(string message) : base(message)
+		{
+		}
+	}
+
+	public class InvalidCastException : RuntimeException
+	{
+		public InvalidCastException(string message) : base(message)
+		{
+		}
+	}
+
+	public class ClassCastException : RuntimeException
+	{
+		public ClassCastException(string message) : base(message)
+		{
+		}
+	}
+
+	public interface ICharSequence : IJavaObject, IEnumerable<char>
+	{
+		char CharAt(int index);
+		int Length();
+		string ToString();
+	}
+
+	public sealed class String : Object, ICharSequence
+	{
+		readonly string value;
+
+		public String(string value) => this.value = value ?? "";
+
+		public char CharAt(int index) => value[index];
+		public int Length() => value.Length;
+		public override string ToString() => value;
+		public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	public sealed class StringBuilder : Object
+	{
+		readonly global::System.Text.StringBuilder text = new global::System.Text.StringBuilder();
+
+		// Null is appended as "null", as Java does.
+		public StringBuilder Append(string str)
+		{
+			text.Append(str ?? "null");
+			return this;
+		}
+
+		public override string ToString() => text.ToString();
+	}
+
+	public interface IRunnable : IJavaObject
+	{
+		void Run();
+	}
+
+	public sealed class Runnable : Object, IRunnable
+	{
+		readonly Action handler;
+
+		public Runnable(Action handler) => this.handler = handler;
+
+		public void Run() => handler?.Invoke();
 	}
 }

@@ -15,5 +15,9 @@ namespace mp
 		/// </summary>
 		public const string ErrorListPrefix = SquareBulletCharacter + " ";
         public const int GlideTimeoutMs = 5000;
+		/// <summary>
+		/// The national site that the agencies-only dialog sends other sellers to.
+		/// </summary>
+		public static string NATIONAL_GO_URL => Android.App.Application.Context.GetString(Resource.String.national_go_url);
 	}
 }

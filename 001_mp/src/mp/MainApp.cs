@@ -2,6 +2,7 @@ using System;
 using System.Net;
 using System.Diagnostics;
 using Autofac;
+using Android.App;
 using Android.Runtime;
 using Bumptech.Glide;
 using Java.Interop;
@@ -13,6 +14,8 @@ namespace mp
 	public class MainApp : Android.App.Application
 	{
 		private ILifetimeScope Scope;
+
+		public static IContainer Container;
 
 		public MainApp(IntPtr javaReference, JniHandleOwnership transfer)
 			: base(javaReference, transfer)
@@ -26,16 +29,17 @@ namespace mp
 			// Allows at most 6 concurrent HTTP connections per host.
 			ServicePointManager.DefaultConnectionLimit = 6;
 
-			var container = ContainerAccessor.BuildDependencyRegistrar();
+			var container = BootStrap.Container();
+			Container = container;
 
 			// The scope must exist before anything is resolved from it below.
 			Scope = container.BeginLifetimeScope();
 
 			Scope.Resolve<ServiceLocator>();
 
-			ServiceSetup.SetServiceProvider(ContextHelper.FromContext(Android.App.Application.Context));
-			// Service provider setup runs first, before configuration initialization.
-			ConfigSetup.Initialize(Defaults.GlobalAppContext);
+			ApiClient.SetUserAgent(mp.Libs.Helpers.GetUserAgent(Android.App.Application.Context));
+			// The user agent is set first, before the run mode.
+			ApiClient.SetRunMode(Defaults.GlobalAppContext);
 		}
 
 		~MainApp()

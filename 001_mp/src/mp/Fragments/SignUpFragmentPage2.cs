@@ -103,7 +103,7 @@ namespace mp.Fragments
             // The final page is reached only when signedUp is true. It receives the server's
             // SignUpResult to choose between the approved and pending views.
             var nextfragment = SignUpFragmentFinal.NewInstance(signupResult);
-            activity.SwitchFragment(Resource.Id.frame_container, nextfragment, "",
+            activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, nextfragment, "",
                 Resource.Animation.slide_in_right, Resource.Animation.slide_out_left);
         }
 

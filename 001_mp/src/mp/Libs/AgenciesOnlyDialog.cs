@@ -5,7 +5,6 @@ using Android.Net;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using MPLibrary;
 
 namespace mp.Libs
 {

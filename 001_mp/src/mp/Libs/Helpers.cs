@@ -91,7 +91,7 @@ namespace mp.Libs
 		{
 			// Returns without showing anything and without calling eh when the activity is not
 			// usable.
-			if (!ConnectivityChecker.IsUsable(activity)) return;
+			if (!activity.IsSafe()) return;
 
 			// Builder and Show must run on the UI thread, so the whole setup is posted there and
 			// this method returns before the dialog appears.
@@ -134,7 +134,7 @@ namespace mp.Libs
 			// callers see it the same as a Cancel click.
 			EventHandler onCancelled = (o, e) => eh?.Invoke(o, new ButtonClickEventArgs((int)DialogButtonType.Negative));
 
-			if (!ConnectivityChecker.IsUsable(context)) return;
+			if (!context.IsSafe()) return;
 
 			AlertDialog.Builder adb;
 			if (centerButtons) {
@@ -174,7 +174,7 @@ namespace mp.Libs
 						// A URL is loaded only when no icon resource is given; an icon resource
 						// takes priority over the URL.
 						if (iconResId <= 0 && !string.IsNullOrEmpty(imageUrl)) {
-							ImageLoader.Load(imageView, imageUrl, -1, -1, roundImage, roundImage);
+							imageView.LoadImage(imageUrl, -1, -1, roundImage, roundImage);
 						}
 						else if (iconResId > 0) {
 							imageView.SetImageDrawable(AppCompatResources.GetDrawable(context, iconResId));
@@ -212,7 +212,7 @@ namespace mp.Libs
 			// Centering must come after Show, since the dialog buttons exist only once it is
 			// shown.
 			if (centerButtons) {
-				DialogCenterer.ListenForButtons(dlg);
+				dlg.WithCenteredButtons();
 			}
 		}
 
@@ -276,7 +276,7 @@ namespace mp.Libs
 
 		public static async System.Threading.Tasks.Task<bool> ShowDialogAsync(Activity activity, string title, string msg, DialogType dlgType, int dlgResId = 0, int iconResId = 0, bool centerButtons = false)
 		{
-			if (!ConnectivityChecker.IsUsable(activity)) return false;
+			if (!activity.IsSafe()) return false;
 
 			bool r = false;
 
@@ -362,7 +362,7 @@ namespace mp.Libs
 						var dlg = adb.Create();
 						// Checked again inside the UI callback because the activity may have gone
 						// away while the work was queued.
-						if (ConnectivityChecker.IsUsable(activity)) {
+						if (activity.IsSafe()) {
 							try {
 								dlg.Show();
 							}
@@ -375,7 +375,7 @@ namespace mp.Libs
 								return;
 							}
 							if (centerButtons) {
-								DialogCenterer.ListenForButtons(dlg);
+								dlg.WithCenteredButtons();
 							}
 						}
 						else {
@@ -396,7 +396,7 @@ namespace mp.Libs
 
 		public static async System.Threading.Tasks.Task<string> ReadCacheFile(Android.Content.Context context)
 		{
-			DebugLog.Write(string.Format("EnterReadCacheFile {0}", DateTime.UtcNow));
+			Diagnostics2.Log(string.Format("EnterReadCacheFile {0}", DateTime.UtcNow));
 			var sb = new Java.Lang.StringBuilder();
 			try {
 				// Any IOException, including a missing file, yields null rather than an empty
@@ -412,17 +412,17 @@ namespace mp.Libs
 			catch (Java.IO.IOException) {
 				return null;
 			}
-			DebugLog.Write(string.Format("BeforeDecrypt {0}", DateTime.UtcNow));
+			Diagnostics2.Log(string.Format("BeforeDecrypt {0}", DateTime.UtcNow));
 			var ss = sb.ToString();
-			var s = CacheContentProcessor.Decrypt(ss);
-			DebugLog.Write(string.Format("ExitReadCacheFile {0}", DateTime.UtcNow));
+			var s = AesCipher.Decrypt(ss);
+			Diagnostics2.Log(string.Format("ExitReadCacheFile {0}", DateTime.UtcNow));
 			return s;
 		}
 
 		public static async System.Threading.Tasks.Task<bool> SaveCacheFile(Android.Content.Context context, string s)
 		{
 			try {
-				var ss = CacheContentPreparer.Encrypt(s);
+				var ss = AesCipher.Encrypt(s);
 				// Overwrites the file on each save; a failed write returns false.
 				var file = new Java.IO.File(context.CacheDir, StringLookup.GetString(14785));
 				var writer = new Java.IO.FileWriter(file);
@@ -439,7 +439,7 @@ namespace mp.Libs
 
 		public static void SafeToast(Context context, string message, ToastLength length)
 		{
-			if (ConnectivityChecker.IsUsable(context)) {
+			if (context.IsSafe()) {
 				Toast.MakeText(context, message, length).Show();
 			}
 		}
@@ -479,7 +479,7 @@ namespace mp.Libs
 
 		public static void ForwardToPlayStore(Context context)
 		{
-			if (ConnectivityChecker.IsUsable(context)) {
+			if (context.IsSafe()) {
 				string appPackageName = context.PackageName;
 				try {
 					// Falls back to the web store page when no app handles the market scheme.
@@ -528,7 +528,7 @@ namespace mp.Libs
 			}
 			// Reached only when both sources gave nothing; the empty string is still returned.
 			if (string.IsNullOrEmpty(id)) {
-				DeviceIdReporter.Report();
+				Diagnostics2.Log("No device id");
 			}
 			return id;
 		}
@@ -545,7 +545,7 @@ namespace mp.Libs
 			if (onDismiss != null) {
 				dlg.Dismissed += onDismiss;
 			}
-			DialogPresenter.Show(dlg);
+			dlg.ShowDialog();
 		}
 	}
 

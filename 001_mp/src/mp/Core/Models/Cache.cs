@@ -223,8 +223,8 @@ namespace mp.Core.Models {
 			{
 				response.Item2.ForEach((section) =>
 				{
-					{ m_SectionMap.Add(section.GetId(), section); }
-					{ m_SectionList.Add(section.GetId()); }
+					{ m_SectionMap.Add(section.Id, section); }
+					{ m_SectionList.Add(section.Id); }
 				});
 			}
 			else
@@ -241,17 +241,17 @@ namespace mp.Core.Models {
 			{
 				response.Item2.ForEach((category) =>
 				{
-					{ m_CategoryMap.Add(category.GetId(), category); }
-					{ m_CategoryList.Add(category.GetId()); }
+					{ m_CategoryMap.Add(category.Id, category); }
+					{ m_CategoryList.Add(category.Id); }
 
 					// Categories are grouped under their section in the order the service returns
 					// them.
-					if (!m_SectionToCategoriesMap.ContainsKey(category.GetSectionId()))
+					if (!m_SectionToCategoriesMap.ContainsKey(category.SectionId))
 					{
-						m_SectionToCategoriesMap.Add(category.GetSectionId(), new List<long>());
+						m_SectionToCategoriesMap.Add(category.SectionId, new List<long>());
 					}
 
-					m_SectionToCategoriesMap[category.GetSectionId()].Add(category.GetId());
+					m_SectionToCategoriesMap[category.SectionId].Add(category.Id);
 				});
 			}
 			else
@@ -272,57 +272,57 @@ namespace mp.Core.Models {
 			// A 200 reply with no body is treated as a server error so the load fails as a whole.
 			if (property == null) { throw new HttpStatusException(HttpStatusCode.InternalServerError); }
 			//Build Car Data
-			m_CarMakes.AddRange(property.GetVehicleMakeList());
+			m_CarMakes.AddRange(property.VehicleMakes);
 			// Every make gets a model list, even an empty one, because GetCarModels("") indexes
 			// each make directly.
 			m_CarMakes.ForEach((maker) => { m_CarModels.Add(maker, new List<string>()); });
-			property.GetVehicleModelList()
+			property.VehicleModels
 				.ForEach((VehicleModel) =>
 						{
 							// Models whose make is missing from the make list still get a list,
 							// but they are left out of the all-makes result.
-							if (!m_CarModels.ContainsKey(VehicleModel.GetMake()))
+							if (!m_CarModels.ContainsKey(VehicleModel.ParentMake))
 							{
-								m_CarModels.Add(VehicleModel.GetMake(), new List<string>());
+								m_CarModels.Add(VehicleModel.ParentMake, new List<string>());
 							}
-							m_CarModels[VehicleModel.GetMake()].Add(VehicleModel.GetModel());
+							m_CarModels[VehicleModel.ParentMake].Add(VehicleModel.Model);
 						});
-			m_PropertyTypes.AddRange(property.GetPropertyTypeList());
-			m_PropertyBedrooms.AddRange(property.GetNumOfBedroomsList());
-			m_PropertyFinish.AddRange(property.GetFinishList());
-			m_PropertyGarden.AddRange(property.GetGardenList());
-			m_PropertyPool.AddRange(property.GetPoolList());
-			property.GetRegionList()
+			m_PropertyTypes.AddRange(property.PropertyTypes);
+			m_PropertyBedrooms.AddRange(property.PropertyBedrooms);
+			m_PropertyFinish.AddRange(property.PropertyFinish);
+			m_PropertyGarden.AddRange(property.PropertyGarden);
+			m_PropertyPool.AddRange(property.PropertyPool);
+			property.Regions
 				.ForEach((region) =>
 						{
-							{ m_RegionMap.Add(region.GetId(), region); }
-							{ m_RegionList.Add(region.GetId()); }
-							{ m_RegionToLocalityMap.Add(region.GetId(), new List<long>()); }
+							{ m_RegionMap.Add(region.Id, region); }
+							{ m_RegionList.Add(region.Id); }
+							{ m_RegionToLocalityMap.Add(region.Id, new List<long>()); }
 						});
-			property.GetLocalityList()
+			property.Localities
 				.ForEach((locality) =>
 						{
-							{ m_LocalityMap.Add(locality.GetId(), locality); }
-							{ m_LocalityList.Add(locality.GetId()); }
+							{ m_LocalityMap.Add(locality.Id, locality); }
+							{ m_LocalityList.Add(locality.Id); }
 							// A locality whose region is not in the region list still gets a
 							// grouping under that region id.
-							if (!m_RegionToLocalityMap.ContainsKey(locality.GetRegionId()))
+							if (!m_RegionToLocalityMap.ContainsKey(locality.RegionId))
 							{
-								m_RegionToLocalityMap.Add(locality.GetRegionId(), new List<long>());
+								m_RegionToLocalityMap.Add(locality.RegionId, new List<long>());
 							}
-							m_RegionToLocalityMap[locality.GetRegionId()].Add(locality.GetId());
+							m_RegionToLocalityMap[locality.RegionId].Add(locality.Id);
 						});
-			m_Fuel.AddRange(property.GetFuelList());
-			m_Transmission.AddRange(property.GetTransmissionList());
-			m_Doors.AddRange(property.GetDoorList());
-			m_FilterPrices.Add(PriceFor.Cars, property.GetVehiclePriceList());
-			m_FilterPrices.Add(PriceFor.PropertyForSale, property.GetPropertyPriceList());
-			m_FilterPrices.Add(PriceFor.PropertyLongLet, property.GetPropertyLetLongTermPriceList());
-			m_FilterPrices.Add(PriceFor.PropertyShortLet, property.GetPropertyLetShortTermPriceList());
-			m_Imported.AddRange(property.GetImportedList());
-			m_CandidateStatus.AddRange(property.GetCandidateStatusList());
-			m_Education.AddRange(property.GetEducationList());
-			m_JobTypes.AddRange(property.GetJobTypeList());
+			m_Fuel.AddRange(property.VehicleFuel);
+			m_Transmission.AddRange(property.VehicleTransmission);
+			m_Doors.AddRange(property.VehicleDoors);
+			m_FilterPrices.Add(PriceFor.Cars, property.FilterPrices_Cars);
+			m_FilterPrices.Add(PriceFor.PropertyForSale, property.FilterPrices_PropertyForSale);
+			m_FilterPrices.Add(PriceFor.PropertyLongLet, property.FilterPrices_PropertyLongLet);
+			m_FilterPrices.Add(PriceFor.PropertyShortLet, property.FilterPrices_PropertyShortLet);
+			m_Imported.AddRange(property.VehicleImported);
+			m_CandidateStatus.AddRange(property.JobCandidateStatus);
+			m_Education.AddRange(property.JobEducation);
+			m_JobTypes.AddRange(property.JobTypes);
 		}
 
 		/// <summary>
@@ -382,7 +382,7 @@ namespace mp.Core.Models {
 			Section s = GetSection(sectionid);
 			if (s != null)
 			{
-				return s.GetName();
+				return s.Name;
 			}
 			return "";
 		}
@@ -402,7 +402,7 @@ namespace mp.Core.Models {
 			Category c = GetCategory(categoryid);
 			if (c != null)
 			{
-				return c.GetName();
+				return c.Name;
 			}
 			return "";
 		}
@@ -457,7 +457,7 @@ namespace mp.Core.Models {
 			try
 			{
 				if (m_CategoryMap.ContainsKey(m_SectionToCategoriesMap[sectionid][idx]))
-					return m_CategoryMap[m_SectionToCategoriesMap[sectionid][idx]].GetId();
+					return m_CategoryMap[m_SectionToCategoriesMap[sectionid][idx]].Id;
 				return 0;
 			}
 			catch (System.Exception)
@@ -562,10 +562,10 @@ namespace mp.Core.Models {
 		string CheckArray(int Id, List<StringId> Items)
 		{
 			string Value = "";
-			StringId stringId = Items.Find((item) => item.GetId() == Id);
+			StringId stringId = Items.Find((item) => item.Id == Id);
 			if (stringId != null)
 			{
-				Value = stringId.GetItem();
+				Value = stringId.Item;
 			}
 			return Value;
 		}
@@ -622,7 +622,7 @@ namespace mp.Core.Models {
 
 		public string GetFuel(long id)
 		{
-			return m_Fuel.Find(f => f.GetId() == id)?.GetItem() ?? "";
+			return m_Fuel.Find(f => f.Id == id)?.Item ?? "";
 		}
 
 		public List<StringId> GetTransmissionList()
@@ -632,7 +632,7 @@ namespace mp.Core.Models {
 
 		public string GetTransmission(long id)
 		{
-			return m_Transmission.Find(t => t.GetId() == id)?.GetItem() ?? "";
+			return m_Transmission.Find(t => t.Id == id)?.Item ?? "";
 		}
 
 		public List<StringId> GetDoorsList()
@@ -642,7 +642,7 @@ namespace mp.Core.Models {
 
 		public string GetDoors(long id)
 		{
-			return m_Doors.Find(d => d.GetId() == id)?.GetItem() ?? "";
+			return m_Doors.Find(d => d.Id == id)?.Item ?? "";
 		}
 
 		public List<StringId> GetImportedList()
@@ -652,7 +652,7 @@ namespace mp.Core.Models {
 
 		public string GetImported(long id)
 		{
-			return m_Imported.Find(i => i.GetId() == id)?.GetItem() ?? "";
+			return m_Imported.Find(i => i.Id == id)?.Item ?? "";
 		}
 
 		public List<long> GetFilterPrices(RalmeMex.PriceFor pricefor)
@@ -728,7 +728,7 @@ namespace mp.Core.Models {
 			// At most one fetch every five minutes; calls in between keep the current counts.
 			if (!RefreshDue(ref URLRefreshTime, URLRefreshMinutes))
 				return;
-			var response = await m_ClientFactory.FetchItem(0, handler, token).GetCategoryList();
+			var response = await m_ClientFactory.FetchItem(0, handler, token).TriggerIndexError();
 			if (response.Item1 == HttpStatusCode.OK)
 			{
 				// The counts are replaced only after a 200 reply, so a failure leaves the previous

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using Android.Locations;
-using Fragments;
 using RalmeMex;
-using MsgBox;
-using mp.Helpers;
 using mp.Libs;
 
 namespace mp.Core.Models

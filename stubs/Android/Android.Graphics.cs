@@ -1,0 +1,82 @@
+// Stand-in for Android.Graphics: Color as a packed ARGB value, Rect, the PorterDuff mode a tint is set
+// with, and Drawable, which knows only the resource it was made from and the tint set on it. Nothing is drawn.
+namespace Android.Graphics
+{
+	public struct Color
+	{
+		readonly int argb;
+
+		public Color(int argb) => this.argb = argb;
+
+		public byte A => (byte)((argb >> 24) & 0xFF);
+		public byte R => (byte)((argb >> 16) & 0xFF);
+		public byte G => (byte)((argb >> 8) & 0xFF);
+		public byte B => (byte)(argb & 0xFF);
+
+		public int ToArgb() => argb;
+
+		public static Color Transparent => new Color(0);
+
+		// Fully opaque.
+		public static Color Rgb(int red, int green, int blue) => new Color(unchecked((int)0xFF000000) | ((red & 0xFF) << 16) | ((green & 0xFF) << 8) | (blue & 0xFF));
+
+		public static int GetRedComponent(int color) => (color >> 16) & 0xFF;
+		public static int GetGreenComponent(int color) => (color >> 8) & 0xFF;
+		public static int GetBlueComponent(int color) => color & 0xFF;
+
+		public override string ToString() => $"#{argb:X8}";
+	}
+
+	// Right and bottom are exclusive.
+	public class Rect : Java.Lang.Object
+	{
+		public int Left { get; set; }
+		public int Top { get; set; }
+		public int Right { get; set; }
+		public int Bottom { get; set; }
+
+		internal void Set(int left, int top, int right, int bottom)
+		{
+			Left = left;
+			Top = top;
+			Right = right;
+			Bottom = bottom;
+		}
+
+		public void Offset(int dx, int dy) => Set(Left + dx, Top + dy, Right + dx, Bottom + dy);
+
+		// An empty rectangle contains nothing.
+		public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+	}
+
+	public class PorterDuff : Java.Lang.Object
+	{
+		public enum Mode
+		{
+			SrcIn = 5,
+		}
+	}
+}
+
+namespace Android.Graphics.Drawables
+{
+	// Made by ContextCompat/AppCompatResources from a drawable resource; keeps the tint set on it.
+	public class Drawable : Java.Lang.Object
+	{
+		internal Drawable(int resourceId) => ResourceId = resourceId;
+
+		internal int ResourceId { get; }
+		internal int? Tint { get; private set; }
+		internal PorterDuff.Mode TintMode { get; private set; } = PorterDuff.Mode.SrcIn;
+
+		public virtual void SetTint(int tintColor) => Tint = tintColor;
+		public virtual void SetTintMode(PorterDuff.Mode tintMode) => TintMode = tintMode;
+	}
+
+	public class ColorDrawable : Drawable
+	{
+		public ColorDrawable(Color color) : base(0) => Color = color;
+
+		public Color Color { get; }
+	}
+}

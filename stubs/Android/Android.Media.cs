@@ -1,0 +1,82 @@
+// Stand-in for Android.Media: a MediaPlayer that keeps its source and attributes and plays nothing, and
+// the AudioAttributes it is given.
+using Android.Content;
+
+namespace Android.Media
+{
+	public enum Stream
+	{
+		VoiceCall = 0,
+		System = 1,
+		Ring = 2,
+		Music = 3,
+		Alarm = 4,
+		Notification = 5,
+	}
+
+	public enum AudioContentType
+	{
+		Unknown = 0,
+		Speech = 1,
+		Music = 2,
+		Movie = 3,
+		Sonification = 4,
+	}
+
+	public class AudioAttributes : Java.Lang.Object
+	{
+		AudioAttributes()
+		{
+		}
+
+		internal AudioContentType ContentType { get; private set; }
+		internal Stream LegacyStreamType { get; private set; }
+
+		public class Builder : Java.Lang.Object
+		{
+			readonly AudioAttributes attributes = new AudioAttributes();
+
+			public Builder SetContentType(AudioContentType contentType)
+			{
+				attributes.ContentType = contentType;
+				return this;
+			}
+
+			public Builder SetLegacyStreamType(Stream streamType)
+			{
+				attributes.LegacyStreamType = streamType;
+				return this;
+			}
+
+			public AudioAttributes Build() => new AudioAttributes { ContentType = attributes.ContentType, LegacyStreamType = attributes.LegacyStreamType };
+		}
+	}
+
+	// Prepare needs a source and Start a prepared player, as on Android; no sound is made.
+	public class MediaPlayer : Java.Lang.Object
+	{
+		bool prepared;
+
+		internal Net.Uri DataSource { get; private set; }
+		internal AudioAttributes AudioAttributes { get; private set; }
+		internal bool IsPlaying { get; private set; }
+
+		public void SetDataSource(Context context, Net.Uri uri) => DataSource = uri;
+
+		public void SetAudioAttributes(AudioAttributes attributes) => AudioAttributes = attributes;
+
+		public void Prepare()
+		{
+			if (DataSource == null)
+				throw new Java.Lang.IllegalStateException("MediaPlayer.prepare() called without a data source");
+			prepared = true;
+		}
+
+		public void Start()
+		{
+			if (!prepared)
+				throw new Java.Lang.IllegalStateException("MediaPlayer.start() called in the wrong state");
+			IsPlaying = true;
+		}
+	}
+}

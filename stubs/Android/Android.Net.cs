@@ -1,0 +1,25 @@
+// Stand-in for Android.Net: Uri as the text it was parsed from, and a ConnectivityManager whose
+// active network is connected.
+namespace Android.Net
+{
+	public class Uri : Java.Lang.Object
+	{
+		readonly string text;
+
+		Uri(string text) => this.text = text;
+
+		public static Uri Parse(string uriString) => new Uri(uriString ?? throw new System.ArgumentNullException(nameof(uriString)));
+
+		public override string ToString() => text;
+	}
+
+	public class ConnectivityManager : Java.Lang.Object
+	{
+		public NetworkInfo ActiveNetworkInfo { get; } = new NetworkInfo();
+	}
+
+	public class NetworkInfo : Java.Lang.Object
+	{
+		public bool IsConnected => true;
+	}
+}

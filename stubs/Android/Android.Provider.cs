@@ -1,0 +1,21 @@
+// Stand-in for Android.Provider: Settings.Secure answering the device's Android id, and DocumentsContract,
+// which the app imports with `using static` and calls nothing of.
+using Android.Content;
+
+namespace Android.Provider
+{
+	public static class Settings
+	{
+		public static class Secure
+		{
+			public const string AndroidId = "android_id";
+
+			// The stand-in device's id (64 bits in hex, as Android gives it); other names have no value.
+			public static string GetString(ContentResolver resolver, string name) => name == AndroidId ? "5a17e3c4b2d8f601" : null;
+		}
+	}
+
+	public static class DocumentsContract
+	{
+	}
+}

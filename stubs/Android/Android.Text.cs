@@ -1,0 +1,80 @@
+// Stand-in for Android.Text: the text watcher contract and event arguments a TextView raises when its
+// text is set, the editable text they hand over, and the length filter an EditText applies to its text.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Android.Runtime;
+using Android.Widget;
+using Java.Lang;
+
+namespace Android.Text
+{
+	public interface IEditable : ICharSequence
+	{
+		IEditable Append(string text);
+		void Clear();
+	}
+
+	public interface ITextWatcher : IJavaObject
+	{
+		void AfterTextChanged(IEditable s);
+		void BeforeTextChanged(ICharSequence s, int start, int count, int after);
+		void OnTextChanged(ICharSequence s, int start, int before, int count);
+	}
+
+	public interface IInputFilter : IJavaObject
+	{
+	}
+
+	// Text set on an EditText with this filter is cut to Max characters.
+	public class InputFilterLengthFilter : Java.Lang.Object, IInputFilter
+	{
+		public InputFilterLengthFilter(int max) => Max = max;
+
+		public int Max { get; }
+	}
+
+	public class TextChangedEventArgs : EventArgs
+	{
+		public TextChangedEventArgs(IEnumerable<char> text, int start, int beforeCount, int afterCount)
+		{
+			Text = text;
+			Start = start;
+			BeforeCount = beforeCount;
+			AfterCount = afterCount;
+		}
+
+		public IEnumerable<char> Text { get; }
+		public int Start { get; }
+		public int BeforeCount { get; }
+		public int AfterCount { get; }
+	}
+
+	public class AfterTextChangedEventArgs : EventArgs
+	{
+		public AfterTextChangedEventArgs(IEditable editable) => Editable = editable;
+
+		public IEditable Editable { get; }
+	}
+
+	// A TextView's text as an IEditable: changing it sets the view's Text (and fires its events).
+	sealed class ViewEditable : Java.Lang.Object, IEditable
+	{
+		readonly TextView view;
+
+		public ViewEditable(TextView view) => this.view = view;
+
+		public IEditable Append(string text)
+		{
+			view.Text += text;
+			return this;
+		}
+
+		public void Clear() => view.Text = "";
+		public char CharAt(int index) => view.Text[index];
+		public int Length() => view.Text.Length;
+		public override string ToString() => view.Text;
+		public IEnumerator<char> GetEnumerator() => view.Text.GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+}

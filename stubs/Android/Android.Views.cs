@@ -1,0 +1,822 @@
+// Stand-in for Android.Views: View and ViewGroup as a plain tree (values set are values read, Click and
+// LongClick fire on Perform*), layout parameters from layout_width/layout_height, ViewPropertyAnimator
+// (completes at once), LayoutInflater building views from the app's layout XML, menus read from menu XML,
+// ContextThemeWrapper, and the Window flags an activity sets. Nothing is measured or drawn: sizes and
+// positions on screen are 0.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Xml.Linq;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Util;
+using AndroidX.Fragment.App;
+
+namespace Android.Views
+{
+	public enum ViewStates
+	{
+		Visible = 0,
+		Invisible = 4,
+		Gone = 8,
+	}
+
+	public interface IViewParent : IJavaObject
+	{
+	}
+
+	public class View : Java.Lang.Object
+	{
+		public const int NoId = -1;
+		static WeakReference<View> focused = new WeakReference<View>(null);
+		IOnClickListener clickListener;
+		IOnLongClickListener longClickListener;
+		ViewPropertyAnimator animator;
+
+		public View(Context context) => Context = context;
+
+		public View(Context context, IAttributeSet attrs) : this(context)
+		{
+			Attributes = attrs;
+			if (attrs == null)
+				return;
+			string id = attrs.GetAttributeValue(HostResources.AndroidNs, "id");
+			if (id != null)
+				Id = HostResources.IdFor(id);
+			Visibility = HostResources.Visibility(attrs.GetAttributeValue(HostResources.AndroidNs, "visibility")) ?? ViewStates.Visible;
+			Enabled = attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "enabled", true);
+			Focusable = attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "focusable", false);
+			string tag = attrs.GetAttributeValue(HostResources.AndroidNs, "tag");
+			if (tag != null)
+				Tag = new Java.Lang.String(HostResources.Text(tag));
+			var width = HostResources.LayoutSize(attrs.GetAttributeValue(HostResources.AndroidNs, "layout_width"));
+			var height = HostResources.LayoutSize(attrs.GetAttributeValue(HostResources.AndroidNs, "layout_height"));
+			if (width != null || height != null)
+				LayoutParameters = new ViewGroup.LayoutParams(width ?? ViewGroup.LayoutParams.WrapContent, height ?? ViewGroup.LayoutParams.WrapContent);
+		}
+
+		public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
+		{
+		}
+
+		public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context, attrs)
+		{
+		}
+
+		protected View(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		// The XML attributes the inflater built this view from (null when made in code).
+		internal IAttributeSet Attributes { get; }
+
+		public Context Context { get; }
+		public int Id { get; set; } = NoId;
+		public virtual ViewStates Visibility { get; set; }
+		public virtual bool Enabled { get; set; } = true;
+		public Java.Lang.Object Tag { get; set; }
+		public IViewParent Parent { get; internal set; }
+		public bool Focusable { get; set; }
+		public bool Clickable { get; set; }
+		public bool IsFocused => focused.TryGetTarget(out var view) && view == this;
+		public float Alpha { get; set; } = 1f;
+		public ViewGroup.LayoutParams LayoutParameters { get; set; }
+		public int Height => 0;
+		public int MeasuredHeight => 0;
+
+		// The top of an activity's or a dialog's view tree.
+		internal bool IsWindowRoot { get; set; }
+
+		// Visible, with every ancestor visible, up to an activity's or a dialog's window.
+		public bool IsShown
+		{
+			get
+			{
+				View view = this;
+				while (true)
+				{
+					if (view.Visibility != ViewStates.Visible)
+						return false;
+					if (view.IsWindowRoot)
+						return true;
+					if (!(view.Parent is View parent))
+						return false;
+					view = parent;
+				}
+			}
+		}
+
+		public event EventHandler Click;
+		public event EventHandler<LongClickEventArgs> LongClick;
+
+		public void SetOnClickListener(IOnClickListener l) => clickListener = l;
+		public void SetOnLongClickListener(IOnLongClickListener l) => longClickListener = l;
+
+		// Calls the click listener and Click handlers (Android calls them whether or not the view is enabled).
+		public virtual bool PerformClick()
+		{
+			bool handled = clickListener != null || Click != null;
+			clickListener?.OnClick(this);
+			Click?.Invoke(this, EventArgs.Empty);
+			return handled;
+		}
+
+		public bool PerformLongClick()
+		{
+			bool handled = longClickListener?.OnLongClick(this) ?? false;
+			if (LongClick != null)
+			{
+				var args = new LongClickEventArgs(true);
+				LongClick(this, args);
+				handled |= args.Handled;
+			}
+			return handled;
+		}
+
+		public bool RequestFocus()
+		{
+			if (!Focusable || Visibility != ViewStates.Visible)
+				return false;
+			focused.SetTarget(this);
+			return true;
+		}
+
+		public void ClearFocus()
+		{
+			if (IsFocused)
+				focused.SetTarget(null);
+		}
+
+		public ViewPropertyAnimator Animate() => animator ??= new ViewPropertyAnimator(this);
+
+		public void RequestLayout()
+		{
+		}
+
+		public void GetHitRect(Android.Graphics.Rect outRect) => outRect.Set(0, 0, 0, 0);
+
+		public void GetLocationOnScreen(int[] outLocation)
+		{
+			outLocation[0] = 0;
+			outLocation[1] = 0;
+		}
+
+		public bool Post(Action action) => new Handler(Looper.MainLooper).Post(action);
+		public bool PostDelayed(Action action, long delayMillis) => new Handler(Looper.MainLooper).PostDelayed(action, delayMillis);
+
+		public T FindViewById<T>(int id) where T : View => (T)FindViewById(id);
+		public View FindViewById(int id) => id == NoId ? null : FindViewTraversal(id);
+
+		internal virtual View FindViewTraversal(int id) => Id == id ? this : null;
+
+		protected virtual void OnFinishInflate()
+		{
+		}
+
+		internal void PerformFinishInflate() => OnFinishInflate();
+
+		// What DumpScreen shows after the type and id (text, state).
+		internal virtual string DumpText() => null;
+
+		public class LongClickEventArgs : EventArgs
+		{
+			public LongClickEventArgs(bool handled) => Handled = handled;
+
+			public bool Handled { get; set; }
+		}
+
+		public interface IOnClickListener : IJavaObject
+		{
+			void OnClick(View v);
+		}
+
+		public interface IOnLongClickListener : IJavaObject
+		{
+			bool OnLongClick(View v);
+		}
+	}
+
+	public class ViewGroup : View, IViewParent
+	{
+		readonly List<View> children = new List<View>();
+
+		public ViewGroup(Context context) : base(context)
+		{
+		}
+
+		public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+		}
+
+		public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs)
+		{
+		}
+
+		public ViewGroup(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs)
+		{
+		}
+
+		protected ViewGroup(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public int ChildCount => children.Count;
+		public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
+		public int IndexOfChild(View child) => children.IndexOf(child);
+
+		public virtual void AddView(View child) => AddView(child, -1);
+
+		// A child without layout parameters gets wrap_content both ways.
+		public virtual void AddView(View child, int index)
+		{
+			if (child.Parent != null)
+				throw new Java.Lang.IllegalStateException("The specified child already has a parent. You must call removeView() on the child's parent first.");
+			child.LayoutParameters ??= new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+			child.Parent = this;
+			children.Insert(index < 0 || index > children.Count ? children.Count : index, child);
+		}
+
+		public virtual void RemoveView(View view)
+		{
+			if (children.Remove(view))
+				view.Parent = null;
+		}
+
+		public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
+
+		public virtual void RemoveAllViews()
+		{
+			foreach (var child in children)
+				child.Parent = null;
+			children.Clear();
+		}
+
+		internal override View FindViewTraversal(int id)
+		{
+			if (Id == id)
+				return this;
+			foreach (var child in children)
+			{
+				var found = child.FindViewTraversal(id);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		// Width and height in pixels, or MatchParent / WrapContent.
+		public class LayoutParams : Java.Lang.Object
+		{
+			public const int MatchParent = -1;
+			public const int WrapContent = -2;
+
+			public LayoutParams(int width, int height)
+			{
+				Width = width;
+				Height = height;
+			}
+
+			public int Width { get; set; }
+			public int Height { get; set; }
+		}
+	}
+
+	public class InflateException : Java.Lang.RuntimeException
+	{
+		public InflateException(string message) : base(message)
+		{
+		}
+	}
+
+	// Thrown by Dialog.Show when the dialog's activity is destroyed.
+	public class WindowManagerBadTokenException : Java.Lang.RuntimeException
+	{
+		public WindowManagerBadTokenException(string message) : base(message)
+		{
+		}
+	}
+
+	[Flags]
+	public enum GravityFlags
+	{
+		NoGravity = 0,
+		CenterHorizontal = 1,
+		Left = 3,
+		Right = 5,
+		CenterVertical = 16,
+		Center = 17,
+		Top = 48,
+		Bottom = 80,
+	}
+
+	// A context with a theme over another (the theme changes nothing here); the host counts a dialog made
+	// with one as its base activity's.
+	public class ContextThemeWrapper : Context
+	{
+		public ContextThemeWrapper(Context @base, int themeResId)
+		{
+			BaseContext = @base ?? throw new ArgumentNullException(nameof(@base));
+			ThemeResId = themeResId;
+		}
+
+		internal Context BaseContext { get; }
+		internal int ThemeResId { get; }
+
+		public override Context ApplicationContext => BaseContext.ApplicationContext;
+		public override string PackageName => BaseContext.PackageName;
+		public override Android.Content.Res.Resources Resources => BaseContext.Resources;
+		public override void StartActivity(Intent intent) => BaseContext.StartActivity(intent);
+
+		// The context under any wrappers.
+		internal static Context Unwrap(Context context)
+		{
+			while (context is ContextThemeWrapper wrapper)
+				context = wrapper.BaseContext;
+			return context;
+		}
+	}
+
+	// View.Animate(): the properties set are applied when it starts (Start, or the looper's next turn, as
+	// Android starts it on the next frame); it completes at once and its end action runs from the looper.
+	public class ViewPropertyAnimator : Java.Lang.Object
+	{
+		readonly View view;
+		readonly List<Action<View>> changes = new List<Action<View>>();
+		Java.Lang.IRunnable endAction;
+		bool scheduled;
+
+		internal ViewPropertyAnimator(View view) => this.view = view;
+
+		internal long Duration { get; private set; } = 300;
+
+		public ViewPropertyAnimator Alpha(float value) => Change(v => v.Alpha = value);
+
+		public ViewPropertyAnimator SetDuration(long duration)
+		{
+			if (duration < 0)
+				throw new Java.Lang.IllegalArgumentException("Animators cannot have negative duration: " + duration);
+			Duration = duration;
+			return this;
+		}
+
+		// Runs once, when this animation ends.
+		public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable runnable)
+		{
+			endAction = runnable;
+			Schedule();
+			return this;
+		}
+
+		public void Start()
+		{
+			if (changes.Count == 0 && endAction == null)
+				return;
+			foreach (var change in changes)
+				change(view);
+			changes.Clear();
+			var ending = endAction;
+			endAction = null;
+			if (ending != null)
+				new Handler(Looper.MainLooper).Post(ending.Run);
+		}
+
+		ViewPropertyAnimator Change(Action<View> change)
+		{
+			changes.Add(change);
+			Schedule();
+			return this;
+		}
+
+		void Schedule()
+		{
+			if (scheduled)
+				return;
+			scheduled = true;
+			new Handler(Looper.MainLooper).Post(() =>
+			{
+				scheduled = false;
+				Start();
+			});
+		}
+	}
+
+	// Reads Resources/layout/<name>.xml (the name comes from the app's Resource.Layout) and builds the
+	// views: Android and AndroidX names map to the stand-in's classes, others to the app's own views.
+	public class LayoutInflater : Java.Lang.Object
+	{
+		readonly FragmentManager fragments;
+
+		internal LayoutInflater(Context context, FragmentManager fragments)
+		{
+			Context = context;
+			this.fragments = fragments;
+		}
+
+		public Context Context { get; }
+
+		public static LayoutInflater From(Context context) => context is Activity activity ? activity.LayoutInflater : new LayoutInflater(context, null);
+		public static LayoutInflater FromContext(Context context) => From(context);
+
+		public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
+
+		public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+		{
+			var element = HostResources.Layout(resource);
+			if (element.Name.LocalName == "merge")
+			{
+				if (root == null || !attachToRoot)
+					throw new InflateException("<merge /> can be used only with a valid ViewGroup root and attachToRoot=true");
+				BuildChildren(element, root);
+				return root;
+			}
+			var view = Build(element, root);
+			if (root != null && attachToRoot)
+			{
+				root.AddView(view);
+				return root;
+			}
+			return view;
+		}
+
+		// One element: the view, or an <include>/<fragment> standing for one; null when nothing is added.
+		View Build(XElement element, ViewGroup parent)
+		{
+			string name = element.Name.LocalName;
+			var attrs = new XmlAttributeSet(element);
+			if (name == "include")
+				return Include(element, attrs, parent);
+			if (name == "fragment")
+				return InflateFragment(attrs, parent);
+			if (name == "requestFocus")
+				return null;
+			var type = HostResources.ViewType(name) ?? throw new InflateException($"{attrs.PositionDescription}: Error inflating class {name}");
+			var constructor = type.GetConstructor(new[] { typeof(Context), typeof(IAttributeSet) }) ?? throw new InflateException($"{attrs.PositionDescription}: Error inflating class {name}: no ({nameof(Context)}, {nameof(IAttributeSet)}) constructor");
+			View view;
+			try
+			{
+				view = (View)constructor.Invoke(new object[] { Context, attrs });
+			}
+			catch (TargetInvocationException e)
+			{
+				ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+				throw;
+			}
+			if (view is ViewGroup group)
+				BuildChildren(element, group);
+			view.PerformFinishInflate();
+			return view;
+		}
+
+		void BuildChildren(XElement element, ViewGroup parent)
+		{
+			foreach (var child in element.Elements())
+			{
+				var view = Build(child, parent);
+				if (view != null && view.Parent == null)
+					parent.AddView(view);
+			}
+		}
+
+		// <include layout="@layout/x"/>: its id and visibility, when given, replace those of the included root.
+		View Include(XElement element, XmlAttributeSet attrs, ViewGroup parent)
+		{
+			string layout = attrs.GetAttributeValue(null, "layout") ?? throw new InflateException($"{attrs.PositionDescription}: You must specify a layout in the include tag");
+			var included = HostResources.Layout(HostResources.Reference(layout));
+			if (included.Name.LocalName == "merge")
+			{
+				BuildChildren(included, parent);
+				return null;
+			}
+			var view = Build(included, parent);
+			string id = attrs.Android("id");
+			if (id != null)
+				view.Id = HostResources.IdFor(id);
+			var visibility = HostResources.Visibility(attrs.Android("visibility"));
+			if (visibility != null)
+				view.Visibility = visibility.Value;
+			return view;
+		}
+
+		// <fragment android:name="..."/>: the fragment is made by name and added to this inflater's fragment manager.
+		View InflateFragment(XmlAttributeSet attrs, ViewGroup parent)
+		{
+			string className = attrs.Android("name") ?? attrs.GetAttributeValue(null, "class");
+			if (fragments == null)
+				throw new InflateException($"{attrs.PositionDescription}: <fragment> {className} needs a FragmentActivity or a parent fragment");
+			var type = HostResources.AppType(className) ?? throw new InflateException($"{attrs.PositionDescription}: Error inflating class fragment: no class {className}");
+			var fragment = (Fragment)Activator.CreateInstance(type);
+			string id = attrs.Android("id");
+			return fragments.InflateFragment(fragment, parent, id == null ? parent?.Id ?? 0 : HostResources.IdFor(id), attrs.Android("tag"));
+		}
+	}
+
+	public interface IMenu : IJavaObject
+	{
+		bool HasVisibleItems { get; }
+		IMenuItem Add(string title);
+		IMenuItem Add(int groupId, int itemId, int order, string title);
+		void Clear();
+		IMenuItem FindItem(int id);
+		IMenuItem GetItem(int index);
+		bool PerformIdentifierAction(int id, [GeneratedEnum] MenuPerformFlags flags);
+		void RemoveItem(int id);
+		int Size();
+	}
+
+	public interface ISubMenu : IMenu
+	{
+		IMenuItem Item { get; }
+	}
+
+	public interface IMenuItem : IJavaObject
+	{
+		int GroupId { get; }
+		int ItemId { get; }
+		int Order { get; }
+		Java.Lang.ICharSequence TitleFormatted { get; }
+		bool IsCheckable { get; }
+		bool IsChecked { get; }
+		bool IsEnabled { get; }
+		bool IsVisible { get; }
+		bool HasSubMenu { get; }
+		ISubMenu SubMenu { get; }
+		IMenuItem SetCheckable(bool checkable);
+		IMenuItem SetChecked(bool @checked);
+		IMenuItem SetEnabled(bool enabled);
+		IMenuItem SetIcon(int iconRes);
+		void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum);
+		IMenuItem SetTitle(string title);
+		IMenuItem SetTitle(int title);
+		IMenuItem SetVisible(bool visible);
+	}
+
+	[Flags]
+	public enum MenuPerformFlags
+	{
+		None = 0,
+		PerformNoClose = 1,
+		AlwaysPerformClose = 2,
+	}
+
+	[Flags]
+	public enum ShowAsAction
+	{
+		Never = 0,
+		IfRoom = 1,
+		Always = 2,
+		WithText = 4,
+		CollapseActionView = 8,
+	}
+
+	// A menu's items; PerformIdentifierAction hands the item to the root menu's callback.
+	class MenuBuilder : Java.Lang.Object, IMenu
+	{
+		internal readonly List<MenuItemImpl> Items = new List<MenuItemImpl>();
+		readonly MenuBuilder root;
+
+		internal MenuBuilder(Context context, Func<IMenuItem, bool> callback)
+		{
+			Context = context;
+			Callback = callback;
+		}
+
+		MenuBuilder(MenuBuilder root, MenuItemImpl item) : this(root.Context, null)
+		{
+			this.root = root;
+			Item = item;
+		}
+
+		internal Context Context { get; }
+		internal Func<IMenuItem, bool> Callback { get; set; }
+		internal MenuBuilder Root => root ?? this;
+		internal IEnumerable<MenuItemImpl> AllItems => Items.SelectMany(i => i.Sub == null ? new[] { i } : new[] { i }.Concat(i.Sub.AllItems));
+		public IMenuItem Item { get; }
+
+		public bool HasVisibleItems => Items.Any(i => i.IsVisible);
+		public IMenuItem Add(string title) => Add(0, 0, 0, title);
+
+		public IMenuItem Add(int groupId, int itemId, int order, string title)
+		{
+			var item = new MenuItemImpl(this, groupId, itemId, order, title);
+			int at = Items.FindIndex(i => i.Order > order);
+			Items.Insert(at < 0 ? Items.Count : at, item);
+			return item;
+		}
+
+		internal SubMenuBuilder AddSubMenu(int groupId, int itemId, int order, string title)
+		{
+			var item = (MenuItemImpl)Add(groupId, itemId, order, title);
+			item.Sub = new SubMenuBuilder(root ?? this, item);
+			return item.Sub;
+		}
+
+		public void Clear() => Items.Clear();
+
+		public IMenuItem FindItem(int id)
+		{
+			foreach (var item in Items)
+			{
+				if (item.ItemId == id)
+					return item;
+				var inner = item.Sub?.FindItem(id);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+
+		public IMenuItem GetItem(int index) => Items[index];
+
+		public bool PerformIdentifierAction(int id, [GeneratedEnum] MenuPerformFlags flags)
+		{
+			var item = (MenuItemImpl)FindItem(id);
+			return item != null && item.Invoke();
+		}
+
+		internal bool Invoke(MenuItemImpl item) => Root.Callback?.Invoke(item) ?? false;
+
+		public void RemoveItem(int id) => Items.RemoveAll(i => i.ItemId == id);
+
+		public int Size() => Items.Count;
+
+		internal sealed class SubMenuBuilder : MenuBuilder, ISubMenu
+		{
+			internal SubMenuBuilder(MenuBuilder root, MenuItemImpl item) : base(root, item)
+			{
+			}
+		}
+	}
+
+	sealed class MenuItemImpl : Java.Lang.Object, IMenuItem
+	{
+		readonly MenuBuilder menu;
+		string title;
+
+		internal MenuItemImpl(MenuBuilder menu, int groupId, int itemId, int order, string title)
+		{
+			this.menu = menu;
+			GroupId = groupId;
+			ItemId = itemId;
+			Order = order;
+			this.title = title;
+		}
+
+		internal MenuBuilder.SubMenuBuilder Sub { get; set; }
+		internal bool Exclusive { get; set; }
+		internal string Title => title;
+
+		public int GroupId { get; }
+		public int ItemId { get; }
+		public int Order { get; }
+		public Java.Lang.ICharSequence TitleFormatted => title == null ? null : new Java.Lang.String(title);
+		public bool IsCheckable { get; private set; }
+		public bool IsChecked { get; private set; }
+		public bool IsEnabled { get; private set; } = true;
+		public bool IsVisible { get; private set; } = true;
+		public bool HasSubMenu => Sub != null;
+		public ISubMenu SubMenu => Sub;
+
+		public IMenuItem SetCheckable(bool checkable)
+		{
+			IsCheckable = checkable;
+			return this;
+		}
+
+		// In a group with single checking, checking one unchecks the others.
+		public IMenuItem SetChecked(bool @checked)
+		{
+			if (@checked && Exclusive)
+			{
+				foreach (var other in menu.Items.Where(i => i != this && i.GroupId == GroupId))
+					other.IsChecked = false;
+			}
+			IsChecked = @checked;
+			return this;
+		}
+
+		// As a NavigationView checks the selected item: the only checked one in the whole menu.
+		internal void SetExclusiveChecked()
+		{
+			foreach (var item in menu.Root.AllItems)
+				item.IsChecked = item == this;
+		}
+
+		public IMenuItem SetEnabled(bool enabled)
+		{
+			IsEnabled = enabled;
+			return this;
+		}
+
+		public IMenuItem SetIcon(int iconRes) => this;
+
+		public void SetShowAsAction([GeneratedEnum] ShowAsAction actionEnum)
+		{
+		}
+
+		public IMenuItem SetTitle(string title)
+		{
+			this.title = title;
+			return this;
+		}
+
+		public IMenuItem SetTitle(int title) => SetTitle(menu.Context.GetString(title));
+
+		public IMenuItem SetVisible(bool visible)
+		{
+			IsVisible = visible;
+			return this;
+		}
+
+		internal bool Invoke() => IsEnabled && (HasSubMenu || menu.Invoke(this));
+
+		public override string ToString() => title;
+	}
+
+	// Reads Resources/menu/<name>.xml: items, groups (checkableBehavior) and sub-menus.
+	public class MenuInflater : Java.Lang.Object
+	{
+		readonly Context context;
+
+		public MenuInflater(Context context) => this.context = context;
+
+		public void Inflate(int menuRes, IMenu menu) => Fill(HostResources.Menu(menuRes), (MenuBuilder)menu, 0, true, true, false, false);
+
+		void Fill(XElement element, MenuBuilder menu, int groupId, bool visible, bool enabled, bool checkable, bool exclusive)
+		{
+			foreach (var child in element.Elements())
+			{
+				var attrs = new XmlAttributeSet(child);
+				string id = attrs.Android("id");
+				int itemId = id == null ? 0 : HostResources.IdFor(id);
+				if (child.Name.LocalName == "group")
+				{
+					string behavior = attrs.Android("checkableBehavior");
+					Fill(child, menu, itemId, attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "visible", visible), attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "enabled", enabled),
+						behavior == "single" || behavior == "all", behavior == "single");
+					continue;
+				}
+				if (child.Name.LocalName != "item")
+					continue;
+				string title = HostResources.Text(attrs.Android("title"));
+				int order = attrs.GetAttributeIntValue(HostResources.AndroidNs, "orderInCategory", 0);
+				var sub = child.Element("menu");
+				var item = sub != null ? (MenuItemImpl)menu.AddSubMenu(groupId, itemId, order, title).Item : (MenuItemImpl)menu.Add(groupId, itemId, order, title);
+				item.Exclusive = exclusive;
+				item.SetVisible(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "visible", visible));
+				item.SetEnabled(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "enabled", enabled));
+				item.SetCheckable(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "checkable", checkable));
+				item.SetChecked(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "checked", false));
+				if (sub != null)
+					Fill(sub, item.Sub, 0, true, true, false, false);
+			}
+		}
+	}
+
+	[Flags]
+	public enum WindowManagerFlags
+	{
+		KeepScreenOn = 128,
+		Fullscreen = 1024,
+		Secure = 8192,
+	}
+
+	[Flags]
+	public enum SoftInput
+	{
+		StateUnspecified = 0,
+		StateHidden = 2,
+		StateAlwaysHidden = 3,
+		StateVisible = 4,
+		AdjustResize = 16,
+		AdjustPan = 32,
+	}
+
+	public enum WindowFeatures
+	{
+		NoTitle = 1,
+	}
+
+	public class Window : Java.Lang.Object
+	{
+		readonly Func<View> decorView;
+
+		internal Window(Activity activity) => decorView = () => activity.Content;
+		internal Window(Dialog dialog) => decorView = () => dialog.Content;
+
+		public WindowManagerFlags Flags { get; private set; }
+		public SoftInput SoftInputMode { get; private set; }
+		public View DecorView => decorView();
+		public Android.Graphics.Drawables.Drawable Background { get; private set; }
+
+		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) => Background = drawable;
+
+		public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
+		public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
+		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
+		public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+	}
+}

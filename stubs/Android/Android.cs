@@ -1,0 +1,25 @@
+// Stand-in for the Android namespace: the platform's own resource ids that the app compares with (and
+// that the AlertDialog's views carry), and the manifest's permission names.
+namespace Android
+{
+	public sealed class Manifest
+	{
+		public sealed class Permission
+		{
+			public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+		}
+	}
+
+	public sealed class Resource
+	{
+		public sealed class Id
+		{
+			public const int Content = 16908290;
+			public const int Message = 16908299;
+			public const int Button1 = 16908313;
+			public const int Button2 = 16908314;
+			public const int Button3 = 16908315;
+			public const int Home = 16908332;
+		}
+	}
+}

@@ -1,0 +1,96 @@
+// Stand-in for Glide (Bumptech.Glide): a load into an ImageView completes without an image. Into shows
+// the placeholder at once; the main looper then completes the load, showing the error image when one
+// is set. Nothing is fetched.
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Widget;
+using Bumptech.Glide.Request;
+
+namespace Bumptech.Glide
+{
+	public class Glide : Java.Lang.Object
+	{
+		Glide()
+		{
+		}
+
+		// As Glide does, a destroyed activity cannot start a load.
+		public static RequestManager With(Context context)
+		{
+			if (context == null)
+				throw new Java.Lang.IllegalArgumentException("You cannot start a load on a null Context");
+			if (Android.Views.ContextThemeWrapper.Unwrap(context) is Activity activity && activity.IsDestroyed)
+				throw new Java.Lang.IllegalArgumentException("You cannot start a load for a destroyed activity");
+			return new RequestManager(context);
+		}
+	}
+
+	public class RequestManager : Java.Lang.Object
+	{
+		internal RequestManager(Context context)
+		{
+		}
+
+		public RequestBuilder Load(string url) => new RequestBuilder(url, new RequestOptions());
+	}
+
+	public class RequestBuilder : Java.Lang.Object
+	{
+		readonly RequestOptions options;
+
+		internal RequestBuilder(string url, RequestOptions options)
+		{
+			Url = url;
+			this.options = options;
+		}
+
+		internal string Url { get; }
+
+		// A new builder with these options over the ones set before.
+		public RequestBuilder Apply(RequestOptions requestOptions) => new RequestBuilder(Url, options.With(requestOptions));
+
+		public void Into(ImageView view)
+		{
+			if (!Looper.MainLooper.IsCurrentThread)
+				throw new Java.Lang.IllegalArgumentException("You must call this method on the main thread");
+			if (view == null)
+				throw new Java.Lang.IllegalArgumentException("You must pass in a non null View");
+			if (options.Placeholder > 0)
+				view.SetImageResource(options.Placeholder);
+			new Handler(Looper.MainLooper).Post(() =>
+			{
+				if (options.Error > 0)
+					view.SetImageResource(options.Error);
+			});
+		}
+	}
+}
+
+namespace Bumptech.Glide.Request
+{
+	// What a request is told; later options replace earlier ones.
+	public class RequestOptions : Java.Lang.Object
+	{
+		internal int Placeholder { get; private set; }
+		internal int Error { get; private set; }
+		internal int TimeoutMs { get; private set; }
+		internal bool FitCenter { get; private set; }
+		internal bool CircleCrop { get; private set; }
+
+		public static RequestOptions PlaceholderOf(int resourceId) => new RequestOptions { Placeholder = resourceId };
+		public static RequestOptions ErrorOf(int resourceId) => new RequestOptions { Error = resourceId };
+		public static RequestOptions FitCenterTransform() => new RequestOptions { FitCenter = true };
+		public static RequestOptions CircleCropTransform() => new RequestOptions { CircleCrop = true };
+		public static RequestOptions TimeoutOf(int timeoutMs) => new RequestOptions { TimeoutMs = timeoutMs };
+
+		internal RequestOptions With(RequestOptions other) => new RequestOptions
+		{
+			Placeholder = other.Placeholder > 0 ? other.Placeholder : Placeholder,
+			Error = other.Error > 0 ? other.Error : Error,
+			TimeoutMs = other.TimeoutMs > 0 ? other.TimeoutMs : TimeoutMs,
+			FitCenter = FitCenter || other.FitCenter,
+			CircleCrop = CircleCrop || other.CircleCrop,
+		};
+	}
+}
