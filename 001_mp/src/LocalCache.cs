@@ -100,7 +100,7 @@ static partial class LocalCache
 
         if (GetCacheVersion() < prefsVersion)
         {
-            putrawstring(StringLookup.GetString(31828), prefsVersion.ToString());
+            putrawstring(StringLookup.GetString(31809), prefsVersion.ToString());
         }
     }
 
@@ -115,7 +115,7 @@ static partial class LocalCache
 
     public static void IncrementRunCount()
     {
-        putint(StringLookup.GetString(31918), GetRunCount() + 1);
+        putint(StringLookup.GetString(31911), GetRunCount() + 1);
     }
 
     public static string GetLoginId()
@@ -125,7 +125,7 @@ static partial class LocalCache
 
     public static void SetLoginId(string loginId)
     {
-        putstring(StringLookup.GetString(31932), loginId);
+        putstring(StringLookup.GetString(31925), loginId);
     }
 
     public static UserInfo GetUserInfo()
@@ -142,12 +142,12 @@ static partial class LocalCache
 
     public static void SaveUserInfo(UserInfo userInfo)
     {
-        putstring(StringLookup.GetString(31882), Newtonsoft.Json.JsonConvert.SerializeObject(userInfo));
+        putstring(StringLookup.GetString(31875), Newtonsoft.Json.JsonConvert.SerializeObject(userInfo));
     }
 
     public static void ClearUserInfo()
     {
-        removekey(StringLookup.GetString(31889));
+        removekey(StringLookup.GetString(31875));
     }
 
     public static UserFlags GetUserFlags()
@@ -172,7 +172,7 @@ static partial class LocalCache
 
     public static void SaveUserFlags(UserFlags userFlags)
     {
-        putstring(StringLookup.GetString(31982), Newtonsoft.Json.JsonConvert.SerializeObject(userFlags));
+        putstring(StringLookup.GetString(31896), Newtonsoft.Json.JsonConvert.SerializeObject(userFlags));
     }
 
     #endregion
@@ -194,7 +194,7 @@ static partial class LocalCache
 
     public static void SetLastUserId(long userId)
     {
-        putstring(StringLookup.GetString(31997), userId.ToString());
+        putstring(StringLookup.GetString(31988), userId.ToString());
     }
 
     #endregion
@@ -216,7 +216,7 @@ static partial class LocalCache
 
     public static void SetUserId(long userId)
     {
-        putstring(StringLookup.GetString(31950), userId.ToString());
+        putstring(StringLookup.GetString(31942), userId.ToString());
     }
 
     public static string GetUsername()
@@ -226,7 +226,7 @@ static partial class LocalCache
 
     public static void SetUsername(string username)
     {
-        putstring(StringLookup.GetString(31963), username);
+        putstring(StringLookup.GetString(31958), username);
     }
 
     public static bool IsImpersonating()
@@ -236,7 +236,7 @@ static partial class LocalCache
 
     public static void SetImpersonating(bool impersonating)
     {
-        putint(StringLookup.GetString(32560), impersonating ? 1 : 0);
+        putint(StringLookup.GetString(32544), impersonating ? 1 : 0);
     }
 
     #endregion
@@ -250,7 +250,7 @@ static partial class LocalCache
 
     public static void SetFirebaseId(string firebaseId)
     {
-        putstring(StringLookup.GetString(32535), firebaseId);
+        putstring(StringLookup.GetString(32512), firebaseId);
     }
 
     public static void ClearLoggedUser()
@@ -269,7 +269,7 @@ static partial class LocalCache
 
     public static void SetRecentCategories(string recentCategories)
     {
-        putstring(StringLookup.GetString(32618), recentCategories);
+        putstring(StringLookup.GetString(32613), recentCategories);
     }
 
     public static int GetDefaultCategoriesTab()
@@ -279,7 +279,7 @@ static partial class LocalCache
 
     public static void SetDefaultCategoriesTab(int tab)
     {
-        putint(StringLookup.GetString(32578), tab);
+        putint(StringLookup.GetString(32639), tab);
     }
 
     #endregion
@@ -339,7 +339,7 @@ static partial class LocalCache
 
     public static void SaveRecentItems(RecentItemStore recentItems)
     {
-        putstring(StringLookup.GetString(32676), Newtonsoft.Json.JsonConvert.SerializeObject(recentItems));
+        putstring(StringLookup.GetString(32597), Newtonsoft.Json.JsonConvert.SerializeObject(recentItems));
     }
 
     #endregion
@@ -361,7 +361,7 @@ static partial class LocalCache
 
     public static void SaveWatches(WatchStore watchStore)
     {
-        putstring(StringLookup.GetString(32699), Newtonsoft.Json.JsonConvert.SerializeObject(watchStore));
+        putstring(StringLookup.GetString(32691), Newtonsoft.Json.JsonConvert.SerializeObject(watchStore));
     }
 
     public static void AddWatch(int watchType, long watchId)
@@ -426,7 +426,7 @@ static partial class LocalCache
 
     public static void SaveRecentListings(RecentListingStore recentListings)
     {
-        putstring(StringLookup.GetString(32660), Newtonsoft.Json.JsonConvert.SerializeObject(recentListings));
+        putstring(StringLookup.GetString(32643), Newtonsoft.Json.JsonConvert.SerializeObject(recentListings));
     }
 
     public static void AddRecentListing(int listingType, long listingId, bool moveToTop)
@@ -481,7 +481,7 @@ static partial class LocalCache
 
     public static void SaveFilterState(FilterState filterState)
     {
-        putstring(StringLookup.GetString(32741), Newtonsoft.Json.JsonConvert.SerializeObject(filterState));
+        putstring(StringLookup.GetString(32747), Newtonsoft.Json.JsonConvert.SerializeObject(filterState));
     }
 
     public static FilterState LoadFilterState()
@@ -500,7 +500,7 @@ static partial class LocalCache
 
     public static void ClearLastPageFilters()
     {
-        removekey(StringLookup.GetString(32753));
+        removekey(StringLookup.GetString(32747));
     }
 
     public static void ClearIncompleteListing()
@@ -527,7 +527,7 @@ static partial class LocalCache
 
     public static void SaveSavedSearches(SearchStore searchStore)
     {
-        putstring(StringLookup.GetString(32318), Newtonsoft.Json.JsonConvert.SerializeObject(searchStore));
+        putstring(StringLookup.GetString(32311), Newtonsoft.Json.JsonConvert.SerializeObject(searchStore));
     }
 
     /// <summary>
@@ -554,7 +554,7 @@ static partial class LocalCache
             if (DateTime.UtcNow.Subtract(stamp.RunDate).TotalSeconds < 30d)
             {
                 var lastRunSearch = searchStore.SavedSearches.FirstOrDefault(item => item.ID == stamp.Id);
-                if (lastRunSearch != null && lastRunSearch.Query == search.Query && lastRunSearch.CategoryId == search.CategoryId)
+                if (lastRunSearch != null && lastRunSearch.Term == search.Term && lastRunSearch.CategoryId == search.CategoryId)
                 {
                     index = searchStore.SavedSearches.FindIndex(item => item.ID == stamp.Id);
                 }
@@ -616,7 +616,7 @@ static partial class LocalCache
     public static void SaveLastSearchRun(int searchId, DateTime runDate)
     {
         var stamp = new SearchStamp() { Id = searchId, RunDate = runDate };
-        putstring(StringLookup.GetString(32259), Newtonsoft.Json.JsonConvert.SerializeObject(stamp));
+        putstring(StringLookup.GetString(32274), Newtonsoft.Json.JsonConvert.SerializeObject(stamp));
     }
 
     public static SearchStamp LoadSearchStamp()
@@ -640,7 +640,7 @@ static partial class LocalCache
         removekey(StringLookup.GetString(32353));
     }
 
-    public static void SaveVersionedState(ecm state)
+    public static void SaveVersionedState(object state)
     {
         putstring(StringLookup.GetString(32427), Newtonsoft.Json.JsonConvert.SerializeObject(state));
     }
@@ -690,13 +690,13 @@ static partial class LocalCache
     {
         if (versionResult != null)
         {
-            putstring(StringLookup.GetString(32406), Newtonsoft.Json.JsonConvert.SerializeObject(versionResult));
+            putstring(StringLookup.GetString(32386), Newtonsoft.Json.JsonConvert.SerializeObject(versionResult));
             return;
         }
 
         // Passing null stores an empty string instead of removing the key. Readers treat empty as
         // absent, so GetVersionResult then returns null.
-        putstring(StringLookup.GetString(32406), "");
+        putstring(StringLookup.GetString(32386), "");
     }
 
     public static Config GetConfig()
@@ -727,11 +727,11 @@ static partial class LocalCache
     {
         if (config != null)
         {
-            putstring(StringLookup.GetString(32483), Newtonsoft.Json.JsonConvert.SerializeObject(config));
+            putstring(StringLookup.GetString(32410), Newtonsoft.Json.JsonConvert.SerializeObject(config));
             return;
         }
 
-        putstring(StringLookup.GetString(32483), "");
+        putstring(StringLookup.GetString(32410), "");
     }
 
     static Config CreateDefaultConfig()
@@ -764,7 +764,7 @@ static partial class LocalCache
 
     public static void SavePopularCategories(RecentCategoriesStore categories)
     {
-        putstring(StringLookup.GetString(32506), Newtonsoft.Json.JsonConvert.SerializeObject(categories));
+        putstring(StringLookup.GetString(32492), Newtonsoft.Json.JsonConvert.SerializeObject(categories));
     }
 
     #endregion
@@ -778,7 +778,7 @@ static partial class LocalCache
 
     public static void SetLastPagePosition(int position)
     {
-        putint(StringLookup.GetString(24867), position);
+        putint(StringLookup.GetString(32456), position);
     }
 
     public static int GetDeviceIndex()
@@ -791,7 +791,7 @@ static partial class LocalCache
     /// </summary>
     public static void SetDeviceIndex(long deviceIndex)
     {
-        putint(StringLookup.GetString(24841), (int)deviceIndex);
+        putint(StringLookup.GetString(24894), (int)deviceIndex);
     }
 
     public static bool IsFilterTooltipShown()
@@ -801,7 +801,7 @@ static partial class LocalCache
 
     public static void SetFilterTooltipShown(bool shown)
     {
-        putint(StringLookup.GetString(24946), shown ? 1 : 0);
+        putint(StringLookup.GetString(24932), shown ? 1 : 0);
     }
 
     public static bool IsRatingDialogShown()
@@ -811,7 +811,7 @@ static partial class LocalCache
 
     public static void MarkRatingDialogShown()
     {
-        putint(StringLookup.GetString(24925), 1);
+        putint(StringLookup.GetString(24896), 1);
     }
 
     public static string GetOrCreateAnalyticsId()
@@ -834,7 +834,7 @@ static partial class LocalCache
 
     public static void MarkProfilePictureOffered()
     {
-        putint(StringLookup.GetString(25057), 1);
+        putint(StringLookup.GetString(24979), 1);
     }
 
     public static string GetOAuthFullName()
@@ -844,7 +844,7 @@ static partial class LocalCache
 
     public static void SetOAuthFullName(string fullName)
     {
-        putstring(StringLookup.GetString(25025), fullName);
+        putstring(StringLookup.GetString(25087), fullName);
     }
 
     #endregion
@@ -903,7 +903,7 @@ static partial class LocalCache
         // The stored value holds both numbers in one entry, and ReadUsageDays splits it on ':'
         // into exactly two integers. The format from the lookup must keep that shape, with the
         // total first and the day second.
-        putstring(StringLookup.GetString(24965), string.Format(StringLookup.GetString(24971), _previousDaysValue, _prevDay));
+        putstring(StringLookup.GetString(25023), string.Format(StringLookup.GetString(24971), _previousDaysValue, _prevDay));
     }
 
     #endregion
@@ -927,24 +927,24 @@ static partial class LocalCache
     /// </summary>
     static string getstring(string key)
     {
-        var preparedKey = CacheContentPreparer.a(key);
+        var preparedKey = AesCipher.Encrypt(key);
         var value = store.Get(preparedKey, "");
-        var result = string.IsNullOrEmpty(value) ? "" : CacheContentProcessor.a(value);
+        var result = string.IsNullOrEmpty(value) ? "" : AesCipher.Decrypt(value);
         return result;
     }
 
     static void putstring(string key, string value)
     {
-        var preparedKey = CacheContentPreparer.a(key);
+        var preparedKey = AesCipher.Encrypt(key);
         // An empty or null value is stored as an empty string without encoding, which matches the
         // empty check in getstring.
-        var preparedValue = string.IsNullOrEmpty(value) ? "" : CacheContentPreparer.a(value);
+        var preparedValue = string.IsNullOrEmpty(value) ? "" : AesCipher.Encrypt(value);
         store.Set(preparedKey, preparedValue);
     }
 
     static void removekey(string key)
     {
-        var preparedKey = CacheContentPreparer.a(key);
+        var preparedKey = AesCipher.Encrypt(key);
         store.Remove3(preparedKey);
     }
 
@@ -1121,18 +1121,6 @@ static partial class LocalCache
 
         public UserInfo() {
         }
-
-        public UserInfo(UserDetailsBasic details) {
-            FirstName = details.FirstName;
-            LastName = details.LastName;
-            Email = details.Email;
-            Phone = details.Phone;
-            Address = details.Address;
-            IsVerified = details.IsVerified;
-            Avatar = details.Avatar;
-            IsPremium = details.IsPremium;
-            IsActive = details.IsActive;
-        }
     }
 
     public class UserFlags
@@ -1142,10 +1130,6 @@ static partial class LocalCache
 
         public UserFlags() {
             Flags = 0;
-        }
-
-        public UserFlags(UserDetailsBasic details) {
-            Flags = details.Flags;
         }
     }
 

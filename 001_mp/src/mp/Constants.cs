@@ -16,6 +16,20 @@ namespace mp
 		public const string ErrorListPrefix = SquareBulletCharacter + " ";
         public const int GlideTimeoutMs = 5000;
 		/// <summary>
+		/// Sent when the watch list changes and received by the watched-listings pages: one action.
+		/// </summary>
+		public const string BROADCAST_WATCH = BroadcastIntents.WatchedListingsChangedAction;
+		/// <summary>
+		/// Sent with the add-listing model when its photos change.
+		/// </summary>
+		public const string RESPOND_FILTER = BroadcastIntents.ItemPhotosChangedAction;
+		public const string MSG_NO_WATCHED = "You are not watching any listings.";
+		public const string MSG_NO_WATCHED_VIEW = "No watched listings to show here.";
+		/// <summary>
+		/// A thread party that is not known, as a new ThreadItemInfo starts.
+		/// </summary>
+		public const long NOID = 0;
+		/// <summary>
 		/// The national site that the agencies-only dialog sends other sellers to.
 		/// </summary>
 		public static string NATIONAL_GO_URL => Android.App.Application.Context.GetString(Resource.String.national_go_url);

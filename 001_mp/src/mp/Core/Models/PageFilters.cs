@@ -214,62 +214,62 @@ namespace mp.Core.Models {
 		}
 
 		public string GetConditionString() {
-			return ServiceLocator.Formatter.z(this.Condition);
+			return ServiceLocator.Formatter.ItemConditionLabel(this.Condition);
 		}
 
 
 		public string GetVehicleMakeString() { 
-			return ServiceLocator.Formatter.ac(this.VehicleMake, "");
+			return ServiceLocator.Formatter.ValueOrEmpty(this.VehicleMake, "");
 		}
 
 
 		public string GetVehicleModelString() {
-			return ServiceLocator.Formatter.ad(VehicleModel, "");
+			return ServiceLocator.Formatter.NonEmptyOrFallback(VehicleModel, "");
 		}
 
 
 		public string GetPropertyTypeString() {
-			return ServiceLocator.Formatter.ae(PropertyTypes.ToList(), "");
+			return ServiceLocator.Formatter.GetPropertyTypes(PropertyTypes.ToList(), "");
 		}
 
 		public string GetPropertyBedroomsString() { 
-			return ServiceLocator.Formatter.af(Bedrooms, "", true);
+			return ServiceLocator.Formatter.GetPropertyBedrooms(Bedrooms, "", true);
 		}
 
 
 		public string GetLocalityString() { 
-			return ServiceLocator.Formatter.aj(LocalityIds, "");
+			return ServiceLocator.Formatter.GetLocalityNames(LocalityIds, "");
 		}
 
 
 		public string GetRegionString() {
 			// Cast widens the int region to the long overload.
-			return ServiceLocator.Formatter.ak((long)RegionId, "");
+			return ServiceLocator.Formatter.GetRegionName((long)RegionId, "");
 		}
 
 
 		public string GetFuelString() { 
-			return ServiceLocator.Formatter.am(this.Fuel, "");
+			return ServiceLocator.Formatter.GetFuel(this.Fuel, "");
 		}
 
 
 		public string GetTransmissionString() {
-			return ServiceLocator.Formatter.an(Transmission, "");
+			return ServiceLocator.Formatter.GetTransmission(Transmission, "");
 		}
 
 
 		public string GetDoorsString() {
-			return ServiceLocator.Formatter.ao(Doors, "");
+			return ServiceLocator.Formatter.GetDoors(Doors, "");
 		}
 
 
 		public string GetMinPriceString() {
-			return ServiceLocator.Formatter.@as(MinPrice, "");
+			return ServiceLocator.Formatter.FormatDecimalPrice(MinPrice, "");
 		}
 
 
 		public string GetMaxPriceString() {
-			return ServiceLocator.Formatter.at(MaxPrice, "");
+			return ServiceLocator.Formatter.FormatSmallPrice(MaxPrice, "");
 		}
 
 		public bool IsAdvancedSearch() {
@@ -314,12 +314,12 @@ namespace mp.Core.Models {
 
 
 		public bool HasCarFilters() {
-			return qb.a(SectionId, CategoryId, WantedOnly);
+			return IsCarsCategory(SectionId, CategoryId, WantedOnly);
 		}
 
 
 		public bool HasPropertyFilters() {
-			return qc.a(SectionId, CategoryId, WantedOnly);
+			return IsPropertyCategory(SectionId, CategoryId, WantedOnly);
 		}
 
 
@@ -458,8 +458,7 @@ namespace mp.Core.Models {
 				sf.ExcludeAgents = ExcludeAgents;
 			}
 			else { 
-				// Condition is always sent as Any here, whatever the Condition property holds.
-				sf.Condition = FilterCondition.Any;
+				sf.Condition = (FilterCondition)Condition;
 				sf.WantedOnly = WantedOnly;
 				sf.BuyNowOnly = BuyNowOnly;
 			}
@@ -515,6 +514,9 @@ namespace mp.Core.Models {
 					// only a non-empty array is checked, so the stored 2 is never read back.
 					ss.NumericFilter6 = new int[]{ 2 };
 				}
+				if (RegionId > -1) {
+					ss.NumericFilter5 = new int[]{ RegionId };
+				}
 			}
 			else {
 				ss.WantedOnly = WantedOnly;
@@ -528,34 +530,34 @@ namespace mp.Core.Models {
 		/// as the constructor does.
 		/// </summary>
 		public void FromSavedSearch(SavedSearch ss ) {
-			Query = alp.a(ss);
-			MinPrice = axs.a(ss);
-			MaxPrice = (axt.a(ss) < 0.01m ? MaxPriceValue : axt.a(ss));
-			SectionId = alo.a(ss);
-			CategoryId = alq.a(ss);
-			Seller = ayf.a(ss);
-			if ( qb.a(alo.a(ss), alq.a(ss), axu.a(ss)) ) { // CAR
-				VehicleMake = axv.a(ss);
-				VehicleModel = axw.a(ss);
-				Fuel = axy.a(axx.a(ss), -1);
-				Transmission = axy.a(aya.a(ss), -1);
-				Doors = axy.a(axz.a(ss), -1);
-				ExcludeAgents = aye.a(ss);
+			Query = ss.Term;
+			MinPrice = ss.MinPrice;
+			MaxPrice = (ss.MaxPrice < 0.01m ? MaxPriceValue : ss.MaxPrice);
+			SectionId = ss.SectionId;
+			CategoryId = ss.CategoryId;
+			Seller = ss.Seller;
+			if ( IsCarsCategory(ss.SectionId, ss.CategoryId, ss.WantedOnly) ) { // CAR
+				VehicleMake = ss.StringFilter1;
+				VehicleModel = ss.StringFilter2;
+				Fuel = ss.NumericFilter2.FirstOrDefault(-1);
+				Transmission = ss.NumericFilter6.FirstOrDefault(-1);
+				Doors = ss.NumericFilter4.FirstOrDefault(-1);
+				ExcludeAgents = ss.ExcludeAgents;
 			}
-			else if ( qc.a(alo.a(ss), alq.a(ss), axu.a(ss)) ) {	// PROPERTY
-				RegionId = -1;
+			else if ( IsPropertyCategory(ss.SectionId, ss.CategoryId, ss.WantedOnly) ) {	// PROPERTY
+				RegionId = ss.NumericFilter5.FirstOrDefault(-1);
 				// The array is copied, so later edits to PropertyTypes do not change the saved
 				// search.
-				PropertyTypes = new int[ayc.a(ss).Length];
-				ayc.a(ss).CopyTo(PropertyTypes, 0);
-				Bedrooms = ( axx.a(ss).Length > 0 ? axx.a(ss)[0] : -1);
-				LocalityIds = ayb.a(ss).Select(l => (long)l).ToArray();
-				HasPool = (aya.a(ss).Length > 0 ? true : false);	// Abuse Transmission to represent a Pool
-				ExcludeAgents = aye.a(ss);
+				PropertyTypes = new int[ss.NumericFilter1.Length];
+				ss.NumericFilter1.CopyTo(PropertyTypes, 0);
+				Bedrooms = ( ss.NumericFilter2.Length > 0 ? ss.NumericFilter2[0] : -1);
+				LocalityIds = ss.NumericFilter3.Select(l => (long)l).ToArray();
+				HasPool = (ss.NumericFilter6.Length > 0 ? true : false);	// Abuse Transmission to represent a Pool
+				ExcludeAgents = ss.ExcludeAgents;
 			}
 			else {	// EVERYTHING ELSE
-				Condition = ItemCondition.Any;
-				WantedOnly = axu.a(ss);
+				Condition = (ItemCondition)ss.Condition;
+				WantedOnly = ss.WantedOnly;
 			}
 		}
 
@@ -578,6 +580,22 @@ namespace mp.Core.Models {
 				}
 			}
 			return sli;
+		}
+
+		/// <summary>
+		/// The car filters apply to a category priced as cars; wanted ads have none.
+		/// </summary>
+		static bool IsCarsCategory(long sectionId, long categoryId, bool wantedOnly) {
+			return !wantedOnly && ServiceLocator.Formatter.GetPriceFor(sectionId, categoryId) == PriceFor.Cars;
+		}
+
+		/// <summary>
+		/// The property filters apply to a category priced as property for sale or to let; wanted
+		/// ads have none.
+		/// </summary>
+		static bool IsPropertyCategory(long sectionId, long categoryId, bool wantedOnly) {
+			var priceFor = ServiceLocator.Formatter.GetPriceFor(sectionId, categoryId);
+			return !wantedOnly && priceFor != PriceFor.Generic && priceFor != PriceFor.Cars;
 		}
 	}
 }

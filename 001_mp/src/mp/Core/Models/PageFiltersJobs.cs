@@ -74,39 +74,39 @@ namespace mp.Core.Models {
 		}
 
 		/// <summary>
-		/// IncludeClosed and TitleOnly reset to true, not false.
+		/// TitleOnly resets to true; closed jobs are left out, as JobFilters leaves them.
 		/// </summary>
 		public void ClearAllButQuery() {
 			CategoryId = new long[]{ };
 			RegionId = new long[]{ };
 			EducationLevel = new EEducationLevel[]{ };
 			JobType = new EJobType[]{ };
-			IncludeClosed = true;
+			IncludeClosed = false;
 			AddedToSite = -1;
 			TitleOnly = true;
 		}
 
 		public string GetCategoriesString() {
-			return ServiceLocator.Formatter.v(CategoryId, "");
+			return ServiceLocator.Formatter.GetCategoryNames(CategoryId, "");
 		}
 
 
 		public string GetRegionString() {
-			return ServiceLocator.Formatter.ak(RegionId, "");
+			return ServiceLocator.Formatter.GetRegionNames(RegionId, "");
 		}
 
 
 		public string GetEducationLevelString() {
-			return ServiceLocator.Formatter.ax(EducationLevel, "");
+			return ServiceLocator.Formatter.EducationLevelLabels(EducationLevel, "");
 		}
 
 
 		public string GetJobTypeString() {
-			return ServiceLocator.Formatter.ba(JobType, "");
+			return ServiceLocator.Formatter.JobTypeLabels(JobType, "");
 		}
 
 		public string GetAddedToSiteString() {
-			return ServiceLocator.Formatter.bb(AddedToSite, "");
+			return ServiceLocator.Formatter.FormatAmount(AddedToSite, "");
 		}
 
 		public bool IsAdvancedSearch() {
@@ -125,10 +125,6 @@ namespace mp.Core.Models {
 		}
 
 
-		/// <summary>
-		/// IncludeClosed defaults to true, so a freshly cleared object already counts one filter
-		/// and HasFilters is true.
-		/// </summary>
 		public int FilterCount() {
 			int count = 0;
 			if (RegionId.Length > 0) {
