@@ -30,6 +30,14 @@ namespace mp
 		/// </summary>
 		public const long NOID = 0;
 		/// <summary>
+		/// The id of a message the server has not confirmed yet; server ids are positive.
+		/// </summary>
+		public const long PENDING = -1;
+		/// <summary>
+		/// The key under which the texts not yet confirmed by the server are kept.
+		/// </summary>
+		public const string PendingTexts = "pendingmessages";
+		/// <summary>
 		/// The national site that the agencies-only dialog sends other sellers to.
 		/// </summary>
 		public static string NATIONAL_GO_URL => Android.App.Application.Context.GetString(Resource.String.national_go_url);

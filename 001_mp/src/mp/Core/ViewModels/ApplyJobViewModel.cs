@@ -1,4 +1,3 @@
-using mp.Core.Constants;
 using RalmeMex;
 
 namespace mp.Core.ViewModels

@@ -1,5 +1,4 @@
 using JP.Constants;
-using mp.Core.Constants;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -81,7 +80,7 @@ namespace mp.Core.ViewModels
         {
             var sectionCategories = new List<SectionCategory>();
 
-            var lastCatRequest = LocalCache.GetLastRequest();
+            var lastCatRequest = LocalCache.LoadPopularCategories();
             bool needLatest = true;
             if (lastCatRequest != null && lastCatRequest.Categories.Count > 0)
             {
@@ -95,7 +94,7 @@ namespace mp.Core.ViewModels
 
             if (needLatest)
             {
-                var allCategories = await ServiceLocator.Store.CreateCategoryClient(0, handler, token).GetCategoriesAsync();
+                var allCategories = await ServiceLocator.Store.FetchItem(0, handler, token).GetCategoriesAsync();
                 // On a failed request or null body the older cache, if any, is still used, so a
                 // stale list is shown rather than nothing.
                 if (allCategories.Item1 == HttpStatusCode.OK && allCategories.Item2 != null)
@@ -103,9 +102,9 @@ namespace mp.Core.ViewModels
                     lastCatRequest = new LocalCache.RecentCategoriesStore();
                     lastCatRequest.UpdatedAt = DateTime.UtcNow;
 
-                    // The cache item's Timestamp field holds the parent id here, and the reading
+                    // The cache item's Timestamp field holds the section id here, and the reading
                     // code below maps it back into SectionId.
-                    lastCatRequest.Categories = allCategories.Item2.Select(c => (new LocalCache.RecentItem { ItemId = c.Id, Timestamp = c.ParentId, Count = 0 })).ToList();
+                    lastCatRequest.Categories = allCategories.Item2.Select(c => (new LocalCache.RecentItem { ItemId = c.Id, Timestamp = c.SectionId, Count = 0 })).ToList();
 
                     LocalCache.SavePopularCategories(lastCatRequest);
                 }
@@ -122,20 +121,43 @@ namespace mp.Core.ViewModels
         {
             var sectionCategories = new List<SectionCategory>();
 
-            var recentStore = LocalCache.GetRecentItemStore();
-            // Recent items store the section id in Timestamp too, so both modes build
-            // SectionCategory the same way.
-            sectionCategories = recentStore.Items.Select(x => (new SectionCategory(x.Timestamp, x.ItemId))).ToList();
+            var recentStore = LocalCache.LoadRecentItems();
+            // Recent items keep a timestamp in Timestamp, so the section comes from the app's
+            // cache of categories.
+            var cache = ((PageLoader)ServiceLocator.Api).Cache;
+            sectionCategories = recentStore.Items.Select(x => (new SectionCategory(cache.GetCategory(x.ItemId).SectionId, x.ItemId))).ToList();
 
             return sectionCategories;
         }
 
-        private async System.Threading.Tasks.Task<List<RalmeMex.CategoryCount>> GetTrends(ApiOptions handler, System.Threading.CancellationToken token) => await JobsPortal.GetJobCategoriesWithCount(handler, token);
+        private async System.Threading.Tasks.Task<List<RalmeMex.CategoryCount>> GetTrends(ApiOptions handler, System.Threading.CancellationToken token) => await ((PageLoader)ServiceLocator.Api).Cache.GetJobCategoriesWithCount(handler, token);
 
         public bool AreThereRecentCategories()
         {
-            var recentStore = LocalCache.GetRecentItemStore();
+            var recentStore = LocalCache.LoadRecentItems();
             return recentStore.Items.Count > 0;
+        }
+
+        /// <summary>
+        /// The sections and categories the screen lists in the current mode.
+        /// </summary>
+        public List<SectionCategory> SectionCategories { get; set; }
+
+        /// <summary>
+        /// Lists every category of the app's cache with its section, loading the cache first when
+        /// it holds none.
+        /// </summary>
+        public async System.Threading.Tasks.Task GetFullData(ApiOptions handler, System.Threading.CancellationToken token)
+        {
+            if (((PageLoader)ServiceLocator.Api).Cache.m_CategoryList.Count == 0)
+                await ServiceLocator.Api.ExecuteAsync(handler, "");
+            var cache = ((PageLoader)ServiceLocator.Api).Cache;
+            SetSectionCategories(cache.m_CategoryList.Select(id => new SectionCategory(cache.GetCategory(id).SectionId, id)).ToList());
+        }
+
+        public void SetSectionCategories(List<SectionCategory> sectionCategories)
+        {
+            SectionCategories = sectionCategories;
         }
     }
     

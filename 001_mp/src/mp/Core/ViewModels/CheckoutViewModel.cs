@@ -39,9 +39,7 @@ namespace mp.Core.ViewModels
 		public async Task Load(string authtoken, ApiOptions handler, CancellationToken token)
 		{
 			{ 
-				// The id comes from ItemIdResolver rather than the ItemID property, so setting
-				// ItemID alone does not change which item is fetched.
-				var response = await ServiceLocator.Store.GetItemsService(null, 0, handler, token).GetItemDetail(ItemIdResolver.GetItemId(this), 0);
+				var response = await ServiceLocator.Store.FetchPage(null, 0, handler, token).GetItemDetail(ItemID, 0);
 				if(response.Item1 != System.Net.HttpStatusCode.OK || response.Item2 == null)
                     throw new ApiException(response.Item1, "", false);
 				ItemDetail journey = response.Item2;
@@ -57,8 +55,8 @@ namespace mp.Core.ViewModels
 			}
 
 			{
-				var task = ServiceLocator.Store.GetCheckoutService(authtoken, 0, handler, token);
-				var response = await CheckoutDetailsRequest.GetCheckoutDetails(task);
+				var task = ServiceLocator.Store.FetchByCode(authtoken, 0, handler, token);
+				var response = await task.GetCheckoutDetails();
 				// Only the first entry of the returned list is used; an empty list is treated as a
 				// failure.
 				if(response.Item1 == System.Net.HttpStatusCode.OK && response.Item2 != null && response.Item2.Count > 0)

@@ -50,7 +50,7 @@ namespace mp.Core.ViewModels
         {
 			{ 
 				ItemID = itemid;
-				var response = await ServiceLocator.Store.GetItemsService(null, 0, handler, token).GetItemDetail(itemid, 6);
+				var response = await ServiceLocator.Store.FetchPage(null, 0, handler, token).GetItemDetail(itemid, 6);
 
 				// On failure ItemDetails keeps its previous value, which the constructor
 				// guarantees is non-null.

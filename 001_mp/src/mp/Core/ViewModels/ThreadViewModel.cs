@@ -77,7 +77,7 @@ namespace mp.Core.ViewModels
 		/// </summary>
 		public bool HasPending()
 		{
-			return (Comments.FindIndex(d => d.ID() == Constants.PENDING) >= 0);
+			return (Comments.FindIndex(d => d.ID == Constants.PENDING) >= 0);
 		}
 
 		public bool HasMessages()
@@ -91,7 +91,7 @@ namespace mp.Core.ViewModels
 		/// </summary>
 		public bool CanDelete()
 		{
-			return ((Comments.FindIndex(d => d.ID() != Constants.PENDING) >= 0) && (!HasPending()));
+			return ((Comments.FindIndex(d => d.ID != Constants.PENDING) >= 0) && (!HasPending()));
 		}
     }
 }

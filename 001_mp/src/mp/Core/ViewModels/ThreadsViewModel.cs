@@ -122,12 +122,12 @@ namespace mp.Core.ViewModels
 
         public bool HasThread(long threadId)
         {
-            return (Threads.FindIndex(t => t.ID2() == threadId) >= 0);
+            return (Threads.FindIndex(t => t.ID == threadId) >= 0);
         }
 
         public void DeleteThread(long threadId)
         {
-            Threads.RemoveAll(t => t.ID2() == threadId);
+            Threads.RemoveAll(t => t.ID == threadId);
         }
 
         /// <summary>
@@ -143,9 +143,10 @@ namespace mp.Core.ViewModels
                 // A new thread has no selection yet; -1 lets the item row below claim index 0.
                 SelectedIndex = -1;
             }
-            var api = ServiceLocator.Store.GetThreadsClient(authtoken, 0, handler, cancellationtoken);
-            // An ItemID of -1 asks the server for threads of every item when FilterItem is off.
-            var result = await api.GetThreads(GetMessageCount(), MaxRecords, (FilterItem ? ItemID : -1), FilterUnread);
+            var api = ServiceLocator.Store.FetchByName(authtoken, 0, handler, cancellationtoken);
+            // A fromDt of -1 asks for threads of any date and archived false for the live ones; the
+            // server takes no item or unread filter, so those are applied to the page below.
+            var result = await api.GetThreads(GetMessageCount(), MaxRecords, -1, false);
             if (result.Item1 == System.Net.HttpStatusCode.OK && result.Item2 != null)
             {
                 RalmeMex.ThreadsList tlist = result.Item2;
@@ -155,6 +156,7 @@ namespace mp.Core.ViewModels
                 int readcount = threadsToAdd.Count;
                 // For example, 10 messages already held plus 10 read gives DBRecordsRead 20.
                 DBRecordsRead = GetMessageCount() + readcount;
+                threadsToAdd.RemoveAll(t => (FilterItem && t.ItemID != ItemID) || (FilterUnread && t.IsRead));
                 //First we check if from the database we have some more than what the API has
 
                 List<ThreadItemInfo> textualmessages = GetThreadInfos();
@@ -195,7 +197,7 @@ namespace mp.Core.ViewModels
 				{
 					EndOfListReached = true;
 				}
-                MaxThreads = tlist.MaxThreads;
+                MaxThreads = tlist.TotalResults;
                 // NoMessages needs both no server rows and an empty list, so a list holding only
                 // local rows still counts as having messages.
                 NoMessages = (DBRecordsRead == 0 && Threads.Count == 0);
@@ -223,9 +225,9 @@ namespace mp.Core.ViewModels
         {
             // Only positive IDs count, so local entries with zero or negative IDs never prune
             // anything.
-            IEnumerable<long> apiids = secondlist.Select(x => x.ID2()).Where(e => e > 0);
+            IEnumerable<long> apiids = secondlist.Select(x => x.ID).Where(e => e > 0);
             // The ID filter runs lazily and is enumerated again for each element checked.
-            firstlist.RemoveAll(p => apiids.Contains(p.ID2()));
+            firstlist.RemoveAll(p => apiids.Contains(p.ID));
         }
 
 
@@ -240,23 +242,50 @@ namespace mp.Core.ViewModels
         private async Task<ThreadItemInfo> GetItemMiniAsThreadItem(long itemid, string authtoken, ApiOptions handler, System.Threading.CancellationToken cancellationtoken)
         {
             ThreadItemInfo returnval = null;
-            ItemMiniData itemmini = await APICompletionManager.GetItemMini(ItemID, itemid, authtoken, handler, cancellationtoken);
+            ItemMiniData itemmini = await ItemClient.GetItemMiniDataAsync(ItemID, itemid, authtoken, handler, cancellationtoken);
             if (itemmini != null)
             {
                 ThreadItemInfo threadinfo = new ThreadItemInfo();
                 threadinfo.ID = 0;
-                threadinfo.Title = itemmini.ToStringTitle();
-                threadinfo.OtherUser = itemmini.ToStringOtherUser();
-                threadinfo.ImageUrl = itemmini.ToStringImageURL();
+                threadinfo.Title = itemmini.Name;
+                threadinfo.OtherUser = itemmini.Seller;
+                threadinfo.ImageUrl = itemmini.PhotoUrl;
                 threadinfo.ItemID = ItemID;
                 threadinfo.AskerID = Constants.NOID;
-                // The responder falls back to NOID when the item has no owner.
-                threadinfo.ResponderID = (itemmini.OwnerUser == null ? Constants.NOID : itemmini.OwnerUser.ID);
+                // An item with no owner has SellerID 0, which is NOID.
+                threadinfo.ResponderID = itemmini.SellerID;
                 threadinfo.Message = "";
                 threadinfo.Time = "";
                 returnval = threadinfo;
             }
             return returnval;
+        }
+
+        /// <summary>
+        /// Texts written here that the server has not confirmed yet, as thread rows.
+        /// </summary>
+        public List<ThreadItemInfo> Pending { get; set; }
+
+        public ThreadsViewModel()
+        {
+            Threads = new List<ThreadItemInfo>();
+            Pending = new List<ThreadItemInfo>();
+        }
+
+        /// <summary>
+        /// How many server rows have been paged in so far; the next page starts there.
+        /// </summary>
+        public int GetMessageCount()
+        {
+            return DBRecordsRead;
+        }
+
+        /// <summary>
+        /// The pending texts as rows of the thread list.
+        /// </summary>
+        public List<ThreadItemInfo> GetThreadInfos()
+        {
+            return new List<ThreadItemInfo>(Pending);
         }
     }
 }
