@@ -480,6 +480,7 @@ namespace mp
 			public const int error_getting_order_details = 2131886097;
 			public const int error_logging_in_with_facebook = 2131886098;
 			public const int ErrorGeneral = 2131886099;
+			public const int ErrorRetrievingListings = 2131886153;
 			public const int ErrorTransactionConfirm = 2131886100;
 			public const int facebook_login_was_cancelled = 2131886101;
 			public const int featured_now = 2131886102;
@@ -506,6 +507,9 @@ namespace mp
 			public const int init_vehmake = 2131886123;
 			public const int init_vehmodel = 2131886124;
 			public const int label_listings_count = 2131886125;
+			public const int LabelListingLabelForAgent = 2131886151;
+			public const int LabelListingLabelForBroker = 2131886152;
+			public const int LabelListingLabelForOwner = 2131886150;
 			public const int LESS_THAN_14_DAYS = 2131886126;
 			public const int LESS_THAN_3_DAYS = 2131886127;
 			public const int LESS_THAN_7_DAYS = 2131886128;

@@ -99,12 +99,12 @@ namespace mp.Core.ViewModels
 			PKID = li.PKID;
 
 			Title = li.Title;
-			Desc = li.Desc;
-			Logo = li.Logo;
+			Desc = li.Description;
+			Logo = li.LogoUrl;
 
 			Company = li.Company;
 			Locality = li.Locality;
-			ContactNo = li.ContactNo;
+			ContactNo = li.ContactNumber;
 
 			ViewType = JobViewType.Horizontal;
 

@@ -20,6 +20,11 @@ namespace mp.Core.ViewModels
 		public bool EndOfListReached;
 		#endregion
 
+		public JobsViewModel()
+		{
+			Listings = new List<JobItemModel>();
+		}
+
 		//----
 
 		public void ClearListings()

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using RalmeMex;
 using SubCategoryCount = System.Collections.Generic.KeyValuePair<long, int>;
-using mp.Core.Models.Request;
 
 namespace mp.Core.ViewModels
 {
@@ -94,37 +93,37 @@ namespace mp.Core.ViewModels
 			PKID = li.PKID;
 
 			Title = li.Title;
-			Desc = li.Desc;
+			Desc = li.Description;
 
-			Image = li.Image;
-			FullImage = li.FullImage;
+			Image = li.ImageUrl;
+			FullImage = li.FullImageUrl;
 
-			Price = ServiceLocator.Formatter.GetFormattedPriceWithoutCurrency(li.Price);
+			Price = ServiceLocator.Formatter.FormatPriceValue(li.Price);
 
-			PriceSuffix = li.PriceLabel;
+			PriceSuffix = li.PriceSuffix;
 
 			UserRef = "";
 
 			// Listings flagged for the large scheme show in the featured layout even outside the
 			// featured rotation.
-			ViewType = (li.EnableLargeScheme ? ListingViewType.HorizontalFeatured : ListingViewType.Horizontal);
+			ViewType = (li.IsHighlighted ? ListingViewType.HorizontalFeatured : ListingViewType.Horizontal);
 
 			// Starts from the server's saved flag; ListingsViewModel also sets it from its
 			// WatchList.
-			IsWatched = li.IsSaved;
+			IsWatched = li.IsWatched;
 
 			IsWanted = li.IsWanted;
 			IsBuyNow = li.IsBuyNow;
 
 			PaidUpToUTC = null;
 			DateTime paidUp;
-			if (DateTime.TryParse(li.PaidUpTo, out paidUp)) {
+			if (DateTime.TryParse(li.PaidUpToUTC, out paidUp)) {
 				PaidUpToUTC = paidUp;
 			}
 
 			ExpiryUTC = null;
 			DateTime expiry;
-			if (DateTime.TryParse(li.Expiry, out expiry)) {
+			if (DateTime.TryParse(li.ExpiryTimeUTC, out expiry)) {
 				ExpiryUTC = expiry;
 			}
 
@@ -135,7 +134,7 @@ namespace mp.Core.ViewModels
 			AwaitingOwnerApproval = li.AwaitingOwnerApproval;
 
 			DateTime dtTime;
-			if (DateTime.TryParse(li.DateAdded, out dtTime)) {
+			if (DateTime.TryParse(li.DateAddedUTC, out dtTime)) {
 				// Only dates within 63 days are shown; an older parsed date leaves DateAdded null,
 				// while an unparsed one sets it empty.
 				if ((DateTime.UtcNow - dtTime).TotalDays < 63d) {
@@ -148,34 +147,35 @@ namespace mp.Core.ViewModels
 			Specs = new List<IconLabel>();
 			// Property specs read Text slots 0 to 2 (type, bedrooms, locality), and bedrooms are
 			// shown only when the matching value is above zero.
-			if (li.ListType == EExtraParamsType.Property && li.ExtraParams.GenericParameters != null && li.ExtraParams.GenericParameters.Text.Length >= 3) {
-				if (!String.IsNullOrEmpty(li.ExtraParams.GenericParameters.Text[1])) {
-					var bedroomCnt = Convert.ToInt32(li.ExtraParams.GenericParameters.Values[1]);
+			if (li.ExtraParamsType == EExtraParamsType.Property && li.N_Params != null && li.N_Params.Text.Length >= 3) {
+				if (!String.IsNullOrEmpty(li.N_Params.Text[1])) {
+					var bedroomCnt = Convert.ToInt32(li.N_Params.Values[1]);
 					if (bedroomCnt > 0) {
-						Specs.Add(new IconLabel(ItemSpecIcon.Property_Beds, li.ExtraParams.GenericParameters.Text[1]));
+						Specs.Add(new IconLabel(ItemSpecIcon.Property_Beds, li.N_Params.Text[1]));
 					}
 				}
-				if (!String.IsNullOrEmpty(li.ExtraParams.GenericParameters.Text[0])) {
-					Specs.Add(new IconLabel(ItemSpecIcon.Property_Type, li.ExtraParams.GenericParameters.Text[0]));
+				if (!String.IsNullOrEmpty(li.N_Params.Text[0])) {
+					Specs.Add(new IconLabel(ItemSpecIcon.Property_Type, li.N_Params.Text[0]));
 				}
-				if (!String.IsNullOrEmpty(li.ExtraParams.GenericParameters.Text[2])) {
-					Specs.Add(new IconLabel(ItemSpecIcon.Locality, li.ExtraParams.GenericParameters.Text[2]));
+				if (!String.IsNullOrEmpty(li.N_Params.Text[2])) {
+					Specs.Add(new IconLabel(ItemSpecIcon.Locality, li.N_Params.Text[2]));
 				}
-			} else if (li.ListType == EExtraParamsType.Vehicle && li.ExtraParams.GenericParameters != null && li.ExtraParams.GenericParameters.Values.Length >= 7) {
-				if (!String.IsNullOrEmpty(li.ExtraParams.GenericParameters.Text[3])) {
-					Specs.Add(new IconLabel(ItemSpecIcon.Car_Doors, li.ExtraParams.GenericParameters.Text[3]));
+			} else if (li.ExtraParamsType == EExtraParamsType.Vehicle && li.N_Params != null && li.N_Params.Values.Length >= 7) {
+				if (!String.IsNullOrEmpty(li.N_Params.Text[3])) {
+					Specs.Add(new IconLabel(ItemSpecIcon.Car_Doors, li.N_Params.Text[3]));
 				}
-				if (Convert.ToInt32(li.ExtraParams.GenericParameters.Values[6]) > 0) {
-					Specs.Add(new IconLabel(ItemSpecIcon.Car_Imported, li.ExtraParams.GenericParameters.Text[6]));
+				if (Convert.ToInt32(li.N_Params.Values[6]) > 0) {
+					Specs.Add(new IconLabel(ItemSpecIcon.Car_Imported, li.N_Params.Text[6]));
 				}
-				if (!String.IsNullOrEmpty(li.ExtraParams.GenericParameters.Text[5])) {
-					Specs.Add(new IconLabel(ItemSpecIcon.Car_Transmission, li.ExtraParams.GenericParameters.Text[5]));
+				if (!String.IsNullOrEmpty(li.N_Params.Text[5])) {
+					Specs.Add(new IconLabel(ItemSpecIcon.Car_Transmission, li.N_Params.Text[5]));
 				}
 			}
 
 			ImageLabel = "";
-			// The seller type label is only applied to category 3; all others keep an empty label.
-			if (li.CategoryID == 3) {
+			// The seller type label is only applied to section 3 (property); all others keep an empty
+			// label.
+			if (li.SectionId == 3) {
 				switch (li.PropertySellerType) {
 					case EPropertySellerType.Owner:
 					case EPropertySellerType.Developer:

@@ -70,14 +70,25 @@ namespace mp.Core.ViewModels
 
 		#endregion
 
+		/// <summary>
+		/// Starts empty, with FeaturedForBatchAt at -1 so the first batch fetches the featured set.
+		/// </summary>
+		public ListingsViewModel()
+		{
+			listings = new List<ListItemModel>();
+			featured = new List<ListItemModel>();
+			featuredForBatchAt = -1;
+			watchList = new List<long>();
+		}
+
 		//----
 
 		public void Reset()
 		{
 			// Zeroing the shared filter paging makes the next fetch start again from the top.
-			MPApplication.Sections.Section<AppSectionListings>().ListingFilter.First = 0;
-			MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Count = 0;
-			MPApplication.Sections.Section<AppSectionListings>().ListingFilter.MaxRecords = 0;
+			MPApplication.Sections.Section<AppSectionListings>().ListingPage.First = 0;
+			MPApplication.Sections.Section<AppSectionListings>().ListingPage.Count = 0;
+			MPApplication.Sections.Section<AppSectionListings>().ListingPage.MaxRecords = 0;
 
 			ClearListings();
 		}
@@ -111,12 +122,12 @@ namespace mp.Core.ViewModels
 				return currentlyDisplayedListings;
 			}
 
-			bool hasLocations = MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Locations.Count > 0;
+			bool hasLocations = MPApplication.Sections.Section<AppSectionListings>().ListingFilter.LocalityIds.Length > 0;
 			bool populateCategories = false;
 			var filter = MPApplication.Sections.Section<AppSectionListings>().ListingFilter;
 
 			// The end index is inclusive, e.g. first 20 and count 20 asks for rows 20 to 39.
-			var results = await client.SearchListings(first, (first + count - 1), hasLocations, populateCategories, 0, 0, 0, (SortMode)MPApplication.Sections.Section<AppSectionListings>().ListingFilter.SortMode, filter);
+			var results = await client.SearchListings(first, (first + count - 1), hasLocations, populateCategories, 0, 0, 0, (SortMode)MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy, filter);
 			if (results.Item1 != HttpStatusCode.OK)
 			{
 				if (results.Item1 == HttpStatusCode.Unauthorized)
@@ -137,9 +148,9 @@ namespace mp.Core.ViewModels
 			var listingResults = results.Item2;
 
 			//Add to list(s)
-			currentlyDisplayedListings = listingResults.ListItems.Select(e => new ListItemModel(e)).ToList();
+			currentlyDisplayedListings = listingResults.Items.Select(e => new ListItemModel(e)).ToList();
 
-			LastResultId = listingResults.LastResultId;
+			LastResultId = listingResults.LastResultID;
 
 			if (populateCategories)
 			{
@@ -154,7 +165,7 @@ namespace mp.Core.ViewModels
 			// Featured items are skipped for text searches; they are refetched when
 			// FeaturedForBatchAt is -1 or the loaded rows pass the span the current featured set
 			// covers.
-			if (string.IsNullOrEmpty(filter.Text) && (FeaturedForBatchAt == -1 || parsedCountLimit >= (FeaturedForBatchAt + featuredSpan))) {
+			if (string.IsNullOrEmpty(filter.Query) && (FeaturedForBatchAt == -1 || parsedCountLimit >= (FeaturedForBatchAt + featuredSpan))) {
 				var featuredResult = await client.GetListingsPage(
 					MPApplication.Sections.Section<AppSectionListings>().ActiveCategoryID,
 					MPApplication.Sections.Section<AppSectionListings>().ActiveSubcategoryID,
@@ -165,7 +176,7 @@ namespace mp.Core.ViewModels
 				);
 
 				if (featuredResult.Item1 == HttpStatusCode.OK) {
-					Featured = featuredResult.Item2.ListItems.Select(e => new ListItemModel(e)).ToList();
+					Featured = featuredResult.Item2.Items.Select(e => new ListItemModel(e)).ToList();
 
 					// With -1 and an empty set the span is 0, so this clamps the start to 0.
 					FeaturedForBatchAt = Math.Max(0, FeaturedForBatchAt + featuredSpan);
@@ -176,11 +187,11 @@ namespace mp.Core.ViewModels
 				}
 			}
 
-			MPApplication.Sections.Section<AppSectionListings>().ListingFilter.First = first;
-			MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Count = totalCount;
+			MPApplication.Sections.Section<AppSectionListings>().ListingPage.First = first;
+			MPApplication.Sections.Section<AppSectionListings>().ListingPage.Count = totalCount;
 
 			if (!hasLocations) {
-				MPApplication.Sections.Section<AppSectionListings>().ListingFilter.MaxRecords = listingResults.TotalReachable;
+				MPApplication.Sections.Section<AppSectionListings>().ListingPage.MaxRecords = listingResults.TotalResults;
 			}
 
 			// Runs before watched flags are set and before the batch joins Listings, so inserted
@@ -252,15 +263,15 @@ namespace mp.Core.ViewModels
 
 		public void SaveLastQuery()
 		{
-			var searchQuery = MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Text;
+			var searchQuery = MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Query;
 			// Always true, since any text that is null or empty is also null or whitespace.
-			if (!string.IsNullOrEmpty(searchQuery) || string.IsNullOrWhiteSpace(MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Text))
+			if (!string.IsNullOrEmpty(searchQuery) || string.IsNullOrWhiteSpace(MPApplication.Sections.Section<AppSectionListings>().ListingFilter.Query))
 			{
 				MPApplication.Sections.Section<AppSectionListings>().LastQuery = new LocalCache.FilterState
 				{
 					FilterQuery = searchQuery,
-					FilterSortOrder = (int)MPApplication.Sections.Section<AppSectionListings>().ActiveCategoryID,
-					FilterPageSize = (int)MPApplication.Sections.Section<AppSectionListings>().ActiveSubcategoryID
+					FilterSortOrder = (int)MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy,
+					FilterPageSize = MPApplication.Sections.Section<AppSectionListings>().ListingPage.Count
 				};
 			}
 

@@ -24,7 +24,7 @@ namespace mp.Core.ViewModels
         /// Excluded from JSON so saving this model's state never tries to serialise the client.
         /// </summary>
         [JsonIgnore]
-        public IApiClient Factory;
+        public IApiClient Factory = ServiceLocator.Store;
 
 
         public MyListingsPageViewModel()
@@ -64,11 +64,11 @@ namespace mp.Core.ViewModels
                 if (response.Item1 == HttpStatusCode.OK)
                 {
                     PageId = pageid;
-                    MaxRecords = response.Item2.GetRecords();
-                    ExpiredRecords = response.Item2.GetExpiredRecords();
+                    MaxRecords = response.Item2.TotalResults;
+                    ExpiredRecords = response.Item2.TotalExpired;
                     // NewListings is replaced rather than appended, so after each call it holds
                     // only this batch.
-                    NewListings = response.Item2.GetListings().Select(x => new ListItemModel(x)).ToList();
+                    NewListings = response.Item2.Items.Select(x => new ListItemModel(x)).ToList();
 
                     Listings.AddRange(NewListings);
 

@@ -16,7 +16,7 @@ namespace mp.Core.ViewModels
     public class WatchedListingsPageViewModel : PagedListingsPageViewModel
     {
         [JsonIgnore]
-        public IApiClient Factory;
+        public IApiClient Factory = ServiceLocator.Store;
 
         bool isLocal;
         public bool IsLocal { get => isLocal; set => isLocal = value; }
@@ -31,8 +31,8 @@ namespace mp.Core.ViewModels
 
             if (code == HttpStatusCode.OK)
             {
-                MaxRecords = ResultsCounter.GetMaxRecords(data);
-                NewListings = ListingItems.GetListings(data).Select(p => new ListItemModel(p)).ToList();
+                MaxRecords = data.TotalResults;
+                NewListings = data.Items.Select(p => new ListItemModel(p)).ToList();
                 Listings.AddRange(NewListings);
             }
             else
@@ -43,15 +43,15 @@ namespace mp.Core.ViewModels
 
         public async Task<List<long>> GetListings(string token, IEnumerable<WatchItem> w, int maxrecords, ApiOptions handler, CancellationToken ct)
         {
-            // Each WatchItem is converted to its id by an explicit cast; the same list is used
-            // below to find ids the server did not return.
-            var ids = w.Select(p => (long)p).ToList();
+            // Each WatchItem gives its item id; the same list is used below to find ids the server
+            // did not return.
+            var ids = w.Select(p => p.ItemId).ToList();
             var (code, data) = await Factory.FetchPage(token, 0, handler, ct).GetListingsByIds(ids).ConfigureAwait(false);
 
             if (code == HttpStatusCode.OK)
             {
                 MaxRecords = maxrecords;
-                NewListings = ListingItems.GetListings(data).Select(p => new ListItemModel(p)).ToList();
+                NewListings = data.Items.Select(p => new ListItemModel(p)).ToList();
                 Listings.AddRange(NewListings);
 
                 var foundids = NewListings.Select(p => p.PKID).ToList();
@@ -84,10 +84,10 @@ namespace mp.Core.ViewModels
                 
                 if (code == HttpStatusCode.OK)
                 {
-                    if (ListingItems.GetListings(data).Length > 0)
+                    if (data.Items.Length > 0)
                     {
                         found = true;
-                        item = ListingItems.GetListings(data)[0];
+                        item = data.Items[0];
                     }
                 }
                 else

@@ -13,7 +13,7 @@ namespace mp.Core.ViewModels
         {
             PageIds.Clear();
             PageIds.Add(1);
-            // Titles are appended without clearing, so repeated calls add one title per call.
+            PageTitles.Clear();
             PageTitles.Add(StringLookup.GetString(25126));
 
             return Task.FromResult<bool>(true);
