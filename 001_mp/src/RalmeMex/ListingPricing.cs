@@ -29,6 +29,13 @@ namespace RalmeMex
         public decimal PaymentDue { get; set; }
         public decimal PaymentDueIncl { get; set; }
 
+        public bool AccountInGoodStanding { get; set; }
+        public bool IsAccountInCredit { get; set; }
+        /// <summary>
+        /// The amount that the seller's group cannot pay when a listing is created.
+        /// </summary>
+        public decimal GroupCannotPayOnListingCreate { get; set; }
+
         /// <summary>
         /// Only Impersonating is set explicitly. Every amount and count starts at zero and
         /// PricedUpTo starts as null.

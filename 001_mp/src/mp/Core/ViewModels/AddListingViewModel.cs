@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using RalmeMex;
 using ObbeRex;
 using System.Net;
-using ObbeRex.Http;
 
 namespace mp.Core.ViewModels
 {
@@ -326,7 +325,7 @@ namespace mp.Core.ViewModels
             PKID = 0;
             // -1 means no section or category has been chosen, and it also means "no selection"
             // for the vehicle, property and locality fields below. These -1 values are sent
-            // through unchanged in the upload sub-variants.
+            // through unchanged in the uploaded listing definition.
             SectionId = -1;
             CategoryId = -1;
             Title = "";
@@ -407,8 +406,6 @@ namespace mp.Core.ViewModels
         {
             var d = new ListingDefinition();
 
-            //Url Title and PKID are only set for an existing definition being re-edited
-            d.UrlTitle = string.IsNullOrEmpty(d.UrlTitle) ? string.Empty : d.UrlTitle;
             d.Title = Title.Trim();
 
             //clip the description because of security concerns
@@ -417,170 +414,57 @@ namespace mp.Core.ViewModels
             //now move on
             var cleanedDesc = StringExtensions.RemoveDuplicateWhitespace(Description);
             // Blank lines are dropped because RemoveEmptyEntries is set, so the uploaded
-            // paragraphs lose any empty-line spacing. An empty description gives an empty array.
+            // paragraphs lose any empty-line spacing. The lines are sent joined by single line breaks.
             var lines = cleanedDesc.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-            d.Description = lines;
+            d.Description = string.Join("\n", lines);
 
             if (limitDescriptionLength)
             {
-                // This runs after the split, so any limit it applies works on the array of lines
-                // rather than the raw text.
-                d.Description = StringExtensions.LimitLength(d.Description);
+                d.Description = ServiceLocator.Formatter.TruncateDescription(d.Description);
             }
 
             d.PKID = PKID;
-            d.Attachments = new ListingDefinitionAttachments();
-            d.CategoryID = CategoryId;
-            d.SectionID = SectionId;
-            d.CondID = (long)Condition;
-            d.LocationID = LocalityId;
-            d.Methods = new List<ListingMethodAndAttributes>();
-            d.TypeOfListing = PaidListingType;
+            d.CategoryId = CategoryId;
+            d.SectionId = SectionId;
+            d.Condition = Condition;
+            d.LocalityId = LocalityId;
+            d.PaidListingType = PaidListingType;
 
-            d.ContactTelephone = ContactTel;
+            d.ContactTel = ContactTel;
             d.Price = Price;
-            d.DontShowPrice = DontShowPrice ? 1 : 0;
-            d.PriceSuffix = (int)PriceSuffix;
+            d.PriceLabel = (EPriceLabel)PriceSuffix;
 
             //variants
-            d.SubVariants = new ListingSubVariants();
-            d.SubVariants.Id = string.Empty;
-            d.SubVariants.Description = string.Empty;
-            d.SubVariants.Price = "0";
-            d.SubVariants.CondValue = (int)Condition;
-            // CategoryId is cast from long to int. The default of -1 passes through as -1.
-            d.SubVariants.CatValue = (int)CategoryId;
-            d.SubVariants.CatDets = new AttributeUpload[0];
-            d.SubVariants.Make = VehicleMake;
-            d.SubVariants.Model = VehicleModel;
-            d.SubVariants.Fuel = Fuel;
-            d.SubVariants.Transmission = Transmission;
-            d.SubVariants.Doors = Doors;
-            d.SubVariants.Imported = Imported;
-            d.SubVariants.RegYear = RegYear;
-            d.SubVariants.EngineCapacity = EngineSize;
-            d.SubVariants.Mileage = Mileage;
-            d.SubVariants.Type = PropertyType;
-            d.SubVariants.Parking = -1;
-            d.SubVariants.Pool = Pool;
-            d.SubVariants.Yard = GardenOrYard;
-            d.SubVariants.FinishLevel = FinishLevel;
-            d.SubVariants.Bedrooms = Bedrooms;
-            d.SubVariants.Facilities = -1;
-            d.SubVariants.FacilitiesValue = -1;
-
-            d.SubVariants.PropertySellerType = (int)PropertySellerType;
-
-            //the variant availability properties
-            d.SubVariants.VariantAttributesEnabled = false;
-            d.SubVariants.ClearAttributeWorkflowSet = false;
-            d.SubVariants.ClearAttributes = false;
+            d.VehicleMake = VehicleMake;
+            d.VehicleModel = VehicleModel;
+            d.Fuel = Fuel;
+            d.Transmission = Transmission;
+            d.Doors = Doors;
+            d.Imported = Imported;
+            d.RegYear = RegYear;
+            d.EngineSize = EngineSize;
+            d.Mileage = Mileage;
+            d.PropertyType = PropertyType;
+            d.Pool = Pool;
+            d.GardenOrYard = GardenOrYard;
+            d.FinishLevel = FinishLevel;
+            d.Bedrooms = Bedrooms;
 
             //create the image definitions list
-            var imageDefinitions = new ListImageDefinition[Images.Count];
+            var imageDefinitions = new Image[Images.Count][];
 
-            //this is a different concept to the static image url ie the first entry in the list
-            var imageUrlRoot = Images.Count == 0 ? "" : Images[0].ResizedImage;
-
-            var defaultIdx = 0;
-            // Each image gets an ImageRef, an ImageExt, an ImageUrl and a Default flag of 1 only
-            // when its index equals DefaultPhoto. While DefaultPhoto is -1, no image is marked
-            // default and defaultIdx stays 0.
+            // Each photo goes as one full-size image: its file on the device until it is uploaded,
+            // then its url. Main marks the photo whose index equals DefaultPhoto; while DefaultPhoto
+            // is -1, no image is marked.
             for (var i = 0; i < Images.Count; i++)
             {
-                imageDefinitions[i] = new ListImageDefinition();
-
-                //the 'hasResized' flag means the resize function might 
-                //not have returned a correctly sized image
-                var defaultImg = 0;
-                var hasResized = false;
-
-                //create the name for the default image
-                if (i == DefaultPhoto)
-                {
-                    defaultImg = 1;
-                    defaultIdx = i;
-
-                    // hasResized can only become true for the default photo, and only when its
-                    // ResizedImage contains "d.jpg". It changes the file suffix on the reference
-                    // and extension built below.
-                    if (Images[i].ResizedImage.IndexOf("d.jpg") > -1)
-                    {
-                        hasResized = true;
-                    }
-                }
-                
-                // Secondary images are numbered from zero after the first one. The image at index
-                // 2 with hasResized true gets "<cdn root><guid>_12.jpg" as ImageRef and "1_2.jpg"
-                // as ImageExt.
-                if (i > 0)
-                {
-                    //it's not wrong to use the CDN here because the secondary images are never classified
-                    //and so they need to include the cdn on edits
-                    imageDefinitions[i].ImageRef = string.Format("{0}{1}_{2}{3}.jpg", Codes.GetCDNEdgeRootUri(), Images[i].UploadGuid, i - 1, (hasResized ? "2" : ""));
-                    imageDefinitions[i].ImageExt = string.Format("{0}_{1}.jpg", i - 1, (hasResized ? "2" : ""));
-                }
-                else
-                {
-                    //the first image keeps its resized url rather than the CDN one
-                    imageDefinitions[i].ImageRef = Images[i].ResizedImage;
-                    // For the first image the extension is "_0d.jpg" when it is the default and
-                    // resized, "d.jpg" when it is only the default, and ".jpg" otherwise.
-                    imageDefinitions[i].ImageExt = string.Format("{0}{1}.jpg", (hasResized ? "_0" : ""), (defaultImg==1?"d":""));
-                }
-
-                // defaultIdx is assigned in the same pass, so an image before the default photo is
-                // compared against 0. Index 0 is therefore always treated as the default here, and
-                // the real default photo also takes this branch once it is reached.
-                if (Options.UseCDNImageUrl)
-                {
-                    //it's wrong to assume that the first is the same because the admin might change
-                    //the orders on edit
-                    if (i == defaultIdx)
-                    {
-                        // Options.CDNImageUploadUrl is a format string that takes the upload guid
-                        // as {0} and the image index as {1}.
-                        imageDefinitions[i].ImageUrl = string.Format(Options.CDNImageUploadUrl, Images[i].UploadGuid, i.ToString());
-                    }
-                    else
-                    {
-                        // Non-default images share the first image's ResizedImage as their url
-                        // when the CDN is used. Without the CDN they get an empty url.
-                        imageDefinitions[i].ImageUrl = imageUrlRoot;
-                    }
-                }
-                else
-                {
-                    if (i == defaultIdx)
-                    {
-                        imageDefinitions[i].ImageUrl = Images[i].ResizedImage;
-                    }
-                    else
-                    {
-                        imageDefinitions[i].ImageUrl = "";
-                    }
-                }
-
-                imageDefinitions[i].Default = defaultImg;
+                imageDefinitions[i] = new[] { new Image { Url = Images[i].onserver ? Images[i].url : Images[i].path, Index = i, Main = i == DefaultPhoto } };
             }
 
             d.Images = imageDefinitions;
 
-            d.PreviouslyValidated = PreviouslyValidated;
-            d.ContactTelValidated = ContactTelValidated;
-            d.ContactTelRestricted = ContactTelRestricted;
-            d.ContactTelRestrictedUntil = ContactTelRestrictedUntil;
-            d.PaidListingType = (int)PaidListingType;
-            d.ShowCompany = ShowCompany;
             d.CompanyProfileId = CompanyProfileId;
-            d.AssignedUserOrGroup = AssignedUserOrGroup;
-
-            // This compares the category against the Events value. Only event listings carry PKID
-            // again as EventListingId, and for a new listing that value is 0.
-            if (d.SubVariants.CatValue == (int)EListingCategories.Events)
-            {
-                d.EventListingId = PKID;
-            }
+            d.AssignedUserOrGroupId = AssignedUserOrGroup;
 
             return d;
         }
@@ -591,127 +475,102 @@ namespace mp.Core.ViewModels
         public void FromListingDefinition(ListingDefinition def)
         {
             PKID = def.PKID;
-            SectionId = def.SectionID;
-            CategoryId = def.CategoryID;
+            SectionId = def.SectionId;
+            CategoryId = def.CategoryId;
             Title = def.Title;
-            // def.Description may be null, as the check below shows. JoinFromPart is called on it
-            // before that check.
-            Description = StringExtensions.JoinFromPart(def.Description);
+            // def.Description may be null; the description is then empty.
+            Description = def.Description ?? "";
             if (def.Description != null)
             {
-                Codes.DBG(string.Format("Length of incoming description parts: {0}", def.Description.Length));
+                Diagnostics2.Log(string.Format("Length of incoming description: {0}", def.Description.Length));
             }
             
             //remove duplicate whitespace from the description
             Description = StringExtensions.RemoveDuplicateWhitespace(Description);
-            Codes.DBG(string.Format("The joined text has a value?: {0}", !string.IsNullOrEmpty(Description)));
+            Diagnostics2.Log(string.Format("The joined text has a value?: {0}", !string.IsNullOrEmpty(Description)));
 
-            ContactTel = def.ContactTelephone;
+            ContactTel = def.ContactTel;
             Price = def.Price;
-            Condition = (ItemCondition)def.CondID;
-            LocalityId = def.LocationID;
-            DontShowPrice = def.DontShowPrice == 1 ? true : false;
-            PriceSuffix = (PriceLabels)def.PriceSuffix;
-            PaidListingType = def.TypeOfListing;
-            ContactTelRestricted = def.ContactTelRestricted;
-            ContactTelRestrictedUntil = def.ContactTelRestrictedUntil;
-            PreviouslyValidated = def.PreviouslyValidated;
-            ContactTelValidated = def.ContactTelValidated;
+            Condition = def.Condition;
+            LocalityId = def.LocalityId;
+            PriceSuffix = (PriceLabels)def.PriceLabel;
+            PaidListingType = def.PaidListingType;
             // Assigning GetSection does not lower WizardStepMax, because the setter only ever
             // raises it. A reloaded listing therefore keeps the furthest step reached earlier.
             WizardStep = AddListingStep.GetSection;
-            ShowCompany = def.ShowCompany;
             CompanyProfileId = def.CompanyProfileId;
-            AssignedUserOrGroup = def.AssignedUserOrGroup;
+            AssignedUserOrGroup = def.AssignedUserOrGroupId;
 
             //clear the images
             Images.Clear();
+            DefaultPhoto = -1;
 
-            // Only entries that are non-null and have a non-empty ImageUrl become images, so
-            // skipped entries leave gaps: DefaultPhoto is set from the index i in def.Images, not
-            // from the position in Images. With entries 0 and 1 skipped and entry 2 marked
-            // default, DefaultPhoto becomes 2 while that image sits at Images[0].
+            // Only photos with a full-size image that has a non-empty Url become images. DefaultPhoto
+            // is the position in Images of the photo marked Main; with several marked, the last.
             if (def.Images != null)
             {
                 for (var i = 0; i < def.Images.Length; i++)
                 {
-                    if (def.Images[i] != null && !string.IsNullOrEmpty(def.Images[i].ImageUrl))
+                    var full = def.Images[i] == null ? null : Array.Find(def.Images[i], m => m != null && m.SizeClass == Image.ImageSizeClass.FullSize);
+                    if (full != null && !string.IsNullOrEmpty(full.Url))
                     {
                         var image = new ImageDataModel();
-                        image.ResizedImage = def.Images[i].ImageUrl;
+                        image.url = full.Url;
                         image.UploadState = ImageUploadState.Pending;
                         //the Image attribute is same as the default attribute
-                        if (def.Images[i].Default==1)
+                        if (full.Main)
                         {
-                            // DefaultPhoto is not reset before this loop, so a definition with no
-                            // entry marked Default == 1 keeps whatever value was there before.
-                            // Several marked entries leave the last one.
-                            DefaultPhoto = i;
+                            DefaultPhoto = Images.Count;
                         }
 
-                        image.State = ListingImageState.Retained;
+                        image.onserver = true;
                         Images.Add(image);
                     }
                 }
             }
 
-            // Only SubVariants[0] is read. The loop decides car or property from any attribute
-            // whose Code matches, but then reads the values by indexing Attributes with the enum
-            // value. That relies on the attributes array being laid out in EDetailPageAttributes
-            // order.
-            if (def.SubVariants != null && def.SubVariants[0].Attributes != null)
+            // An engine size above 0 marks a car and a bedroom count above 0 marks property; only
+            // that kind's details are read.
+            if (def.EngineSize > 0)
             {
-                //loop through the attributes
-                for (var i = 0; i < def.SubVariants[0].Attributes.Length; i++)
-                {
-                    var att = def.SubVariants[0].Attributes[i];
+                //car
+                VehicleMake = def.VehicleMake;
+                VehicleModel = def.VehicleModel;
 
-                    //we need to check the code and attrib value for the attribute to work out
-                    //the category type
-                    if (att.Code == (int)EDetailPageAttributes.EngineCapacity && att.AttribValue > 0)
-                    {
-                        //car
-                        VehicleMake = def.SubVariants[0].Title;
-                        VehicleModel = def.SubVariants[0].Description;
-
-                        //cars
-                        Fuel = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Fuel].AttribValue;
-                        Transmission = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Transmission].AttribValue;
-                        Doors = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Doors].AttribValue;
-                        Imported = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.ImportationInformation].AttribValue;
-                        RegYear = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.RegYear].AttribValue;
-                        EngineSize = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.EngineCapacity].AttribValue;
-                        Mileage = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Mileage].AttribValue;
-                        PropertySellerType = (EPropertySellerType)def.SubVariants[0].PropertySellerType;
-                    }
-                    else if (att.Code == (int)EDetailPageAttributes.Bedrooms && att.AttribValue > 0)
-                    {
-                        //property
-                        VehicleMake = def.SubVariants[0].Title;
-                        VehicleModel = def.SubVariants[0].Description;
-                        PropertyType = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Type].AttribValue;
-                        Pool = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Pool].AttribValue;
-                        GardenOrYard = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Yard].AttribValue;
-                        FinishLevel = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.FinishLevel].AttribValue;
-                        Bedrooms = def.SubVariants[0].Attributes[(int)EDetailPageAttributes.Bedrooms].AttribValue;
-                        PropertySellerType = (EPropertySellerType)def.SubVariants[0].PropertySellerType;
-                    }
-                }
+                //cars
+                Fuel = def.Fuel;
+                Transmission = def.Transmission;
+                Doors = def.Doors;
+                Imported = def.Imported;
+                RegYear = def.RegYear;
+                EngineSize = def.EngineSize;
+                Mileage = def.Mileage;
+            }
+            else if (def.Bedrooms > 0)
+            {
+                //property
+                VehicleMake = def.VehicleMake;
+                VehicleModel = def.VehicleModel;
+                PropertyType = def.PropertyType;
+                Pool = def.Pool;
+                GardenOrYard = def.GardenOrYard;
+                FinishLevel = def.FinishLevel;
+                Bedrooms = def.Bedrooms;
             }
         }
 
         #endregion
 
         /// <summary>
-        /// This loads pricing for SectionId and PKID, plus seller-type rules for section 3, so both
-        /// must be set before it is called. A non-OK status or null body throws
+        /// This loads the pricing of one listing (PKID), plus seller-type rules for section 3, so
+        /// PKID and SectionId must be set before it is called. A non-OK status or null body throws
         /// HttpStatusException2 and leaves the pricing-derived flags unchanged.
         /// </summary>
         public async Task Init(MarketplaceClient lclient, MarketplaceApiClient userClient, ApiClient2 miscelClient)
         {
             //get the listing payment details. this step also gives us the story on the user's
             //balances which in turn might stop us from allowing them to post
-            var response = await lclient.GetListingPricing(SectionId, PKID, 0);
+            var response = await lclient.GetListingPricing(PKID, 1, 0);
 
             if (response.Item1 == System.Net.HttpStatusCode.OK && response.Item2 != null)
             {
@@ -723,10 +582,10 @@ namespace mp.Core.ViewModels
             }
 
             //validate the pricing
-            ShowBillingAgreement = Pricing.AccountBalance > 0.001m && !Pricing.AccountInGoodStanding && !Pricing.IsAccountInCredit;
+            ShowBillingAgreement = Pricing.Balance > 0.001m && !Pricing.AccountInGoodStanding && !Pricing.IsAccountInCredit;
 
             //we can only request payment if one of the balances is above 0.001. testing had a problem with this
-            HasCharges = (Pricing.InvoicePayment > 0.001m || Pricing.AccountBalance > 0.001m) && !Pricing.AccountInGoodStanding && !Pricing.IsAccountInCredit;
+            HasCharges = (Pricing.PaymentDue > 0.001m || Pricing.Balance > 0.001m) && !Pricing.AccountInGoodStanding && !Pricing.IsAccountInCredit;
 
             //fixed premium
             PayFromAccountOnly = false;
@@ -763,12 +622,12 @@ namespace mp.Core.ViewModels
                 }
                 
                 var userDetails = gRud.Item2;
-                PropertySellerType = userDetails.GetPropertySellerType();
-                PropertySellerTypeRequired = miscelConfig.IsSellerTypePropertyRequired();
+                PropertySellerType = userDetails.PropertySellerType;
+                PropertySellerTypeRequired = miscelConfig.PropertySellerTypeRequired;
 
-                // When the rule is required and the user is a Private seller, the method returns
-                // early. In that case NoteText is not built for this call.
-                if (miscelConfig.IsSellerTypePropertyRequired() && userDetails.GetPropertySellerType() == EPropertySellerType.Private)
+                // When the rule is required and the user is a private seller (the owner), the method
+                // returns early. In that case NoteText is not built for this call.
+                if (miscelConfig.PropertySellerTypeRequired && userDetails.PropertySellerType == EPropertySellerType.Owner)
                 {
                     return;
                 }
@@ -781,14 +640,14 @@ namespace mp.Core.ViewModels
                 // Both branches give the same text except for the final sentence. It is
                 // ChoosePaymentMethod when the amount the group cannot pay is at or below the
                 // estimated listing price, and ChoosePaymentMethodExt when it is above.
-                if (Pricing.GroupCannotPayOnListingCreate <= Pricing.EstimatedPrimaryListingPrice)
+                if (Pricing.GroupCannotPayOnListingCreate <= Pricing.SinglePrice)
                 {
                     NoteText = string.Format(
                         ObbeRex.Localization.Message.ListingPaymayFailBulk,
                         Pricing.GroupCannotPayOnListingCreate);
                     NoteText += string.Format(
                         ObbeRex.Localization.Message.ListingPayPrice,
-                        Pricing.EstimatedPrimaryListingPrice);
+                        Pricing.SinglePrice);
                     NoteText += ObbeRex.Localization.Message.ChoosePaymentMethod;
                 }
                 else
@@ -798,7 +657,7 @@ namespace mp.Core.ViewModels
                         Pricing.GroupCannotPayOnListingCreate);
                     NoteText += string.Format(
                         ObbeRex.Localization.Message.ListingPayPrice,
-                        Pricing.EstimatedPrimaryListingPrice);
+                        Pricing.SinglePrice);
                     NoteText += ObbeRex.Localization.Message.ChoosePaymentMethodExt;
                 }
             }

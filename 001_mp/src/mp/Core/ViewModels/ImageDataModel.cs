@@ -52,5 +52,16 @@ namespace mp.Core.ViewModels
             get { return is_selected; }
             set { is_selected = value; }
         }
+
+        ImageUploadState upload_state;
+
+        /// <summary>
+        /// Where the upload of this photo stands.
+        /// </summary>
+        public ImageUploadState UploadState
+        {
+            get { return upload_state; }
+            set { upload_state = value; }
+        }
     }
 }
