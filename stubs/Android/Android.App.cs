@@ -301,6 +301,10 @@ namespace Android.App
 		{
 		}
 
+		public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [GeneratedEnum] Permission[] grantResults)
+		{
+		}
+
 		protected virtual void OnSaveInstanceState(Bundle outState)
 		{
 		}

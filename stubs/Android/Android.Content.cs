@@ -423,6 +423,12 @@ namespace Android.Content.Res
 
 namespace Android.Content.PM
 {
+	public enum Permission
+	{
+		Denied = -1,
+		Granted = 0,
+	}
+
 	[Flags]
 	public enum PackageInfoFlags
 	{

@@ -848,8 +848,16 @@ namespace Android.App
 			_ => null,
 		};
 
+		// The platform's own strings (android.R.string) that the app reads, with Android's English text.
+		static readonly Dictionary<int, string> platformStrings = new Dictionary<int, string>
+		{
+			[Android.Resource.String.DialogAlertTitle] = "Alert",
+		};
+
 		internal static string String(int id)
 		{
+			if (platformStrings.TryGetValue(id, out var platform))
+				return platform;
 			string name = Name("String", id) ?? throw new Resources.NotFoundException($"String resource ID #0x{id:x}");
 			return StringNamed(name);
 		}

@@ -1,5 +1,5 @@
 // Stand-in for the Android namespace: the platform's own resource ids that the app compares with (and
-// that the AlertDialog's views carry), and the manifest's permission names.
+// that the AlertDialog's views carry), its own strings, and the manifest's permission names.
 namespace Android
 {
 	public sealed class Manifest
@@ -20,6 +20,11 @@ namespace Android
 			public const int Button2 = 16908314;
 			public const int Button3 = 16908315;
 			public const int Home = 16908332;
+		}
+
+		public sealed class String
+		{
+			public const int DialogAlertTitle = 17039380;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stand-in for AndroidX Core: the gravity constants drawers are opened with, ContextCompat (drawables
-// and colors from the app's resources), PackageInfoCompat, DrawableCompat (a drawable is its own wrapper,
-// as on API 23 and later) and ImageViewCompat.
+// and colors from the app's resources; no runtime permission is held), ActivityCompat (the user grants
+// what is asked), PackageInfoCompat, DrawableCompat (a drawable is its own wrapper, as on API 23 and
+// later) and ImageViewCompat.
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -22,6 +23,21 @@ namespace AndroidX.Core.Content
 		public static global::Android.Graphics.Drawables.Drawable GetDrawable(Context context, int id) => context.Resources.GetDrawable(id);
 
 		public static int GetColor(Context context, int id) => context.Resources.GetColor(id);
+
+		public static Permission CheckSelfPermission(Context context, string permission) => Permission.Denied;
+	}
+}
+
+namespace AndroidX.Core.App
+{
+	public static class ActivityCompat
+	{
+		// The answer reaches the activity's OnRequestPermissionsResult through the main looper: all granted.
+		public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode)
+		{
+			var results = new Permission[permissions.Length];
+			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
+		}
 	}
 }
 

@@ -39,6 +39,7 @@ namespace AndroidX.Fragment.App
 		public int Id { get; internal set; }
 		public string Tag { get; internal set; }
 		public bool IsHidden { get; internal set; }
+		public bool IsDetached { get; internal set; }
 		public FragmentActivity Activity => Manager?.HostActivity;
 		public Context Context => Activity;
 		public Resources Resources => RequireContext().Resources;
@@ -50,7 +51,11 @@ namespace AndroidX.Fragment.App
 		public bool IsAdded => Manager != null && Added;
 		public bool IsResumed => State == 4;
 		public bool IsVisible => IsAdded && !IsHidden && View != null && View.Parent != null && View.Visibility == ViewStates.Visible;
-		public bool HasOptionsMenu => hasOptionsMenu;
+		public bool HasOptionsMenu
+		{
+			get => hasOptionsMenu;
+			set => SetHasOptionsMenu(value);
+		}
 
 		public void SetHasOptionsMenu(bool hasMenu)
 		{
@@ -64,7 +69,7 @@ namespace AndroidX.Fragment.App
 		public View RequireView() => View ?? throw new Java.Lang.IllegalStateException($"Fragment {this} did not return a View from onCreateView() or this was called before onCreateView().");
 		public string GetString(int resId) => Resources.GetString(resId);
 
-		public void StartActivity(Intent intent) => AndroidHost.StartActivity(RequireActivity(), intent, -1, null);
+		public virtual void StartActivity(Intent intent) => AndroidHost.StartActivity(RequireActivity(), intent, -1, null);
 		public void StartActivityForResult(Intent intent, int requestCode) => AndroidHost.StartActivity(RequireActivity(), intent, requestCode, this);
 
 		public virtual void OnAttach(Context context)
@@ -376,6 +381,12 @@ namespace AndroidX.Fragment.App
 						case FragmentTransaction.OpKind.Show:
 							SetHidden(op.Fragment, false);
 							break;
+						case FragmentTransaction.OpKind.Detach:
+							SetDetached(op.Fragment, true);
+							break;
+						case FragmentTransaction.OpKind.Attach:
+							SetDetached(op.Fragment, false);
+							break;
 					}
 				}
 				if (transaction.AddToBackStackCalled)
@@ -410,6 +421,12 @@ namespace AndroidX.Fragment.App
 						break;
 					case FragmentTransaction.OpKind.Show:
 						SetHidden(op.Fragment, true);
+						break;
+					case FragmentTransaction.OpKind.Detach:
+						SetDetached(op.Fragment, false);
+						break;
+					case FragmentTransaction.OpKind.Attach:
+						SetDetached(op.Fragment, true);
 						break;
 				}
 			}
@@ -454,6 +471,28 @@ namespace AndroidX.Fragment.App
 			if (fragment.View != null)
 				fragment.View.Visibility = hidden ? ViewStates.Gone : ViewStates.Visible;
 			fragment.OnHiddenChanged(hidden);
+		}
+
+		// Detached, a fragment keeps its instance (state created) but loses its view; attached, it makes a new one.
+		void SetDetached(Fragment fragment, bool detached)
+		{
+			if (fragment.IsDetached == detached)
+				return;
+			fragment.IsDetached = detached;
+			if (detached)
+			{
+				added.Remove(fragment);
+				fragment.Added = false;
+				parked.Add(fragment);
+				Move(fragment, Math.Min(state, 1));
+			}
+			else
+			{
+				parked.Remove(fragment);
+				fragment.Added = true;
+				added.Add(fragment);
+				Move(fragment, state);
+			}
 		}
 
 		// A <fragment> element: added now, with its view made for the parent being inflated.
@@ -615,6 +654,8 @@ namespace AndroidX.Fragment.App
 			Remove,
 			Hide,
 			Show,
+			Detach,
+			Attach,
 		}
 
 		internal sealed class Op
@@ -643,6 +684,8 @@ namespace AndroidX.Fragment.App
 		public FragmentTransaction Remove(Fragment fragment) => Push(OpKind.Remove, 0, fragment, null);
 		public FragmentTransaction Hide(Fragment fragment) => Push(OpKind.Hide, 0, fragment, null);
 		public FragmentTransaction Show(Fragment fragment) => Push(OpKind.Show, 0, fragment, null);
+		public FragmentTransaction Detach(Fragment fragment) => Push(OpKind.Detach, 0, fragment, null);
+		public FragmentTransaction Attach(Fragment fragment) => Push(OpKind.Attach, 0, fragment, null);
 
 		public FragmentTransaction AddToBackStack(string name)
 		{

@@ -3,11 +3,14 @@ using Android.OS;
 using Android.Views;
 using AndroidX.Fragment.App;
 using Autofac;
-using MPCrossPlatformHelpers;
 using Firebase.Crashlytics;
 using Java.Lang;
+using mp.Activities;
+using mp.Core.ViewModels;
+using mp.Libs;
 using Newtonsoft.Json;
 using System;
+using System.Reflection;
 
 namespace mp.Fragments
 {
@@ -67,7 +70,7 @@ namespace mp.Fragments
         {
             get
             {
-                return EditModeHelper.IsEditMode(SavedInstanceState);
+                return SavedInstanceState.IsEditMode;
             }
         }
 
@@ -134,9 +137,9 @@ namespace mp.Fragments
             // instead.
             LoadInstanceState(savedInstanceState ?? Arguments);
 
-            // The options menu is enabled only when the state defines an edit mode at all, whether
-            // it is on or off.
-            if (EditModeHelper.IsEditModeDefined(SavedInstanceState))
+            // The options menu is enabled only when the fragment class asks for its default menu
+            // ([FragmentOptions(HasDefaultMenu = true)]), which is where edit mode is entered.
+            if (SavedInstanceState.HasDefaultMenu)
             {
                 //assume fragment support selection - enable option menu
                 HasOptionsMenu = true;
@@ -175,7 +178,7 @@ namespace mp.Fragments
             // the edit UI comes back as it was.
             if (savedInstanceState != null && IsEditMode)
             {
-                EnableEditMode(true, EditModeHelper.GetSelectedCount(SavedInstanceState), "");
+                EnableEditMode(true, SavedInstanceState.EditSelectedCount, "");
             }
         }
 
@@ -245,12 +248,12 @@ namespace mp.Fragments
 
         private string GetEditSelectedText()
         {
-            return string.Format(StringHelper.Read(Resource.String.edit_mode_selected_count), EditModeHelper.GetSelectedCount(SavedInstanceState));
+            return string.Format(GetString(Resource.String.edit_mode_selected_count), SavedInstanceState.EditSelectedCount);
         }
 
         public int GetEditSelectedCount()
         {
-            return EditModeHelper.GetSelectedCount(SavedInstanceState);
+            return SavedInstanceState.EditSelectedCount;
         }
 
         public void ShowLoadError(string error = "")
@@ -258,9 +261,9 @@ namespace mp.Fragments
             if (string.IsNullOrEmpty(error))
             {
                 // An empty or null message falls back to the platform alert-title string.
-                error = Android.Resource.String.DialogAlertTitle.ReadString();
+                error = GetString(Android.Resource.String.DialogAlertTitle);
             }
-            AlertHelper.ShowAlert(Context, error);
+            Helpers.ShowDialog(Activity, null, error, DialogType.OK);
         }
 
         private void InvalidateAndReload()
@@ -348,6 +351,150 @@ namespace mp.Fragments
             Intent webPage = new Intent(Android.Content.Intent.ActionView);
             webPage.SetData(Android.Net.Uri.Parse(url));
             StartActivity(webPage);
+        }
+
+        /// <summary>
+        /// The fragment's own state (edit mode, selected count, titles, default menu), kept across
+        /// recreation as JSON under TAG_BASE_VIEWMODEL.
+        /// </summary>
+        protected BaseFragmentViewModel SavedInstanceState;
+
+        public BaseFragment()
+        {
+            _syncObjTokenAcq = new object();
+            _syncObjTokenAlreadyAcq = new object();
+            // The class's [FragmentOptions] says whether the fragment has a menu of its own.
+            SavedInstanceState = new BaseFragmentViewModel();
+            SavedInstanceState.HasDefaultMenu = GetType().GetCustomAttribute<FragmentOptionsAttribute>()?.HasDefaultMenu ?? false;
+        }
+
+        public override void OnAttach(Context context)
+        {
+            base.OnAttach(context);
+            // Each attachment gets its own scope of the app's container; OnDestroy disposes it.
+            FragmentScope = BootStrap.Container().BeginLifetimeScope();
+            ClientFact = FragmentScope.Resolve<IApiClient>();
+            CacheFact = FragmentScope.Resolve<IRemoteClient>();
+        }
+
+        /// <summary>
+        /// Restores what SaveInstanceState wrote; a bundle without it (first creation, arguments)
+        /// leaves the state and the token flag as they are.
+        /// </summary>
+        protected void LoadInstanceState(Bundle bundle)
+        {
+            if (bundle == null)
+            {
+                return;
+            }
+
+            string json = bundle.GetString(TAG_BASE_VIEWMODEL);
+            if (!string.IsNullOrEmpty(json))
+            {
+                SavedInstanceState = JsonConvert.DeserializeObject<BaseFragmentViewModel>(json);
+            }
+            if (bundle.ContainsKey(TAG_TOKENACQ))
+            {
+                _tokenAcquired = bundle.GetBoolean(TAG_TOKENACQ);
+            }
+        }
+
+        /// <summary>
+        /// Once the fragment is resumed on a usable host, the token notification runs.
+        /// </summary>
+        private void CheckAwake()
+        {
+            if (Activity.IsSafe())
+            {
+                DoAcquiredTokenOnce();
+            }
+        }
+
+        /// <summary>
+        /// The app's activity that hosts this fragment, directly or through its parent fragments;
+        /// null in any other host.
+        /// </summary>
+        public BaseActivity RealHostActivity
+        {
+            get
+            {
+                return Activity as BaseActivity;
+            }
+        }
+
+        protected BaseActivity GetBaseActivity()
+        {
+            return RealHostActivity;
+        }
+
+        public bool IsOnline
+        {
+            get
+            {
+                return RealHostActivity != null && RealHostActivity.IsNetworkConnected();
+            }
+        }
+
+        public bool IsUserLoggedIn
+        {
+            get
+            {
+                return LocalCache.GetUserId() > 0;
+            }
+        }
+
+        public void ShowSpinner(bool show)
+        {
+            RealHostActivity?.ShowSpinner(show);
+        }
+
+        /// <summary>
+        /// What every request of a screen needs: a usable host that is online.
+        /// </summary>
+        protected bool ValidatePrereqs()
+        {
+            return Activity.IsSafe() && IsOnline;
+        }
+
+        /// <summary>
+        /// Turns edit mode on with the selected count, titled with the given title or else the
+        /// count, or off, when the screen's own title comes back; then tells the subclass.
+        /// </summary>
+        public void EnableEditMode(bool on, int count = 0, string title = "")
+        {
+            SavedInstanceState.IsEditMode = on;
+            SavedInstanceState.EditSelectedCount = on ? count : 0;
+            if (on)
+            {
+                SetBarTitle(string.IsNullOrEmpty(title) ? GetEditSelectedText() : title);
+                OnEditModeStarted();
+            }
+            else
+            {
+                SetBarTitle(GetTitle() ?? SavedInstanceState.NonEditTitle);
+                OnEditModeCancelled();
+            }
+        }
+
+        /// <summary>
+        /// In edit mode the title follows the count.
+        /// </summary>
+        public virtual void SetEditSelectedCount(int count)
+        {
+            SavedInstanceState.EditSelectedCount = count;
+            if (IsEditMode)
+            {
+                SetBarTitle(GetEditSelectedText());
+            }
+        }
+
+        private void SetBarTitle(string title)
+        {
+            var bar = (Activity as AndroidX.AppCompat.App.AppCompatActivity)?.SupportActionBar;
+            if (bar != null)
+            {
+                bar.Title = title;
+            }
         }
     }
 }

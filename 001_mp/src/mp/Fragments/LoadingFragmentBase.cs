@@ -1,7 +1,6 @@
 using Android.OS;
 using Android.Views;
 using AndroidX.Fragment.App;
-using MPCrossPlatformHelpers;
 using System.Threading;
 
 
