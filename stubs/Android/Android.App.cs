@@ -327,11 +327,13 @@ namespace Android.App
 			DispatchFragments(3);
 		}
 
+		// The window (and its view tree) is attached after the first resume.
 		internal void PerformResume()
 		{
 			LifecycleState = State.Resumed;
 			OnResume();
 			DispatchFragments(4);
+			Content.DispatchAttachedToWindow();
 			AndroidHost.CreateOptionsMenu(this);
 		}
 
@@ -354,11 +356,13 @@ namespace Android.App
 			}
 		}
 
+		// The window goes after OnDestroy.
 		internal void PerformDestroy()
 		{
 			DispatchFragments(0);
 			LifecycleState = State.Destroyed;
 			OnDestroy();
+			content?.DispatchDetachedFromWindow();
 		}
 
 		internal void PerformNewIntent(Intent intent)
@@ -575,6 +579,7 @@ namespace Android.App
 				return;
 			IsShowing = true;
 			OnStart();
+			content.DispatchAttachedToWindow();
 			AndroidHost.DialogShown(this);
 			ShowEvent?.Invoke(this, EventArgs.Empty);
 		}
@@ -585,6 +590,7 @@ namespace Android.App
 				return;
 			IsShowing = false;
 			OnStop();
+			content.DispatchDetachedFromWindow();
 			AndroidHost.DialogGone(this);
 			DismissEvent?.Invoke(this, EventArgs.Empty);
 			Dismissed?.Invoke(this);

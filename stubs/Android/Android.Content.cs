@@ -2,6 +2,9 @@
 // target class, data and in-memory extras (values set are values read), receivers and filters, in-memory
 // SharedPreferences, the dialog listener contract, and the Res/PM types the app's attributes, resource
 // reads and version look-ups name (PackageManager answers the app's own package from its manifest).
+// Context.Theme.ObtainStyledAttributes gives a TypedArray over the XML attributes of the element a view
+// is inflated from: the ids of the styleable are looked up by name (the app's Resource.Attribute for
+// app: attributes, Android.Resource.Attribute for android: ones).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,6 +30,7 @@ namespace Android.Content
 		public virtual Context ApplicationContext => Application.Context;
 		public virtual string PackageName => HostResources.PackageName;
 		public virtual Resources Resources => Resources.System;
+		public Resources.Theme Theme => Resources.Themes;
 		public Looper MainLooper => Looper.MainLooper;
 		public ContentResolver ContentResolver => ContentResolver.Instance;
 		public PackageManager PackageManager => new PackageManager(PackageName);
@@ -397,16 +401,40 @@ namespace Android.Content.Res
 
 		public string GetString(int id) => HostResources.String(id);
 
-		// For ContextCompat and AppCompatResources: a drawable (or mipmap) the app's Resource class names.
+		// The platform's colors the app names (Android.Resource.Color) as ARGB.
+		static readonly Dictionary<int, int> platformColors = new Dictionary<int, int>
+		{
+			[Android.Resource.Color.White] = unchecked((int)0xFFFFFFFF),
+		};
+
+		internal Theme Themes { get; } = new Theme();
+
+		// For ContextCompat and AppCompatResources: a drawable (or mipmap) the app's Resource class names;
+		// a color resource gives a ColorDrawable of that color.
 		internal Android.Graphics.Drawables.Drawable GetDrawable(int id)
 		{
-			if (HostResources.Name("Drawable", id) == null && HostResources.Name("Mipmap", id) == null)
-				throw new NotFoundException($"Resource ID #0x{id:x} is not a drawable");
-			return new Android.Graphics.Drawables.Drawable(id);
+			if (HostResources.Name("Drawable", id) != null || HostResources.Name("Mipmap", id) != null)
+				return new Android.Graphics.Drawables.Drawable(id);
+			if (platformColors.ContainsKey(id) || HostResources.Name("Color", id) != null)
+				return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(GetColor(id)));
+			throw new NotFoundException($"Resource ID #0x{id:x} is not a drawable");
 		}
 
-		// For ContextCompat: a <color> of values/*.xml as ARGB.
-		internal int GetColor(int id) => HostResources.Color(id);
+		// For ContextCompat: a <color> of values/*.xml (or of the platform) as ARGB.
+		internal int GetColor(int id) => platformColors.TryGetValue(id, out var color) ? color : HostResources.Color(id);
+
+		// A <dimen> of values/*.xml in pixels, rounded (at least 1 when not 0).
+		public int GetDimensionPixelSize(int id) => TypedArray.PixelSize(HostResources.DimensionOf(id));
+
+		public class Theme : Java.Lang.Object
+		{
+			internal Theme()
+			{
+			}
+
+			// The style arguments change nothing: only the element's own attributes are read.
+			public TypedArray ObtainStyledAttributes(Android.Util.IAttributeSet set, int[] attrs, int defStyleAttr, int defStyleRes) => new TypedArray(set, attrs);
+		}
 
 		public class NotFoundException : Java.Lang.RuntimeException
 		{
@@ -416,8 +444,87 @@ namespace Android.Content.Res
 		}
 	}
 
+	// One color for every state.
 	public class ColorStateList : Java.Lang.Object
 	{
+		internal ColorStateList(int color) => DefaultColor = color;
+
+		internal int DefaultColor { get; }
+	}
+
+	// The values of a styleable's attributes on one element. An index is a position in the styleable's
+	// array; GetIndex(i) gives the indexes of the attributes the element has, in array order.
+	public class TypedArray : Java.Lang.Object
+	{
+		readonly string[] values;
+		readonly List<int> present = new List<int>();
+
+		internal TypedArray(Android.Util.IAttributeSet set, int[] attrs)
+		{
+			values = new string[attrs.Length];
+			for (int n = 0; n < attrs.Length; n++)
+			{
+				values[n] = set == null ? null : Read(set, attrs[n]);
+				if (values[n] != null)
+					present.Add(n);
+			}
+		}
+
+		public int IndexCount => present.Count;
+
+		public int GetIndex(int at) => present[at];
+
+		public string GetString(int index) => HostResources.Text(values[index]);
+		public string GetText(int index) => GetString(index);
+
+		public bool GetBoolean(int index, bool defValue) => bool.TryParse(values[index], out var value) ? value : defValue;
+
+		public int GetInt(int index, int defValue)
+		{
+			string value = values[index];
+			if (value == null)
+				return defValue;
+			if (value.StartsWith("0x") && int.TryParse(value.Substring(2), System.Globalization.NumberStyles.HexNumber, null, out var hex))
+				return hex;
+			return int.TryParse(value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out var number) ? number : defValue;
+		}
+
+		public int GetColor(int index, int defValue) => values[index] == null ? defValue : HostResources.ColorValue(values[index]);
+
+		public ColorStateList GetColorStateList(int index) => values[index] == null ? null : new ColorStateList(HostResources.ColorValue(values[index]));
+
+		public float GetDimension(int index, float defValue) => values[index] == null ? defValue : HostResources.Dimension(values[index]) ?? defValue;
+
+		public int GetDimensionPixelSize(int index, int defValue) => values[index] == null ? defValue : HostResources.Dimension(values[index]) is float pixels ? PixelSize(pixels) : defValue;
+
+		// A reference ("@drawable/x") as its number; defValue when the value is not one.
+		public int GetResourceId(int index, int defValue)
+		{
+			int id = HostResources.Reference(values[index]);
+			return id != 0 ? id : defValue;
+		}
+
+		public void Recycle()
+		{
+		}
+
+		internal static int PixelSize(float pixels)
+		{
+			int size = (int)(pixels >= 0 ? pixels + 0.5f : pixels - 0.5f);
+			return size == 0 && pixels != 0 ? (pixels > 0 ? 1 : -1) : size;
+		}
+
+		// An app attribute (Resource.Attribute) under app:, a platform one (Android.Resource.Attribute) under android:.
+		static string Read(Android.Util.IAttributeSet set, int attr)
+		{
+			string app = HostResources.Name("Attribute", attr);
+			if (app != null)
+				return set.GetAttributeValue(HostResources.AppNs, app);
+			var platform = typeof(Android.Resource.Attribute).GetFields().FirstOrDefault(f => (int)f.GetValue(null) == attr);
+			if (platform == null)
+				return null;
+			return set.GetAttributeValue(HostResources.AndroidNs, char.ToLowerInvariant(platform.Name[0]) + platform.Name.Substring(1));
+		}
 	}
 }
 

@@ -1,5 +1,11 @@
-// Stand-in for Google Play services' common part (Android.Gms.Common): the exception the app catches
-// when Play services are missing.
+// Stand-in for Google Play services: the exception the app catches when Play services are missing
+// (Android.Gms.Common), and the Mobile Ads SDK (Android.Gms.Ads), which shows nothing: MobileAds.Initialize
+// and AdView.LoadAd do nothing, and no ad listener is ever called.
+using Android.Content;
+using Android.Runtime;
+using Android.Util;
+using Android.Views;
+
 namespace Android.Gms.Common
 {
 	public class GooglePlayServicesNotAvailableException : Java.Lang.Exception
@@ -7,5 +13,45 @@ namespace Android.Gms.Common
 		public GooglePlayServicesNotAvailableException(int errorCode) => ErrorCode = errorCode;
 
 		public int ErrorCode { get; }
+	}
+}
+
+namespace Android.Gms.Ads
+{
+	public static class MobileAds
+	{
+		public static void Initialize(Context context)
+		{
+		}
+	}
+
+	public class AdView : ViewGroup
+	{
+		public AdView(Context context) : base(context) { }
+		public AdView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AdView(System.IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public void LoadAd(AdRequest adRequest)
+		{
+		}
+	}
+
+	public class AdRequest : Java.Lang.Object
+	{
+		AdRequest()
+		{
+		}
+
+		public class Builder : Java.Lang.Object
+		{
+			public AdRequest Build() => new AdRequest();
+		}
+	}
+
+	public abstract class AdListener : Java.Lang.Object
+	{
+		public virtual void OnAdLoaded()
+		{
+		}
 	}
 }

@@ -889,6 +889,14 @@ namespace Android.App
 		internal static int Color(int id)
 		{
 			string name = Name("Color", id) ?? throw new Resources.NotFoundException($"Color resource ID #0x{id:x}");
+			return ColorNamed(name);
+		}
+
+		// An attribute's color: "#..." as written, or "@color/x" from values/.
+		internal static int ColorValue(string value) => value.StartsWith("@color/") ? ColorNamed(value.Substring(7)) : ParseColor(value, value);
+
+		static int ColorNamed(string name)
+		{
 			LoadValues();
 			for (int depth = 0; depth < 10; depth++)
 			{
@@ -899,16 +907,21 @@ namespace Android.App
 					name = value.Substring(7);
 					continue;
 				}
-				string hex = value.TrimStart('#');
-				if (hex.Length == 3 || hex.Length == 4)
-					hex = string.Concat(hex.Select(c => new string(c, 2)));
-				if (hex.Length == 6)
-					hex = "FF" + hex;
-				if (value.StartsWith("#") && hex.Length == 8 && uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, null, out var argb))
-					return unchecked((int)argb);
-				throw new Resources.NotFoundException($"Color resource {name} is not a color: {value}");
+				return ParseColor(name, value);
 			}
 			throw new Resources.NotFoundException($"Color resource {name} is not in values/");
+		}
+
+		static int ParseColor(string name, string value)
+		{
+			string hex = value.TrimStart('#');
+			if (hex.Length == 3 || hex.Length == 4)
+				hex = string.Concat(hex.Select(c => new string(c, 2)));
+			if (hex.Length == 6)
+				hex = "FF" + hex;
+			if (value.StartsWith("#") && hex.Length == 8 && uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, null, out var argb))
+				return unchecked((int)argb);
+			throw new Resources.NotFoundException($"Color resource {name} is not a color: {value}");
 		}
 
 		// layout_width/layout_height: match_parent/fill_parent -1, wrap_content -2, else pixels; null when
@@ -921,13 +934,16 @@ namespace Android.App
 			_ => Pixels(value),
 		};
 
-		// "16dp", "16dip", "14sp", "3px" or "@dimen/x" in pixels at the display's density.
-		static int? Pixels(string value)
+		// "16dp", "16dip", "14sp", "3px" or "@dimen/x" in whole pixels at the display's density.
+		internal static int? Pixels(string value) => Dimension(value) is float pixels ? (int)Math.Round(pixels) : null;
+
+		// The same in pixels, unrounded; null when not understood.
+		internal static float? Dimension(string value)
 		{
 			if (value.StartsWith("@dimen/"))
 			{
 				LoadValues();
-				return dimens.TryGetValue(value.Substring(7), out var dimen) && !dimen.StartsWith("@") ? Pixels(dimen) : null;
+				return dimens.TryGetValue(value.Substring(7), out var dimen) && !dimen.StartsWith("@") ? Dimension(dimen) : null;
 			}
 			var match = System.Text.RegularExpressions.Regex.Match(value, @"^(-?[0-9]*\.?[0-9]+)(dp|dip|sp|px)$");
 			if (!match.Success)
@@ -935,7 +951,14 @@ namespace Android.App
 			float number = float.Parse(match.Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 			if (match.Groups[2].Value != "px")
 				number *= Resources.System.DisplayMetrics.Density;
-			return (int)Math.Round(number);
+			return number;
+		}
+
+		// A <dimen> of values/ by its Resource.Dimension number, in pixels.
+		internal static float DimensionOf(int id)
+		{
+			string name = Name("Dimension", id) ?? throw new Resources.NotFoundException($"Dimension resource ID #0x{id:x}");
+			return Dimension("@dimen/" + name) ?? throw new Resources.NotFoundException($"Dimension resource {name} is not a dimension in values/");
 		}
 
 		// Android's escapes in string values: surrounding quotes, \n, \t, \', \", \@, \?.
@@ -960,6 +983,7 @@ namespace Android.App
 		}
 
 		internal static XElement Layout(int id) => Document("layout", Name("Layout", id) ?? throw new Resources.NotFoundException($"Resource ID #0x{id:x} is not a layout of {ResourceClass?.FullName ?? "the app's Resource class (none found)"}"));
+		internal static XElement Animation(int id) => Document("anim", Name("Animation", id) ?? throw new Resources.NotFoundException($"Resource ID #0x{id:x} is not an animation of {ResourceClass?.FullName ?? "the app's Resource class (none found)"}"));
 		internal static XElement Menu(int id) => Document("menu", Name("Menu", id) ?? throw new Resources.NotFoundException($"Resource ID #0x{id:x} is not a menu of {ResourceClass?.FullName ?? "the app's Resource class (none found)"}"));
 
 		// Resources/<folder>/<name>.xml; the name matches ignoring case, as Xamarin lower-cases resource files.

@@ -54,8 +54,9 @@ namespace Android.OS
 	{
 	}
 
-	// Values set are values read.
-	public class Bundle : Java.Lang.Object
+	// Values set are values read. It is Parcelable (a view's saved state may be one); nothing is written
+	// to a parcel here.
+	public class Bundle : Java.Lang.Object, IParcelable
 	{
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
@@ -110,6 +111,12 @@ namespace Android.OS
 		public Bundle GetBundle(string key) => Get<Bundle>(key, null);
 
 		public object Get(string key) => key != null && values.TryGetValue(key, out var value) ? value : null;
+
+		public int DescribeContents() => 0;
+
+		public void WriteToParcel(Parcel dest, [GeneratedEnum] ParcelableWriteFlags flags)
+		{
+		}
 
 		T Get<T>(string key, T defaultValue) => key != null && values.TryGetValue(key, out var value) && value is T typed ? typed : defaultValue;
 	}

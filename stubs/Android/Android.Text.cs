@@ -1,5 +1,6 @@
 // Stand-in for Android.Text: the text watcher contract and event arguments a TextView raises when its
 // text is set, the editable text they hand over, and the length filter an EditText applies to its text.
+// Android.Text.Method: the transformation methods a TextView is given (they change nothing shown here).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -76,5 +77,32 @@ namespace Android.Text
 		public override string ToString() => view.Text;
 		public IEnumerator<char> GetEnumerator() => view.Text.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+}
+
+namespace Android.Text.Method
+{
+	public interface ITransformationMethod : IJavaObject
+	{
+	}
+
+	// Shows dots for the characters (on a device).
+	public class PasswordTransformationMethod : Java.Lang.Object, ITransformationMethod
+	{
+		PasswordTransformationMethod()
+		{
+		}
+
+		public static PasswordTransformationMethod Instance { get; } = new PasswordTransformationMethod();
+	}
+
+	// Shows the characters as typed, line breaks hidden.
+	public class HideReturnsTransformationMethod : Java.Lang.Object, ITransformationMethod
+	{
+		HideReturnsTransformationMethod()
+		{
+		}
+
+		public static HideReturnsTransformationMethod Instance { get; } = new HideReturnsTransformationMethod();
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for Android.Util: the attribute set a view's (Context, IAttributeSet) constructor gets, read
-// from the layout XML element the inflater is building, and the display's metrics.
+// from the layout XML element the inflater is building, the display's metrics, and TypedValue's unit
+// conversion.
 using System.Globalization;
 using System.Linq;
 using System.Xml;
@@ -28,6 +29,24 @@ namespace Android.Util
 	public class DisplayMetrics : Java.Lang.Object
 	{
 		public float Density { get; set; } = 1f;
+	}
+
+	public enum ComplexUnitType
+	{
+		Px = 0,
+		Dip = 1,
+		Sp = 2,
+	}
+
+	public class TypedValue : Java.Lang.Object
+	{
+		// A size in the unit to pixels (an sp counts as a dp: the font scale is 1).
+		public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics) => unit switch
+		{
+			ComplexUnitType.Px => value,
+			ComplexUnitType.Dip or ComplexUnitType.Sp => value * metrics.Density,
+			_ => 0f,
+		};
 	}
 
 	// Values are the XML text ("@string/x" stays a reference; GetAttributeResourceValue gives its number).

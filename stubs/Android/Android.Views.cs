@@ -1,8 +1,12 @@
 // Stand-in for Android.Views: View and ViewGroup as a plain tree (values set are values read, Click and
-// LongClick fire on Perform*), layout parameters from layout_width/layout_height, ViewPropertyAnimator
-// (completes at once), LayoutInflater building views from the app's layout XML, menus read from menu XML,
-// ContextThemeWrapper, and the Window flags an activity sets. Nothing is measured or drawn: sizes and
-// positions on screen are 0.
+// LongClick fire on Perform*, touches on DispatchTouchEvent), layout parameters from layout_width/
+// layout_height, ViewPropertyAnimator (completes at once), LayoutInflater building views from the app's
+// layout XML, menus read from menu XML, ContextThemeWrapper, and the Window flags an activity sets. A view
+// is attached to its window when its activity first resumes or its dialog shows (or when it is added to an
+// attached parent) and detached when it is removed or the window goes; on attaching, OnMeasure runs once
+// with EXACTLY specs from layout_width/layout_height (0 for match_parent and wrap_content) and the layout
+// change listeners are told. Nothing is drawn: sizes and positions on screen are 0. Also the IME action
+// numbers of Android.Views.InputMethods.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -27,15 +31,21 @@ namespace Android.Views
 
 	public interface IViewParent : IJavaObject
 	{
+		void RequestDisallowInterceptTouchEvent(bool disallowIntercept);
 	}
 
 	public class View : Java.Lang.Object
 	{
 		public const int NoId = -1;
 		static WeakReference<View> focused = new WeakReference<View>(null);
+		static int nextGeneratedId = 1;
 		IOnClickListener clickListener;
 		IOnLongClickListener longClickListener;
+		IOnTouchListener touchListener;
 		ViewPropertyAnimator animator;
+		readonly List<IOnLayoutChangeListener> layoutListeners = new List<IOnLayoutChangeListener>();
+		int measuredWidth;
+		int measuredHeight;
 
 		public View(Context context) => Context = context;
 
@@ -57,6 +67,11 @@ namespace Android.Views
 			var height = HostResources.LayoutSize(attrs.GetAttributeValue(HostResources.AndroidNs, "layout_height"));
 			if (width != null || height != null)
 				LayoutParameters = new ViewGroup.LayoutParams(width ?? ViewGroup.LayoutParams.WrapContent, height ?? ViewGroup.LayoutParams.WrapContent);
+			int padding = Padding(attrs, "padding") ?? 0;
+			PaddingLeft = Padding(attrs, "paddingLeft") ?? Padding(attrs, "paddingStart") ?? padding;
+			PaddingTop = Padding(attrs, "paddingTop") ?? padding;
+			PaddingRight = Padding(attrs, "paddingRight") ?? Padding(attrs, "paddingEnd") ?? padding;
+			PaddingBottom = Padding(attrs, "paddingBottom") ?? padding;
 		}
 
 		public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context, attrs)
@@ -86,10 +101,28 @@ namespace Android.Views
 		public float Alpha { get; set; } = 1f;
 		public ViewGroup.LayoutParams LayoutParameters { get; set; }
 		public int Height => 0;
-		public int MeasuredHeight => 0;
+		public virtual bool Selected { get; set; }
+		public float ScaleX { get; set; } = 1f;
+		public float ScaleY { get; set; } = 1f;
+		public Android.Graphics.Drawables.Drawable Background { get; set; }
+		public bool IsInEditMode => false;
+		public int PaddingLeft { get; private set; }
+		public int PaddingTop { get; private set; }
+		public int PaddingRight { get; private set; }
+		public int PaddingBottom { get; private set; }
+
+		// What SetMeasuredDimension recorded, without the state bits (as Android reads it).
+		public int MeasuredWidth => measuredWidth & 0x00FFFFFF;
+		public int MeasuredHeight => measuredHeight & 0x00FFFFFF;
+
+		// The animation StartAnimation set (null once it has ended, unless it fills after).
+		public Android.Views.Animations.Animation Animation { get; set; }
 
 		// The top of an activity's or a dialog's view tree.
 		internal bool IsWindowRoot { get; set; }
+
+		// Attached to a shown window (see DispatchAttachedToWindow).
+		internal bool Attached { get; private set; }
 
 		// Visible, with every ancestor visible, up to an activity's or a dialog's window.
 		public bool IsShown
@@ -112,9 +145,51 @@ namespace Android.Views
 
 		public event EventHandler Click;
 		public event EventHandler<LongClickEventArgs> LongClick;
+		public event EventHandler<TouchEventArgs> Touch;
 
 		public void SetOnClickListener(IOnClickListener l) => clickListener = l;
 		public void SetOnLongClickListener(IOnLongClickListener l) => longClickListener = l;
+		public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
+
+		// A number no resource id uses, for a view the stand-in makes (a pager's page).
+		internal static int GenerateViewId() => System.Threading.Interlocked.Increment(ref nextGeneratedId) - 1;
+
+		// Inflates the layout into root (attached to it), as LayoutInflater.Inflate(resource, root) does.
+		public static View Inflate(Context context, int resource, ViewGroup root) => LayoutInflater.From(context).Inflate(resource, root);
+
+		public void SetPadding(int left, int top, int right, int bottom)
+		{
+			PaddingLeft = left;
+			PaddingTop = top;
+			PaddingRight = right;
+			PaddingBottom = bottom;
+		}
+
+		// A touch as the user makes it: the touch listener and Touch handlers first; when none of them
+		// handles it, OnTouchEvent.
+		public virtual bool DispatchTouchEvent(MotionEvent e)
+		{
+			if (Enabled && touchListener != null && touchListener.OnTouch(this, e))
+				return true;
+			if (Enabled && Touch != null)
+			{
+				var args = new TouchEventArgs(true, e);
+				Touch(this, args);
+				if (args.Handled)
+					return true;
+			}
+			return OnTouchEvent(e);
+		}
+
+		// A clickable view (Clickable, or with a click listener or handler) takes the touch; lifting the
+		// finger on an enabled one performs the click.
+		public virtual bool OnTouchEvent(MotionEvent e)
+		{
+			bool clickable = Clickable || clickListener != null || Click != null;
+			if (clickable && Enabled && e.Action == MotionEventActions.Up)
+				PerformClick();
+			return clickable;
+		}
 
 		// Calls the click listener and Click handlers (Android calls them whether or not the view is enabled).
 		public virtual bool PerformClick()
@@ -153,8 +228,110 @@ namespace Android.Views
 
 		public ViewPropertyAnimator Animate() => animator ??= new ViewPropertyAnimator(this);
 
+		// The animation starts on the looper's next turn (Android starts it on the next frame) and ends at once.
+		public void StartAnimation(Android.Views.Animations.Animation animation)
+		{
+			Animation = animation;
+			animation?.Schedule(this);
+		}
+
+		// An animation that has not started yet never starts; one that is running ends now.
+		public void ClearAnimation()
+		{
+			var animation = Animation;
+			Animation = null;
+			animation?.Detach();
+		}
+
 		public void RequestLayout()
 		{
+		}
+
+		public void AddOnLayoutChangeListener(IOnLayoutChangeListener listener) => layoutListeners.Add(listener);
+
+		protected virtual void OnAttachedToWindow()
+		{
+		}
+
+		protected virtual void OnDetachedFromWindow()
+		{
+		}
+
+		// The size from the specs.
+		protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) => SetMeasuredDimension(MeasureSpec.GetSize(widthMeasureSpec), MeasureSpec.GetSize(heightMeasureSpec));
+
+		protected void SetMeasuredDimension(int measuredWidth, int measuredHeight)
+		{
+			this.measuredWidth = measuredWidth;
+			this.measuredHeight = measuredHeight;
+		}
+
+		// Nothing of a plain view is kept; a view that keeps state returns it (a Bundle, say).
+		protected virtual Android.OS.IParcelable OnSaveInstanceState() => null;
+
+		protected virtual void OnRestoreInstanceState(Android.OS.IParcelable state)
+		{
+		}
+
+		// The view and everything under it attach (parents first, then OnMeasure once and the layout
+		// change listeners, as the first layout pass does).
+		internal void DispatchAttachedToWindow()
+		{
+			if (Attached)
+				return;
+			var attached = new List<View>();
+			Attach(attached);
+			foreach (var view in attached)
+				view.Measure();
+			foreach (var view in attached)
+				view.Laid();
+		}
+
+		void Attach(List<View> attached)
+		{
+			if (Attached)
+				return;
+			Attached = true;
+			attached.Add(this);
+			OnAttachedToWindow();
+			if (this is ViewGroup group)
+			{
+				foreach (var child in group.Children)
+					child.Attach(attached);
+			}
+		}
+
+		// Children first, then the view.
+		internal void DispatchDetachedFromWindow()
+		{
+			if (!Attached)
+				return;
+			if (this is ViewGroup group)
+			{
+				foreach (var child in group.Children)
+					child.DispatchDetachedFromWindow();
+			}
+			Attached = false;
+			OnDetachedFromWindow();
+		}
+
+		void Measure()
+		{
+			int width = LayoutParameters != null && LayoutParameters.Width >= 0 ? LayoutParameters.Width : 0;
+			int height = LayoutParameters != null && LayoutParameters.Height >= 0 ? LayoutParameters.Height : 0;
+			OnMeasure(MeasureSpec.MakeMeasureSpec(width, MeasureSpecMode.Exactly), MeasureSpec.MakeMeasureSpec(height, MeasureSpecMode.Exactly));
+		}
+
+		void Laid()
+		{
+			foreach (var listener in layoutListeners.ToList())
+				listener.OnLayoutChange(this, 0, 0, 0, 0, 0, 0, 0, 0);
+		}
+
+		static int? Padding(IAttributeSet attrs, string name)
+		{
+			string value = attrs.GetAttributeValue(HostResources.AndroidNs, name);
+			return value == null ? null : HostResources.Pixels(value);
 		}
 
 		public void GetHitRect(Android.Graphics.Rect outRect) => outRect.Set(0, 0, 0, 0);
@@ -198,6 +375,70 @@ namespace Android.Views
 		{
 			bool OnLongClick(View v);
 		}
+
+		public interface IOnTouchListener : IJavaObject
+		{
+			bool OnTouch(View v, MotionEvent e);
+		}
+
+		public interface IOnLayoutChangeListener : IJavaObject
+		{
+			void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom);
+		}
+
+		public class TouchEventArgs : EventArgs
+		{
+			public TouchEventArgs(bool handled, MotionEvent e)
+			{
+				Handled = handled;
+				Event = e;
+			}
+
+			public bool Handled { get; set; }
+			public MotionEvent Event { get; }
+		}
+
+		// A size and a mode in one int, as Android packs them.
+		public static class MeasureSpec
+		{
+			const int ModeMask = unchecked((int)0xC0000000);
+
+			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
+			public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
+		}
+	}
+
+	public enum MeasureSpecMode
+	{
+		Unspecified = 0,
+		Exactly = 1073741824,
+		AtMost = -2147483648,
+	}
+
+	public enum MotionEventActions
+	{
+		Down = 0,
+		Up = 1,
+		Move = 2,
+		Cancel = 3,
+		Outside = 4,
+	}
+
+	// A touch a test makes with Obtain and hands to View.DispatchTouchEvent.
+	public sealed class MotionEvent : Java.Lang.Object
+	{
+		MotionEvent()
+		{
+		}
+
+		public MotionEventActions Action { get; private set; }
+
+		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent { Action = action };
+	}
+
+	// Handed to an editor action listener; an IME action comes without one (null).
+	public class KeyEvent : Java.Lang.Object
+	{
 	}
 
 	public class ViewGroup : View, IViewParent
@@ -228,9 +469,16 @@ namespace Android.Views
 		public View GetChildAt(int index) => index >= 0 && index < children.Count ? children[index] : null;
 		public int IndexOfChild(View child) => children.IndexOf(child);
 
+		internal List<View> Children => children.ToList();
+
+		// Nothing intercepts here: a touch goes to the view it is dispatched to.
+		public void RequestDisallowInterceptTouchEvent(bool disallowIntercept)
+		{
+		}
+
 		public virtual void AddView(View child) => AddView(child, -1);
 
-		// A child without layout parameters gets wrap_content both ways.
+		// A child without layout parameters gets wrap_content both ways; under an attached parent it attaches.
 		public virtual void AddView(View child, int index)
 		{
 			if (child.Parent != null)
@@ -238,21 +486,37 @@ namespace Android.Views
 			child.LayoutParameters ??= new LayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
 			child.Parent = this;
 			children.Insert(index < 0 || index > children.Count ? children.Count : index, child);
+			if (Attached)
+				child.DispatchAttachedToWindow();
 		}
 
 		public virtual void RemoveView(View view)
 		{
 			if (children.Remove(view))
+			{
 				view.Parent = null;
+				view.DispatchDetachedFromWindow();
+			}
 		}
 
 		public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
 
 		public virtual void RemoveAllViews()
 		{
-			foreach (var child in children)
-				child.Parent = null;
+			var removed = children.ToList();
 			children.Clear();
+			foreach (var child in removed)
+			{
+				child.Parent = null;
+				child.DispatchDetachedFromWindow();
+			}
+		}
+
+		// Puts a child at another index without detaching it (a list reordering its rows).
+		internal void MoveChild(View child, int index)
+		{
+			if (children.Remove(child))
+				children.Insert(Math.Min(index, children.Count), child);
 		}
 
 		internal override View FindViewTraversal(int id)
@@ -282,6 +546,26 @@ namespace Android.Views
 
 			public int Width { get; set; }
 			public int Height { get; set; }
+		}
+
+		public class MarginLayoutParams : LayoutParams
+		{
+			public MarginLayoutParams(int width, int height) : base(width, height)
+			{
+			}
+
+			public int LeftMargin { get; set; }
+			public int TopMargin { get; set; }
+			public int RightMargin { get; set; }
+			public int BottomMargin { get; set; }
+
+			public void SetMargins(int left, int top, int right, int bottom)
+			{
+				LeftMargin = left;
+				TopMargin = top;
+				RightMargin = right;
+				BottomMargin = bottom;
+			}
 		}
 	}
 
@@ -354,6 +638,8 @@ namespace Android.Views
 		internal long Duration { get; private set; } = 300;
 
 		public ViewPropertyAnimator Alpha(float value) => Change(v => v.Alpha = value);
+		public ViewPropertyAnimator ScaleX(float value) => Change(v => v.ScaleX = value);
+		public ViewPropertyAnimator ScaleY(float value) => Change(v => v.ScaleY = value);
 
 		public ViewPropertyAnimator SetDuration(long duration)
 		{
@@ -818,5 +1104,20 @@ namespace Android.Views
 		public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 		public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
+	}
+}
+
+namespace Android.Views.InputMethods
+{
+	public enum ImeAction
+	{
+		ImeNull = 0,
+		None = 1,
+		Go = 2,
+		Search = 3,
+		Send = 4,
+		Next = 5,
+		Done = 6,
+		Previous = 7,
 	}
 }

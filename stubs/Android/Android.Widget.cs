@@ -1,6 +1,9 @@
 // Stand-in for Android.Widget: the plain widgets and layouts. Values set are values read; setting Text fires
 // the text watchers and events (an EditText cuts it to its length filter first), setting Checked fires
-// CheckedChange; Toast.Show records its text on the host.
+// CheckedChange, OnEditorAction tells the editor action listener; Toast.Show records its text on the host.
+// The adapter views (ListView, GridView, Spinner, ExpandableListView) make a row for every item of their
+// adapter when it is set or notified (from the looper, as Android lays out on the next frame) and hold the
+// rows as their children; PerformItemClick and SetSelection act on them as a user does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,6 +32,7 @@ namespace Android.Widget
 	{
 		readonly List<ITextWatcher> watchers = new List<ITextWatcher>();
 		string text = "";
+		IOnEditorActionListener editorActionListener;
 
 		public TextView(Context context) : base(context)
 		{
@@ -91,6 +95,19 @@ namespace Android.Widget
 		public IEditable EditableText => new ViewEditable(this);
 		public string Hint { get; set; }
 		public string Error { get; set; }
+		public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
+
+		// What SetTextColor and SetTextSize set (the size in pixels).
+		internal Android.Content.Res.ColorStateList TextColors { get; private set; }
+		internal float TextSize { get; private set; }
+
+		public void SetTextColor(Android.Content.Res.ColorStateList colors) => TextColors = colors;
+		public void SetTextSize(ComplexUnitType unit, float size) => TextSize = TypedValue.ApplyDimension(unit, size, Context.Resources.DisplayMetrics);
+
+		public void SetOnEditorActionListener(IOnEditorActionListener listener) => editorActionListener = listener;
+
+		// The keyboard's action key (Done, Search...), as the IME reports it: the listener gets it without a key event.
+		public virtual void OnEditorAction(Android.Views.InputMethods.ImeAction actionCode) => editorActionListener?.OnEditorAction(this, actionCode, null);
 
 		public void SetText(int resid) => Text = Context.GetString(resid);
 		public void SetText(string text, BufferType type) => Text = text;
@@ -122,6 +139,11 @@ namespace Android.Widget
 			Normal = 0,
 			Spannable = 1,
 			Editable = 2,
+		}
+
+		public interface IOnEditorActionListener : IJavaObject
+		{
+			bool OnEditorAction(TextView v, [GeneratedEnum] Android.Views.InputMethods.ImeAction actionId, KeyEvent e);
 		}
 	}
 
@@ -320,6 +342,13 @@ namespace Android.Widget
 		internal GravityFlags HorizontalGravity { get; private set; }
 
 		public void SetHorizontalGravity(GravityFlags horizontalGravity) => HorizontalGravity = horizontalGravity;
+
+		public new class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height)
+			{
+			}
+		}
 	}
 
 	// Its rows stack vertically.
@@ -344,6 +373,13 @@ namespace Android.Widget
 		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 		public RelativeLayout(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : base(context, attrs) { }
 		protected RelativeLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public new class LayoutParams : MarginLayoutParams
+		{
+			public LayoutParams(int width, int height) : base(width, height)
+			{
+			}
+		}
 	}
 
 	public class ScrollView : FrameLayout
@@ -429,6 +465,384 @@ namespace Android.Widget
 
 		public void Cancel()
 		{
+		}
+	}
+
+	// What an adapter view shows. NotifyDataSetChanged makes the views that show it remake their rows.
+	public abstract class BaseAdapter : Java.Lang.Object
+	{
+		public BaseAdapter()
+		{
+		}
+
+		protected BaseAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		internal event Action Changed;
+
+		public abstract int Count { get; }
+
+		public abstract Java.Lang.Object GetItem(int position);
+		public abstract long GetItemId(int position);
+		public abstract View GetView(int position, View convertView, ViewGroup parent);
+
+		public virtual void NotifyDataSetChanged() => Changed?.Invoke();
+	}
+
+	// Rows inflated from a layout whose root is a TextView showing the item's text. Without items of its own
+	// (ArrayAdapter<T> has them) it has none.
+	public class ArrayAdapter : BaseAdapter
+	{
+		readonly int resource;
+
+		public ArrayAdapter(Context context, int resource)
+		{
+			Context = context;
+			this.resource = resource;
+		}
+
+		protected ArrayAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public Context Context { get; }
+
+		public override int Count => ItemCount;
+
+		// A Java object as it is; other items as their text.
+		public override Java.Lang.Object GetItem(int position)
+		{
+			object item = ItemAt(position);
+			return item as Java.Lang.Object ?? (item == null ? null : new Java.Lang.String(item.ToString()));
+		}
+
+		public override long GetItemId(int position) => position;
+
+		public override View GetView(int position, View convertView, ViewGroup parent)
+		{
+			var text = (convertView ?? LayoutInflater.From(Context).Inflate(resource, parent, false)) as TextView
+				?? throw new Java.Lang.IllegalStateException("ArrayAdapter requires the resource ID to be a TextView");
+			text.Text = GetItem(position)?.ToString() ?? "null";
+			return text;
+		}
+
+		internal virtual int ItemCount => 0;
+		internal virtual object ItemAt(int position) => throw new Java.Lang.IndexOutOfBoundsException($"Index {position} out of bounds for length 0");
+	}
+
+	// The list given is the adapter's (a change to it shows after NotifyDataSetChanged).
+	public class ArrayAdapter<T> : ArrayAdapter
+	{
+		readonly IList<T> objects;
+
+		public ArrayAdapter(Context context, int resource, IList<T> objects) : base(context, resource) => this.objects = objects;
+		public ArrayAdapter(Context context, int resource, T[] objects) : base(context, resource) => this.objects = objects;
+
+		public new T GetItem(int position) => objects[position];
+
+		internal override int ItemCount => objects.Count;
+		internal override object ItemAt(int position) => objects[position];
+	}
+
+	// Groups and their children; a child row shows only while its group is expanded.
+	public abstract class BaseExpandableListAdapter : Java.Lang.Object
+	{
+		public BaseExpandableListAdapter()
+		{
+		}
+
+		protected BaseExpandableListAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		internal event Action Changed;
+
+		public abstract int GroupCount { get; }
+		public abstract bool HasStableIds { get; }
+
+		public abstract int GetChildrenCount(int groupPosition);
+		public abstract Java.Lang.Object GetGroup(int groupPosition);
+		public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
+		public abstract long GetGroupId(int groupPosition);
+		public abstract long GetChildId(int groupPosition, int childPosition);
+		public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+		public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+		public abstract bool IsChildSelectable(int groupPosition, int childPosition);
+
+		public virtual void NotifyDataSetChanged() => Changed?.Invoke();
+	}
+
+	// Its children are the rows, one for every item, made from the looper after the adapter is set or
+	// notified. The selection is told to ItemSelected from there too, once for each change.
+	public abstract class AdapterView : ViewGroup
+	{
+		public const int InvalidPosition = -1;
+		public const long InvalidRowId = long.MinValue;
+
+		BaseAdapter adapter;
+		bool layoutPosted;
+		bool rowsStale;
+		int selected = InvalidPosition;
+		int selectionTold = InvalidPosition;
+
+		protected AdapterView(Context context) : base(context)
+		{
+		}
+
+		protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+		}
+
+		protected AdapterView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public event EventHandler<ItemClickEventArgs> ItemClick;
+		public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+
+		public virtual BaseAdapter Adapter
+		{
+			get => adapter;
+			set
+			{
+				if (adapter != null)
+					adapter.Changed -= DataChanged;
+				adapter = value;
+				if (adapter != null)
+					adapter.Changed += DataChanged;
+				selected = selectionTold = InvalidPosition;
+				DataChanged();
+			}
+		}
+
+		public int SelectedItemPosition => selected;
+		public long SelectedItemId => selected >= 0 && selected < RowCount ? RowId(selected) : InvalidRowId;
+		public Java.Lang.Object SelectedItem => selected >= 0 && selected < RowCount ? RowItem(selected) : null;
+
+		// The selection moves there; ItemSelected is told on the looper's next turn.
+		public virtual void SetSelection(int position)
+		{
+			selected = position;
+			RequestRows();
+		}
+
+		// A tap on a row: ItemClick is told (true when someone handles it).
+		public virtual bool PerformItemClick(View view, int position, long id)
+		{
+			if (ItemClick == null)
+				return false;
+			ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+			return true;
+		}
+
+		// A spinner always has an item selected while it has any.
+		internal virtual bool SelectsFirst => false;
+
+		internal virtual int RowCount => adapter?.Count ?? 0;
+		internal virtual Java.Lang.Object RowItem(int position) => adapter.GetItem(position);
+		internal virtual long RowId(int position) => adapter.GetItemId(position);
+		internal virtual View MakeRow(int position) => adapter.GetView(position, null, this);
+
+		internal void DataChanged()
+		{
+			rowsStale = true;
+			RequestRows();
+		}
+
+		void RequestRows()
+		{
+			if (layoutPosted)
+				return;
+			layoutPosted = true;
+			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(LayOut);
+		}
+
+		void LayOut()
+		{
+			layoutPosted = false;
+			int count = RowCount;
+			if (rowsStale)
+			{
+				rowsStale = false;
+				RemoveAllViews();
+				for (int position = 0; position < count; position++)
+					AddView(MakeRow(position) ?? throw new Java.Lang.IllegalStateException($"{GetType().Name}: the adapter gave no view for position {position}"));
+			}
+			if (selected >= count)
+				selected = count - 1;
+			if (selected < 0 && SelectsFirst && count > 0)
+				selected = 0;
+			if (selected == selectionTold)
+				return;
+			selectionTold = selected;
+			if (selected >= 0)
+				ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, GetChildAt(selected), selected, RowId(selected)));
+		}
+
+		public class ItemClickEventArgs : EventArgs
+		{
+			public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+			{
+				Parent = parent;
+				View = view;
+				Position = position;
+				Id = id;
+			}
+
+			public AdapterView Parent { get; }
+			public View View { get; }
+			public int Position { get; }
+			public long Id { get; }
+		}
+
+		public class ItemSelectedEventArgs : EventArgs
+		{
+			public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
+			{
+				Parent = parent;
+				View = view;
+				Position = position;
+				Id = id;
+			}
+
+			public AdapterView Parent { get; }
+			public View View { get; }
+			public int Position { get; }
+			public long Id { get; }
+		}
+	}
+
+	public class ListView : AdapterView
+	{
+		public ListView(Context context) : base(context) { }
+		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	public class GridView : AdapterView
+	{
+		public GridView(Context context) : base(context) { }
+		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	// Every item has a row (the stand-in shows the dropdown's rows too); the first item is selected as
+	// soon as there is one, and ItemSelected is told, as Android does.
+	public class Spinner : AdapterView
+	{
+		public Spinner(Context context) : base(context) { }
+		public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected Spinner(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal override bool SelectsFirst => true;
+
+		internal override string DumpText() => $"selected={SelectedItemPosition}";
+	}
+
+	// Rows: each group, followed by its children while it is expanded (groups start collapsed). Positions
+	// count the rows shown: PerformItemClick on a group row expands or collapses it, on a child row it tells
+	// the child click listener.
+	public class ExpandableListView : ListView
+	{
+		readonly HashSet<int> expanded = new HashSet<int>();
+		readonly List<(int Group, int Child)> rows = new List<(int Group, int Child)>();
+		BaseExpandableListAdapter expandableAdapter;
+		IOnChildClickListener childClickListener;
+
+		public ExpandableListView(Context context) : base(context) { }
+		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected ExpandableListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public override BaseAdapter Adapter
+		{
+			get => null;
+			set => throw new Java.Lang.RuntimeException("For ExpandableListView, use setAdapter(ExpandableListAdapter) instead of setAdapter(ListAdapter)");
+		}
+
+		public void SetAdapter(BaseExpandableListAdapter adapter)
+		{
+			if (expandableAdapter != null)
+				expandableAdapter.Changed -= DataChanged;
+			expandableAdapter = adapter;
+			if (adapter != null)
+				adapter.Changed += DataChanged;
+			expanded.Clear();
+			DataChanged();
+		}
+
+		public void SetOnChildClickListener(IOnChildClickListener onChildClickListener) => childClickListener = onChildClickListener;
+
+		public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
+
+		public bool ExpandGroup(int groupPosition)
+		{
+			bool changed = expanded.Add(groupPosition);
+			if (changed)
+				DataChanged();
+			return changed;
+		}
+
+		public bool CollapseGroup(int groupPosition)
+		{
+			bool changed = expanded.Remove(groupPosition);
+			if (changed)
+				DataChanged();
+			return changed;
+		}
+
+		public override bool PerformItemClick(View view, int position, long id)
+		{
+			var (group, child) = Row(position);
+			if (child < 0)
+				return IsGroupExpanded(group) ? CollapseGroup(group) : ExpandGroup(group);
+			return childClickListener != null && childClickListener.OnChildClick(this, view, group, child, id);
+		}
+
+		internal override int RowCount
+		{
+			get
+			{
+				rows.Clear();
+				int groups = expandableAdapter?.GroupCount ?? 0;
+				for (int group = 0; group < groups; group++)
+				{
+					rows.Add((group, -1));
+					if (!expanded.Contains(group))
+						continue;
+					int children = expandableAdapter.GetChildrenCount(group);
+					for (int child = 0; child < children; child++)
+						rows.Add((group, child));
+				}
+				return rows.Count;
+			}
+		}
+
+		internal override Java.Lang.Object RowItem(int position)
+		{
+			var (group, child) = Row(position);
+			return child < 0 ? expandableAdapter.GetGroup(group) : expandableAdapter.GetChild(group, child);
+		}
+
+		internal override long RowId(int position)
+		{
+			var (group, child) = Row(position);
+			return child < 0 ? expandableAdapter.GetGroupId(group) : expandableAdapter.GetChildId(group, child);
+		}
+
+		internal override View MakeRow(int position)
+		{
+			var (group, child) = Row(position);
+			if (child < 0)
+				return expandableAdapter.GetGroupView(group, expanded.Contains(group), null, this);
+			return expandableAdapter.GetChildView(group, child, child == expandableAdapter.GetChildrenCount(group) - 1, null, this);
+		}
+
+		(int Group, int Child) Row(int position) => position >= 0 && position < rows.Count ? rows[position] : throw new Java.Lang.IndexOutOfBoundsException($"Invalid position {position}, the list shows {rows.Count} rows");
+
+		public interface IOnChildClickListener : IJavaObject
+		{
+			bool OnChildClick(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id);
 		}
 	}
 }

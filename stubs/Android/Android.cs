@@ -1,5 +1,6 @@
 // Stand-in for the Android namespace: the platform's own resource ids that the app compares with (and
-// that the AlertDialog's views carry), and the manifest's permission names.
+// that the AlertDialog's views carry), the platform colors and attributes it names, and the manifest's
+// permission names.
 namespace Android
 {
 	public sealed class Manifest
@@ -20,6 +21,17 @@ namespace Android
 			public const int Button2 = 16908314;
 			public const int Button3 = 16908315;
 			public const int Home = 16908332;
+		}
+
+		public sealed class Color
+		{
+			public const int White = 17170443;
+		}
+
+		// android: attributes in an app's styleables (TypedArray reads them by these names).
+		public sealed class Attribute
+		{
+			public const int Text = 16843087;
 		}
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for AndroidX AppCompat: the activity base class (over FragmentActivity) with its support action
-// bar, AlertDialog with its Builder, the Toolbar widget, and AppCompatResources.
+// bar, AppCompatDelegate's vector switch, AlertDialog with its Builder, the Toolbar widget, and
+// AppCompatResources.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -40,6 +41,12 @@ namespace AndroidX.AppCompat.App
 	}
 
 	// The action bar a Toolbar stands for: its title is the toolbar's.
+	public abstract class AppCompatDelegate : Java.Lang.Object
+	{
+		// Vector drawables from resources on old platforms (a value only: every drawable loads here).
+		public static bool CompatVectorFromResourcesEnabled { get; set; }
+	}
+
 	public class ActionBar : Java.Lang.Object
 	{
 		readonly Toolbar toolbar;

@@ -1,5 +1,7 @@
 // Stand-in for AndroidX Fragment: Fragment, DialogFragment, FragmentActivity and a FragmentManager whose
-// transactions run the fragment lifecycle on commit and put the fragment's view into its container.
+// transactions run the fragment lifecycle on commit and put the fragment's view into its container (a
+// detached fragment stays with its manager without a view). FragmentPagerAdapter gives a ViewPager its
+// pages as fragments in the pager, through the manager.
 // States: 0 none, 1 created, 2 view and activity created, 3 started, 4 resumed.
 using System;
 using System.Collections.Generic;
@@ -33,6 +35,7 @@ namespace AndroidX.Fragment.App
 		internal bool Added { get; set; }
 		internal bool FromLayout { get; set; }
 		internal ViewGroup InflatedInto { get; set; }
+		internal bool Detached { get; set; }
 
 		public Bundle Arguments { get; set; }
 		public View View { get; internal set; }
@@ -278,7 +281,7 @@ namespace AndroidX.Fragment.App
 		internal Fragment ParentFragment { get; }
 		internal IEnumerable<Fragment> Added => added;
 
-		public IList<Fragment> Fragments => added.ToList();
+		public IList<Fragment> Fragments => added.Where(f => !f.Detached).ToList();
 		public int BackStackEntryCount => backStack.Count;
 		public bool IsStateSaved { get; private set; }
 
@@ -360,7 +363,7 @@ namespace AndroidX.Fragment.App
 							AddFragment(op.Fragment, op.ContainerId, op.Tag);
 							break;
 						case FragmentTransaction.OpKind.Replace:
-							foreach (var old in added.Where(f => f.ContainerId == op.ContainerId && f != op.Fragment).ToList())
+							foreach (var old in added.Where(f => f.ContainerId == op.ContainerId && f != op.Fragment && !f.Detached).ToList())
 							{
 								op.Replaced.Add(old);
 								RemoveFragment(old, transaction.AddToBackStackCalled);
@@ -375,6 +378,12 @@ namespace AndroidX.Fragment.App
 							break;
 						case FragmentTransaction.OpKind.Show:
 							SetHidden(op.Fragment, false);
+							break;
+						case FragmentTransaction.OpKind.Detach:
+							SetDetached(op.Fragment, true);
+							break;
+						case FragmentTransaction.OpKind.Attach:
+							SetDetached(op.Fragment, false);
 							break;
 					}
 				}
@@ -411,6 +420,12 @@ namespace AndroidX.Fragment.App
 					case FragmentTransaction.OpKind.Show:
 						SetHidden(op.Fragment, true);
 						break;
+					case FragmentTransaction.OpKind.Detach:
+						SetDetached(op.Fragment, false);
+						break;
+					case FragmentTransaction.OpKind.Attach:
+						SetDetached(op.Fragment, true);
+						break;
 				}
 			}
 		}
@@ -420,6 +435,7 @@ namespace AndroidX.Fragment.App
 			if (fragment.Added && fragment.Manager == this)
 				throw new Java.Lang.IllegalStateException($"Fragment already added: {fragment}");
 			parked.Remove(fragment);
+			fragment.Detached = false;
 			fragment.Manager = this;
 			fragment.ContainerId = containerId;
 			fragment.Id = containerId;
@@ -444,6 +460,15 @@ namespace AndroidX.Fragment.App
 				parked.Remove(fragment);
 				Move(fragment, 0);
 			}
+		}
+
+		// A detached fragment keeps its instance and its place in the manager; its view is destroyed.
+		void SetDetached(Fragment fragment, bool detached)
+		{
+			if (fragment.Detached == detached || !fragment.Added || fragment.Manager != this)
+				return;
+			fragment.Detached = detached;
+			Move(fragment, detached ? Math.Min(state, 1) : state);
 		}
 
 		void SetHidden(Fragment fragment, bool hidden)
@@ -481,7 +506,7 @@ namespace AndroidX.Fragment.App
 				ExecutePendingTransactions();
 			state = newState;
 			foreach (var fragment in added.ToList())
-				Move(fragment, newState);
+				Move(fragment, fragment.Detached ? Math.Min(newState, 1) : newState);
 			foreach (var fragment in parked.ToList())
 				Move(fragment, Math.Min(newState, 1));
 		}
@@ -615,6 +640,8 @@ namespace AndroidX.Fragment.App
 			Remove,
 			Hide,
 			Show,
+			Detach,
+			Attach,
 		}
 
 		internal sealed class Op
@@ -643,6 +670,8 @@ namespace AndroidX.Fragment.App
 		public FragmentTransaction Remove(Fragment fragment) => Push(OpKind.Remove, 0, fragment, null);
 		public FragmentTransaction Hide(Fragment fragment) => Push(OpKind.Hide, 0, fragment, null);
 		public FragmentTransaction Show(Fragment fragment) => Push(OpKind.Show, 0, fragment, null);
+		public FragmentTransaction Detach(Fragment fragment) => Push(OpKind.Detach, 0, fragment, null);
+		public FragmentTransaction Attach(Fragment fragment) => Push(OpKind.Attach, 0, fragment, null);
 
 		public FragmentTransaction AddToBackStack(string name)
 		{
@@ -692,5 +721,53 @@ namespace AndroidX.Fragment.App
 			Ops.Add(new Op { Kind = kind, Fragment = fragment ?? throw new ArgumentNullException(nameof(fragment)), ContainerId = containerId, Tag = tag });
 			return this;
 		}
+	}
+
+	// Pages as fragments added to the pager (its id is their container), tagged by pager and position; a
+	// destroyed page is detached, and found again by its tag when the page comes back.
+	public abstract class FragmentPagerAdapter : AndroidX.ViewPager.Widget.PagerAdapter
+	{
+		readonly FragmentManager manager;
+		FragmentTransaction transaction;
+
+		protected FragmentPagerAdapter(FragmentManager fm) => manager = fm;
+
+		protected FragmentPagerAdapter(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+
+		public abstract Fragment GetItem(int position);
+
+		public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
+		{
+			if (container.Id == View.NoId)
+				throw new Java.Lang.IllegalStateException($"ViewPager with adapter {this} requires a view id");
+			transaction ??= manager.BeginTransaction();
+			string name = "android:switcher:" + container.Id + ":" + position;
+			var fragment = manager.FindFragmentByTag(name);
+			if (fragment != null)
+				transaction.Attach(fragment);
+			else
+			{
+				fragment = GetItem(position);
+				transaction.Add(container.Id, fragment, name);
+			}
+			return fragment;
+		}
+
+		public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
+		{
+			transaction ??= manager.BeginTransaction();
+			transaction.Detach((Fragment)@object);
+		}
+
+		public override void FinishUpdate(ViewGroup container)
+		{
+			var done = transaction;
+			transaction = null;
+			done?.CommitNowAllowingStateLoss();
+		}
+
+		public override bool IsViewFromObject(View view, Java.Lang.Object @object) => ((Fragment)@object).View == view;
 	}
 }

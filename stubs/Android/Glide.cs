@@ -1,6 +1,7 @@
 // Stand-in for Glide (Bumptech.Glide): a load into an ImageView completes without an image. Into shows
 // the placeholder at once; the main looper then completes the load, showing the error image when one
-// is set. Nothing is fetched.
+// is set. Preload does nothing. Nothing is fetched. Also the request listener contract and the types
+// its calls name (GlideException, ITarget, DataSource) and the disk cache strategies.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -50,6 +51,11 @@ namespace Bumptech.Glide
 		// A new builder with these options over the ones set before.
 		public RequestBuilder Apply(RequestOptions requestOptions) => new RequestBuilder(Url, options.With(requestOptions));
 
+		// Warms the caches on a device; here there is nothing to fetch.
+		public void Preload()
+		{
+		}
+
 		public void Into(ImageView view)
 		{
 			if (!Looper.MainLooper.IsCurrentThread)
@@ -77,12 +83,14 @@ namespace Bumptech.Glide.Request
 		internal int TimeoutMs { get; private set; }
 		internal bool FitCenter { get; private set; }
 		internal bool CircleCrop { get; private set; }
+		internal Bumptech.Glide.Load.Engine.DiskCacheStrategy DiskCache { get; private set; }
 
 		public static RequestOptions PlaceholderOf(int resourceId) => new RequestOptions { Placeholder = resourceId };
 		public static RequestOptions ErrorOf(int resourceId) => new RequestOptions { Error = resourceId };
 		public static RequestOptions FitCenterTransform() => new RequestOptions { FitCenter = true };
 		public static RequestOptions CircleCropTransform() => new RequestOptions { CircleCrop = true };
 		public static RequestOptions TimeoutOf(int timeoutMs) => new RequestOptions { TimeoutMs = timeoutMs };
+		public static RequestOptions DiskCacheStrategyOf(Bumptech.Glide.Load.Engine.DiskCacheStrategy strategy) => new RequestOptions { DiskCache = strategy };
 
 		internal RequestOptions With(RequestOptions other) => new RequestOptions
 		{
@@ -91,6 +99,53 @@ namespace Bumptech.Glide.Request
 			TimeoutMs = other.TimeoutMs > 0 ? other.TimeoutMs : TimeoutMs,
 			FitCenter = FitCenter || other.FitCenter,
 			CircleCrop = CircleCrop || other.CircleCrop,
+			DiskCache = other.DiskCache ?? DiskCache,
 		};
+	}
+}
+
+namespace Bumptech.Glide.Request.Target
+{
+	public interface ITarget : Android.Runtime.IJavaObject
+	{
+	}
+}
+
+namespace Bumptech.Glide.Request
+{
+	public interface IRequestListener : Android.Runtime.IJavaObject
+	{
+		bool OnLoadFailed(Bumptech.Glide.Load.Engine.GlideException p0, Java.Lang.Object p1, Target.ITarget p2, bool p3);
+		bool OnResourceReady(Java.Lang.Object p0, Java.Lang.Object p1, Target.ITarget p2, Bumptech.Glide.Load.DataSource p3, bool p4);
+	}
+}
+
+namespace Bumptech.Glide.Load
+{
+	// Where a loaded resource came from.
+	public sealed class DataSource : Java.Lang.Object
+	{
+		DataSource()
+		{
+		}
+	}
+}
+
+namespace Bumptech.Glide.Load.Engine
+{
+	public sealed class DiskCacheStrategy : Java.Lang.Object
+	{
+		DiskCacheStrategy()
+		{
+		}
+
+		public static DiskCacheStrategy All { get; } = new DiskCacheStrategy();
+	}
+
+	public class GlideException : Java.Lang.Exception
+	{
+		internal GlideException(string message) : base(message)
+		{
+		}
 	}
 }

@@ -1,6 +1,7 @@
-// Stand-in for Java.Lang: Object is a managed peer holding a handle of the fake JVM (Java.Interop.cs);
-// Throwable and Exception are .NET exceptions that are Java objects too; Class (the Java name of a
-// peer), String, StringBuilder, Runnable and the runtime exceptions the platform throws.
+// Stand-in for Java.Lang: Object is a managed peer holding a handle of the fake JVM (Java.Interop.cs), with
+// Xamarin's conversions (an int becomes an Integer, any object casts to its string); Throwable and
+// Exception are .NET exceptions that are Java objects too; Class (the Java name of a peer), String,
+// Integer, StringBuilder, Runnable and the runtime exceptions the platform throws.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -37,6 +38,9 @@ namespace Java.Lang
 		public static T GetObject<T>(IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => JniHandles.Get(handle) as T;
 
 		public static T GetObject<T>(IntPtr jnienv, IntPtr handle, JniHandleOwnership transfer) where T : class, IJavaObject => GetObject<T>(handle, transfer);
+
+		public static implicit operator Object(int value) => new Integer(value);
+		public static explicit operator string(Object value) => value?.ToString();
 
 		public void Dispose()
 		{
@@ -157,6 +161,20 @@ namespace Java.Lang
 		}
 	}
 
+	public class IndexOutOfBoundsException : RuntimeException
+	{
+		public IndexOutOfBoundsException(string message) : base(message)
+		{
+		}
+	}
+
+	public class UnsupportedOperationException : RuntimeException
+	{
+		public UnsupportedOperationException(string message) : base(message)
+		{
+		}
+	}
+
 	public class InvalidCastException : RuntimeException
 	{
 		public InvalidCastException(string message) : base(message)
@@ -189,6 +207,18 @@ namespace Java.Lang
 		public override string ToString() => value;
 		public IEnumerator<char> GetEnumerator() => value.GetEnumerator();
 		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+
+	// Equal when the values are (payloads compare this way).
+	public sealed class Integer : Object
+	{
+		readonly int value;
+
+		public Integer(int value) => this.value = value;
+
+		public override bool Equals(object obj) => obj is Integer other && other.value == value;
+		public override int GetHashCode() => value;
+		public override string ToString() => value.ToString(global::System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public sealed class StringBuilder : Object
