@@ -331,11 +331,13 @@ namespace Android.App
 			DispatchFragments(3);
 		}
 
+		// The window (and its view tree) is attached after the first resume.
 		internal void PerformResume()
 		{
 			LifecycleState = State.Resumed;
 			OnResume();
 			DispatchFragments(4);
+			Content.DispatchAttachedToWindow();
 			AndroidHost.CreateOptionsMenu(this);
 		}
 
@@ -358,11 +360,13 @@ namespace Android.App
 			}
 		}
 
+		// The window goes after OnDestroy.
 		internal void PerformDestroy()
 		{
 			DispatchFragments(0);
 			LifecycleState = State.Destroyed;
 			OnDestroy();
+			content?.DispatchDetachedFromWindow();
 		}
 
 		internal void PerformNewIntent(Intent intent)
@@ -579,6 +583,7 @@ namespace Android.App
 				return;
 			IsShowing = true;
 			OnStart();
+			content.DispatchAttachedToWindow();
 			AndroidHost.DialogShown(this);
 			ShowEvent?.Invoke(this, EventArgs.Empty);
 		}
@@ -589,6 +594,7 @@ namespace Android.App
 				return;
 			IsShowing = false;
 			OnStop();
+			content.DispatchDetachedFromWindow();
 			AndroidHost.DialogGone(this);
 			DismissEvent?.Invoke(this, EventArgs.Empty);
 			Dismissed?.Invoke(this);

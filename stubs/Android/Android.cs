@@ -1,5 +1,6 @@
 // Stand-in for the Android namespace: the platform's own resource ids that the app compares with (and
-// that the AlertDialog's views carry), its own strings, and the manifest's permission names.
+// that the AlertDialog's views carry), its own strings, the platform colors and attributes it names, and
+// the manifest's permission names.
 namespace Android
 {
 	public sealed class Manifest
@@ -25,6 +26,17 @@ namespace Android
 		public sealed class String
 		{
 			public const int DialogAlertTitle = 17039380;
+		}
+
+		public sealed class Color
+		{
+			public const int White = 17170443;
+		}
+
+		// android: attributes in an app's styleables (TypedArray reads them by these names).
+		public sealed class Attribute
+		{
+			public const int Text = 16843087;
 		}
 	}
 }
