@@ -522,6 +522,7 @@ namespace mp
 			public const int maincopysuccess = 2131886130;
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
+			public const int more = 2131886154;
 			public const int MyAccountNoPDFReader = 2131886133;
 			public const int national_go_url = 2131886149;
 			public const int no_orders_placed = 2131886134;

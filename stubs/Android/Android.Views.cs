@@ -709,9 +709,19 @@ namespace Android.Views
 
 		public View Inflate(int resource, ViewGroup root) => Inflate(resource, root, root != null);
 
-		public View Inflate(int resource, ViewGroup root, bool attachToRoot)
+		public View Inflate(int resource, ViewGroup root, bool attachToRoot) => Inflate(HostResources.Layout(resource), root, attachToRoot);
+
+		// The element the reader is on (or comes to first), built as a layout file's root is.
+		public View Inflate(System.Xml.XmlReader parser, ViewGroup root) => Inflate(parser, root, root != null);
+
+		public View Inflate(System.Xml.XmlReader parser, ViewGroup root, bool attachToRoot)
 		{
-			var element = HostResources.Layout(resource);
+			parser.MoveToContent();
+			return Inflate((XElement)XNode.ReadFrom(parser), root, attachToRoot);
+		}
+
+		View Inflate(XElement element, ViewGroup root, bool attachToRoot)
+		{
 			if (element.Name.LocalName == "merge")
 			{
 				if (root == null || !attachToRoot)

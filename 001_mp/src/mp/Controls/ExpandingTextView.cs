@@ -51,7 +51,7 @@ namespace mp.Controls
             _Text = "";
             // The default collapsed height is 207 dp in pixels, so it looks the same across screen
             // densities.
-            _MaxHeight = DimensionConverter.DpToPixels(Context, 207);
+            _MaxHeight = Context.DpToPx(207);
             maxExpandedTextViewHeight = 0;
             showingMoreText = false;
         }

@@ -79,8 +79,8 @@ namespace mp.Controls
             animator.AnimationEnd += delegate { DispatchAddFinished(holder); };
             animator.Duration = Duration;
 
-            // Registering first cancels any animation already tracked for this holder in that map.
-            AddAnimation(_removeAnimations, holder, animator);
+            // Registering first cancels any add animation already tracked for this holder.
+            AddAnimation(_addAnimations, holder, animator);
 
             holder.ItemView.StartAnimation(animator);
 

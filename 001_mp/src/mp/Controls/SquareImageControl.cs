@@ -52,15 +52,15 @@ namespace mp.Controls
         }
 
         /// <summary>
-        /// base.OnMeasure runs first. The smaller of the two incoming values is then used for both
+        /// base.OnMeasure runs first. The smaller of the two measured sizes is then used for both
         /// sides.
         /// </summary>
         protected override void OnMeasure(int widthMeasureSpec, int heightMeasureSpec)
         {
             base.OnMeasure(widthMeasureSpec, heightMeasureSpec);
 
-            var width = widthMeasureSpec;
-            var height = heightMeasureSpec;
+            var width = MeasuredWidth;
+            var height = MeasuredHeight;
 
             if (width > height)
                 width = height;

@@ -361,10 +361,10 @@ namespace mp.Controls
 					return ContextCompat.GetDrawable(Context, Resource.Drawable.cancel);
 
 				case EFlagType.Info:
-					return NavIconProvider.GetDrawableFromVectorDrawable(Context, Resource.Drawable.exclamationmarkcircle, Resource.Color.accentColor);
+					return mp.Libs.Helpers.GetTintedDrawable(Context, Resource.Drawable.exclamationmarkcircle, Resource.Color.accentColor);
 
 				case EFlagType.Tick:
-					return NavIconProvider.GetDrawableFromVectorDrawable(Context, Resource.Drawable.check_true, Resource.Color.accentColor);
+					return mp.Libs.Helpers.GetTintedDrawable(Context, Resource.Drawable.check_true, Resource.Color.accentColor);
 
 				case EFlagType.Lock:
 					return ContextCompat.GetDrawable(Context, Resource.Drawable.lockimage);
