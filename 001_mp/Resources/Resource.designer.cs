@@ -121,6 +121,7 @@ namespace mp
 			public const int btnTryAgain = 2131296293;
 			public const int buttonCancel = 2131296294;
 			public const int buttonPay = 2131296295;
+			public const int buy_now_banner = 2131296524;
 			public const int cancelButton = 2131296296;
 			public const int cancelLayout = 2131296297;
 			public const int caption = 2131296298;
@@ -131,6 +132,7 @@ namespace mp
 			public const int chkHideNumber = 2131296303;
 			public const int CloseButtonDialog = 2131296304;
 			public const int comp_logo = 2131296305;
+			public const int company = 2131296525;
 			public const int confirmButton = 2131296306;
 			public const int confirmLayout = 2131296307;
 			public const int container = 2131296308;
@@ -183,6 +185,7 @@ namespace mp
 			public const int filter_drawer = 2131296512;
 			public const int fragment_select_list_container = 2131296352;
 			public const int frame_container = 2131296353;
+			public const int from_to = 2131296528;
 			public const int hidePassword = 2131296354;
 			public const int Home = 2131296355;
 			public const int house = 2131296356;
@@ -196,6 +199,8 @@ namespace mp
 			public const int imvWarningIcon = 2131296364;
 			public const int innerFragment = 2131296365;
 			public const int inputFieldSuffix = 2131296366;
+			public const int item_specs = 2131296518;
+			public const int item_specs2 = 2131296519;
 			public const int ItemDetailsPhotosActivity = 2131296367;
 			public const int iv_lock = 2131296722;
 			public const int iv_unlock = 2131296721;
@@ -220,6 +225,7 @@ namespace mp
 			public const int llSubTextHost = 2131296383;
 			public const int llToggleHost = 2131296384;
 			public const int locality = 2131296385;
+			public const int locality_container = 2131296527;
 			public const int loggedOnArea = 2131296386;
 			public const int manage_listings_search_close_button = 2131296387;
 			public const int manage_listings_search_filter_clear_button = 2131296388;
@@ -273,6 +279,8 @@ namespace mp
 			public const int pdflink = 2131296435;
 			public const int photoslistview = 2131296436;
 			public const int postcode = 2131296437;
+			public const int price = 2131296513;
+			public const int price_suffix = 2131296514;
 			public const int profileImage = 2131296438;
 			public const int Progress = 2131296752;
 			public const int propertysellertype_buttoncontinue = 2131296439;
@@ -293,6 +301,7 @@ namespace mp
 			public const int search_src_text = 2131296453;
 			public const int seekBarExcl = 2131296454;
 			public const int select_list_base_empty = 2131296455;
+			public const int selection_box = 2131296517;
 			public const int SelectionOptionsLayout = 2131296456;
 			public const int selector_list = 2131296457;
 			public const int SevenDays = 2131296458;
@@ -300,6 +309,9 @@ namespace mp
 			public const int starLeft = 2131296460;
 			public const int starMid = 2131296461;
 			public const int starRight = 2131296462;
+			public const int status_neutral = 2131296522;
+			public const int status_ok = 2131296521;
+			public const int status_warning = 2131296523;
 			public const int street = 2131296463;
 			public const int switch_toggle = 2131296464;
 			public const int tb_watched_listings = 2131297157;
@@ -308,6 +320,7 @@ namespace mp
 			public const int tbFullName = 2131296467;
 			public const int tbMobileNumber = 2131296468;
 			public const int tel = 2131296469;
+			public const int tel_container = 2131296526;
 			public const int telephone = 2131296470;
 			public const int terms = 2131296471;
 			public const int text = 2131296472;
@@ -329,6 +342,7 @@ namespace mp
 			public const int ThreeDaysLayout = 2131296488;
 			public const int ThreeDaysRadio = 2131296489;
 			public const int titleText = 2131296490;
+			public const int top_banner = 2131296520;
 			public const int total_text_view = 2131296491;
 			public const int tv_error = 2131296638;
 			public const int tv_info = 2131296492;
@@ -351,10 +365,13 @@ namespace mp
 			public const int txtToggleTitle = 2131296502;
 			public const int txtValue = 2131296503;
 			public const int txtVersionAndBuild = 2131296504;
+			public const int unread = 2131296529;
 			public const int updateArea = 2131296505;
 			public const int viewpager = 2131296506;
 			public const int viewpager0001 = 2131296507;
 			public const int viewPassword = 2131296508;
+			public const int watch_icon = 2131296515;
+			public const int watch_icon_on = 2131296516;
 			public const int watched_pager = 2131296963;
 			public const int wizardLayout = 2131296509;
 		}
@@ -412,6 +429,7 @@ namespace mp
 			public const int item_spec = 2131492910;
 			public const int ItemDetailsImageLayout = 2131493050;
 			public const int ItemDetailsLayout = 2131492911;
+			public const int label_selection_row = 2131492935;
 			public const int layout_string_dialog = 2131492912;
 			public const int listitem_account = 2131492913;
 			public const int MyOrdersFragmentLayout = 2131492914;
@@ -421,8 +439,12 @@ namespace mp
 			public const int PageInner_MyListings = 2131492918;
 			public const int password_text = 2131492919;
 			public const int review_input_layout = 2131492920;
+			public const int rvcategory_row = 2131492939;
+			public const int rvitems_row = 2131492936;
+			public const int rvjobs_row = 2131492937;
 			public const int rvmessages_row = 2131492921;
 			public const int rvmessages_row_received = 2131492922;
+			public const int rvthreads_row = 2131492938;
 			public const int search_suggestion_list_item = 2131492923;
 			public const int select_radio_item = 2131492924;
 			public const int select_radio_layout = 2131492925;

@@ -1,5 +1,4 @@
 using System.ComponentModel.DataAnnotations;
-using System.Web.Services.Description;
 using Java.Lang;
 
 /// <summary>

@@ -4,12 +4,14 @@ using System.Linq;
 using Android.Content;
 using AndroidX.RecyclerView.Widget;
 using Android.Views;
+using mp;
+using mp.Core.ViewModels;
 
 /// <summary>
 /// List adapter that interleaves separator rows among data rows every few items and can append a
 /// single footer row after them.
 /// </summary>
-abstract class PagedAdapter<T0> : RecyclerView.Adapter
+abstract class PagedAdapter<T0> : RecyclerView.Adapter where T0 : IListItem
 {
     public const int PayloadIdsChanged = 1;
     public const int PayloadSelectionChanged = 2;
@@ -97,9 +99,8 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
         _headerInterval = headerInterval;
         _headersPerScreen = headersPerScreen;
         LoadingViewType = headerViewType;
-        // The footerPosition argument is stored as SeparatorViewType, and headerViewType is stored
-        // as LoadingViewType.
-        SeparatorViewType = footerPosition;
+        // The separator rows take the header view type, like the loading rows.
+        SeparatorViewType = headerViewType;
         SeparatorsEnabled = true;
 
         if ( _headersPerScreen < 1 )
@@ -170,8 +171,7 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
     }
 
     /// <summary>
-    /// Sends no change notification, so the caller must notify after replacing the list. The
-    /// selectAll argument is stored into HasMore.
+    /// Sends no change notification, so the caller must notify after replacing the list.
     /// </summary>
     public void SetItems ( Context context, List<T0> data, List<long> selectedData = null, bool selectAll = false, bool downloadImages = false )
     {
@@ -182,7 +182,7 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
         if ( selectedData != null )
             ItemIds.AddRange (selectedData);
 
-        HasMore = selectAll;
+        this.selectAll = selectAll;
 
         if ( downloadImages )
             PreloadImages ( context, data );
@@ -237,7 +237,7 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
     void PreloadImages ( Context context, List<T0> data ) 
     {
         // Skips preloading when the context is not valid. The per-item work is empty.
-        if ( !ConnectivityChecker.IsContextValid ( context ) ) return;
+        if ( !context.IsSafe () ) return;
         data.ForEach ( element => 
         {
         });
@@ -288,7 +288,7 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
     public void RebuildIds ()
     {
         // Takes every loaded item's id as selected and leaves selectAll unchanged.
-        ItemIds = Enumerable.Select (Items, r => r.GetId ()).ToList ();
+        ItemIds = Enumerable.Select (Items, r => r.GetItemId ()).ToList ();
         NotifyItemRangeChanged (0, ItemCount, PayloadIdsChanged);
     }
 
@@ -299,7 +299,7 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter
 
     public int FindItemIndex ( long id )
     {
-        return Items.FindIndex (x => x.GetId () == id);
+        return Items.FindIndex (x => x.GetItemId () == id);
     }
 
     protected bool IsLoadingViewType ( int viewType )

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.Runtime;
 using Android.Widget;
 using Android.Views;
@@ -37,4 +38,20 @@ partial class SelectableArrayAdapter : ArrayAdapter
     /// Count follows the backing list directly, so removals show up on the next layout.
     /// </summary>
     public override int Count => mSalaries.Count;
+
+    List<SalaryItem> mSalaries;
+
+    /// <summary>
+    /// Keeps the given list, so the caller's changes to it show on the next layout.
+    /// </summary>
+    public SelectableArrayAdapter ( Context context, int resource, List<SalaryItem> salaries ) : base ( context, resource )
+    {
+        mSalaries = salaries;
+    }
+
+    public void DeselectAll ()
+    {
+        foreach ( var salary in mSalaries )
+            salary.Selected = false;
+    }
 }

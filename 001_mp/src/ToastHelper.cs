@@ -1,19 +1,20 @@
 using Android.Content;
 using Android.Widget;
+using mp;
 
 class ToastHelper 
 {
     public static void ShowToast ( Context context, string  message )
     {
         // Skips showing the toast when the context is not valid.
-        if ( !ConnectivityChecker.IsContextValid ( context ) ) return;
+        if ( !context.IsSafe () ) return;
 
         if ( string.IsNullOrEmpty ( message ) ) 
         {
             message = StringLookup.GetString(12724);
         }
 
-        // Passes a raw value of 3000 as the ToastLength.
-        Toast.MakeText(context, message, (ToastLength) 3000).Show();
+        // A long toast, the nearest to the 3000 ms meant.
+        Toast.MakeText(context, message, ToastLength.Long).Show();
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for Glide (Bumptech.Glide): a load into an ImageView completes without an image. Into shows
-// the placeholder at once; the main looper then completes the load, showing the error image when one
-// is set. Preload does nothing. Nothing is fetched. Also the request listener contract and the types
-// its calls name (GlideException, ITarget, DataSource) and the disk cache strategies.
+// the placeholder at once; the main looper then completes the load: the request listener hears that it
+// failed and, unless it answers that it handled that, the error image shows when one is set. Preload
+// does nothing. Nothing is fetched. Also the request listener contract and the types its calls name
+// (GlideException, ITarget, DataSource) and the disk cache strategies.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -39,6 +40,7 @@ namespace Bumptech.Glide
 	public class RequestBuilder : Java.Lang.Object
 	{
 		readonly RequestOptions options;
+		IRequestListener listener;
 
 		internal RequestBuilder(string url, RequestOptions options)
 		{
@@ -49,7 +51,10 @@ namespace Bumptech.Glide
 		internal string Url { get; }
 
 		// A new builder with these options over the ones set before.
-		public RequestBuilder Apply(RequestOptions requestOptions) => new RequestBuilder(Url, options.With(requestOptions));
+		public RequestBuilder Apply(RequestOptions requestOptions) => new RequestBuilder(Url, options.With(requestOptions)) { listener = listener };
+
+		// A new builder whose request this listener hears.
+		public RequestBuilder Listener(IRequestListener requestListener) => new RequestBuilder(Url, options) { listener = requestListener };
 
 		// Warms the caches on a device; here there is nothing to fetch.
 		public void Preload()
@@ -66,7 +71,8 @@ namespace Bumptech.Glide
 				view.SetImageResource(options.Placeholder);
 			new Handler(Looper.MainLooper).Post(() =>
 			{
-				if (options.Error > 0)
+				bool handled = listener?.OnLoadFailed(new Bumptech.Glide.Load.Engine.GlideException("Failed to load resource"), Url == null ? null : new Java.Lang.String(Url), null, true) ?? false;
+				if (!handled && options.Error > 0)
 					view.SetImageResource(options.Error);
 			});
 		}
@@ -82,12 +88,14 @@ namespace Bumptech.Glide.Request
 		internal int Error { get; private set; }
 		internal int TimeoutMs { get; private set; }
 		internal bool FitCenter { get; private set; }
+		internal bool CenterCrop { get; private set; }
 		internal bool CircleCrop { get; private set; }
 		internal Bumptech.Glide.Load.Engine.DiskCacheStrategy DiskCache { get; private set; }
 
 		public static RequestOptions PlaceholderOf(int resourceId) => new RequestOptions { Placeholder = resourceId };
 		public static RequestOptions ErrorOf(int resourceId) => new RequestOptions { Error = resourceId };
 		public static RequestOptions FitCenterTransform() => new RequestOptions { FitCenter = true };
+		public static RequestOptions CenterCropTransform() => new RequestOptions { CenterCrop = true };
 		public static RequestOptions CircleCropTransform() => new RequestOptions { CircleCrop = true };
 		public static RequestOptions TimeoutOf(int timeoutMs) => new RequestOptions { TimeoutMs = timeoutMs };
 		public static RequestOptions DiskCacheStrategyOf(Bumptech.Glide.Load.Engine.DiskCacheStrategy strategy) => new RequestOptions { DiskCache = strategy };
@@ -98,6 +106,7 @@ namespace Bumptech.Glide.Request
 			Error = other.Error > 0 ? other.Error : Error,
 			TimeoutMs = other.TimeoutMs > 0 ? other.TimeoutMs : TimeoutMs,
 			FitCenter = FitCenter || other.FitCenter,
+			CenterCrop = CenterCrop || other.CenterCrop,
 			CircleCrop = CircleCrop || other.CircleCrop,
 			DiskCache = other.DiskCache ?? DiskCache,
 		};

@@ -1,3 +1,4 @@
+using System;
 using Android.Content;
 using AndroidX.RecyclerView.Widget;
 using Android.Views;
@@ -36,6 +37,16 @@ namespace mp
             {
                 mImage = value;
             }
+        }
+
+        /// <summary>
+        /// The position is read when the click fires, so it is current after moves.
+        /// </summary>
+        public RVCategoryViewHolder ( View itemView, Action<RVClickEventArgs> clickListener ) : base ( itemView ) 
+        {
+            mName = itemView.FindViewById<TextView> ( Resource.Id.name );
+            mImage = itemView.FindViewById<ImageView> ( Resource.Id.image );
+            itemView.Click += (sender, e) => clickListener ( new RVClickEventArgs { View = itemView, Position = AdapterPosition } );
         }
     }
 }

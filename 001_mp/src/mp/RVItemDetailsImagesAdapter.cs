@@ -12,8 +12,7 @@ using Bumptech.Glide.Load.Engine;
 using Bumptech.Glide.Request;
 using Bumptech.Glide.Request.Target;
 using Java.Interop;
-using static Android.Media.TV.TvContract;
-using static Android.Security.KeyChain;
+using mp;
 using static Bumptech.Glide.Request.RequestOptions;
 
 namespace mp
@@ -148,7 +147,35 @@ internal class RVItemDetailsImagesAdapter : RecyclerView.Adapter
 	{
 		get { return items.Count; }
 	}
+
+	public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+	{
+		View itemView = LayoutInflater.From(parent.Context).Inflate(ImageLayoutId, parent, false);
+		var vh = new RVItemDetailsImagesAdapterViewHolder(itemView, OnClick, OnLongClick);
+		vh.Image = itemView.FindViewById<ImageView>(Resource.Id.image);
+		return vh;
+	}
+
+	/// <summary>
+	/// With ReverseSort the last url shows first. OnImageLoad hears when a photo has loaded.
+	/// </summary>
+	public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+	{
+		var vh = holder as RVItemDetailsImagesAdapterViewHolder;
+		RequestBuilder request = Glide.With(holder.ItemView.Context).Load(GetItem(ReverseSort ? items.Count - 1 - position : position));
+		if (CenterCrop)
+		{
+			request = request.Apply(CenterCropTransform());
+		}
+		request.Listener(new RequestListener(vh.Image, OnImageLoad)).Into(vh.Image);
+	}
 	#endregion
+
+	public event EventHandler<RVItemDetailsImagesAdapterClickEventArgs> ItemClick;
+	public event EventHandler<RVItemDetailsImagesAdapterClickEventArgs> ItemLongClick;
+
+	void OnClick(RVItemDetailsImagesAdapterClickEventArgs args) => ItemClick?.Invoke(this, args);
+	void OnLongClick(RVItemDetailsImagesAdapterClickEventArgs args) => ItemLongClick?.Invoke(this, args);
 }
 
 internal class RequestListener : Java.Lang.Object, IRequestListener

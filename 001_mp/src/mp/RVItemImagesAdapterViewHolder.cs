@@ -4,7 +4,6 @@ using AndroidX.RecyclerView.Widget;
 using Android.Graphics;
 using Android.Views;
 using Android.Widget;
-using Com.Bumptech.Glide;
 
 namespace mp
 {

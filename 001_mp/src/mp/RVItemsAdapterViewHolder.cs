@@ -14,11 +14,6 @@ using Android.Util;
 
 using AndroidX.RecyclerView.Widget;
 
-using External.FWClasses;
-using External.UIC;
-
-using Com.Bumptech.Glide.Load.Resource.Bitmap;
-
 namespace mp
 {
 	public partial class RVItemsAdapterViewHolder : RecyclerView.ViewHolder
@@ -60,8 +55,6 @@ namespace mp
 		public View BuyNowBanner { get; set; }
 
 		public TextView ImageLabel { get; set; }
-
-		private View ItemView { get; set; }
 
 		/// <summary>
 		/// Runs as the end action of the watch pop so the icon scales back from 1.25 to 1.0 over 50
@@ -212,6 +205,41 @@ namespace mp
 					WithEndAction(new ScaleResetRunnable(WatchIconOn)).
 					Start();
 			}
+		}
+
+		/// <summary>
+		/// Finds the row's views (a footer or advert row lacks most of them) and hooks the row, the
+		/// watch icons and the selection box to the callbacks.
+		/// </summary>
+		public RVItemsAdapterViewHolder(View itemView, System.Action<RVSelectEventArgs> onSelect, System.Action<RVClickEventArgs> onClick, System.Action<RVClickEventArgs> onLongClick, System.Action<RVSelectEventArgs> onSelectRow) : base(itemView)
+		{
+			Title = itemView.FindViewById<TextView>(Resource.Id.txtTitle);
+			Desc = itemView.FindViewById<TextView>(Resource.Id.desc);
+			Price = itemView.FindViewById<TextView>(Resource.Id.price);
+			PriceSuffix = itemView.FindViewById<TextView>(Resource.Id.price_suffix);
+			Image = itemView.FindViewById<ImageView>(Resource.Id.image);
+			WatchIcon = itemView.FindViewById<ImageView>(Resource.Id.watch_icon);
+			WatchIconOn = itemView.FindViewById<ImageView>(Resource.Id.watch_icon_on);
+			SelectionBox = itemView.FindViewById<CheckBox>(Resource.Id.selection_box);
+			ItemSpecsContainer = itemView.FindViewById<ViewGroup>(Resource.Id.item_specs);
+			ItemSpecsContainer2 = itemView.FindViewById<ViewGroup>(Resource.Id.item_specs2);
+			TopBanner = itemView.FindViewById<TextView>(Resource.Id.top_banner);
+			StatusOK = itemView.FindViewById<TextView>(Resource.Id.status_ok);
+			StatusNeutral = itemView.FindViewById<TextView>(Resource.Id.status_neutral);
+			StatusWarning = itemView.FindViewById<TextView>(Resource.Id.status_warning);
+			BuyNowBanner = itemView.FindViewById(Resource.Id.buy_now_banner);
+			ImageLabel = itemView.FindViewById<TextView>(Resource.Id.image_text);
+
+			var handlers = new ItemClickHandlers { owner = this, onSelect = onSelect, onClick = onClick, onLongClick = onLongClick, onSelectRow = onSelectRow };
+			itemView.Click += handlers.OnCheckClicked;
+			itemView.LongClick += handlers.OnRowLongClicked;
+			// The box's own tap has already flipped it, so it only reports.
+			if (SelectionBox != null)
+				SelectionBox.Click += handlers.OnCheckChanged;
+			if (WatchIcon != null)
+				WatchIcon.Click += handlers.OnRowClicked;
+			if (WatchIconOn != null)
+				WatchIconOn.Click += handlers.OnRowSelected;
 		}
 	}
 }

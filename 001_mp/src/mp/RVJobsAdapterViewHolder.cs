@@ -1,3 +1,4 @@
+using System;
 using Android.Graphics;
 using Android.Content;
 using AndroidX.RecyclerView.Widget;
@@ -169,5 +170,23 @@ namespace mp
         }
 
         #endregion
+
+        /// <summary>
+        /// Finds the row's views (an advert or footer row lacks them) and reports a tap on the row
+        /// with the position it has when the click fires.
+        /// </summary>
+        public RVJobsAdapterViewHolder ( View itemView, Action<RVClickEventArgs> clickListener ) : base ( itemView ) 
+        {
+            mDateHeading = itemView.FindViewById<TextView> ( Resource.Id.dateText );
+            mTitle = itemView.FindViewById<TextView> ( Resource.Id.job_name );
+            mDesc = itemView.FindViewById<TextView> ( Resource.Id.desc );
+            mCompany = itemView.FindViewById<TextView> ( Resource.Id.company );
+            mTelephone = itemView.FindViewById<TextView> ( Resource.Id.telephone );
+            mLocality = itemView.FindViewById<TextView> ( Resource.Id.locality );
+            mLogo = itemView.FindViewById<ImageView> ( Resource.Id.comp_logo );
+            mTelContainer = itemView.FindViewById ( Resource.Id.tel_container );
+            mLocalityContainer = itemView.FindViewById ( Resource.Id.locality_container );
+            itemView.Click += (sender, e) => clickListener ( new RVClickEventArgs { View = itemView, Position = AdapterPosition } );
+        }
     }
 }

@@ -9,6 +9,7 @@ using Bumptech.Glide;
 using Bumptech.Glide.Load.Engine;
 using Bumptech.Glide.Request;
 using mp;
+using mp.Core.ViewModels;
 
 namespace mp
 {
@@ -45,7 +46,7 @@ internal partial class RVMessagesAdapter : RecyclerView.Adapter
     /// </summary>
     public override int GetItemViewType(int position)
     {
-        if (MessageKind.WasSentByLoggedInUser(Messages[position]))
+        if (Messages[position].IsMyMessage)
         {
             return Resource.Layout.rvmessages_row;
         } else
@@ -61,4 +62,36 @@ internal partial class RVMessagesAdapter : RecyclerView.Adapter
 	}
 
 	public override int ItemCount => Messages.Count;
+
+	/// <summary>
+	/// The list given is the adapter's, so messages the caller adds show once it notifies.
+	/// </summary>
+	public List<CommentModel> Messages { get; private set; }
+
+	public RVMessagesAdapter(List<CommentModel> messages)
+	{
+		Messages = messages;
+	}
+
+	public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+	{
+		return new RVMessagesAdapterViewHolder(LayoutInflater.From(parent.Context).Inflate(viewType, parent, false));
+	}
+
+	/// <summary>
+	/// Every bind fills the whole row. The progress shows while the message is being sent, and
+	/// the read mark on the last message the other side has read.
+	/// </summary>
+	public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position, IList<Java.Lang.Object> payloads)
+	{
+		var vh = holder as RVMessagesAdapterViewHolder;
+		CommentModel message = Messages[position];
+
+		vh.tvMessage.Text = message.Message;
+		vh.tvTime.Text = message.Time;
+		vh.tvName.Text = message.Username;
+		vh.Progress.Visibility = message.Pending ? ViewStates.Visible : ViewStates.Gone;
+		vh.ReadIndicator.Visibility = message.IsLastReadMsg ? ViewStates.Visible : ViewStates.Gone;
+		Glide.With(holder.ItemView.Context).Load(message.ImageUrl).Into(vh.ivImage);
+	}
 }

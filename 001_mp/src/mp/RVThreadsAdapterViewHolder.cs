@@ -4,12 +4,7 @@ using System;
 
 using Android.Graphics;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
-
-using Com.Bumptech.Glide.Load.Resource.Bitmap;
-
-using External.FWClasses;
 
 using AndroidX.RecyclerView.Widget;
 
@@ -56,6 +51,24 @@ namespace mp
 			{
 				onLongClick(new RVThreadsAdapterClickEventArgs { View = view, Position = holder.AdapterPosition });
 			}
+		}
+
+		/// <summary>
+		/// Finds the row's views (the footer row has none of them) and hooks the row's click and
+		/// long click to the callbacks.
+		/// </summary>
+		public RVThreadsAdapterViewHolder(View itemView, Action<RVThreadsAdapterClickEventArgs> clickListener, Action<RVThreadsAdapterClickEventArgs> longClickListener) : base(itemView)
+		{
+			Image = itemView.FindViewById<ImageView>(Resource.Id.image);
+			Title = itemView.FindViewById<TextView>(Resource.Id.txtTitle);
+			Message = itemView.FindViewById<TextView>(Resource.Id.tvMessage);
+			Time = itemView.FindViewById<TextView>(Resource.Id.tvTime);
+			FromTo = itemView.FindViewById<TextView>(Resource.Id.from_to);
+			Unread = itemView.FindViewById<TextView>(Resource.Id.unread);
+
+			var handlers = new ThreadClickHandlers { onClick = clickListener, onLongClick = longClickListener, view = itemView, holder = this };
+			itemView.Click += handlers.OnClick;
+			itemView.LongClick += handlers.OnLongClick;
 		}
 	}
 }
