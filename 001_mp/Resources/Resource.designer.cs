@@ -492,8 +492,8 @@ namespace mp
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
-			public const int ChoosePaymentMethod = 2131886152;
-			public const int ChoosePaymentMethodExt = 2131886153;
+			public const int ChoosePaymentMethod = 2131886155;
+			public const int ChoosePaymentMethodExt = 2131886156;
 			public const int connecting_server_error = 2131886090;
 			public const int credit_1_2f = 2131886091;
 			public const int cv_options_select_file = 2131886092;
@@ -537,8 +537,8 @@ namespace mp
 			public const int LESS_THAN_14_DAYS = 2131886126;
 			public const int LESS_THAN_3_DAYS = 2131886127;
 			public const int LESS_THAN_7_DAYS = 2131886128;
-			public const int ListingPaymayFailBulk = 2131886150;
-			public const int ListingPayPrice = 2131886151;
+			public const int ListingPaymayFailBulk = 2131886157;
+			public const int ListingPayPrice = 2131886158;
 			public const int loading = 2131886147;
 			public const int logged_in = 2131886129;
 			public const int maincopysuccess = 2131886130;
