@@ -19,6 +19,12 @@ namespace Android.App
 		Ok = -1,
 	}
 
+	// A notification channel's importance, in Android's numbers.
+	public enum NotificationImportance
+	{
+		High = 4,
+	}
+
 	public enum StartCommandResult
 	{
 		StickyCompatibility = 0,
@@ -517,6 +523,7 @@ namespace Android.App
 		}
 
 		Window window;
+		IDialogInterfaceOnShowListener showListener;
 
 		public Context Context { get; }
 		public bool IsShowing { get; private set; }
@@ -542,6 +549,9 @@ namespace Android.App
 		public void SetCanceledOnTouchOutside(bool cancel)
 		{
 		}
+
+		// Told each time the dialog is shown, after its views are made.
+		public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;
 
 		public virtual void SetContentView(View view)
 		{
@@ -586,6 +596,7 @@ namespace Android.App
 			content.DispatchAttachedToWindow();
 			AndroidHost.DialogShown(this);
 			ShowEvent?.Invoke(this, EventArgs.Empty);
+			showListener?.OnShow(this);
 		}
 
 		public virtual void Dismiss()

@@ -254,6 +254,11 @@ namespace Android.Content
 		void OnClick(IDialogInterface dialog, int which);
 	}
 
+	public interface IDialogInterfaceOnShowListener : IJavaObject
+	{
+		void OnShow(IDialogInterface dialog);
+	}
+
 	// Which: a DialogButtonType value, or the index of the item clicked.
 	public class DialogClickEventArgs : EventArgs
 	{

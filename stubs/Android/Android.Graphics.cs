@@ -1,5 +1,6 @@
 // Stand-in for Android.Graphics: Color as a packed ARGB value, Rect, the PorterDuff mode a tint is set
-// with, and Drawable, which knows only the resource it was made from and the tint set on it. Nothing is drawn.
+// with, Bitmap as its size only (scaled and rotated through a Matrix as Android sizes them), and Drawable,
+// which knows only the resource it was made from and the tint set on it. Nothing is drawn.
 namespace Android.Graphics
 {
 	public struct Color
@@ -47,6 +48,48 @@ namespace Android.Graphics
 
 		// An empty rectangle contains nothing.
 		public bool Contains(int x, int y) => Left < Right && Top < Bottom && x >= Left && x < Right && y >= Top && y < Bottom;
+	}
+
+	public class Matrix : Java.Lang.Object
+	{
+		// The rotation in degrees that PostRotate added up.
+		internal float Degrees { get; private set; }
+
+		public bool PostRotate(float degrees)
+		{
+			Degrees += degrees;
+			return true;
+		}
+	}
+
+	// Only its size; no pixels are kept.
+	public class Bitmap : Java.Lang.Object
+	{
+		Bitmap(int width, int height)
+		{
+			Width = width;
+			Height = height;
+		}
+
+		public int Width { get; }
+		public int Height { get; }
+
+		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
+
+		// The part of source given, turned by the matrix: its size is the bounds of the turned part.
+		public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
+		{
+			double rad = (m?.Degrees ?? 0) * System.Math.PI / 180;
+			double cos = System.Math.Abs(System.Math.Round(System.Math.Cos(rad), 9)), sin = System.Math.Abs(System.Math.Round(System.Math.Sin(rad), 9));
+			return new Bitmap((int)System.Math.Round(width * cos + height * sin), (int)System.Math.Round(width * sin + height * cos));
+		}
+
+		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight);
+
+		public enum Config
+		{
+			Argb8888 = 5,
+		}
 	}
 
 	public class PorterDuff : Java.Lang.Object

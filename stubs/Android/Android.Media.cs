@@ -1,5 +1,5 @@
-// Stand-in for Android.Media: a MediaPlayer that keeps its source and attributes and plays nothing, and
-// the AudioAttributes it is given.
+// Stand-in for Android.Media: a MediaPlayer that keeps its source and attributes and plays nothing, the
+// AudioAttributes it is given, and ExifInterface, which opens the file and reads no tags from it.
 using Android.Content;
 
 namespace Android.Media
@@ -12,6 +12,28 @@ namespace Android.Media
 		Music = 3,
 		Alarm = 4,
 		Notification = 5,
+	}
+
+	// The EXIF orientation tag's values.
+	public enum Orientation
+	{
+		Rotate180 = 3,
+		Rotate90 = 6,
+		Rotate270 = 8,
+	}
+
+	// A file that cannot be opened throws, as Android's does; every tag then reads as its default.
+	public class ExifInterface : Java.Lang.Object
+	{
+		public const string TagOrientation = "Orientation";
+
+		public ExifInterface(string filename)
+		{
+			if (!System.IO.File.Exists(filename))
+				throw new Java.IO.FileNotFoundException(filename + ": open failed: ENOENT (No such file or directory)");
+		}
+
+		public int GetAttributeInt(string tag, int defaultValue) => defaultValue;
 	}
 
 	public enum AudioContentType

@@ -1,5 +1,6 @@
 // Stand-in for Android.Text: the text watcher contract and event arguments a TextView raises when its
-// text is set, the editable text they hand over, and the length filter an EditText applies to its text.
+// text is set, the editable text they hand over, the length filter an EditText applies to its text and the
+// input type numbers.
 // Android.Text.Method: the transformation methods a TextView is given (they change nothing shown here).
 using System;
 using System.Collections;
@@ -25,6 +26,12 @@ namespace Android.Text
 
 	public interface IInputFilter : IJavaObject
 	{
+	}
+
+	[Flags]
+	public enum InputTypes
+	{
+		ClassText = 1,
 	}
 
 	// Text set on an EditText with this filter is cut to Max characters.

@@ -42,6 +42,7 @@ namespace Android.Views
 		IOnClickListener clickListener;
 		IOnLongClickListener longClickListener;
 		IOnTouchListener touchListener;
+		IOnKeyListener keyListener;
 		ViewPropertyAnimator animator;
 		readonly List<IOnLayoutChangeListener> layoutListeners = new List<IOnLayoutChangeListener>();
 		int measuredWidth;
@@ -150,6 +151,11 @@ namespace Android.Views
 		public void SetOnClickListener(IOnClickListener l) => clickListener = l;
 		public void SetOnLongClickListener(IOnLongClickListener l) => longClickListener = l;
 		public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
+		public void SetOnKeyListener(IOnKeyListener l) => keyListener = l;
+
+		// A key as the keyboard sends it (a press comes as Down, then Up): the key listener of an enabled
+		// view hears it.
+		public virtual bool DispatchKeyEvent(KeyEvent e) => Enabled && keyListener != null && keyListener.OnKey(this, e.KeyCode, e);
 
 		// A number no resource id uses, for a view the stand-in makes (a pager's page).
 		internal static int GenerateViewId() => System.Threading.Interlocked.Increment(ref nextGeneratedId) - 1;
@@ -381,6 +387,11 @@ namespace Android.Views
 			bool OnTouch(View v, MotionEvent e);
 		}
 
+		public interface IOnKeyListener : IJavaObject
+		{
+			bool OnKey(View v, [GeneratedEnum] Keycode keyCode, KeyEvent e);
+		}
+
 		public interface IOnLayoutChangeListener : IJavaObject
 		{
 			void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom);
@@ -436,9 +447,28 @@ namespace Android.Views
 		public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) => new MotionEvent { Action = action };
 	}
 
-	// Handed to an editor action listener; an IME action comes without one (null).
+	// Handed to an editor action listener (an IME action comes without one: null) and to a key listener.
 	public class KeyEvent : Java.Lang.Object
 	{
+		public KeyEvent(KeyEventActions action, Keycode code)
+		{
+			Action = action;
+			KeyCode = code;
+		}
+
+		public KeyEventActions Action { get; }
+		public Keycode KeyCode { get; }
+	}
+
+	public enum KeyEventActions
+	{
+		Down = 0,
+		Up = 1,
+	}
+
+	public enum Keycode
+	{
+		Enter = 66,
 	}
 
 	public class ViewGroup : View, IViewParent

@@ -95,6 +95,7 @@ namespace Android.Widget
 		public IEditable EditableText => new ViewEditable(this);
 		public string Hint { get; set; }
 		public string Error { get; set; }
+		public InputTypes InputType { get; set; }
 		public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 
 		// What SetTextColor and SetTextSize set (the size in pixels).
@@ -713,11 +714,24 @@ namespace Android.Widget
 		}
 	}
 
+	// In single-choice mode (an AlertDialog's single-choice list) a tap checks the row.
 	public class ListView : AdapterView
 	{
 		public ListView(Context context) : base(context) { }
 		public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ListView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		internal bool SingleChoice { get; set; }
+		public int CheckedItemPosition { get; internal set; } = InvalidPosition;
+		public Android.Graphics.Drawables.Drawable Divider { get; set; }
+		public int DividerHeight { get; set; }
+
+		public override bool PerformItemClick(View view, int position, long id)
+		{
+			if (SingleChoice)
+				CheckedItemPosition = position;
+			return base.PerformItemClick(view, position, id) || SingleChoice;
+		}
 	}
 
 	public class GridView : AdapterView

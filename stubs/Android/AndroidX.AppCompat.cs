@@ -1,6 +1,6 @@
 // Stand-in for AndroidX AppCompat: the activity base class (over FragmentActivity) with its support action
-// bar, AppCompatDelegate's vector switch, AlertDialog with its Builder, the Toolbar widget, and
-// AppCompatResources.
+// bar, AppCompatDelegate's vector switch, AlertDialog with its Builder (items, or a single-choice list), the
+// Toolbar widget, and AppCompatResources.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -89,7 +89,8 @@ namespace AndroidX.AppCompat.App
 
 	// Shown, its content holds the message, the custom view, the items and the button bar (neutral, a
 	// spacer, negative, positive, as Android lays them out; a button without text is gone). Clicking a
-	// button or an item calls its listener with DialogButtonType or the item's index, then dismisses.
+	// button or an item calls its listener with DialogButtonType or the item's index, then dismisses (a row of a
+	// single-choice list is checked instead, and the dialog stays).
 	public class AlertDialog : Dialog
 	{
 		readonly Dictionary<int, Choice> buttons = new Dictionary<int, Choice>();
@@ -99,10 +100,14 @@ namespace AndroidX.AppCompat.App
 		View view;
 		string[] items;
 		Choice itemChoice;
+		int? checkedItem;
 
 		protected internal AlertDialog(Context context) : base(context)
 		{
 		}
+
+		// The single-choice list once the dialog is made (null before, or without one).
+		public ListView ListView { get; private set; }
 
 		public void SetMessage(string message)
 		{
@@ -122,6 +127,13 @@ namespace AndroidX.AppCompat.App
 			itemChoice = choice;
 		}
 
+		// checkedItem -1 checks none; null makes plain items.
+		internal void SetSingleChoiceItems(string[] items, int? checkedItem, Choice choice)
+		{
+			SetItems(items, choice);
+			this.checkedItem = checkedItem;
+		}
+
 		// The button's view once shown (null before, as on Android).
 		public Button GetButton(int whichButton) => buttonViews.TryGetValue(whichButton, out var button) ? button : null;
 
@@ -139,7 +151,19 @@ namespace AndroidX.AppCompat.App
 				(view.Parent as ViewGroup)?.RemoveView(view);
 				panel.AddView(view);
 			}
-			if (items != null)
+			if (items != null && checkedItem != null)
+			{
+				// A tap checks the row and calls the listener; the dialog stays open.
+				ListView = new ListView(Context) { SingleChoice = true, CheckedItemPosition = checkedItem.Value };
+				ListView.Adapter = new ChoiceAdapter(Context, items);
+				ListView.ItemClick += (s, e) =>
+				{
+					itemChoice?.Listener?.OnClick(this, e.Position);
+					itemChoice?.Handler?.Invoke(this, new DialogClickEventArgs(e.Position));
+				};
+				panel.AddView(ListView);
+			}
+			else if (items != null)
 			{
 				var list = new LinearLayout(Context) { Orientation = Orientation.Vertical };
 				for (int n = 0; n < items.Length; n++)
@@ -190,6 +214,30 @@ namespace AndroidX.AppCompat.App
 			internal EventHandler<DialogClickEventArgs> Handler { get; }
 		}
 
+		// A single-choice list's rows: the items' texts.
+		sealed class ChoiceAdapter : BaseAdapter
+		{
+			readonly Context context;
+			readonly string[] items;
+
+			internal ChoiceAdapter(Context context, string[] items)
+			{
+				this.context = context;
+				this.items = items;
+			}
+
+			public override int Count => items.Length;
+			public override Java.Lang.Object GetItem(int position) => new Java.Lang.String(items[position]);
+			public override long GetItemId(int position) => position;
+
+			public override View GetView(int position, View convertView, ViewGroup parent)
+			{
+				var row = new TextView(context);
+				row.Text = items[position];
+				return row;
+			}
+		}
+
 		sealed class Click : Java.Lang.Object, View.IOnClickListener
 		{
 			readonly AlertDialog dialog;
@@ -219,6 +267,7 @@ namespace AndroidX.AppCompat.App
 			View view;
 			string[] items;
 			Choice itemChoice;
+			int? checkedItem;
 			bool cancelable = true;
 
 			public Builder(Context context) => Context = context ?? throw new ArgumentNullException(nameof(context));
@@ -269,6 +318,13 @@ namespace AndroidX.AppCompat.App
 			public Builder SetItems(string[] items, IDialogInterfaceOnClickListener listener) => Items(items, new Choice(null, listener, null));
 			public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) => Items(items, new Choice(null, null, handler));
 
+			public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+			{
+				Items(items, new Choice(null, null, handler));
+				this.checkedItem = checkedItem;
+				return this;
+			}
+
 			protected virtual AlertDialog NewDialog() => new AlertDialog(Context);
 
 			public AlertDialog Create()
@@ -281,7 +337,7 @@ namespace AndroidX.AppCompat.App
 				foreach (var button in buttons)
 					dialog.buttons[button.Key] = button.Value;
 				if (items != null)
-					dialog.SetItems(items, itemChoice);
+					dialog.SetSingleChoiceItems(items, checkedItem, itemChoice);
 				dialog.SetCancelable(cancelable);
 				return dialog;
 			}
@@ -303,6 +359,7 @@ namespace AndroidX.AppCompat.App
 			{
 				this.items = items;
 				itemChoice = choice;
+				checkedItem = null;
 				return this;
 			}
 		}

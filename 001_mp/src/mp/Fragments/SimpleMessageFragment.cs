@@ -1,6 +1,9 @@
+using System;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using mp.Core.ViewModels;
+using mp.Libs;
 using Newtonsoft.Json;
 
 namespace mp.Fragments
@@ -56,6 +59,66 @@ namespace mp.Fragments
             mbtnPrimary.Click+=BackAction_Click;
             mbtnSecondary.Click+=mbtnSecondary_Click;
             updatevieww();
+        }
+
+        /// <summary>
+        /// What the screen shows; set it before the fragment is committed. A saved one replaces it on
+        /// recreation.
+        /// </summary>
+        public SimpleMessageViewModel ViewModel { get; set; } = new SimpleMessageViewModel();
+
+        /// <summary>
+        /// Told which button was pressed, by the button's text.
+        /// </summary>
+        public event SimpleMessageEventHandler ButtonClick;
+
+        public override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            SavedInstancestate(outState);
+        }
+
+        /// <summary>
+        /// A bundle without a saved view model leaves the current one.
+        /// </summary>
+        private void RetrieveViewStateValues(Bundle bundle)
+        {
+            string json = bundle?.GetString(viewmodel);
+            if (!string.IsNullOrEmpty(json))
+            {
+                ViewModel = JsonConvert.DeserializeObject<SimpleMessageViewModel>(json);
+            }
+        }
+
+        /// <summary>
+        /// Shows the title, the comment, each button the view model asks for with its text, and the
+        /// icon of its type (none for None).
+        /// </summary>
+        private void updatevieww()
+        {
+            mTvTitle.Text = ViewModel.ViewTitle;
+            mTvDescription.Text = ViewModel.Comment;
+            mbtnPrimary.Text = ViewModel.PrimaryButtonText;
+            mbtnPrimary.Visibility = ViewModel.HasPrimaryButton ? ViewStates.Visible : ViewStates.Gone;
+            mbtnSecondary.Text = ViewModel.SecondaryButtonText;
+            mbtnSecondary.Visibility = ViewModel.HasSecondaryButton ? ViewStates.Visible : ViewStates.Gone;
+            mImvSuccess.Visibility = ViewModel.Icon == SimpleMessageIconType.Tick ? ViewStates.Visible : ViewStates.Gone;
+            mImvWarning.Visibility = ViewModel.Icon == SimpleMessageIconType.Warning ? ViewStates.Visible : ViewStates.Gone;
+            mImvError.Visibility = ViewModel.Icon == SimpleMessageIconType.Cross ? ViewStates.Visible : ViewStates.Gone;
+        }
+
+        /// <summary>
+        /// The primary button is told, then goes back, as the back key does.
+        /// </summary>
+        private void BackAction_Click(object sender, EventArgs e)
+        {
+            ButtonClick?.Invoke(this, new SimpleMessageEventArgs(mbtnPrimary.Text));
+            Activity.OnBackPressed();
+        }
+
+        private void mbtnSecondary_Click(object sender, EventArgs e)
+        {
+            ButtonClick?.Invoke(this, new SimpleMessageEventArgs(mbtnSecondary.Text));
         }
     }
 }

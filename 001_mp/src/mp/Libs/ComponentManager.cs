@@ -1,17 +1,11 @@
-using BelroBex;
 
 using Android.Content;
-using Android.Service.Restrictions;
 using Android.Util;
 using AndroidX.AppCompat.App;
-using static BelroBex.MireMex;
-using static Android.Provider.ContactsContract;
 using mp.Activities;
 using Android.Content.Res;
-using Android.Icu;
 using Xamarin.Essentials;
 using Android;
-using mp.Helpers;
 using mp.Fragments;
 using ObbeRex;
 using ObbeRex.Models;
@@ -20,7 +14,6 @@ using static Com.Braintreepayments.Api.ThreeDSecureAdditionalInformation;
 using Android.Provider;
 using mp.Core.Models;
 using mp.Core.ViewModels;
-using Java.Text;
 using Android.OS;
 using Android.Views;
 

@@ -46,7 +46,7 @@ namespace mp.Libs
 			try {
 				exif = new ExifInterface(filepath);
 			}
-			catch (System.IO.IOException) {
+			catch (Java.IO.IOException) {
 			}
 
 			if (exif != null) {

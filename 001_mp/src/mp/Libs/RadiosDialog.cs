@@ -56,8 +56,8 @@ namespace mp.Libs
 
             // configure buttons
             this.mDialog.SetCancelable(false);
-            // OK does not dismiss here; the handler must call Dismiss. With nothing checked the
-            // position is -1 and GetItem would fail.
+            // OK dismisses after the handler. With nothing checked the handler gets index -1 and no
+            // item.
             this.mDialog.SetButton((int)DialogButtonType.Positive, "OK", (s, e) =>
             {
                 var listView = this.mDialog.ListView;
@@ -65,7 +65,7 @@ namespace mp.Libs
                 this.OnOK?.Invoke(this, new RadiosDialogEventArgs
                 {
                     SelectedIndex = listView.CheckedItemPosition,
-                    SelectedItem = (string)listView.Adapter.GetItem(listView.CheckedItemPosition)
+                    SelectedItem = listView.CheckedItemPosition < 0 ? null : (string)listView.Adapter.GetItem(listView.CheckedItemPosition)
                 });
             });
             // Cancel dismisses before raising OnCancelled, so handlers see a closed dialog.

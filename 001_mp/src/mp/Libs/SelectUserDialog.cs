@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using Android.App;
+using Android.Content;
 using Android.Views;
 using Android.Widget;
 using AndroidX.Core.Content;
 using AndroidX.RecyclerView.Widget;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
-using DividerItemDecoration = AndroidX.RecyclerView.Widget.DividerItemDecoration;
 
 namespace mp.Libs
 {
@@ -100,7 +100,7 @@ namespace mp.Libs
             radioList.Adapter = adapter;
             radioList.Divider = ContextCompat.GetDrawable(myActivity, Resource.Drawable.listview_divider);
             // 5 dp converted to pixels for the current screen density.
-            radioList.DividerHeight = DimensionConverter.GetPixelsFromDp(myActivity, 5);
+            radioList.DividerHeight = myActivity.DpToPx(5);
 
             builder.SetView(view);
             AlertDialog dialog = builder.Create();

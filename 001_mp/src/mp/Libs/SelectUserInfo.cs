@@ -31,11 +31,11 @@ namespace mp.Libs
         {
             SelectUserInfo info = new SelectUserInfo
             {
-                UserId = ContactProfileMapper.UserProfile(x).UserId,
-                DisplayName = (string.IsNullOrEmpty(displayName)) ? ContactProfileMapper.UserProfile(x).Username : displayName,
-                Username = ContactProfileMapper.UserProfile(x).Username,
-                Comment = string.Join(" ", ContactFormatter.TelephoneList(x)),
-                PictureUrl = ContactProfileMapper.UserProfile(x).PictureUrl
+                UserId = x.User.UserId,
+                DisplayName = (string.IsNullOrEmpty(displayName)) ? x.User.Username : displayName,
+                Username = x.User.Username,
+                Comment = string.Join(" ", x.Telephones),
+                PictureUrl = x.User.PictureUrl
             };
             return (info);
         }

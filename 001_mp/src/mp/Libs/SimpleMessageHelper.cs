@@ -5,7 +5,6 @@ using Android.Widget;
 using Android.OS;
 using Android.Graphics;
 using mp.Activities;
-using static Android.Provider.ContactsContract.CommonDataKinds;
 
 namespace mp.Libs
 {

@@ -8,7 +8,6 @@ using Android.App;
 
 namespace mp.Libs
 {
-    public delegate void StringDialogEventHandler(object sender, StringDialogEventArgs e);
 
     public class StringDialogEventArgs
     {
@@ -65,11 +64,12 @@ namespace mp.Libs
 
             public bool OnKey(View v, [GeneratedEnum] Keycode keyCode, KeyEvent e)
             {
-                // Enter and keycode 160 both submit. Returning true consumes the key so it adds no
-                // newline.
+                // Enter and keycode 160 both submit, once, when the key goes down. Returning true
+                // consumes the key, down and up, so it adds no newline.
                 if (keyCode == Keycode.Enter || (int)keyCode == 160)
                 {
-                    stringDialog.DoOK();
+                    if (e.Action == KeyEventActions.Down)
+                        stringDialog.DoOK();
                     return true;
                 }
                 return false;
@@ -111,7 +111,7 @@ namespace mp.Libs
             txt.Text = value;
             txt.InputType = inputType;
             if (maxLength > -1)
-                mp.Libs.Shims.SetMaxLengthEditText(txt, maxLength);
+                txt.SetMaxLength(maxLength);
 
             // A null handler only creates the button; its click behaviour is attached in
             // MyOnShowListener.
