@@ -552,6 +552,8 @@ namespace mp
 			public const int OrderNumber = 2131886136;
 			public const int Permission_OpenCVFileRequired = 2131886137;
 			public const int Permission_Required = 2131886138;
+			public const int provider_facebook = 2131886159;
+			public const int provider_google = 2131886160;
 			public const int selecta_utent = 2131886139;
 			public const int SignupBusAccount = 2131886140;
 			public const int SignupPersAccount = 2131886141;

@@ -42,9 +42,13 @@ namespace Android.Content
 		public string GetString(int resId) => Resources.GetString(resId);
 
 		public const string ConnectivityService = "connectivity";
+		public const string InputMethodService = "input_method";
 
-		// The only system service the app asks for: a network that is always up.
-		public virtual Java.Lang.Object GetSystemService(string name) => name == ConnectivityService ? new Android.Net.ConnectivityManager() : null;
+		// The system services the app asks for: the network (up unless a test takes it down) and the
+		// soft keyboard.
+		public virtual Java.Lang.Object GetSystemService(string name) =>
+			name == ConnectivityService ? new Android.Net.ConnectivityManager() :
+			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() : null;
 
 		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidHost.Preferences(name);
 

@@ -195,7 +195,8 @@ namespace Android.App
 			return item != null && OptionsItemSelected(activity, item);
 		}
 
-		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences.
+		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences;
+		// the network is up again.
 		public static void Reset()
 		{
 			Looper.MainLooper.Reset();
@@ -213,6 +214,7 @@ namespace Android.App
 			Application.Context = null;
 			ForgetFiles();
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.Reset();
+			Android.Net.ConnectivityManager.Reset();
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
 		}

@@ -1,5 +1,5 @@
 // Stand-in for Android.Net: Uri as the text it was parsed from, and a ConnectivityManager whose
-// active network is connected.
+// active network is connected (one network for the device; a test may take it down, Reset brings it up).
 namespace Android.Net
 {
 	public class Uri : Java.Lang.Object
@@ -15,11 +15,15 @@ namespace Android.Net
 
 	public class ConnectivityManager : Java.Lang.Object
 	{
-		public NetworkInfo ActiveNetworkInfo { get; } = new NetworkInfo();
+		static readonly NetworkInfo network = new NetworkInfo();
+
+		public NetworkInfo ActiveNetworkInfo => network;
+
+		internal static void Reset() => network.IsConnected = true;
 	}
 
 	public class NetworkInfo : Java.Lang.Object
 	{
-		public bool IsConnected => true;
+		public bool IsConnected { get; set; } = true;
 	}
 }

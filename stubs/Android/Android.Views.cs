@@ -6,7 +6,7 @@
 // attached parent) and detached when it is removed or the window goes; on attaching, OnMeasure runs once
 // with EXACTLY specs from layout_width/layout_height (0 for match_parent and wrap_content) and the layout
 // change listeners are told. Nothing is drawn: sizes and positions on screen are 0. Also the IME action
-// numbers of Android.Views.InputMethods.
+// numbers of Android.Views.InputMethods and its InputMethodManager (no keyboard).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1159,5 +1159,23 @@ namespace Android.Views.InputMethods
 		Next = 5,
 		Done = 6,
 		Previous = 7,
+	}
+
+	public enum ShowFlags
+	{
+		Forced = 2,
+	}
+
+	public enum HideSoftInputFlags
+	{
+		None = 0,
+	}
+
+	// There is no keyboard to show: toggling it does nothing.
+	public class InputMethodManager : Java.Lang.Object
+	{
+		public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
+		{
+		}
 	}
 }

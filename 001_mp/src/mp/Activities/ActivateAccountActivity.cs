@@ -110,7 +110,7 @@ namespace mp.Activities
 		private async Task<ActivateAccountResult> ActivateAsync(Android.Net.Uri activationUri)
         {
             // Returns null, with no request made, when there is no parsed link data or no network.
-            if (_HasData && ConnectivityChecker.IsConnectedToNetwork(this))
+            if (_HasData && IsNetworkConnected())
             {
 				var restservice = Factory.GetService<MarketplaceApiClient>(this);
 				var result = await restservice.ActivateAccount(new ActivateAccountRequest() { Username = this._Username, Password = this._Password, Token = this._Token });

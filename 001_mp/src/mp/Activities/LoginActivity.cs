@@ -104,7 +104,7 @@ namespace mp.Activities
 			if (lastSharedUser.Length > 0 && usernameEditText.Text == lastSharedUser)
 			{
 				usernameEditText.Text = "";
-				AlertHelper.Show(this, Resources.GetString(Resource.String.selecta_utent));
+				ToastHelper.ShowToast(this, Resources.GetString(Resource.String.selecta_utent));
 				return;
 			}
 			ShowForgetUserBtn(false);
@@ -191,7 +191,7 @@ namespace mp.Activities
 			var tokenResponse = httpresponse.Item2;
 			// If connectivity is gone when the request completes, the method returns before the
 			// spinner is hidden and the buttons are re-enabled.
-			if (!ConnectivityChecker.IsAvailable(this))
+			if (!IsNetworkConnected())
 				return;
 			ShowSpinner(false);
 			EnableButtons(true);
@@ -199,22 +199,22 @@ namespace mp.Activities
 			{
 				// A 200 status can still carry an error code or description in the body, and that
 				// is treated as a failed login.
-				if (!string.IsNullOrEmpty(MPHelpers.GetErrorCode(tokenResponse)) || !string.IsNullOrEmpty(MPHelpers.GetError(tokenResponse)))
+				if (!string.IsNullOrEmpty(tokenResponse.Error) || !string.IsNullOrEmpty(tokenResponse.Error_description))
 					ShowTokenError(tokenResponse);
 				else
 				{
 					// The username is shared only after a clean 200 response, so a rejected
 					// attempt does not replace the last shared user.
-					MPHelpers.Sharelogin(username);
+					LocalCache.SetUsername(username);
 					if (MPHelpers.IsCreatingAccount(tokenResponse))
 					{
 						// For a new account, the profile is fetched first instead of saving
 						// credentials at once.
-						await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), MPHelpers.GetUserName(tokenResponse), password);
+						await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Username, password);
 					}
 					else
 					{
-						SaveThings(TokenExpiry.GetUserId(tokenResponse), MPHelpers.GetUserName(tokenResponse), password, TokenExpiry.GetUserId(tokenResponse), MPHelpers.GetUserName(tokenResponse), TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), MPHelpers.GetProviderFromResponse(tokenResponse), "");
+						SaveThings(TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, password, TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Refresh_token, "");
 					}
 				}
 			}
@@ -222,7 +222,7 @@ namespace mp.Activities
 			{
 				// Only ERR_001 shows the server's own description, and any other code shows the
 				// generic wrong-credentials text.
-				if (MPHelpers.GetErrorCode(tokenResponse) == "ERR_001")
+				if (tokenResponse.Error == "ERR_001")
 					ShowError(tokenResponse.ErrorDescription());
 				else
 				{
@@ -263,7 +263,7 @@ namespace mp.Activities
 		public void ShowError(string error)
 		{
 			errorTextView.Text = error;
-			ViewStateHelper.ShowIfNotEmpty(errorTextView, !string.IsNullOrEmpty(error));
+			errorTextView.SetVisibleOrGone(!string.IsNullOrEmpty(error));
 		}
 
 		private void CompleteLogin()
@@ -274,8 +274,8 @@ namespace mp.Activities
 
 		private async Task UploadProfilePictureAsync()
 		{
-			var client = Factory.GetMarketplaceClient(MPHelpers.GetCurrentUserProfile(Model), 0, null, CancellationToken.None);
-			await client.UploadProfilePicture(new ProfilePictureRequest() { PictureUrl = MPHelpers.GetCurrentProfilePictureURL(Model) });
+			var client = Factory.GetMarketplaceClient(Model.AuthToken, 0, null, CancellationToken.None);
+			await client.UploadProfilePicture(new ProfilePictureRequest() { PictureUrl = Model.ProfilePicUrl });
 		}
 
 		private async Task RedirectAsync()
@@ -293,7 +293,7 @@ namespace mp.Activities
 			{
 				StartActivity(intent);
 			}
-			AlertHelper.Show(this, Resources.GetString(Resource.String.logged_in));
+			ToastHelper.ShowToast(this, Resources.GetString(Resource.String.logged_in));
 			Finish();
 		}
 
@@ -361,7 +361,7 @@ namespace mp.Activities
 			/// </summary>
 			public void OnTextChanged(Java.Lang.ICharSequence s, int start, int before, int count)
 			{
-				MPHelpers.HideButtonIfTextLengthIsZero(activity);
+				activity.UsernameChanged();
 			}
 		}
 
@@ -374,7 +374,7 @@ namespace mp.Activities
 			}
 			public void OnCancel()
 			{
-				AlertHelper.Show(activity, activity.Resources.GetString(Resource.String.facebook_login_was_cancelled));
+				ToastHelper.ShowToast(activity, activity.Resources.GetString(Resource.String.facebook_login_was_cancelled));
 			}
 
 			public void OnError(FacebookException error)
@@ -401,7 +401,7 @@ namespace mp.Activities
 				// An expired or missing Google ID token is dropped without any message.
 				if (IdToken != null && googleSignInAccount.IsExpired == false)
 				{
-					ProcessThirdPartyToken(MPHelpers.ExternalProviderName.Google, MPHelpers.AuthenticationGrantTypes.Google, IdToken);
+					ProcessThirdPartyToken(MPHelpers.ExternalProviderName.Google, AccessTokenKeys.GoogleAccessTokenKey, IdToken);
 					return true;
 				}
 			}
@@ -416,7 +416,7 @@ namespace mp.Activities
 				// An expired or missing Facebook token is likewise ignored without any message.
 				if (Token != null && accessToken.IsExpired == false)
 				{
-					ProcessThirdPartyToken(MPHelpers.ExternalProviderName.Facebook, MPHelpers.AuthenticationGrantTypes.Facebook, Token);
+					ProcessThirdPartyToken(MPHelpers.ExternalProviderName.Facebook, AccessTokenKeys.FacebookAccessTokenKey, Token);
 					return true;
 				}
 			}
@@ -477,15 +477,15 @@ namespace mp.Activities
 		{
 			if (MPHelpers.IsCreatingAccount(tokenResponse))
 			{
-				await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), MPHelpers.GetUserName(tokenResponse), "");
+				await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Username, "");
 			}
 			else
 			{
 				// A response without a positive user id or a username is ignored, so the spinner
 				// state is left to the caller.
-				if (TokenExpiry.GetUserId(tokenResponse) > 0 && MPHelpers.GetUserName(tokenResponse).Length > 0)
+				if (TokenExpiry.GetUserId(tokenResponse) > 0 && tokenResponse.Username.Length > 0)
 				{
-					SaveThings(TokenExpiry.GetUserId(tokenResponse), MPHelpers.GetUserName(tokenResponse), "", TokenExpiry.GetUserId(tokenResponse), MPHelpers.GetUserName(tokenResponse), TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), MPHelpers.GetProviderFromResponse(tokenResponse), MPHelpers.GetCurrentProfilePictureURL(tokenResponse));
+					SaveThings(TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, "", TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Refresh_token, tokenResponse.ThirdPartyProfilePic);
 				}
 			}
 		}

@@ -82,7 +82,7 @@ namespace mp.Fragments
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
-            Logger.Debug(GetString(Resource.String.fragm_oncreateview));
+            Diagnostics2.Log(GetString(Resource.String.fragm_oncreateview));
             base.OnViewCreated(view, savedInstanceState);
 
             // Capture references to Layout components
@@ -108,7 +108,7 @@ namespace mp.Fragments
 
         public override void OnViewStateRestored(Bundle savedInstanceState)
         {
-            Logger.Debug(GetString(Resource.String.fragm_onviewstaterestored));
+            Diagnostics2.Log(GetString(Resource.String.fragm_onviewstaterestored));
             base.OnViewStateRestored(savedInstanceState);
             //Get and set values
             ButtonStates newState = new ButtonStates();
@@ -147,7 +147,7 @@ namespace mp.Fragments
 
             // The log line reads only the Next button's state, which is why the guard above checks
             // btnNext alone.
-            Logger.Debug(string.Format(GetString(Resource.String.addlist_get_btns), (btnNext.Enabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
+            Diagnostics2.Log(string.Format(GetString(Resource.String.addlist_get_btns), (btnNext.Enabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
 
             state.NextEnabled = btnNext.Enabled;
             state.BackEnabled = btnBack.Enabled;
@@ -166,7 +166,7 @@ namespace mp.Fragments
             if (state == null || btnNext == null)
                 return;
 
-            Logger.Debug(string.Format(GetString(Resource.String.addlist_set_btns), (state.NextEnabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
+            Diagnostics2.Log(string.Format(GetString(Resource.String.addlist_set_btns), (state.NextEnabled ? GetString(Resource.String.addlist_txt_enabled) : GetString(Resource.String.addlist_txt_disabled))));
 
             btnNext.Enabled = state.NextEnabled;
             btnBack.Enabled = state.BackEnabled;

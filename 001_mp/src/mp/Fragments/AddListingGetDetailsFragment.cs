@@ -105,7 +105,7 @@ namespace mp.Fragments
         public override async void DoneClicked()
         {
             var activity = Activity;
-            if (ConnectivityChecker.IsAvailable(activity))
+            if (IsOnline)
             {
                 Model.PreviouslyValidated = true;
                 var result = await this.finalNextClicked();
@@ -130,7 +130,7 @@ namespace mp.Fragments
 
                         // Connectivity is checked a second time before closing, so the activity
                         // only returns Ok while the network is still available.
-                        if (ConnectivityChecker.IsAvailable(activity))
+                        if (IsOnline)
                         {
                             activity.SetResult(Result.Ok);
                             activity.Finish();
@@ -138,7 +138,7 @@ namespace mp.Fragments
                     }
                     else
                     {
-                        AlertHelper.Show(Context, StringLookup.GetString(9703));
+                        ToastHelper.ShowToast(Context, StringLookup.GetString(9703));
                     }
                 }
             }
@@ -577,7 +577,7 @@ namespace mp.Fragments
             {
                 has_companies = true;
             }
-            ViewStateHelper.SetVisible(companiesBar, has_companies);
+            companiesBar.SetVisibleOrGone(has_companies);
 
             if (has_companies)
             {
@@ -592,7 +592,7 @@ namespace mp.Fragments
             }
 
             var has_agents = Model.CanSelectAgent && Model.SharedUsers.Length != 0;
-            ViewStateHelper.SetVisible(agentsBar, has_agents);
+            agentsBar.SetVisibleOrGone(has_agents);
 
             if (has_agents)
             {

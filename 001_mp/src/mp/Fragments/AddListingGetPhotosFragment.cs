@@ -104,7 +104,7 @@ namespace mp.Fragments
 
         protected override void SaveState(Bundle b)
         {
-            Logger.Debug(GetType().Name);
+            Diagnostics2.Log(GetType().Name);
 
             if (b != null)
             {
@@ -116,7 +116,7 @@ namespace mp.Fragments
 
         protected override void InitState(Bundle b)
         {
-            Logger.Debug(GetType().Name);
+            Diagnostics2.Log(GetType().Name);
 
             if (b != null)
             {
@@ -154,7 +154,7 @@ namespace mp.Fragments
         }
         public async override void OnViewCreated(View view, Bundle savedInstanceState)
         {
-            Logger.Debug(GetType().Name);
+            Diagnostics2.Log(GetType().Name);
 
             base.OnViewCreated(view, savedInstanceState);
 
@@ -229,7 +229,7 @@ namespace mp.Fragments
         {
             base.OnAttach(context);
 
-            Logger.Debug(GetType().Name);
+            Diagnostics2.Log(GetType().Name);
         }
 
         void OnMainFabButtonClicked(object sender, EventArgs e)
@@ -337,7 +337,7 @@ namespace mp.Fragments
 
         private void ShowMessage(string message)
         {
-            AlertHelper.Show(Activity, message);
+            ToastHelper.ShowToast(Activity, message);
         }
 
         /// <summary>

@@ -194,7 +194,7 @@ namespace mp.Fragments
 				try
 				{
 					var application = CommitModel();
-					var client = ClientFact.CreateJobsClient(AuthorizationProvider.GetAuthorization(Activity), 0, Activity, ClientSettings.GetCancellationToken(Activity));
+					var client = ClientFact.CreateJobsClient(AuthorizationProvider.Get(Activity), 0, Activity, ClientSettings.Get(Activity));
 
 					// The application is sent once without a file and then again with the
 					// attachment; a failure on this first call throws and skips the upload.
@@ -369,7 +369,7 @@ namespace mp.Fragments
 				Activity.ShowSpinner(true);
 				try
 				{
-					var client = ClientFact.CreateMarketplaceClient(AuthorizationProvider.GetAuthorization(Activity), 0, Activity, ClientSettings.GetCancellationToken(Activity));
+					var client = ClientFact.CreateMarketplaceClient(AuthorizationProvider.Get(Activity), 0, Activity, ClientSettings.Get(Activity));
 					var profileResult = await client.TestApplicantToken();
 					// A non-OK status or an empty profile is turned into an ApiException so both
 					// cases show through ShowLoadError.

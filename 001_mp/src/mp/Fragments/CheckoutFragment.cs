@@ -163,8 +163,8 @@ namespace mp.Fragments
         /// </summary>
         public async Task DoCheckout()
         {
-            var progress = ActivityProgress.Get(this);
-            if (!ConnectivityChecker.IsConnected(progress))
+            var progress = GetBaseActivity();
+            if (!IsOnline)
             {
                 return;
             }
@@ -186,8 +186,8 @@ namespace mp.Fragments
                     var baseUrl = ApiClient.baseUrl;
                     // The success and cancel return addresses are both built from the API base URL
                     // and the item id.
-                    var successUrl = string.Format(StringTable.GetString(10148), baseUrl, _model.ItemID);
-                    var cancelUrl = string.Format(StringTable.GetString(10218), baseUrl, _model.ItemID);
+                    var successUrl = string.Format(StringLookup.GetString(10148), baseUrl, _model.ItemID);
+                    var cancelUrl = string.Format(StringLookup.GetString(10218), baseUrl, _model.ItemID);
 
                     var response = await client.StartCheckout(_model.ItemID, _model.Details, successUrl, cancelUrl);
 
@@ -275,7 +275,7 @@ namespace mp.Fragments
         void ShowGenericError()
         {
             _errorText.Visibility = ViewStates.Visible;
-            _errorText.Text = StringTable.GetString(10039);
+            _errorText.Text = StringLookup.GetString(10039);
         }
 
         void HideError()
@@ -315,8 +315,8 @@ namespace mp.Fragments
         /// </summary>
         async Task LoadModel()
         {
-            var progress = ActivityProgress.Get(this);
-            if (!ConnectivityChecker.IsConnected(progress))
+            var progress = GetBaseActivity();
+            if (!IsOnline)
             {
                 return;
             }
@@ -334,7 +334,7 @@ namespace mp.Fragments
 
             // Connectivity is checked again after loading, and the spinner is turned off only when
             // still connected.
-            if (!ConnectivityChecker.IsConnected(progress))
+            if (!IsOnline)
             {
                 return;
             }

@@ -6,6 +6,7 @@ using Java.Lang;
 using Firebase.Crashlytics;
 using MPCrossPlatformHelpers;
 using Newtonsoft.Json;
+using mp.Libs;
 using RalmeMex;
 using System.Net;
 using System.Threading.Tasks;
@@ -53,7 +54,7 @@ namespace mp.Fragments
                     MPAnalyticsLogger.Instance.LogFeedback(msg.Message);
 
                     string s = StringHelper.Read(Resource.String.feedback_send_message_cmf);
-                    AlertHelper.ShowAlertWithCallback(this.Context, s, (o, args)=> {
+                    Helpers.ShowDialog(this.Activity, null, s, DialogType.OK, (o, args)=> {
                         //nav cmf screen home
                         this.Activity.SupportFragmentManager.PopBackStack();
                     });
@@ -61,7 +62,7 @@ namespace mp.Fragments
                 else
                 {
                     string s = StringHelper.Read(Resource.String.feedback_send_message_failed);
-                    AlertHelper.ShowAlert(this.Context, s);
+                    Helpers.ShowDialog(this.Activity, null, s, DialogType.OK);
                 }
             }
         }

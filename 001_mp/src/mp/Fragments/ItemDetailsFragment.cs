@@ -168,11 +168,11 @@ namespace mp.Fragments
 
         void itemDetailsButtonShare_Click(object sender, System.EventArgs e)
         {
-            Intent intent = new Intent(StringTable.GetString(5997));
-            intent.SetType(StringTable.GetString(5954));
-            intent.PutExtra(StringTable.GetString(5975), StringTable.GetString(6058));
-            intent.PutExtra(StringTable.GetString(6076), viewModel.GetSelectedItem().Url);
-            StartActivity(Intent.CreateChooser(intent, StringTable.GetString(6034)));
+            Intent intent = new Intent(StringLookup.GetString(5997));
+            intent.SetType(StringLookup.GetString(5954));
+            intent.PutExtra(StringLookup.GetString(5975), StringLookup.GetString(6058));
+            intent.PutExtra(StringLookup.GetString(6076), viewModel.GetSelectedItem().Url);
+            StartActivity(Intent.CreateChooser(intent, StringLookup.GetString(6034)));
         }
 
         void UserView_Click(object sender, EventArgs e)
@@ -273,7 +273,7 @@ namespace mp.Fragments
         {
             // The watch state is read from the local cache only when not already watching and the
             // device is online.
-            if (!viewModel.IsWatching && ConnectivityChecker.IsConnected(base.Activity))
+            if (!viewModel.IsWatching && IsOnline)
             {
                 base.Activity.RunOnUiThread(() =>
                 {
@@ -388,7 +388,7 @@ namespace mp.Fragments
             viewModel.PhotoIndex = GetRecycleViewPostion();
             if (viewModel.GetSelectedItem().ImageUrls.Length != 0 && _adapter != null)
             {
-                ViewStateHelper.SetVisible(this.imageCounter, _adapter.ItemCount > 1);
+                this.imageCounter.SetVisibleOrGone(_adapter.ItemCount > 1);
 
                 this.imageCounter.Text = string.Format("{0}/{1}", viewModel.PhotoIndex + 1, _adapter.ItemCount);
                 return;
@@ -399,13 +399,13 @@ namespace mp.Fragments
 
         private void ResetCallButton()
         {
-            btnCall.Text = StringTable.GetString(5848);
+            btnCall.Text = StringLookup.GetString(5848);
             btnCall.Enabled = true;
         }
 
         private void UpdateWatchButton()
         {
-            btnWatch.Text = viewModel.IsWatching ? StringTable.GetString(6430) : StringTable.GetString(6420);
+            btnWatch.Text = viewModel.IsWatching ? StringLookup.GetString(6430) : StringLookup.GetString(6420);
         }
 
         public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
@@ -452,15 +452,15 @@ namespace mp.Fragments
 
         async Task DeleteItem()
         {
-            var context = ActivityProgress.GetContext(this);
-            if (!ConnectivityChecker.IsConnected(context))
+            var context = GetBaseActivity();
+            if (!IsOnline)
             {
                 return;
             }
             MarketplaceClient clientServices = ClientFact.MakeMarketplaceClient(AuthorizationProvider.Get(context), 4, context, ClientSettings.Get(context));
             // The listing counts as deleted only on HTTP 200. The broadcast and the finishing of
             // the host activity happen only if the device is still online afterwards.
-            if (await clientServices.DeleteListing(viewModel.ItemID) == HttpStatusCode.OK && ConnectivityChecker.IsConnected(context))
+            if (await clientServices.DeleteListing(viewModel.ItemID) == HttpStatusCode.OK && IsOnline)
             {
                 NavigateToUser("user.ItemDeleted");
                 Activity.Finish();
@@ -470,7 +470,7 @@ namespace mp.Fragments
 
         private void NavigateToUser(string Str)
         {
-            if (!ConnectivityChecker.IsConnected(Context))
+            if (!IsOnline)
             {
                 return;
             }
@@ -497,7 +497,7 @@ namespace mp.Fragments
                     if (await LoadItemDetails())
                     {
                         RefreshItem(false, false);
-                        AlertHelper.Show(Activity, StringTable.GetString(6600));
+                        ToastHelper.ShowToast(Activity, StringLookup.GetString(6600));
                     }
 
                     break; //EDIT

@@ -153,7 +153,7 @@ namespace mp.Fragments
 			var host = RealHostActivity;
 			// An unusable host returns false, while being offline returns true with the old data
 			// left in place and no spinner shown.
-			if (!ConnectivityChecker.IsUsable(host))
+			if (!host.IsSafe())
 				return false;
 
 			if (!IsOnline)
@@ -183,7 +183,7 @@ namespace mp.Fragments
 				BindModelToDisplay();
 				// The host may have become unusable during the await, so it is checked again
 				// before hiding the spinner.
-				if (ConnectivityChecker.IsUsable(host))
+				if (host.IsSafe())
 					host.ShowSpinner(false);
 			}
 
@@ -224,7 +224,7 @@ namespace mp.Fragments
 			int iFilterCount = Filters.GetFilterCount(Model.pf);
 
 			// The filter badge is hidden when no filters are active; its text is still set to "0".
-			ViewStateHelper.SafeSetVisibility(txtFilterCount, iFilterCount > 0);
+			txtFilterCount.SetVisibleOrGone(iFilterCount > 0);
 
 			txtFilterCount.Text = iFilterCount.ToString().Trim();
 		}

@@ -68,7 +68,7 @@ namespace mp.Fragments
         #region Window Focus
         public void OnWindowFocusChanged(bool focusHasChanged)
         {
-            if (ViewModel.FromOtherSearchQuery && ConnectivityChecker.HasFilters(ViewModel.PageFilters))
+            if (ViewModel.FromOtherSearchQuery && ViewModel.PageFilters.HasFilterExcludingCategory())
             {
                 SearchesManager.ClearSearchIdentifiers();
                 ShowTutorial(btnFilter);
@@ -262,7 +262,7 @@ namespace mp.Fragments
         {
             tvCount.Text = string.Format(Resources.GetString(Resource.String.label_listings_count), ViewModel.ListingFlowResult.SearchTotalCount);
             int iFilterCount = ViewModel.PageFilters.Count;
-            ViewStateHelper.SetVisible(tvFilterCount, iFilterCount > 0);
+            tvFilterCount.SetVisibleOrGone(iFilterCount > 0);
             tvFilterCount.Text = iFilterCount.ToString().Trim();
 
         }
@@ -272,7 +272,7 @@ namespace mp.Fragments
         private void UpdateSavedSearch()
         {
             SavedSearch savedSearch = SavedSearchManager.Find(ViewModel.PageFilters);
-            if (ConnectivityChecker.IsConnected(Context))
+            if (IsOnline)
             {
                 SavedSearchManager.Update(savedSearch);
             }

@@ -7,6 +7,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 
@@ -66,7 +67,7 @@ namespace mp.Fragments
 		public async override void OnTokenAcquired()
 		{
 			var host = RealHostActivity;
-			if (!ConnectivityChecker.IsUsable(host))
+			if (!host.IsSafe())
 				return;
 
 			host.ShowSpinner(true);
@@ -188,7 +189,7 @@ namespace mp.Fragments
 			catch (ActivityNotFoundException)
 			{
 				// No app can open PDFs, so the user is told instead of the app crashing.
-				AlertHelper.MessageBox(Activity, GetString(Resource.String.MyAccountNoPDFReader));
+				Helpers.ShowDialog(Activity, null, GetString(Resource.String.MyAccountNoPDFReader), DialogType.OK);
 			}
 		}
 

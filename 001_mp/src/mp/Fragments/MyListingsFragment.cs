@@ -13,6 +13,7 @@ using AndroidX.RecyclerView.Widget;
 using AndroidX.ViewPager2.Widget;
 using Google.Android.Material.AppBar;
 using Google.Android.Material.Tabs;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 
@@ -421,15 +422,15 @@ namespace mp.Fragments
 
 		private async void RefreshPages()
 		{
-			var activity = ActivityProgress.GetActivity(this);
-			if (!ConnectivityChecker.IsConnected(activity))
+			var activity = GetBaseActivity();
+			if (!IsOnline)
 				return;
 
 			// Connectivity is checked again after the await because the connection may drop while
 			// pages load.
-			await Model.GetPages(AuthorizationProvider.GetToken(activity));
+			await Model.GetPages(AuthorizationProvider.Get(activity));
 
-			if (!ConnectivityChecker.IsConnected(activity))
+			if (!IsOnline)
 				return;
 
 			// Notifying the adapter before Reset lets the pager pick up the newly loaded page list
@@ -575,7 +576,7 @@ namespace mp.Fragments
             // is sent.
             if (GetEditSelectedCount() == 0)
             {
-                AlertHelper.ShowAlert(Context, "No Selections exist to cancel.");
+                Helpers.ShowDialog(Activity, null, "No Selections exist to cancel.", DialogType.OK);
                 return;
             }
             

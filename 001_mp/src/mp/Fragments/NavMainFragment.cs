@@ -24,7 +24,7 @@ namespace mp.Fragments
 		Button _feedbackButton;
 		bool _created;
 
-		static string _stateKey = StringTable.GetString(7872);
+		static string _stateKey = StringLookup.GetString(7872);
 		FragmentReceiver _receiver;
 		class FragmentReceiver : BroadcastReceiver
 		{
@@ -36,7 +36,7 @@ namespace mp.Fragments
 			public override void OnReceive(Context context, Intent intent)
 			{
 				string action = intent.Action;
-				if (action == StringTable.GetString(7882))
+				if (action == StringLookup.GetString(7882))
 				{
 					AccountChangedHandler.Handle(this.Owner);
 					SessionChangedHandler.Handle(this.Owner);
@@ -142,7 +142,7 @@ namespace mp.Fragments
 			// A new receiver is made on every attach; the field must hold the registered one so
 			// detach unregisters that same instance.
 			_receiver = new FragmentReceiver(this);
-			IntentFilter intentFilter = new IntentFilter(StringTable.GetString(7839));
+			IntentFilter intentFilter = new IntentFilter(StringLookup.GetString(7839));
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(Context).RegisterReceiver(_receiver, intentFilter);
 		}
 		public void UnregisterBroadcast()
@@ -246,7 +246,7 @@ namespace mp.Fragments
 				// resolver with opposite sense.
 				_currentGold.Visibility = !IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
 
-				_currentSilver.Text = StringTable.GetString(7930) + AccountNumberResolver.GetImpersonateName(LoggedOnUser);
+				_currentSilver.Text = StringLookup.GetString(7930) + AccountNumberResolver.GetImpersonateName(LoggedOnUser);
 
 				TextBinder.SetTextViewHTML(_impersonateUser, AccountLabelResolver.GetNavMenuCurrentBalanceTextVals(LoggedOnUser));
 			}

@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Com.Braintreepayments.Api.Dropin;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 
@@ -144,8 +145,8 @@ namespace mp.Fragments
 
 		public async override void OnActivityResult(int requestCode, int resultCode, Intent data)
 		{
-			var spinner = ActivityProgress.GetCurrentSpinner (this);
-			if (!ConnectivityChecker.IsConnected (spinner))
+			var spinner = GetBaseActivity ();
+			if (!IsOnline)
 			{
 				return;
 			}
@@ -163,7 +164,7 @@ namespace mp.Fragments
 					{
 						spinner.ShowSpinner (true);
 
-						var client = ClientFact.CreateMarketplaceClient (AuthorizationProvider.GetAccessToken (spinner), 0, spinner, ClientSettings.GetExceptionHandler (spinner));
+						var client = ClientFact.CreateMarketplaceClient (AuthorizationProvider.Get (spinner), 0, spinner, ClientSettings.Get (spinner));
 						var (status, response) = await client.PayWithBraintree(nonce, paymentModel.AmountIncl, paymentModel.OrderUID);
 						// Any status other than 200 leaves activityResult at FirstUser, so the
 						// screen stays open without a message.
@@ -176,7 +177,7 @@ namespace mp.Fragments
 							}
 							else
 							{
-								AlertHelper.UiThreadShortToast (Activity, Resource.String.ErrorTransactionConfirm);
+								Helpers.SafeToast (Activity, GetString (Resource.String.ErrorTransactionConfirm), ToastLength.Short);
 								activityResult = Result.FirstUser;
 							}
 						}
@@ -191,7 +192,7 @@ namespace mp.Fragments
 				else
 				{
 					var error = data.GetSerializableExtra (DropInActivity.ExtraError) as Java.Lang.Exception;
-					AlertHelper.UiThreadShortToast (this.Activity, Resource.String.ErrorGeneral);
+					Helpers.SafeToast (this.Activity, GetString (Resource.String.ErrorGeneral), ToastLength.Short);
 					activityResult = Result.FirstUser;
 				}
 

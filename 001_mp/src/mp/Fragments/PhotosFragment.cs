@@ -134,7 +134,7 @@ namespace mp.Fragments
 			{
 				// The counter is shown only when there is more than one photo; an empty list hides
 				// it.
-				ViewStateHelper.SetVisible(m_LabelIndexInfo, adapter.ItemCount > 1);
+				m_LabelIndexInfo.SetVisibleOrGone(adapter.ItemCount > 1);
 				m_LabelIndexInfo.Text = string.Format("{0}{1}", Model.PhotoIndex + 1, adapter.ItemCount);
 				return;
 			}

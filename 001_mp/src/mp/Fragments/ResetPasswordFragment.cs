@@ -75,7 +75,7 @@ namespace mp.Fragments {
         }
 
         async void buttonRequest_Click(object sender, EventArgs e) {
-            var spinner = ActivityProgress.Create(this); if(!ConnectivityChecker.IsConnected(spinner)) return;
+            var spinner = GetBaseActivity(); if(!IsOnline) return;
 
             FormResetHelper.Reset(this);
             // The two entries are compared after hashing. A blank hash result is treated as "no
@@ -91,7 +91,7 @@ namespace mp.Fragments {
             }
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.FromProgress(spinner));
+            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.Get(spinner));
             // The token restored in LoadState is sent together with the hashed new password.
             var response = await abc.ResetPassword(resetToken, PasswordHasher.Hash(password1));
 
@@ -135,11 +135,11 @@ namespace mp.Fragments {
         /// pane; other responses leave the form as it is.
         /// </summary>
         async void init_UI() {
-            var spinner = ActivityProgress.Create(this); if(!ConnectivityChecker.IsConnected(spinner)) return;
+            var spinner = GetBaseActivity(); if(!IsOnline) return;
 
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.FromProgress(spinner));
+            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.Get(spinner));
             var response = await abc.GetByQuery(resetToken);
 
             spinner.ShowSpinner(false);
@@ -156,9 +156,9 @@ namespace mp.Fragments {
             bool showSuccess = visiblePane == ResetState.Success;
             bool showError = visiblePane == ResetState.InvalidToken;
 
-            ViewStateHelper.VisibleOrGone(panelPasswordIsChanged, showRequest);
-            ViewStateHelper.VisibleOrGone(panelRequestSuccessful, showSuccess);
-            ViewStateHelper.VisibleOrGone(panelLinkInvalid, showError);
+            panelPasswordIsChanged.SetVisibleOrGone(showRequest);
+            panelRequestSuccessful.SetVisibleOrGone(showSuccess);
+            panelLinkInvalid.SetVisibleOrGone(showError);
         }
         #endregion
     }

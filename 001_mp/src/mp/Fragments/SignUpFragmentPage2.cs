@@ -46,7 +46,7 @@ namespace mp.Fragments
         private async void BtnSignup_Click(object sender, EventArgs e)
         {
             var activity = (MainActivity)Activity;
-            if (!ConnectivityChecker.ISINTERNETCONNECTED(activity))
+            if (!IsOnline)
                 return;
 
             GetFieldsValues();
@@ -62,8 +62,8 @@ namespace mp.Fragments
             var signUpData = ServiceLocator.Formatter.Format(Model, 2);
             var validationResults = new ValidateResults();
             var signedUp = false;
-            var client = ClientFact.CreateClient(AuthorizationProvider.BaseURL(activity), 0, activity,
-                ClientSettings.HeaderName(activity));
+            var client = ClientFact.CreateClient(AuthorizationProvider.Get(activity), 0, activity,
+                ClientSettings.Get(activity));
             // The sign-up takes two server calls. SignUp runs only after ValidateSignUp returns OK
             // with Success true.
             var serviceResult = await client.ValidateSignUp(signUpData);

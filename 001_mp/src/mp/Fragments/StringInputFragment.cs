@@ -226,7 +226,7 @@ namespace mp.Fragments
                 hint.Visibility = ViewStates.Invisible;
             }
 
-            ViewStateHelper.SetVisibility(linProp, isNumberRestricted);
+            linProp.SetVisibleOrGone(isNumberRestricted);
             numberRestrictionsMsg.Text = restrictedMsg;
 
             // Ticking the hide box clears the field and unticking it puts back restrictedNumber.

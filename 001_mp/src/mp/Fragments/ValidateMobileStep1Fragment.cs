@@ -82,8 +82,8 @@ namespace mp.Fragments
         private void UpdateUI()
         {
             _edtPhone.Text = Model.PhoneNumber;
-            ViewStateHelper.Set(_linearLayout, Model.Step1ShowForm);
-            ViewStateHelper.Set(_tvMessage, !string.IsNullOrEmpty(Model.LastErrorDetail));
+            _linearLayout.SetVisibleOrGone(Model.Step1ShowForm);
+            _tvMessage.SetVisibleOrGone(!string.IsNullOrEmpty(Model.LastErrorDetail));
             _tvMessage.Text = Model.LastErrorDetail;
         }
         #endregion

@@ -467,7 +467,7 @@ namespace mp.Fragments
 
                 // Only the expected action is handled; a listing id of 0 or less, or a signal
                 // marked ignore, is dropped.
-                if (intent.Action == StringTable.GetString(7023))
+                if (intent.Action == StringLookup.GetString(7023))
                 {
                     WatchSignal.ReadIntent(intent, ref listingId, ref watched, ref ignore);
 

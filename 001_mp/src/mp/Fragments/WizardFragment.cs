@@ -37,7 +37,7 @@ namespace mp.Fragments
 			if (b != null)
 			{
 				b.PutString(ArgumentModel, Newtonsoft.Json.JsonConvert.SerializeObject(Model));
-				Logger.Log(ED.mp_fragment_prop_save_state_saved);
+				Diagnostics2.Log(ED.mp_fragment_prop_save_state_saved);
 			}
 		}
 

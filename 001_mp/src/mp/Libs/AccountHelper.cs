@@ -120,16 +120,16 @@ namespace mp.Libs
                     var content = refreshResponse.Item2;
                     if (status == System.Net.HttpStatusCode.OK && content != null)
                     {
-                        if (!string.IsNullOrEmpty(content.AccessToken))
+                        if (!string.IsNullOrEmpty(content.Access_token))
                         {
                             var am = AccountManager.Get(context);
                             var authtokenType = AccountHelper.GetAuthTokenType(context);
                             // The new access token and refresh token are written as a pair, so the
                             // stored refresh token always belongs to the stored access token.
-                            am.SetAuthToken(account, authtokenType, content.AccessToken);
-                            am.SetUserData(account, KeyRefreshToken, content.RefreshToken);
-                            userInfo.AuthToken = content.AccessToken;
-                            userInfo.RefreshToken = content.RefreshToken;
+                            am.SetAuthToken(account, authtokenType, content.Access_token);
+                            am.SetUserData(account, KeyRefreshToken, content.Refresh_token);
+                            userInfo.AuthToken = content.Access_token;
+                            userInfo.RefreshToken = content.Refresh_token;
                         }
                     }
                     else

@@ -1,0 +1,55 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.Net;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class HelperClassTests
+    {
+        static MainActivity Started()
+        {
+            App.Start();
+            var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
+            AndroidHost.Pump();
+            return activity;
+        }
+
+        static void SetNetwork(Context context, bool connected) =>
+            ((ConnectivityManager)context.GetSystemService(Context.ConnectivityService)).ActiveNetworkInfo.IsConnected = connected;
+
+        [Fact]
+        public void ImagesLoadOnlyIntoALiveActivityWhileTheNetworkIsUp()
+        {
+            var activity = Started();
+            Assert.True(ConnectivityChecker.CheckImageLoadOkay(activity));
+            SetNetwork(activity, false);
+            Assert.False(ConnectivityChecker.CheckImageLoadOkay(activity));
+            SetNetwork(activity, true);
+            AndroidHost.Act(() => activity.Finish());
+            Assert.False(ConnectivityChecker.CheckImageLoadOkay(activity));
+            Assert.False(ConnectivityChecker.CheckImageLoadOkay(null));
+        }
+
+        [Fact]
+        public void RequestsForAClosedHostAreCancelledFromTheStart()
+        {
+            var activity = Started();
+            Assert.False(ClientSettings.Get(activity).IsCancellationRequested);
+            AndroidHost.Act(() => activity.Finish());
+            Assert.True(ClientSettings.Get(activity).IsCancellationRequested);
+            Assert.True(ClientSettings.Get(null).IsCancellationRequested);
+        }
+
+        [Fact]
+        public void TheSignedInUsersTokenIsLookedUpUnderTheHiddenUsernameKey()
+        {
+            var activity = Started();
+            var e = Assert.ThrowsAny<Exception>(() => AuthorizationProvider.Get(activity));
+            App.AssertHiddenString(e);
+            Assert.Contains("LocalCache.GetUsername", e.ToString());
+            Assert.Contains("AuthorizationProvider.Get", e.ToString());
+        }
+    }
+}
