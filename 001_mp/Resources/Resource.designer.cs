@@ -127,6 +127,7 @@ namespace mp
 			public const int caption = 2131296298;
 			public const int categories_tablayout = 2131296299;
 			public const int categories_viewpager = 2131296300;
+			public const int categoryIcons = 2131296536;
 			public const int check_billing = 2131296301;
 			public const int checked_mark = 2131296302;
 			public const int chkHideNumber = 2131296303;
@@ -169,7 +170,9 @@ namespace mp
 			public const int education_level = 2131296337;
 			public const int email = 2131296338;
 			public const int employment_status = 2131296339;
+			public const int emptyView = 2131296538;
 			public const int errorText = 2131296340;
+			public const int errorView = 2131296539;
 			public const int et_code = 2131297269;
 			public const int ExtraDetailsPremiumActivity = 2131296341;
 			public const int fabAddFile = 2131296342;
@@ -232,6 +235,8 @@ namespace mp
 			public const int manage_listings_search_options_button = 2131296389;
 			public const int ml_header_left_buttons = 2131296390;
 			public const int more_less = 2131296391;
+			public const int mostPopularJobs = 2131296532;
+			public const int mostSavedTxt = 2131296533;
 			public const int msgFabContainer = 2131296392;
 			public const int msgMorePicsNeeded = 2131296393;
 			public const int msgNoPics = 2131296394;
@@ -257,16 +262,28 @@ namespace mp
 			public const int mylistings_sort_menu_submitted = 2131296414;
 			public const int name = 2131296415;
 			public const int nameText = 2131296416;
+			public const int nav_about = 2131296551;
+			public const int nav_add_listing = 2131296546;
+			public const int nav_categories = 2131296543;
 			public const int nav_change_password = 2131296417;
 			public const int nav_current_activity = 2131296418;
 			public const int nav_drawer = 2131296511;
+			public const int nav_feedback = 2131296550;
+			public const int nav_home = 2131296541;
+			public const int nav_jobs = 2131296547;
 			public const int nav_login = 2131296419;
+			public const int nav_my_account = 2131296548;
+			public const int nav_my_listings = 2131296544;
+			public const int nav_my_orders = 2131296549;
 			public const int nav_page_settings = 2131296420;
+			public const int nav_search = 2131296542;
 			public const int nav_view = 2131296421;
+			public const int nav_watched = 2131296545;
 			public const int need_analysis_container_view = 2131296422;
 			public const int need_analysis_text_view = 2131296423;
 			public const int need_free_container_view = 2131296424;
 			public const int need_sales_tax_container_view = 2131296425;
+			public const int noInternetView = 2131296540;
 			public const int notLoggedOnArea = 2131296426;
 			public const int OkButton = 2131296427;
 			public const int open_files = 2131296428;
@@ -298,12 +315,15 @@ namespace mp
 			public const int resetButton = 2131296450;
 			public const int restricted_number_msg = 2131296451;
 			public const int sales_tax_text_view = 2131296452;
+			public const int savedData = 2131296534;
 			public const int search_src_text = 2131296453;
+			public const int searchResults = 2131296535;
 			public const int seekBarExcl = 2131296454;
 			public const int select_list_base_empty = 2131296455;
 			public const int selection_box = 2131296517;
 			public const int SelectionOptionsLayout = 2131296456;
 			public const int selector_list = 2131296457;
+			public const int setupView = 2131296530;
 			public const int SevenDays = 2131296458;
 			public const int SevenDaysRadio = 2131296459;
 			public const int starLeft = 2131296460;
@@ -373,6 +393,7 @@ namespace mp
 			public const int watch_icon = 2131296515;
 			public const int watch_icon_on = 2131296516;
 			public const int watched_pager = 2131296963;
+			public const int welcomeTxt = 2131296531;
 			public const int wizardLayout = 2131296509;
 		}
 
@@ -434,6 +455,7 @@ namespace mp
 			public const int listitem_account = 2131492913;
 			public const int MyOrdersFragmentLayout = 2131492914;
 			public const int nav_main_fragment = 2131492915;
+			public const int nav_main_header = 2131492940;
 			public const int OrdersFragmentOrderRow = 2131492916;
 			public const int pageaddlistinggetdetails = 2131492917;
 			public const int PageInner_MyListings = 2131492918;
@@ -471,6 +493,7 @@ namespace mp
 			public const int menu_watched_listings = 2131558415;
 			public const int menu_watched_listings_edit = 2131558416;
 			public const int mylistings_sort_menu = 2131623941;
+			public const int nav_main_menu = 2131558417;
 		}
 
 		public partial class Raw
@@ -481,6 +504,9 @@ namespace mp
 
 		public partial class String
 		{
+			public const int about_close = 2131886172;
+			public const int about_facebook = 2131886171;
+			public const int about_website = 2131886170;
 			public const int accountType = 2131886080;
 			public const int add_listing_checkout_button = 2131886081;
 			public const int add_listing_checkout_coupon_label = 2131886082;
@@ -525,6 +551,11 @@ namespace mp
 			public const int frag_walkthrough_getphotos_txt_threepics = 2131886117;
 			public const int fragm_oncreateview = 2131886118;
 			public const int fragm_onviewstaterestored = 2131886119;
+			public const int home_empty = 2131886164;
+			public const int home_error = 2131886165;
+			public const int home_no_internet = 2131886166;
+			public const int home_saved = 2131886162;
+			public const int home_welcome = 2131886159;
 			public const int init_contact = 2131886120;
 			public const int init_descr = 2131886121;
 			public const int init_title = 2131886122;
@@ -547,6 +578,24 @@ namespace mp
 			public const int more = 2131886154;
 			public const int MyAccountNoPDFReader = 2131886133;
 			public const int national_go_url = 2131886149;
+			public const int nav_about = 2131886183;
+			public const int nav_add_listing = 2131886178;
+			public const int nav_categories = 2131886175;
+			public const int nav_change_password = 2131886185;
+			public const int nav_current_activity = 2131886186;
+			public const int nav_feedback = 2131886182;
+			public const int nav_feedback_button = 2131886168;
+			public const int nav_home = 2131886173;
+			public const int nav_jobs = 2131886179;
+			public const int nav_login = 2131886184;
+			public const int nav_login_prompt = 2131886167;
+			public const int nav_my_account = 2131886180;
+			public const int nav_my_listings = 2131886176;
+			public const int nav_my_orders = 2131886181;
+			public const int nav_page_settings = 2131886187;
+			public const int nav_search = 2131886174;
+			public const int nav_update_available = 2131886169;
+			public const int nav_watched = 2131886177;
 			public const int no_orders_placed = 2131886134;
 			public const int NoItems = 2131886135;
 			public const int OrderNumber = 2131886136;

@@ -1,5 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Android.Views;
 using AndroidX.RecyclerView.Widget;
+using mp;
+using mp.Core.ViewModels;
 
 class CategoryIconAdapter : RecyclerView.Adapter
 {
@@ -27,5 +31,38 @@ class CategoryIconAdapter : RecyclerView.Adapter
         {
             return 2131230818;
         }
+    }
+
+    List<CategoryInfo> categories;
+
+    public event EventHandler<RVClickEventArgs> ItemClick;
+
+    /// <summary>
+    /// One icon per category, on the background of its section's type.
+    /// </summary>
+    public CategoryIconAdapter ( List<CategoryInfo> categories )
+    {
+        this.categories = categories;
+    }
+
+    public override int ItemCount
+    {
+        get
+        {
+            return categories.Count;
+        }
+    }
+
+    public override RecyclerView.ViewHolder OnCreateViewHolder ( ViewGroup parent, int viewType )
+    {
+        var row = LayoutInflater.From (parent.Context).Inflate (Resource.Layout.rvcategory_row, parent, false);
+        return new RVCategoryViewHolder (row, e => ItemClick?.Invoke (this, e));
+    }
+
+    public override void OnBindViewHolder ( RecyclerView.ViewHolder holder, int position )
+    {
+        var vh = (RVCategoryViewHolder)holder;
+        vh.Name.Text = categories [position].Name;
+        vh.Image.SetBackgroundResource (GetIconBackground (categories [position].SectionType));
     }
 }

@@ -217,6 +217,15 @@ abstract class PagedAdapter<T0> : RecyclerView.Adapter where T0 : IListItem
         return false;
     }
 
+    /// <summary>
+    /// The item's own id, or -1 for a separator, footer or out-of-range position.
+    /// </summary>
+    public override long GetItemId ( int position )
+    {
+        T0 item;
+        return TryGetItem (position, out item) ? item.GetItemId () : -1;
+    }
+
     public void AppendItems ( List<T0> downloadData )
     {
         Items.AddRange (downloadData);

@@ -185,6 +185,8 @@ namespace Android.App
 		public Intent Intent { get; set; }
 		public bool IsFinishing { get; private set; }
 		public bool IsDestroyed => LifecycleState == State.Destroyed;
+		// The host never recreates an activity for a configuration change.
+		public bool IsChangingConfigurations => false;
 
 		// What SetResult recorded, for the host to hand to the caller's OnActivityResult.
 		public Result ResultCode { get; private set; } = Result.Canceled;

@@ -1,6 +1,6 @@
 // Stand-in for Android.Text: the text watcher contract and event arguments a TextView raises when its
 // text is set, the editable text they hand over, the length filter an EditText applies to its text and the
-// input type numbers.
+// input type numbers, and Html.FromHtml (the text without its markup: spans draw nothing here).
 // Android.Text.Method: the transformation methods a TextView is given (they change nothing shown here).
 using System;
 using System.Collections;
@@ -11,6 +11,35 @@ using Java.Lang;
 
 namespace Android.Text
 {
+	public enum FromHtmlOptions
+	{
+		ModeLegacy = 0,
+		ModeCompact = 63,
+	}
+
+	public interface ISpanned : ICharSequence
+	{
+	}
+
+	public static class Html
+	{
+		public static ISpanned FromHtml(string source, FromHtmlOptions flags) =>
+			new SpannedText(System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(source ?? "", "<[^>]*>", "")));
+
+		sealed class SpannedText : Java.Lang.Object, ISpanned
+		{
+			readonly string text;
+
+			public SpannedText(string text) => this.text = text;
+
+			public char CharAt(int index) => text[index];
+			public int Length() => text.Length;
+			public override string ToString() => text;
+			public IEnumerator<char> GetEnumerator() => text.GetEnumerator();
+			IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+		}
+	}
+
 	public interface IEditable : ICharSequence
 	{
 		IEditable Append(string text);

@@ -106,6 +106,7 @@ namespace Android.Views
 		public float ScaleX { get; set; } = 1f;
 		public float ScaleY { get; set; } = 1f;
 		public Android.Graphics.Drawables.Drawable Background { get; set; }
+		public void SetBackgroundResource(int resid) => Background = new Android.Graphics.Drawables.Drawable(resid);
 		public bool IsInEditMode => false;
 		public int PaddingLeft { get; private set; }
 		public int PaddingTop { get; private set; }

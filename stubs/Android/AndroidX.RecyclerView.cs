@@ -382,6 +382,9 @@ namespace AndroidX.RecyclerView.Widget
 
 			public virtual int GetItemViewType(int position) => 0;
 
+			// No stable ids unless the adapter gives them.
+			public virtual long GetItemId(int position) => -1;
+
 			public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 			public abstract void OnBindViewHolder(ViewHolder holder, int position);
 

@@ -9,11 +9,18 @@ namespace Firebase.Crashlytics
 		public static FirebaseCrashlytics Instance { get; } = new FirebaseCrashlytics();
 
 		public List<Java.Lang.Throwable> Recorded { get; } = new List<Java.Lang.Throwable>();
+		public List<string> Logged { get; } = new List<string>();
 
 		public void RecordException(Java.Lang.Throwable throwable)
 		{
 			lock (Recorded)
 				Recorded.Add(throwable);
+		}
+
+		public void Log(string message)
+		{
+			lock (Logged)
+				Logged.Add(message);
 		}
 	}
 }

@@ -147,6 +147,13 @@ namespace Java.Lang
 		}
 	}
 
+	public class NullPointerException : RuntimeException
+	{
+		public NullPointerException(string message) : base(message)
+		{
+		}
+	}
+
 	public class IllegalStateException : RuntimeException
 	{
 		public IllegalStateException(string message) : base(message)

@@ -70,6 +70,7 @@ namespace mp.Tests
         public void ScreenInFrameContainerGetsTheContainersClientsAndTheTokenOnce()
         {
             var activity = Main();
+            int started = AndroidHost.Exceptions.Count;
             var first = new ProbeFragment();
             Put(activity, first);
             Assert.IsType<RequestFactory>(first.Client);
@@ -84,7 +85,7 @@ namespace mp.Tests
             Assert.Equal((1, 1), (first.Acquired, first.AlreadyAcquired));
             Assert.Equal(1, second.Acquired);
             Assert.Throws<System.ObjectDisposedException>(() => second.Scope.Resolve<IApiClient>());
-            Assert.Single(AndroidHost.Exceptions);
+            Assert.Equal(started, AndroidHost.Exceptions.Count);
         }
 
         [Fact]

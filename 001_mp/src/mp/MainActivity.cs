@@ -1,6 +1,7 @@
 using Android.App;
 using Android.OS;
 using mp.Activities;
+using mp.Fragments;
 
 namespace mp
 {
@@ -16,6 +17,14 @@ namespace mp
 			base.OnCreate(savedInstanceState);
 
 			SetContentView(Resource.Layout.activity_main);
+
+			// The start screen; after a recreation the fragment manager has it back already.
+			if (savedInstanceState == null)
+			{
+				SupportFragmentManager.BeginTransaction()
+					.Add(Resource.Id.frame_container, new HomeFragment())
+					.Commit();
+			}
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace mp.Activities
 			var _fragment = SupportFragmentManager.FindFragmentById(Resource.Id.about_frame);
 			if (null == _fragment)
 			{
-				_fragment = AboutHelpFragment.Create();
+				_fragment = AboutFragment.NewInstance();
 				SupportFragmentManager.BeginTransaction().Add(Resource.Id.about_frame, _fragment).Commit();
 			}
 		}

@@ -39,7 +39,7 @@ namespace mp.Fragments
 
             // Filled by reference. The build number is read but not shown.
             string app_ver = null; int app_build = 0;
-            AppVersionReader.VersionNameBuildNumber(Context, ref app_ver, ref app_build);
+            mp.Libs.Helpers.GetVersionInfo(Context, out app_ver, out app_build);
             this.txtVersionAndBuild = view.FindViewById<TextView>(Resource.Id.txtVersionAndBuild);
             txtVersionAndBuild.Text = "Version: " + app_ver;
             txtLink = (TextView)view.FindViewById<TextView>(Resource.Id.txtLink);
@@ -64,6 +64,14 @@ namespace mp.Fragments
         {
             string url = "https://www.renrerix.com";
             OpenUrl(url);
+        }
+
+        /// <summary>
+        /// The close button leaves the about screen.
+        /// </summary>
+        void BtnBack_Click(object sender, EventArgs e)
+        {
+            Activity.Finish();
         }
     }
 }

@@ -4,8 +4,11 @@ using Android.OS;
 using Android.Util;
 using Android.Views;
 using Autofac;
-using Google.Android.Material.FloatingActionButton;
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using System.Threading.Tasks;
 using Android.Widget;
 using Android.Runtime;
 using Newtonsoft.Json;
@@ -14,9 +17,9 @@ using AndroidX.RecyclerView.Widget;
 using System.Threading;
 using Android.Gms.Ads;
 using static Android.Gms.Ads.AdView;
-using Java.Security;
+using mp.Core.ViewModels;
+using RalmeMex;
 using System.Security.Cryptography;
-using Java.Sql;
 
 namespace mp.Fragments
 {
@@ -96,15 +99,113 @@ namespace mp.Fragments
             // The adapter's id for the tapped position is what the detail screen receives, not the
             // position itself.
             var mostpopitemid = _mostPopularJobsrecyclerViewAdapter.GetItemId(e.Position);
+            // The job details screen comes into the build with the jobs screens.
+#if JOB_DETAILS
             var intent = JobDetailActivity.NewIntent(Context, mostpopitemid);
             StartActivity(intent);
+#endif
         }
       
        void Handle_SetupOnClick(object sender, EventArgs e)
         {
             Analytics.TrackSetupClick();
-            ListingCache.Get(_savedDataModels).Clear();
-            ViewAnimator.Animate(setupView, 100, new Action(() => CompleteSetup()));
+            _savedDataModels.Recent.Clear();
+            setupView.CollapseView(100, new Action(() => CompleteSetup()));
+        }
+
+        /// <summary>
+        /// What the home screen shows; SaveData puts it into the saved state.
+        /// </summary>
+        HomeViewModel _savedDataModels = new HomeViewModel();
+        RecyclerView _categoryIconsRecyclerView;
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            setupView = view.FindViewById(Resource.Id.setupView);
+            emptyView = view.FindViewById(Resource.Id.emptyView);
+            errorView = view.FindViewById(Resource.Id.errorView);
+            noInternetView = view.FindViewById(Resource.Id.noInternetView);
+            mostSavedTxt = view.FindViewById<TextView>(Resource.Id.mostSavedTxt);
+            setupView.Click += Handle_SetupOnClick;
+
+            _mostPopularJobsrecyclerViewAdapter = new JobListAdapter();
+            _mostPopularJobsrecyclerViewAdapter.ItemClick += Handle_MostPopOnItemClick;
+            _mostPopularJobsrecyclerView = ListOf(view, Resource.Id.mostPopularJobs, _mostPopularJobsrecyclerViewAdapter);
+            _searchResultsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            ListOf(view, Resource.Id.searchResults, _searchResultsRecyclerViewAdapter);
+            _savedJobsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            ListOf(view, Resource.Id.savedData, _savedJobsRecyclerViewAdapter);
+            _categoryIconsRecyclerView = ListOf(view, Resource.Id.categoryIcons, null);
+        }
+
+        RecyclerView ListOf(View view, int id, RecyclerView.Adapter adapter)
+        {
+            var list = view.FindViewById<RecyclerView>(id);
+            list.SetLayoutManager(new LinearLayoutManager(Context));
+            list.SetAdapter(adapter);
+            return list;
+        }
+
+        /// <summary>
+        /// Loads the home sections into _savedDataModels: the most popular jobs, count newest
+        /// listings (-1: as many as the configuration shows), the listings viewed lately and the
+        /// popular categories. A failed request shows the error view; offline nothing is asked for.
+        /// </summary>
+        async Task HandleSetupCompleteAsync(int count)
+        {
+            noInternetView.SetVisibleOrGone(!IsOnline);
+            if (!IsOnline)
+            {
+                return;
+            }
+
+            var jobs = await ClientFact.FetchList("", 0, RealHostActivity).GetFeaturedJobs();
+            var listings = ClientFact.FetchPage("", 0, RealHostActivity);
+            var newest = await listings.GetRecentListings(count < 0 ? LocalCache.GetConfig().HomeFeaturedListings : count);
+            var viewed = await listings.GetListingsByIds(LocalCache.LoadRecentListings().RecentListings.Select(r => r.ListingId).ToList());
+            errorView.SetVisibleOrGone(jobs.Item1 != HttpStatusCode.OK || newest.Item1 != HttpStatusCode.OK || viewed.Item1 != HttpStatusCode.OK);
+
+            _savedDataModels.Jobs = (jobs.Item2?.Items ?? new JobItem[0]).Select(j => new JobItemModel(j)).ToList();
+            _savedDataModels.Featured = (newest.Item2?.Items ?? new ListItem[0]).Select(l => new ListItemModel(l)).ToList();
+            _savedDataModels.Recent = (viewed.Item2?.Items ?? new ListItem[0]).Select(l => new ListItemModel(l)).ToList();
+            // The popular categories as the categories screen stored them, with the section id in
+            // Timestamp.
+            var cache = ((PageLoader)ServiceLocator.Api).Cache;
+            _savedDataModels.Categories = (LocalCache.LoadPopularCategories()?.Categories ?? new List<LocalCache.RecentItem>())
+                .Select(c => new CategoryInfo { ID = c.ItemId, SectionID = c.Timestamp, Name = cache.GetCategoryName(c.ItemId), SectionType = cache.GetSection(c.Timestamp)?.Type })
+                .ToList();
+        }
+
+        /// <summary>
+        /// Shows each section with as many items as the configuration allows, the recently viewed
+        /// title only when there are such listings, and the empty view when no list has any.
+        /// </summary>
+        internal void ShowSections(Config config)
+        {
+            Show(_mostPopularJobsrecyclerViewAdapter, _savedDataModels.Jobs.Take(config.HomeFeaturedJobs).ToList());
+            Show(_searchResultsRecyclerViewAdapter, _savedDataModels.Featured.Take(config.HomeFeaturedListings).ToList());
+            Show(_savedJobsRecyclerViewAdapter, _savedDataModels.Recent.Take(config.HomeRecent).ToList());
+            _categoryIconAdapter = new CategoryIconAdapter(_savedDataModels.Categories.Take(config.HomeQuickLinks).ToList());
+            _categoryIconsRecyclerView.SetAdapter(_categoryIconAdapter);
+            mostSavedTxt.SetVisibleOrGone(_savedDataModels.Recent.Count > 0);
+            emptyView.SetVisibleOrGone(_savedDataModels.Jobs.Count + _savedDataModels.Featured.Count + _savedDataModels.Recent.Count == 0);
+        }
+
+        void Show<T>(PagedAdapter<T> adapter, List<T> items) where T : IListItem
+        {
+            adapter.SetItems(Context, items);
+            adapter.NotifyDataSetChanged();
+        }
+
+        /// <summary>
+        /// Once the setup card has collapsed it is gone, and the sections show what is left.
+        /// </summary>
+        void CompleteSetup()
+        {
+            setupView.Visibility = ViewStates.Gone;
+            ConfigApplier.Apply(this);
         }
     }
 }

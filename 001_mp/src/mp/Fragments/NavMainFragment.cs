@@ -3,11 +3,13 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using AndroidX.DrawerLayout.Widget;
 using AndroidX.Fragment.App;
 using Google.Android.Material.Navigation;
 using Bumptech.Glide;
 using Bumptech.Glide.Request;
 using Newtonsoft.Json;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -24,7 +26,7 @@ namespace mp.Fragments
 		Button _feedbackButton;
 		bool _created;
 
-		static string _stateKey = StringTable.GetString(7872);
+		static string _stateKey = StringLookup.GetString(7872);
 		FragmentReceiver _receiver;
 		class FragmentReceiver : BroadcastReceiver
 		{
@@ -36,10 +38,10 @@ namespace mp.Fragments
 			public override void OnReceive(Context context, Intent intent)
 			{
 				string action = intent.Action;
-				if (action == StringTable.GetString(7882))
+				if (action == StringLookup.GetString(7839))
 				{
-					AccountChangedHandler.Handle(this.Owner);
-					SessionChangedHandler.Handle(this.Owner);
+					this.Owner._getLoggedOnInfo();
+					this.Owner._populate();
 				}
 				return;
 			}
@@ -62,6 +64,8 @@ namespace mp.Fragments
 			base.OnViewCreated(view, savedInstanceState);
 
 			_navigationView = view.FindViewById<Google.Android.Material.Navigation.NavigationView>(Resource.Id.nav_view);
+
+			_navigationView.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener((MainActivity)Activity, Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)));
 
 			var navigationHeaderView = _navigationView.GetHeaderView(0);
 
@@ -112,12 +116,12 @@ namespace mp.Fragments
 
 		private void GetUpdateCache()
 		{
-			var cachedVersionResult = VersionService.GetVersionCheck();
+			var cachedVersionResult = LocalCache.GetVersionResult();
 
 			// With no cached check, UpdateAvailable keeps its previous value.
 			if (cachedVersionResult != null)
 			{
-				LoggedOnUser.UpdateAvailable = VersionMapper.IsUpdateAvailable(cachedVersionResult);
+				LoggedOnUser.UpdateAvailable = cachedVersionResult.Available;
 			}
 		}
 
@@ -142,7 +146,7 @@ namespace mp.Fragments
 			// A new receiver is made on every attach; the field must hold the registered one so
 			// detach unregisters that same instance.
 			_receiver = new FragmentReceiver(this);
-			IntentFilter intentFilter = new IntentFilter(StringTable.GetString(7839));
+			IntentFilter intentFilter = new IntentFilter(StringLookup.GetString(7839));
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(Context).RegisterReceiver(_receiver, intentFilter);
 		}
 		public void UnregisterBroadcast()
@@ -176,15 +180,15 @@ namespace mp.Fragments
 			if (user != null)
 			{
 				LoggedOnUser.IsLoggedOn = true;
-				LoggedOnUser.Username = UsernameResolver.GetUsername(user);
-				LoggedOnUser.ProfileImage = ProfileImageResolver.GetProfilePicturePath(user);
-				LoggedOnUser.ShowAccount = ShowAccountResolver.GetShowAccount(user);
-				LoggedOnUser.HasShares = HasSharesResolver.GetHasShares(user);
-				LoggedOnUser.Impersonating = ImpersonationResolver.GetWasImpersonate(user);
-				LoggedOnUser.AccountName = AccountNameResolver.GetAccountName(user);
+				LoggedOnUser.Username = user.Username;
+				LoggedOnUser.ProfileImage = user.ProfileImage;
+				LoggedOnUser.ShowAccount = user.ShowAccountLink;
+				LoggedOnUser.HasShares = user.HasShares;
+				LoggedOnUser.Impersonating = user.IsImpersonating;
+				LoggedOnUser.AccountName = user.OwnerUser;
 				// An impersonating session shows the person's full name; otherwise the company
 				// name.
-				LoggedOnUser.NameOrCompany = ImpersonationResolver.GetWasImpersonate(user) ? PersonNameResolver.GetFullName(user) : CompanyNameResolver.GetCompanyName(user);
+				LoggedOnUser.NameOrCompany = user.IsImpersonating ? user.Name : user.Company;
 			}
 			else
 			{
@@ -208,19 +212,19 @@ namespace mp.Fragments
 
 			var menu = _navigationView.Menu;
 
-			if (IsLoggedOnResolver.IsLoggedIn(LoggedOnUser))
+			if (LoggedOnUser.IsLoggedOn)
 			{
 				_notLoggedOnArea.Visibility = ViewStates.Gone;
 				_loggedOnArea.Visibility = ViewStates.Visible;
-				_name.Text = HeaderNameResolver.GetDisplayName(LoggedOnUser);
+				_name.Text = LoggedOnUser.Username;
 
-				if (!String.IsNullOrEmpty(ProfileImageUrlResolver.GetProfileImage(LoggedOnUser)))
+				if (!String.IsNullOrEmpty(LoggedOnUser.ProfileImage))
 				{
 					// When the check fails, no load is started and the view keeps whatever image
 					// it had.
 					if (ConnectivityChecker.CheckImageLoadOkay(_profileImage.Context))
 					{
-						Glide.With(_profileImage.Context).Load(ProfileImageUrlResolver.GetProfileImage(LoggedOnUser)).Apply(RequestOptions.FitCenterTransform()).Apply(RequestOptions.CircleCropTransform()).Into(_profileImage);
+						Glide.With(_profileImage.Context).Load(LoggedOnUser.ProfileImage).Apply(RequestOptions.FitCenterTransform()).Apply(RequestOptions.CircleCropTransform()).Into(_profileImage);
 					}
 				}
 
@@ -230,25 +234,25 @@ namespace mp.Fragments
 					menu.FindItem(Resource.Id.nav_change_password).SetVisible(true);
 					menu.FindItem(Resource.Id.nav_login).SetVisible(false);
 
-					menu.FindItem(Resource.Id.nav_current_activity).SetVisible(ShowBusinessOptionResolver.NavMenuAccountCurrStatementActiveEnabled(LoggedOnUser));
-					// Enabled is the inverse of the business resolver that also drives the header
+					menu.FindItem(Resource.Id.nav_current_activity).SetVisible(LoggedOnUser.ShowAccount);
+					// Enabled is the inverse of the impersonation flag that also drives the header
 					// areas below.
-					menu.FindItem(Resource.Id.nav_current_activity).SetEnabled(!IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser));
+					menu.FindItem(Resource.Id.nav_current_activity).SetEnabled(!LoggedOnUser.Impersonating);
 
-					menu.FindItem(Resource.Id.nav_page_settings).SetVisible(true).SetEnabled(!IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser));
+					menu.FindItem(Resource.Id.nav_page_settings).SetVisible(true).SetEnabled(!LoggedOnUser.Impersonating);
 				}
 
-				_drillDownArea.Visibility = ShowImpersonationBannerResolver.NavMenuUpgradeEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
-				_updateArea.Visibility = IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
+				_drillDownArea.Visibility = LoggedOnUser.HasShares ? ViewStates.Visible : ViewStates.Gone;
+				_updateArea.Visibility = LoggedOnUser.Impersonating ? ViewStates.Visible : ViewStates.Gone;
 
-				_accountName.Visibility = IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
-				// Account name and gold balance are never visible together; each follows the same
-				// resolver with opposite sense.
-				_currentGold.Visibility = !IsBusinessAccountResolver.NavMenuCurrActivityEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
+				_accountName.Visibility = LoggedOnUser.Impersonating ? ViewStates.Visible : ViewStates.Gone;
+				// Account name and gold balance are never visible together; each follows the
+				// impersonation flag with opposite sense.
+				_currentGold.Visibility = !LoggedOnUser.Impersonating ? ViewStates.Visible : ViewStates.Gone;
 
-				_currentSilver.Text = StringTable.GetString(7930) + AccountNumberResolver.GetImpersonateName(LoggedOnUser);
+				_currentSilver.Text = StringLookup.GetString(7930) + LoggedOnUser.AccountName;
 
-				TextBinder.SetTextViewHTML(_impersonateUser, AccountLabelResolver.GetNavMenuCurrentBalanceTextVals(LoggedOnUser));
+				TextBinder.SetTextViewHTML(_impersonateUser, LoggedOnUser.NameOrCompany);
 			}
 			else
 			{
@@ -268,12 +272,41 @@ namespace mp.Fragments
 				_drillDownArea.Visibility = ViewStates.Gone;
 			}
 
-			_feedbackArea.Visibility = ShowSignInPanelResolver.MenuFeedbackEnabled(LoggedOnUser) ? ViewStates.Visible : ViewStates.Gone;
+			_feedbackArea.Visibility = LoggedOnUser.IsLoggedOn ? ViewStates.Visible : ViewStates.Gone;
 		}
 
 		private void SendFeedback(object sender, EventArgs e)
 		{
-			SignInLauncher.SendFeedback(Context);
+			_navigationView.Menu.PerformIdentifierAction(Resource.Id.nav_feedback, 0);
+		}
+
+		/// <summary>
+		/// The drawer's state: who is logged on and what the header and menu show for them.
+		/// </summary>
+		NavMainViewModel LoggedOnUser = new NavMainViewModel();
+
+		/// <summary>
+		/// Reads back what SaveState wrote.
+		/// </summary>
+		private void RestoreState(Bundle bundle)
+		{
+			LoggedOnUser = JsonConvert.DeserializeObject<NavMainViewModel>(bundle.GetString(_stateKey)) ?? new NavMainViewModel();
+		}
+
+		/// <summary>
+		/// The account figures lead to the account statement.
+		/// </summary>
+		private void OnDrillDownClick(object sender, EventArgs e)
+		{
+			_navigationView.Menu.PerformIdentifierAction(Resource.Id.nav_current_activity, 0);
+		}
+
+		/// <summary>
+		/// The logged-off header leads to the login.
+		/// </summary>
+		private void OnNotLoggedOnAreaClick(object sender, EventArgs e)
+		{
+			_navigationView.Menu.PerformIdentifierAction(Resource.Id.nav_login, 0);
 		}
 	}
 }

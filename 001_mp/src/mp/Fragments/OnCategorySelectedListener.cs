@@ -1,3 +1,4 @@
+using Android.Views;
 using Android.Widget;
 using AndroidX.DrawerLayout.Widget;
 using mp.Activities;
@@ -12,5 +13,21 @@ namespace mp.Fragments
         /// </summary>
         private global::AndroidX.DrawerLayout.Widget.DrawerLayout? drawerLayout;
         private BaseFragment? fragment;
+
+        public OnCategorySelectedListener(global::AndroidX.DrawerLayout.Widget.DrawerLayout drawerLayout, BaseFragment fragment)
+        {
+            this.drawerLayout = drawerLayout;
+            this.fragment = fragment;
+        }
+
+        /// <summary>
+        /// A category picked in the drawer closes the drawer; the list's own handling of the click
+        /// goes on.
+        /// </summary>
+        public bool OnChildClick(ExpandableListView parent, View v, int groupPosition, int childPosition, long id)
+        {
+            drawerLayout?.CloseDrawers();
+            return false;
+        }
     }
 }

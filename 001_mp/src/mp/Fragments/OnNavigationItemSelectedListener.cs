@@ -2,6 +2,8 @@ using System;
 using System.Threading.Tasks;
 using Google.Android.Material.Navigation;
 using AndroidX.DrawerLayout.Widget;
+using Android.Views;
+using mp.Activities;
 
 namespace mp.Fragments
 {
@@ -10,24 +12,34 @@ namespace mp.Fragments
 	{
 		DrawerLayout _drawerLayout;
 
-		private async Task RunSyncAsync()
+		MainActivity _activity;
+
+		public OnNavigationItemSelectedListener(MainActivity activity, DrawerLayout drawerLayout)
 		{
-			await SyncTaskProvider.RunSync(_activity);
+			_activity = activity;
+			_drawerLayout = drawerLayout;
 		}
 
-		private sealed partial class SyncCompletionHandler
+		/// <summary>
+		/// Opens the item's screen, a fragment in frame_container or an activity of its own, and
+		/// closes the drawer. The items whose screens are not in the app yet open nothing.
+		/// </summary>
+		public bool OnNavigationItemSelected(IMenuItem menuItem)
 		{
-			public SyncCompletionHandler()
+			switch (menuItem.ItemId)
 			{
+				case Resource.Id.nav_home:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new HomeFragment(), null);
+					break;
+				case Resource.Id.nav_about:
+					_activity.StartActivity(typeof(AboutActivity));
+					break;
+				default:
+					return false;
 			}
 
-			/// <summary>
-			/// Completion is reported for Target whatever state the finished task ended in.
-			/// </summary>
-			internal void OnSyncCompleted(Task task)
-			{
-				TaskCompletionHandler.Complete(Target);
-			}
+			_drawerLayout.CloseDrawers();
+			return true;
 		}
 	}
 }

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.Core.View;
+using AndroidX.DrawerLayout.Widget;
+using Firebase.Crashlytics;
+using Google.Android.Material.Navigation;
+using mp.Activities;
+using mp.Core.ViewModels;
+using mp.Fragments;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class MainScreenTests
+    {
+        static MainActivity Main()
+        {
+            App.Start();
+            return (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
+        }
+
+        [Fact]
+        public void MainActivityStartsWithHomeInFrameContainerWhoseLoadGetsToThePopularJobsRequest()
+        {
+            var main = Main();
+            Assert.IsType<HomeFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("HomeFragment.HandleSetupCompleteAsync", e.ToString());
+            Assert.Contains("JobsApiClient.GetFeaturedJobs", e.ToString());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("[fragment mp.Fragments.HomeFragment]", screen);
+            Assert.Contains("#setupView", screen);
+            Assert.Contains("RecyclerView #mostPopularJobs", screen);
+        }
+
+        // In its own host: the drawer's first step, attaching, registers its receiver under a hidden action.
+        [Fact]
+        public void TheDrawerScreensAttachEndsAtItsHiddenReceiverAction()
+        {
+            App.Start();
+            var host = AndroidHost.Launch<NetProbeActivity>();
+            AndroidHost.Act(() => host.SupportFragmentManager.BeginTransaction().Add(Resource.Id.nav_drawer, new NavMainFragment()).Commit());
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("NavMainFragment.RegisterBroadcast", e.ToString());
+            Assert.Contains("NavMainFragment.OnAttach", e.ToString());
+        }
+
+        [Fact]
+        public void DrawerItemsOfScreensInTheAppOpenThemAndCloseTheDrawerTheOthersOpenNothing()
+        {
+            var main = Main();
+            var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
+            NavigationView nav = null;
+            AndroidHost.Act(() =>
+            {
+                nav = LayoutInflater.From(main).Inflate(Resource.Layout.nav_main_fragment, null).FindViewById<NavigationView>(Resource.Id.nav_view);
+                nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
+                drawer.OpenDrawer(GravityCompat.Start);
+            });
+            Assert.All(new[] { Resource.Id.nav_login, Resource.Id.nav_search, Resource.Id.nav_categories, Resource.Id.nav_my_listings, Resource.Id.nav_watched,
+                Resource.Id.nav_add_listing, Resource.Id.nav_jobs, Resource.Id.nav_my_account, Resource.Id.nav_my_orders, Resource.Id.nav_feedback },
+                id => Assert.False(nav.Menu.PerformIdentifierAction(id, 0)));
+            Assert.True(drawer.IsDrawerOpen(GravityCompat.Start));
+
+            var first = main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container);
+            AndroidHost.Act(() => nav.Menu.PerformIdentifierAction(Resource.Id.nav_home, 0));
+            Assert.NotSame(first, Assert.IsType<HomeFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container)));
+            Assert.False(drawer.IsDrawerOpen(GravityCompat.Start));
+
+            AndroidHost.Act(() => nav.Menu.PerformIdentifierAction(Resource.Id.nav_about, 0));
+            Assert.IsType<AboutActivity>(AndroidHost.CurrentActivity);
+        }
+
+        [Fact]
+        public void AboutShowsTheAppVersionAndItsCloseButtonLeaves()
+        {
+            App.Start();
+            var about = AndroidHost.Launch<AboutActivity>();
+            Assert.Equal("Version: 1.0", about.FindViewById<TextView>(Resource.Id.txtVersionAndBuild).Text);
+            AndroidHost.Act(() => about.FindViewById<Button>(Resource.Id.btnCancelOutAbout).PerformClick());
+            Assert.True(about.IsFinishing);
+        }
+
+        [Fact]
+        public void TheSetupCardIsRecordedCollapsesAndTheSectionsThenShowAsConfigured()
+        {
+            var main = Main();
+            var setup = main.FindViewById(Resource.Id.setupView);
+            AndroidHost.Act(() => setup.PerformClick());
+            Assert.Contains("home: setup card", FirebaseCrashlytics.Instance.Logged);
+            Assert.Equal(ViewStates.Gone, setup.Visibility);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("ConfigApplier.Apply", e.ToString());
+        }
+
+        [Fact]
+        public void ListingSectionTapsOpenARowOrWithChecksSelectItsId()
+        {
+            AndroidHost.Reset();
+            AndroidHost.AppAssembly = typeof(MainApp).Assembly;
+            var screen = AndroidHost.Launch<ListProbeActivity>();
+            var items = new List<ListItemModel> { new ListItemModel { PKID = 7, Title = "Bike" }, new ListItemModel { PKID = 9, Title = "Car" } };
+            var plain = new ListingSection(screen, false, false);
+            var opened = new List<long>();
+            plain.ItemClick += (o, e) => opened.Add(plain.GetItemId(e.Position));
+            plain.SetItems(screen, items);
+            AndroidHost.Act(() => screen.List.SetAdapter(plain));
+            AndroidHost.Act(() => screen.List.FindViewHolderForAdapterPosition(1).ItemView.PerformClick());
+            Assert.Equal(new long[] { 9 }, opened);
+            Assert.Equal(-1, plain.GetItemId(2));
+
+            var checks = new ListingSection(screen, false, true);
+            checks.SetItems(screen, items);
+            AndroidHost.Act(() => screen.List.SetAdapter(checks));
+            var row = screen.List.FindViewHolderForAdapterPosition(1).ItemView;
+            AndroidHost.Act(() => row.PerformClick());
+            Assert.Equal(new long[] { 9 }, checks.GetIds());
+            AndroidHost.Act(() => row.PerformClick());
+            Assert.Empty(checks.GetIds());
+            Assert.Single(opened);
+        }
+
+        [Fact]
+        public void JobRowsHideAnEmptyTelephoneAndATapGivesTheJobsId()
+        {
+            AndroidHost.Reset();
+            AndroidHost.AppAssembly = typeof(MainApp).Assembly;
+            var screen = AndroidHost.Launch<ListProbeActivity>();
+            var jobs = new JobListAdapter();
+            var opened = new List<long>();
+            jobs.ItemClick += (o, e) => opened.Add(jobs.GetItemId(e.Position));
+            jobs.SetItems(screen, new List<JobItemModel> { new JobItemModel(31, "Cook", "", null, "Inn", "Valletta", "") });
+            AndroidHost.Act(() => screen.List.SetAdapter(jobs));
+            var row = (RVJobsAdapterViewHolder)screen.List.FindViewHolderForAdapterPosition(0);
+            Assert.Equal("Cook", row.Title.Text);
+            Assert.Equal(ViewStates.Gone, row.TelContainer.Visibility);
+            Assert.Equal(ViewStates.Visible, row.LocalityContainer.Visibility);
+            AndroidHost.Act(() => row.ItemView.PerformClick());
+            Assert.Equal(new long[] { 31 }, opened);
+        }
+    }
+}
