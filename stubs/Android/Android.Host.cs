@@ -24,6 +24,8 @@ namespace Android.App
 	{
 		static readonly object gate = new object();
 		static readonly List<Exception> exceptions = new List<Exception>();
+		// As each exception read when it was recorded: a rethrown exception object gets a new stack trace.
+		static readonly List<string> exceptionTexts = new List<string>();
 		static readonly List<string> toasts = new List<string>();
 		static readonly List<Activity> activities = new List<Activity>();
 		static readonly List<Dialog> dialogs = new List<Dialog>();
@@ -203,6 +205,7 @@ namespace Android.App
 			lock (gate)
 			{
 				exceptions.Clear();
+				exceptionTexts.Clear();
 				toasts.Clear();
 				activities.Clear();
 				dialogs.Clear();
@@ -248,18 +251,23 @@ namespace Android.App
 			}
 			foreach (var toast in Toasts)
 				text.AppendLine($"Toast \"{toast}\"");
-			var recorded = Exceptions;
+			var recorded = Snapshot(exceptionTexts);
 			if (recorded.Count > 0)
 				text.AppendLine($"Exceptions ({recorded.Count}):");
 			foreach (var exception in recorded)
+				text.Append(exception);
+			return text.ToString();
+		}
+
+		static string Describe(Exception exception)
+		{
+			var text = new StringBuilder();
+			string indent = "  ";
+			for (var e = exception; e != null; e = e.InnerException, indent += "  ")
 			{
-				string indent = "  ";
-				for (var e = exception; e != null; e = e.InnerException, indent += "  ")
-				{
-					text.AppendLine($"{indent}{e.GetType().FullName}: {e.Message}");
-					foreach (var frame in (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(6))
-						text.AppendLine($"{indent}  {frame}");
-				}
+				text.AppendLine($"{indent}{e.GetType().FullName}: {e.Message}");
+				foreach (var frame in (e.StackTrace ?? "").Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0).Take(6))
+					text.AppendLine($"{indent}  {frame}");
 			}
 			return text.ToString();
 		}
@@ -337,7 +345,10 @@ namespace Android.App
 		internal static void Record(Exception exception)
 		{
 			lock (gate)
+			{
 				exceptions.Add(exception);
+				exceptionTexts.Add(Describe(exception));
+			}
 		}
 
 		internal static void ToastShown(string text)
