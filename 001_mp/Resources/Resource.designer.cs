@@ -318,6 +318,7 @@ namespace mp
 			public const int savedData = 2131296534;
 			public const int search_src_text = 2131296453;
 			public const int searchResults = 2131296535;
+			public const int sectionList = 2131296552;
 			public const int seekBarExcl = 2131296454;
 			public const int select_list_base_empty = 2131296455;
 			public const int selection_box = 2131296517;
@@ -518,6 +519,7 @@ namespace mp
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
+			public const int categories_error = 2131886160;
 			public const int ChoosePaymentMethod = 2131886155;
 			public const int ChoosePaymentMethodExt = 2131886156;
 			public const int connecting_server_error = 2131886090;

@@ -4,6 +4,8 @@ using Android.Widget;
 using Android.Content;
 using Android.Views;
 using Android.Graphics;
+using mp;
+using mp.Core.Models;
 
 partial class SectionListAdapter : BaseExpandableListAdapter
 {
@@ -31,7 +33,7 @@ partial class SectionListAdapter : BaseExpandableListAdapter
         long sectionId = sections.GetSectionIdAt(groupPosition);
         RalmeMex.Category item = sections.GetSectionCategoryAt(sectionId, childPosition);
 
-        return item.JavaCast<Java.Lang.Object>(); 
+        return new Java.Lang.String(item.Name); 
     }
 
     public override long GetChildId (int groupPosition, int childPosition)
@@ -48,7 +50,7 @@ partial class SectionListAdapter : BaseExpandableListAdapter
 
     public override Android.Views.View GetChildView (int groupPosition, int childPosition, bool isLastChild, Android.Views.View convertView, Android.Views.ViewGroup parent)
     {
-        // The cast to string must succeed for the object GetChild returns, or it throws.
+        // GetChild gives the category's name.
         string childText = (string) GetChild (groupPosition, childPosition);
 
         return GetView ( childText, false );
@@ -58,7 +60,7 @@ partial class SectionListAdapter : BaseExpandableListAdapter
     {
         RalmeMex.Section item = sections.GetSectionAt(groupPosition);
 
-        return item.JavaCast<Java.Lang.Object>(); 
+        return new Java.Lang.String(item.Name); 
     }
 
     public override long GetGroupId (int groupPosition)
@@ -86,15 +88,26 @@ partial class SectionListAdapter : BaseExpandableListAdapter
         TextView textView = new TextView (context);
         textView.SetText (text, TextView.BufferType.Normal);
 
-        textView.SetTextAppearance (context, 2131886377);
+        textView.SetTextAppearance (context, Resource.Style.SectionListItemText);
 
         // Headers and children take different left padding. Right and vertical padding share one
         // value.
-        int paddingLeft = Utils.ConvertDpToPixel (context, isHeader ? StringLookup.GetString (12718) : StringLookup.GetString (12707));
-        int paddingRight = Utils.ConvertDpToPixel (context, StringLookup.GetString (12713));
-        int paddingVertical = Utils.ConvertDpToPixel (context, StringLookup.GetString (12713));
+        int paddingLeft = context.DimToPix (isHeader ? StringLookup.GetString (12718) : StringLookup.GetString (12707));
+        int paddingRight = context.DimToPix (StringLookup.GetString (12713));
+        int paddingVertical = context.DimToPix (StringLookup.GetString (12713));
         textView.SetPadding (paddingLeft, paddingVertical, paddingRight, paddingVertical);
 
         return textView;
+    }
+
+    ICache sections;
+
+    /// <summary>
+    /// The sections of the cache as groups, each with its categories as children.
+    /// </summary>
+    public SectionListAdapter ( Context context, ICache sections )
+    {
+        this.context = context;
+        this.sections = sections;
     }
 }

@@ -785,6 +785,8 @@ namespace Android.Widget
 			DataChanged();
 		}
 
+		public BaseExpandableListAdapter ExpandableListAdapter => expandableAdapter;
+
 		public void SetOnChildClickListener(IOnChildClickListener onChildClickListener) => childClickListener = onChildClickListener;
 
 		public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);

@@ -5,14 +5,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using mp.Custom;
-using mp.Droid.Custom;
-using mp.Droid.Fragments.Tv;
-using mp.Presenter;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using mp.Activities;
-using mp.Utils.Data;
-using mp.Utils.Data.Repository;
 
 namespace mp.Fragments
 {
@@ -52,6 +47,7 @@ namespace mp.Fragments
         public override async void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
+            FindViews(view);
 
             // Saved state wins over Arguments because it holds the latest model; sections load
             // only on first open, not when restored.
@@ -87,15 +83,17 @@ namespace mp.Fragments
             st?.PutString(ModelKey, JsonConvert.SerializeObject(_model));
         }
 
+#if SELECT_LIST
+        // Wired once the chooser's lists are SelectListFragments (SelectListFragment joins the build).
         private async void ContainerView_OnItemSelected(SelectListFragment arg1, SelectListEventArgs arg2)
         {
             try
             {
                 // Only selections made by the user load an item; programmatic selection changes
                 // are ignored.
-                if (arg2.ChangedByUser)
+                if (arg2.selected)
                 {
-                    await LoadContainerItemAsync(arg2.RowIndex);
+                    await LoadContainerItemAsync(arg2.selectedIndex);
                 }
             }
             catch
@@ -105,6 +103,7 @@ namespace mp.Fragments
                 RefreshUserInterface(false, true);
             }
         }
+#endif
 
 
         public override bool OnOptionsItemSelected(IMenuItem item)
@@ -140,9 +139,11 @@ namespace mp.Fragments
             await LoadSectionsAsync(_model.ParentSectionID);
         }
 
+#if SEARCH_INTENT
+        // Until the search screen's ActivityTransition.CreateSearchIntent is in the build.
         private void ShowSearch()
         {
-            Intent intent = ActivityTransition.CreateSearchIntent(Activity, _model.ParentSectionID, _model.CurrentSectionID);
+            Intent intent = ActivityTransition.CreateSearchIntent(Activity, _model.ParentSectionID, _model.CurrentSection);
             StartActivity(intent);
         }
 
@@ -155,6 +156,68 @@ namespace mp.Fragments
             else
             {
                 await LoadSectionsAsync(_model.ParentSectionID);
+            }
+        }
+#endif
+
+        CategoriesListViewModel _model = new CategoriesListViewModel { CurrentSection = -1, CurrentCategory = -1, ParentSectionID = -1 };
+
+        ExpandableListView sectionList;
+        TextView errorText;
+
+        /// <summary>
+        /// Finds the list of sections (each opening to its categories) and the error line.
+        /// </summary>
+        void FindViews(View view)
+        {
+            sectionList = view.FindViewById<ExpandableListView>(Resource.Id.sectionList);
+            errorText = view.FindViewById<TextView>(Resource.Id.errorText);
+        }
+
+        void RestoreViewData(Bundle b)
+        {
+            string json = b?.GetString(ModelKey);
+            if (json != null)
+                _model = JsonConvert.DeserializeObject<CategoriesListViewModel>(json);
+        }
+
+        /// <summary>
+        /// Loads every section and category (the All mode: the app's cache, fetched first when it
+        /// holds none) and moves to the section: the top lists the sections, a section opens to its
+        /// categories. The top has no parent; a section's parent is the top.
+        /// </summary>
+        async Task LoadSectionsAsync(long sectionId = UserSection.TopSection.SectionID)
+        {
+            await _model.InitModel(CategoriesViewMode.All, sectionId, -1, RealHostActivity, System.Threading.CancellationToken.None);
+            _model.ParentSectionID = sectionId == UserSection.TopSection.SectionID ? -1 : UserSection.TopSection.SectionID;
+            RefreshUserInterface(false, false);
+        }
+
+        /// <summary>
+        /// A row of the top level is a section: the list moves down into it.
+        /// </summary>
+        async Task LoadContainerItemAsync(int row)
+        {
+            await LoadSectionsAsync(((PageLoader)ServiceLocator.Api).Cache.GetSectionIdAt(row));
+        }
+
+        /// <summary>
+        /// Shows the sections of the app's cache, the current one opened to its categories, or the
+        /// error line when the load failed; nothing while loading.
+        /// </summary>
+        void RefreshUserInterface(bool loading, bool failed)
+        {
+            errorText.Visibility = failed ? ViewStates.Visible : ViewStates.Gone;
+            sectionList.Visibility = loading || failed ? ViewStates.Gone : ViewStates.Visible;
+            if (loading || failed)
+                return;
+
+            var cache = ((PageLoader)ServiceLocator.Api).Cache;
+            sectionList.SetAdapter(new SectionListAdapter(Context, cache));
+            for (int i = 0; i < cache.GetSectionCount(); i++)
+            {
+                if (cache.GetSectionIdAt(i) == _model.CurrentSection)
+                    sectionList.ExpandGroup(i);
             }
         }
     }

@@ -40,7 +40,7 @@ namespace mp.Fragments
 			// The saved tab may be out of range or -1; both fall back to a default.
 			int currentTabPosition = 0;
 
-			currentTabPosition = AppState.App.SelectedCategoriesTabIndex;
+			currentTabPosition = LocalCache.GetDefaultCategoriesTab();
 
 			if (currentTabPosition >= m_ViewPager.Adapter.ItemCount)
 			{
@@ -52,7 +52,7 @@ namespace mp.Fragments
 				currentTabPosition = 0;
 
 				// With no favorite categories the second tab is opened instead of the first.
-				if (AppState.App.FavoriteCategories.Count == 0)
+				if (!new Core.ViewModels.CategoriesListViewModel().AreThereRecentCategories())
 				{
 					++currentTabPosition;
 				}
@@ -78,9 +78,9 @@ namespace mp.Fragments
 
 				if (browseFragment != null)
 				{
-					if (browseFragment.MoveUpCategoryLevel())
+					if (browseFragment.CanGoUp())
 					{
-						browseFragment.UpdateCategoriesWithResultData();
+						browseFragment.GoUp();
 						return true;
 					}
 				}
@@ -102,8 +102,7 @@ namespace mp.Fragments
 		{
 			if (!this.m_DefaultTabSet)
 			{
-				AppState.App.RecordCurrentCategoryChooserTab(position);
-				AppState.App.VersionForCategoryChooserCurrentTabUsed = -1L;
+				LocalCache.SetDefaultCategoriesTab(position);
 			}
 
 			m_DefaultTabSet = false;

@@ -159,6 +159,11 @@ namespace mp.Core.ViewModels
         {
             SectionCategories = sectionCategories;
         }
+
+        /// <summary>
+        /// The level above CurrentSection that the browser goes up to; -1 when there is none.
+        /// </summary>
+        public long ParentSectionID { get; set; }
     }
     
     public class CategoriesViewModel
