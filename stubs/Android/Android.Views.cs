@@ -879,6 +879,8 @@ namespace Android.Views
 		IMenuItem SetTitle(string title);
 		IMenuItem SetTitle(int title);
 		IMenuItem SetVisible(bool visible);
+		View ActionView { get; }
+		bool ExpandActionView();
 	}
 
 	[Flags]
@@ -1006,6 +1008,14 @@ namespace Android.Views
 		public bool IsVisible { get; private set; } = true;
 		public bool HasSubMenu => Sub != null;
 		public ISubMenu SubMenu => Sub;
+		public View ActionView { get; internal set; }
+		internal bool ActionViewExpanded { get; private set; }
+
+		public bool ExpandActionView()
+		{
+			ActionViewExpanded = ActionView != null;
+			return ActionViewExpanded;
+		}
 
 		public IMenuItem SetCheckable(bool checkable)
 		{
@@ -1063,7 +1073,7 @@ namespace Android.Views
 		public override string ToString() => title;
 	}
 
-	// Reads Resources/menu/<name>.xml: items, groups (checkableBehavior) and sub-menus.
+	// Reads Resources/menu/<name>.xml: items, groups (checkableBehavior), sub-menus and an item's app:actionViewClass.
 	public class MenuInflater : Java.Lang.Object
 	{
 		readonly Context context;
@@ -1097,6 +1107,9 @@ namespace Android.Views
 				item.SetEnabled(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "enabled", enabled));
 				item.SetCheckable(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "checkable", checkable));
 				item.SetChecked(attrs.GetAttributeBooleanValue(HostResources.AndroidNs, "checked", false));
+				string actionViewClass = attrs.App("actionViewClass");
+				if (actionViewClass != null)
+					item.ActionView = (View)Activator.CreateInstance(HostResources.ViewType(actionViewClass), context);
 				if (sub != null)
 					Fill(sub, item.Sub, 0, true, true, false, false);
 			}

@@ -1,6 +1,7 @@
 // Stand-in for AndroidX AppCompat: the activity base class (over FragmentActivity) with its support action
 // bar, AppCompatDelegate's vector switch, AlertDialog with its Builder (items, or a single-choice list), the
-// Toolbar widget, and AppCompatResources.
+// Toolbar widget, the SearchView (its text field search_src_text; typing tells the query listener's
+// OnQueryTextChange, SetQuery with submit its OnQueryTextSubmit), and AppCompatResources.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -379,6 +380,40 @@ namespace AndroidX.AppCompat.Widget
 		public string Subtitle { get; set; }
 
 		internal override string DumpText() => Title == null ? null : "\"" + Title + "\"";
+	}
+}
+
+namespace AndroidX.AppCompat.Widget
+{
+	public class SearchView : LinearLayout
+	{
+		readonly EditText text;
+		IOnQueryTextListener queryTextListener;
+
+		public SearchView(Context context) : this(context, null) { }
+		public SearchView(Context context, IAttributeSet attrs) : base(context, attrs)
+		{
+			text = new EditText(context) { Id = HostResources.IdFor("@id/search_src_text") };
+			text.TextChanged += (sender, e) => queryTextListener?.OnQueryTextChange(text.Text);
+			AddView(text);
+		}
+
+		public string Query => text.Text;
+
+		public void SetOnQueryTextListener(IOnQueryTextListener listener) => queryTextListener = listener;
+
+		public void SetQuery(string query, bool submit)
+		{
+			text.Text = query;
+			if (submit)
+				queryTextListener?.OnQueryTextSubmit(query);
+		}
+
+		public interface IOnQueryTextListener : IJavaObject
+		{
+			bool OnQueryTextChange(string newText);
+			bool OnQueryTextSubmit(string query);
+		}
 	}
 }
 

@@ -545,6 +545,9 @@ namespace AndroidX.Fragment.App
 							CreateView(f, f.FromLayout ? f.InflatedInto : FindContainer(f));
 						f.OnActivityCreated(null);
 						f.OnViewStateRestored(null);
+						// As the support library does, a fragment with a menu that comes into view rebuilds the options menu.
+						if (f.HasOptionsMenu && !f.IsHidden)
+							HostActivity?.InvalidateOptionsMenu();
 						break;
 					case 3:
 						f.OnStart();

@@ -130,6 +130,7 @@ namespace Google.Android.Material.Tabs
 		public Tab GetTabAt(int index) => index >= 0 && index < tabs.Count ? tabs[index] : null;
 
 		public void AddOnTabSelectedListener(IOnTabSelectedListener listener) => listeners.Add(listener);
+		public void RemoveOnTabSelectedListener(IOnTabSelectedListener listener) => listeners.Remove(listener);
 
 		public void SelectTab(Tab tab)
 		{

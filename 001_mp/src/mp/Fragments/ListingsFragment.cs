@@ -4,6 +4,7 @@ using Android.Widget;
 using Android.Content;
 using Android.App;
 using System;
+using System.Threading.Tasks;
 using AndroidX.Fragment.App;
 using RalmeMex;
 using Newtonsoft.Json;
@@ -14,10 +15,13 @@ using AndroidX.LocalBroadcastManager.Content;
 using Polly;
 using mp;
 using System.Runtime.CompilerServices;
-using mp.Services;
 using mp.Activities;
-using mp.DI;
 using Microsoft.Extensions.DependencyInjection;
+using mp.Core.Models;
+using AndroidX.Core.View;
+using AndroidX.DrawerLayout.Widget;
+using mp.Core.ViewModels;
+using Context = Android.Content.Context;
 
 namespace mp.Fragments
 {
@@ -55,7 +59,7 @@ namespace mp.Fragments
             // The saved-search id and the from-search flag are saved next to the filters so a
             // recreated fragment starts from the same search state.
             outState.PutInt(ARG_SAVEDSEARCHID, ViewModel.SavedSearchId);
-            outState.PutBoolean(ARG_FROMSEARCHQUERY, ViewModel.FromOtherSearchQuery);
+            outState.PutBoolean(ARG_FROMSEARCHQUERY, ViewModel.FromSearchQuery);
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container,
                                            Bundle savedInstanceState)
@@ -64,21 +68,6 @@ namespace mp.Fragments
             MobileAds.Initialize(Context);
             return view;
         }
-
-        #region Window Focus
-        public void OnWindowFocusChanged(bool focusHasChanged)
-        {
-            if (ViewModel.FromOtherSearchQuery && ViewModel.PageFilters.HasFilterExcludingCategory())
-            {
-                SearchesManager.ClearSearchIdentifiers();
-                ShowTutorial(btnFilter);
-            }
-        }
-
-        private void ShowTutorial(View view)
-        {
-        }
-        #endregion
 
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
@@ -165,7 +154,7 @@ namespace mp.Fragments
                 switch (intent.Action)
                 {
                     case "com.obvato.android.startupbox.actions.SOME_ACTION":
-                        intent.GetIncomingMessagingData(out long iListingId, out bool iWatched, out bool iNoWatchListMessage);
+                        BroadcastIntents.ReadIdFlagsExtras(intent, out long iListingId, out bool iWatched, out bool iNoWatchListMessage);
                         if (iListingId > 0)
                         {
                             fragment.UpdateWatchedStatus(iListingId, iWatched);
@@ -201,7 +190,7 @@ namespace mp.Fragments
         /// </summary>
         private async void ResetList()
         {
-            if (ViewModel.IsLoading || !HttpUtility.IsConnected(this))
+            if (ViewModel.IsLoading || !IsOnline)
             {
                 return;
             }
@@ -220,7 +209,7 @@ namespace mp.Fragments
         public async void FiltersChanged()
         {
             ViewModel.SavePageFilters();
-            if (HttpUtility.IsConnected(this))
+            if (IsOnline)
             {
                 SyncSavedSearch();
             }
@@ -260,8 +249,8 @@ namespace mp.Fragments
         /// </summary>
         private void UpdateCounts()
         {
-            tvCount.Text = string.Format(Resources.GetString(Resource.String.label_listings_count), ViewModel.ListingFlowResult.SearchTotalCount);
-            int iFilterCount = ViewModel.PageFilters.Count;
+            tvCount.Text = string.Format(Resources.GetString(Resource.String.label_listings_count), MPApplication.Sections.Section<AppSectionListings>().ListingPage.MaxRecords);
+            int iFilterCount = ViewModel.PageFilters.FilterCount();
             tvFilterCount.SetVisibleOrGone(iFilterCount > 0);
             tvFilterCount.Text = iFilterCount.ToString().Trim();
 
@@ -303,6 +292,153 @@ namespace mp.Fragments
         }
 
         #endregion
+        #endregion
+
+        #region View and data
+        public ListingsViewModel ViewModel { get; } = new ListingsViewModel();
+
+        /// <summary>
+        /// A results screen for the given filters; fromSearchQuery marks a search typed on the
+        /// search screen.
+        /// </summary>
+        public static ListingsFragment NewInstance(PageFilters filters, bool fromSearchQuery)
+        {
+            var args = new Bundle();
+            args.PutString(ARG_PAGEFILTERS, JsonConvert.SerializeObject(filters));
+            args.PutBoolean(ARG_FROMSEARCHQUERY, fromSearchQuery);
+            return new ListingsFragment { Arguments = args };
+        }
+
+        /// <summary>
+        /// The filters, saved-search id and from-search flag come back from the saved state, or
+        /// else from the arguments.
+        /// </summary>
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+            var state = savedInstanceState ?? Arguments;
+            string filters = state?.GetString(ARG_PAGEFILTERS);
+            if (filters != null)
+            {
+                ViewModel.PageFilters = JsonConvert.DeserializeObject<PageFilters>(filters);
+            }
+            ViewModel.SavedSearchId = state?.GetInt(ARG_SAVEDSEARCHID) ?? 0;
+            ViewModel.FromSearchQuery = state?.GetBoolean(ARG_FROMSEARCHQUERY) ?? false;
+            ViewModel.SavePageFilters();
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            btnFilter = view.FindViewById<Button>(Resource.Id.listings_filter_button);
+            btnSort = view.FindViewById<Button>(Resource.Id.listings_sort_button);
+            btnReset = view.FindViewById<Button>(Resource.Id.resetButton);
+            vgTabs = view.FindViewById(Resource.Id.listings_tabs);
+            recyclerView = view.FindViewById<RecyclerView>(Resource.Id.listings_list);
+            tvCount = view.FindViewById<TextView>(Resource.Id.listings_count);
+            tvFilterCount = view.FindViewById<TextView>(Resource.Id.listings_filter_count);
+            vgNoDataFound = view.FindViewById(Resource.Id.listings_no_data);
+            btnFilter.Click += btnFilter_Click;
+            btnSort.Click += btnSort_Click;
+            btnReset.Click += btnReset_Click;
+            adapter = new ListingSection(Context, true, false);
+            recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
+            recyclerView.SetAdapter(adapter);
+        }
+
+        private void ShowLoading()
+        {
+            SetNoDataFoundVisible(false);
+            ShowSpinner(true);
+        }
+
+        /// <summary>
+        /// Loads the results, then tells a saved search the newest result it has seen.
+        /// </summary>
+        private async Task UpdateSearchIdIfNecessaryAsync()
+        {
+            await RefreshDataAsync();
+            if (ViewModel.SavedSearchId > 0 && IsOnline)
+            {
+                SyncSavedSearch();
+            }
+        }
+
+        private void RefreshList()
+        {
+            adapter.NotifyDataSetChanged();
+        }
+
+        private void UpdateWatchedStatus(long listingId, bool watched)
+        {
+            ViewModel.WatchList.Remove(listingId);
+            if (watched)
+            {
+                ViewModel.WatchList.Add(listingId);
+            }
+            ViewModel.Listings.FindAll(l => l.PKID == listingId).ForEach(l => l.IsWatched = watched);
+            if (adapter != null)
+            {
+                RefreshList();
+            }
+        }
+
+        /// <summary>
+        /// The filter and sort flyouts live in the host's filter drawer: these open it.
+        /// </summary>
+        private void ShowFiltersFragment()
+        {
+            Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
+        }
+
+        private void ShowSortFragment()
+        {
+            Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
+        }
+
+        private async Task ResetFiltersAsync()
+        {
+            ViewModel.PageFilters.ClearAllButQuery();
+            ViewModel.SavePageFilters();
+            await RefreshDataAsync();
+        }
+
+        private void RefreshView()
+        {
+            UpdateCounts();
+            UpdateNoRecordsVisibility();
+        }
+
+        private async void SyncSavedSearch()
+        {
+            await ClientFact.FetchByTitle("", 0, RealHostActivity).UpdateSavedSearch(ViewModel.SavedSearchId, ViewModel.LastResultId);
+        }
+
+        /// <summary>
+        /// Loads the first batch for the current filters and sort and shows it with its counts.
+        /// </summary>
+        private async Task RefreshDataAsync()
+        {
+            ViewModel.IsLoading = true;
+            try
+            {
+                ViewModel.Reset();
+                await ViewModel.GetListings(ClientFact.FetchPage("", 0, RealHostActivity));
+                refreshData();
+                UpdateCounts();
+            }
+            finally
+            {
+                ViewModel.IsLoading = false;
+                ShowSpinner(false);
+            }
+        }
+
+        public async void SortChanged(long lSortValue)
+        {
+            MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy = (PageParams.SortMode)lSortValue;
+            await RefreshDataAsync();
+        }
         #endregion
     }
 }

@@ -31,6 +31,9 @@ namespace mp.Fragments
 				case Resource.Id.nav_home:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new HomeFragment(), null);
 					break;
+				case Resource.Id.nav_search:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SearchFragment(), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;

@@ -20,16 +20,15 @@ using Android.Util;
 using Java.Util;
 using IEnumerable = System.Collections.IEnumerable;
 using Polly;
-using Android.Webkit;
 using Android.Content.PM;
 using RalmeMex;
 using DialogFragment = AndroidX.Fragment.App.DialogFragment;
 using FragmentManager = AndroidX.Fragment.App.FragmentManager;
-using Browser = Android.Provider.Browser;
 using RecyclerView = AndroidX.RecyclerView.Widget.RecyclerView;
 using SearchView = AndroidX.AppCompat.Widget.SearchView;
-using Thread = Java.Lang.Thread;
 using Android.Animation;
+using mp.Core.Models;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -92,7 +91,7 @@ namespace mp.Fragments
             // submit callback.
             var editText = (EditText)searchview.FindViewById(Resource.Id.search_src_text);
             editText.SetOnEditorActionListener(new EditorActionListener(this, editText));
-            var intent = LaunchIntent.GetSearchIntent();
+            var intent = Activity.Intent;
             // A launch query is applied only when it is non-empty; passing false to SetQuery fills
             // the box without submitting, so no search runs until the user submits.
             if (intent != null && !String.IsNullOrEmpty(LaunchIntent.GetQuery(intent))) {
@@ -187,7 +186,7 @@ namespace mp.Fragments
 
         void ClearRecentSearches()
         {
-            RecentSearchesManager.ClearRecentSearches();
+            LocalCache.ClearSavedSearches();
             ReloadRecentSearches();
         }
 
@@ -208,7 +207,7 @@ namespace mp.Fragments
 
         void LoadRecentSearches()
         {
-            searchViewModel.RecentSearches = RecentSearchesManager.GetRecentSearches();
+            searchViewModel.RecentSearches = LocalCache.LoadSavedSearches().SavedSearches;
             searchViewModel.RecentSearchesLoaded = true;
         }
 
@@ -240,6 +239,15 @@ namespace mp.Fragments
 
             public void OnTabUnselected(TabLayout.Tab tab)
             {
+            }
+
+            /// <summary>
+            /// The first tab shows the recent searches, the second the saved ones.
+            /// </summary>
+            public void OnTabSelected(TabLayout.Tab tab)
+            {
+                parent.searchViewModel.Mode = (SearchViewModel.SuggestionMode)tab.Position;
+                parent.LoadSuggestions();
             }
         }
 
@@ -282,6 +290,19 @@ namespace mp.Fragments
             {
                 ItemDelete?.Invoke(this, args);
             }
+
+            internal List<SavedSearch> savedSearches;
+
+            public SavedSearchesAdapter(List<SavedSearch> savedSearches)
+            {
+                this.savedSearches = savedSearches;
+            }
+
+            public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+            {
+                var vh = (SearchSuggestionViewHolder)holder;
+                vh.TextLine1.Text = savedSearches[position].Term;
+            }
         }
 
         public partial class SuggestionsAdapter : RecyclerView.Adapter
@@ -308,6 +329,26 @@ namespace mp.Fragments
             {
                 ItemClick?.Invoke(this, args);
             }
+
+            internal List<SearchSuggestionViewModel> suggestions;
+
+            public SuggestionsAdapter(List<SearchSuggestionViewModel> suggestions, string highlightedText)
+            {
+                this.suggestions = suggestions;
+                this.highlightedText = highlightedText;
+            }
+
+            /// <summary>
+            /// The term, the category it is found in and how many listings it finds.
+            /// </summary>
+            public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position)
+            {
+                var vh = (SearchSuggestionViewHolder)holder;
+                var suggestion = suggestions[position];
+                vh.TextLine1.Text = suggestion.SearchTerm;
+                vh.TextLine2.Text = suggestion.Category;
+                vh.TextLine3.Text = suggestion.ResultCount.ToString();
+            }
         }
 
         public partial class SearchSuggestionViewHolder : RecyclerView.ViewHolder
@@ -319,6 +360,168 @@ namespace mp.Fragments
             public ImageView LeftIcon;
             public ImageView ArrowIcon;
             public ImageView RemoveIcon;
+
+            /// <summary>
+            /// A tap on the row goes to click; the remove icon shows only with a delete callback.
+            /// </summary>
+            public SearchSuggestionViewHolder(View itemView, Action<RVClickEventArgs> click, Action<RVClickEventArgs> delete) : base(itemView)
+            {
+                ContainerLayout = itemView.FindViewById<LinearLayout>(Resource.Id.suggestion_container);
+                TextLine1 = itemView.FindViewById<TextView>(Resource.Id.suggestion_line1);
+                TextLine2 = itemView.FindViewById<TextView>(Resource.Id.suggestion_line2);
+                TextLine3 = itemView.FindViewById<TextView>(Resource.Id.suggestion_line3);
+                LeftIcon = itemView.FindViewById<ImageView>(Resource.Id.suggestion_left_icon);
+                ArrowIcon = itemView.FindViewById<ImageView>(Resource.Id.suggestion_arrow_icon);
+                RemoveIcon = itemView.FindViewById<ImageView>(Resource.Id.suggestion_remove_icon);
+                itemView.Click += (sender, e) => click(new RVClickEventArgs { View = itemView, Position = AdapterPosition });
+                RemoveIcon.SetVisibleOrGone(delete != null);
+                if (delete != null)
+                {
+                    RemoveIcon.Click += (sender, e) => delete(new RVClickEventArgs { View = itemView, Position = AdapterPosition });
+                }
+            }
+        }
+
+        SearchViewModel searchViewModel = new SearchViewModel();
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            string model = savedInstanceState?.GetString(ARG_MODEL);
+            if (model != null)
+            {
+                searchViewModel = JsonConvert.DeserializeObject<SearchViewModel>(model);
+            }
+            rvSuggestions = view.FindViewById<RecyclerView>(Resource.Id.search_suggestions);
+            textHeader = view.FindViewById<TextView>(Resource.Id.search_header);
+            categoryTabs = view.FindViewById<TabLayout>(Resource.Id.search_category_tabs);
+            textAllResults = view.FindViewById<TextView>(Resource.Id.search_all_results);
+            rvSuggestions.SetLayoutManager(new LinearLayoutManager(Context));
+            categoryTabs.AddTab(categoryTabs.NewTab().SetText(GetString(Resource.String.search_recent)));
+            categoryTabs.AddTab(categoryTabs.NewTab().SetText(GetString(Resource.String.search_saved)));
+            selectedTabChanged = new TabSelectedListener(this);
+            categoryTabs.AddOnTabSelectedListener(selectedTabChanged);
+            textAllResults.Click += CloseSectionTabAndShowResults;
+            LoadSearches();
+        }
+
+        /// <summary>
+        /// Typed text asks for live suggestions; an empty box goes back to the recent searches.
+        /// </summary>
+        void OnSearchViewTextChanged(string text)
+        {
+            searchViewModel.Text = text ?? "";
+            searchViewModel.Mode = string.IsNullOrWhiteSpace(searchViewModel.Text) ? SearchViewModel.SuggestionMode.Recent : SearchViewModel.SuggestionMode.Intelli;
+            LoadSuggestions();
+        }
+
+        /// <summary>
+        /// Opens the results of the query; inCategory narrows them to the current section and
+        /// category.
+        /// </summary>
+        void Search(string query, bool inCategory)
+        {
+            var filters = new PageFilters { Query = query };
+            if (inCategory)
+            {
+                filters.SectionId = searchViewModel.CurrSec;
+                filters.CategoryId = searchViewModel.CurrCat;
+            }
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(filters, true), null);
+        }
+
+        /// <summary>
+        /// Shows the list of the current mode, loading it first when it was never loaded; live
+        /// suggestions are asked for anew each time, and a newer request cancels the one before.
+        /// </summary>
+        async void LoadSuggestions()
+        {
+            suggestionsCancelSource?.Cancel();
+            var cancel = suggestionsCancelSource = new CancellationTokenSource();
+            textHeader.Text = categoryTabs.GetTabAt((int)searchViewModel.Mode)?.Text ?? searchViewModel.Text;
+            switch (searchViewModel.Mode)
+            {
+                case SearchViewModel.SuggestionMode.Recent:
+                    if (!searchViewModel.RecentSearchesLoaded)
+                    {
+                        LoadRecentSearches();
+                    }
+                    ShowSavedSearches(searchViewModel.RecentSearches);
+                    break;
+                case SearchViewModel.SuggestionMode.Saved:
+                    if (!searchViewModel.SavedSearchesLoaded)
+                    {
+                        var saved = await ClientFact.FetchByTitle("", 0, RealHostActivity).GetSavedSearches();
+                        if (cancel.IsCancellationRequested)
+                        {
+                            return;
+                        }
+                        searchViewModel.SavedSearchesLoaded = saved.Item1 == System.Net.HttpStatusCode.OK;
+                        searchViewModel.SavedSearches = saved.Item2 ?? new List<SavedSearch>();
+                    }
+                    ShowSavedSearches(searchViewModel.SavedSearches);
+                    break;
+                default:
+                    var text = searchViewModel.Text;
+                    var result = await ClientFact.FetchPage("", 0, RealHostActivity).GetSearchSuggestions(text);
+                    if (cancel.IsCancellationRequested)
+                    {
+                        return;
+                    }
+                    searchViewModel.Suggestions = new List<SearchSuggestionViewModel>();
+                    foreach (var s in result.Item2?.Suggestions ?? new SearchSuggestion[0])
+                    {
+                        searchViewModel.Suggestions.Add(new SearchSuggestionViewModel { SectionId = s.SectionId, CategoryId = s.CategoryId, SearchTerm = s.SearchTerm, Category = s.Category, ResultCount = s.ResultCount, IsItemNumber = s.IsItemNumber });
+                    }
+                    suggestionAdapter = new SuggestionsAdapter(searchViewModel.Suggestions, text);
+                    suggestionAdapter.ItemClick += SuggestionsAdapter_ItemClick;
+                    rvSuggestions.SetAdapter(suggestionAdapter);
+                    break;
+            }
+        }
+
+        void ShowSavedSearches(List<SavedSearch> searches)
+        {
+            savedSearchAdapter = new SavedSearchesAdapter(searches);
+            savedSearchAdapter.ItemClick += SavedSearchesAdapter_ItemClick;
+            savedSearchAdapter.ItemDelete += SavedSearchesAdapter_ItemDelete;
+            rvSuggestions.SetAdapter(savedSearchAdapter);
+        }
+
+        /// <summary>
+        /// A suggestion searches its term within its section and category.
+        /// </summary>
+        void OnSuggestionClicked(RVClickEventArgs e)
+        {
+            var suggestion = searchViewModel.Suggestions[e.Position];
+            searchViewModel.CurrSec = suggestion.SectionId;
+            searchViewModel.CurrCat = suggestion.CategoryId;
+            Search(suggestion.SearchTerm, true);
+        }
+
+        /// <summary>
+        /// A recent or saved search opens its results with all its filters.
+        /// </summary>
+        void OnSavedSearchClicked(RVClickEventArgs e)
+        {
+            var search = savedSearchAdapter.savedSearches[e.Position];
+            var listings = ListingsFragment.NewInstance(new PageFilters(search), true);
+            listings.Arguments.PutInt(ListingsFragment.ARG_SAVEDSEARCHID, search.ID);
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, listings, null);
+        }
+
+        /// <summary>
+        /// A saved search is deleted on the server and then leaves the list; a recent one is only
+        /// removed from the list.
+        /// </summary>
+        async void OnSavedSearchDeleted(RVClickEventArgs e)
+        {
+            var adapter = savedSearchAdapter;
+            if (searchViewModel.Mode == SearchViewModel.SuggestionMode.Saved)
+            {
+                await ClientFact.FetchByTitle("", 0, RealHostActivity).GetSearchResultsById(adapter.savedSearches[e.Position].ID);
+            }
+            adapter.DeleteAt(e.Position);
         }
     }
 }

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Linq;
 using Xamarin.Essentials;
 using RalmeMex;
+using mp.Core.Models;
 
 namespace mp.Core.ViewModels
 {
@@ -278,6 +279,21 @@ namespace mp.Core.ViewModels
 			//----
 			MPApplication.Sections.Section<AppSectionListings>().QueryJustAdded();
 			//----
+		}
+
+		//----
+
+		/// <summary>
+		/// The filters the results screen shows; SavePageFilters makes them the ones searched.
+		/// </summary>
+		public PageFilters PageFilters { get; set; } = new PageFilters();
+
+		public bool IsLoading { get; set; }
+
+		public void SavePageFilters()
+		{
+			MPApplication.Sections.Section<AppSectionListings>().ListingFilter = PageFilters.ToSearchFilters();
+			MPApplication.Sections.Section<AppSectionListings>().ActiveCategoryID = PageFilters.CategoryId;
 		}
 	}
 }
