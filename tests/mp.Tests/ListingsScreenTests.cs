@@ -62,6 +62,19 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheSavedTabLoadsTheSavedSearchesThroughSavedSearchClient()
+        {
+            var main = Main();
+            OpenSearchFromDrawer(main);
+            var tabs = main.FindViewById<Google.Android.Material.Tabs.TabLayout>(Resource.Id.search_category_tabs);
+            AndroidHost.Act(() => tabs.GetTabAt(1).Select());
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("SavedSearchClient.GetSavedSearches", e.ToString());
+            Assert.Contains("SearchFragment.LoadSuggestions", e.ToString());
+        }
+
+        [Fact]
         public void ASortChoiceSetsTheSortAndReloadsThroughSearchListings()
         {
             var main = Main();
