@@ -121,6 +121,7 @@ namespace mp
 			public const int btnTryAgain = 2131296293;
 			public const int buttonCancel = 2131296294;
 			public const int buttonPay = 2131296295;
+			public const int buttonSearch = 2131296556;
 			public const int buy_now_banner = 2131296524;
 			public const int cancelButton = 2131296296;
 			public const int cancelLayout = 2131296297;
@@ -319,6 +320,8 @@ namespace mp
 			public const int search_src_text = 2131296453;
 			public const int searchResults = 2131296535;
 			public const int seekBarExcl = 2131296454;
+			public const int seekBarMaxPrice = 2131296553;
+			public const int seekBarMinPrice = 2131296552;
 			public const int select_list_base_empty = 2131296455;
 			public const int selection_box = 2131296517;
 			public const int SelectionOptionsLayout = 2131296456;
@@ -347,6 +350,8 @@ namespace mp
 			public const int TextActiveUntil = 2131296473;
 			public const int TextCreditAvailable = 2131296474;
 			public const int TextCreditFromFeatured = 2131296475;
+			public const int textMaxPrice = 2131296555;
+			public const int textMinPrice = 2131296554;
 			public const int TextOpenTopUp = 2131296476;
 			public const int TextToPaySum = 2131296477;
 			public const int textViewAmountId = 2131296478;
@@ -518,6 +523,10 @@ namespace mp
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
+			public const int button_cancel = 2131886160;
+			public const int button_done = 2131886188;
+			public const int button_save = 2131886189;
+			public const int button_search = 2131886190;
 			public const int ChoosePaymentMethod = 2131886155;
 			public const int ChoosePaymentMethodExt = 2131886156;
 			public const int connecting_server_error = 2131886090;

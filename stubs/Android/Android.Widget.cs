@@ -96,6 +96,7 @@ namespace Android.Widget
 		public string Hint { get; set; }
 		public string Error { get; set; }
 		public InputTypes InputType { get; set; }
+		public void SetRawInputType(InputTypes type) => InputType = type;
 		public Android.Text.Method.ITransformationMethod TransformationMethod { get; set; }
 
 		// What SetTextColor and SetTextSize set (the size in pixels).
@@ -288,6 +289,47 @@ namespace Android.Widget
 		public bool Indeterminate { get; set; }
 		public int Max { get; set; } = 100;
 		public int Progress { get; set; }
+	}
+
+	// Setting Progress tells the listener with fromUser false; Drag stands for the user's thumb move (fromUser true).
+	public class SeekBar : ProgressBar
+	{
+		IOnSeekBarChangeListener listener;
+
+		public SeekBar(Context context) : base(context) { }
+		public SeekBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected SeekBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public new int Progress
+		{
+			get => base.Progress;
+			set => SetProgressFrom(value, false);
+		}
+
+		public void SetOnSeekBarChangeListener(IOnSeekBarChangeListener listener) => this.listener = listener;
+
+		public void Drag(int progress)
+		{
+			listener?.OnStartTrackingTouch(this);
+			SetProgressFrom(progress, true);
+			listener?.OnStopTrackingTouch(this);
+		}
+
+		void SetProgressFrom(int value, bool fromUser)
+		{
+			value = Math.Max(0, Math.Min(Max, value));
+			if (base.Progress == value)
+				return;
+			base.Progress = value;
+			listener?.OnProgressChanged(this, value, fromUser);
+		}
+
+		public interface IOnSeekBarChangeListener : IJavaObject
+		{
+			void OnProgressChanged(SeekBar seekBar, int progress, bool fromUser);
+			void OnStartTrackingTouch(SeekBar seekBar);
+			void OnStopTrackingTouch(SeekBar seekBar);
+		}
 	}
 
 	public class ImageView : View

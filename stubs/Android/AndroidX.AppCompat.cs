@@ -1,6 +1,6 @@
 // Stand-in for AndroidX AppCompat: the activity base class (over FragmentActivity) with its support action
 // bar, AppCompatDelegate's vector switch, AlertDialog with its Builder (items, or a single-choice list), the
-// Toolbar widget, and AppCompatResources.
+// Toolbar widget, AppCompatResources and the dialog fragment base.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -14,6 +14,17 @@ using AndroidX.AppCompat.Widget;
 
 namespace AndroidX.AppCompat.App
 {
+	public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment
+	{
+		public AppCompatDialogFragment()
+		{
+		}
+
+		protected AppCompatDialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+	}
+
 	public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
 	{
 		public AppCompatActivity()

@@ -47,6 +47,15 @@ namespace AndroidX.Fragment.App
 		public Context Context => Activity;
 		public Resources Resources => RequireContext().Resources;
 		public Fragment ParentFragment => Manager?.ParentFragment;
+		public Fragment TargetFragment { get; private set; }
+		public int TargetRequestCode { get; private set; }
+
+		public void SetTargetFragment(Fragment fragment, int requestCode)
+		{
+			TargetFragment = fragment;
+			TargetRequestCode = requestCode;
+		}
+
 		public FragmentManager FragmentManager => Manager;
 		public FragmentManager ParentFragmentManager => Manager ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not associated with a fragment manager.");
 		public FragmentManager ChildFragmentManager => childManager ??= new FragmentManager(null, this);

@@ -1,6 +1,9 @@
 using Android.App;
 using Android.OS;
+using AndroidX.Core.View;
+using AndroidX.DrawerLayout.Widget;
 using mp.Activities;
+using mp.Core.Models;
 using mp.Fragments;
 
 namespace mp
@@ -10,13 +13,22 @@ namespace mp
 	/// and the filter drawer on the right. The clients it is handed to ask it about failed requests.
 	/// </summary>
 	[Activity(Label = "@string/app_name", MainLauncher = true, Theme = "@style/MyTheme")]
-	public class MainActivity : BaseActivity
+	public class MainActivity : BaseActivity, IFilterActivity
 	{
+		DrawerLayout drawer;
+
+		/// <summary>
+		/// The filters of the list on screen: the filter drawer edits them, and the list reads them
+		/// back when told that they changed.
+		/// </summary>
+		public PageFilters Filters { get; set; }
+
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
 			base.OnCreate(savedInstanceState);
 
 			SetContentView(Resource.Layout.activity_main);
+			drawer = FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
 
 			// The start screen; after a recreation the fragment manager has it back already.
 			if (savedInstanceState == null)
@@ -25,6 +37,35 @@ namespace mp
 					.Add(Resource.Id.frame_container, new HomeFragment())
 					.Commit();
 			}
+		}
+
+		/// <summary>
+		/// The screen in frame_container, when its list takes filters and sort.
+		/// </summary>
+		IFilterableFragment Filterable => SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as IFilterableFragment;
+
+		public void OpenFilterDrawer() => drawer.OpenDrawer(GravityCompat.End);
+
+		public void CloseFilterDrawer() => drawer.CloseDrawer(GravityCompat.End);
+
+		public void CloseFilters()
+		{
+			CloseFilterDrawer();
+			OnFlyoutClosed();
+		}
+
+		public void CloseAndApplySort() => CloseFilterDrawer();
+
+		public void OnFlyoutClosed() => Filterable?.FiltersClosed();
+
+		public void FiltersChanged() => Filterable?.FiltersChanged();
+
+		public void SortChanged(long lSortValue) => Filterable?.SortChanged(lSortValue);
+
+		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
+
+		public void HomeFilter(bool animate = true)
+		{
 		}
 	}
 }

@@ -8,7 +8,6 @@ using AndroidX.RecyclerView.Widget;
 using System.Net.Http;
 using Android.Content;
 using Android.Net;
-using AlvoRa.Api;
 using RalmeMex;
 using Newtonsoft.Json;
 

@@ -9,7 +9,6 @@ using System.Net.Http;
 using Android.Content;
 using System.Net;
 using Android.Net;
-using AlvoRa.Api;
 using RalmeMex;
 using Newtonsoft.Json;
 using System.Threading.Tasks;

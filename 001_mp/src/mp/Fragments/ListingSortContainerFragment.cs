@@ -9,10 +9,9 @@ using AndroidX.RecyclerView.Widget;
 using System.Net.Http;
 using Android.Content;
 using Android.Net;
-using AlvoRa.Api;
 using RalmeMex;
 using Newtonsoft.Json;
-using MP.Utils;
+using mp.Activities;
 
 namespace mp.Fragments
 {
@@ -86,5 +85,15 @@ namespace mp.Fragments
             Done();
         }
 
+
+        /// <summary>
+        /// Hands the selected sort value to the screen's filter host, which closes the flyout.
+        /// </summary>
+        private void Done()
+        {
+            var host = (IFilterActivity)Activity;
+            host.SortChanged(selValue);
+            host.CloseAndApplySort();
+        }
     }
 }

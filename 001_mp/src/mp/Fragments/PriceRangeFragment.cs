@@ -317,5 +317,45 @@ namespace mp.Fragments {
             PerformCancel();
         }
         #endregion
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            seekBarMinPrice = view.FindViewById<SeekBar>(Resource.Id.seekBarMinPrice);
+            seekBarMaxPrice = view.FindViewById<SeekBar>(Resource.Id.seekBarMaxPrice);
+            textMinPrice = view.FindViewById<TextView>(Resource.Id.textMinPrice);
+            textMaxPrice = view.FindViewById<TextView>(Resource.Id.textMaxPrice);
+
+            var minListener = new SeekBarListener();
+            minListener.ProgressChanged += SeekBarMinPrice_ProgressChanged;
+            seekBarMinPrice.SetOnSeekBarChangeListener(minListener);
+            var maxListener = new SeekBarListener();
+            maxListener.ProgressChanged += SeekBarMaxPrice_ProgressChanged;
+            seekBarMaxPrice.SetOnSeekBarChangeListener(maxListener);
+
+            view.FindViewById<TextView>(Resource.Id.buttonSearch).Click += OnSearch_Click;
+            view.FindViewById<TextView>(Resource.Id.buttonCancel).Click += OnCancel_Click;
+
+            PriceRangeToSeekBarValues();
+            PriceRangeToTextValues();
+        }
+
+        /// <summary>
+        /// Keeps the range and goes back to the filter home page.
+        /// </summary>
+        void PerformSearch()
+        {
+            RaiseChangedEvent();
+            (ParentFragment as IFilterContainer)?.HomeFilter(true);
+        }
+
+        /// <summary>
+        /// Leaves the page without handing on the range.
+        /// </summary>
+        void PerformCancel()
+        {
+            (ParentFragment as IFilterContainer)?.HomeFilter(true);
+        }
     }
 }

@@ -6,6 +6,8 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Newtonsoft.Json;
+using System.Collections.Generic;
+using RalmeMex;
 
 namespace mp.Fragments {
     public partial class SelectListContainerFragment : BaseFragment {
@@ -106,5 +108,27 @@ namespace mp.Fragments {
             Dismiss();
         }
         #endregion
+
+        List<Tuple<int, List<StringId>>> items;
+
+        void LoadState(Bundle b) {
+            if(b != null) {
+                itemId = b.GetInt(SAVE_ID);
+                heading = b.GetString(SAVE_HEADING);
+                items = JsonConvert.DeserializeObject<List<Tuple<int, List<StringId>>>>(b.GetString(SAVE_ITEMS) ?? "null");
+                parentFragmentId = b.GetInt(SAVE_PARENTFRAGMENTID);
+            }
+        }
+
+        /// <summary>
+        /// A choice in the list closes the picker.
+        /// </summary>
+        void frag_PriceRange_Changed(SelectListFragment sender, SelectListEventArgs args) {
+            Dismiss();
+        }
+
+        void Dismiss() {
+            ParentFragmentManager.BeginTransaction().Remove(this).Commit();
+        }
     }
 }

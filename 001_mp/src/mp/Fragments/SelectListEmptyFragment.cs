@@ -58,7 +58,7 @@ namespace mp.Fragments
 		{
 			base.OnViewCreated(view, savedInstanceState);
 			TextView labelEmpty = view.FindViewById<TextView>(Resource.Id.select_list_base_empty);
-			labelEmpty.SetTextWithVisibilityByText(m_Caption);
+			labelEmpty.SetTextOrGone(m_Caption);
 		}
 
 		public override void OnSaveInstanceState(Bundle outState)

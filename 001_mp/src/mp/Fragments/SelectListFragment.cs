@@ -12,9 +12,7 @@ using Newtonsoft.Json;
 using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 
-using AlvoRa.Api;
 using RalmeMex;
-using MP.Utils;
 
 namespace mp.Fragments
 {
@@ -151,6 +149,44 @@ namespace mp.Fragments
             b.PutInt(argHeadingTemplateResId, HeadingTemplateResId);
             b.PutInt(argTemplateResId, TemplateResId);
             b.PutBoolean(argHeadingClickable, HeadingClickable);
+        }
+
+        public static SelectListFragment NewInstance(List<Tuple<int, List<StringId>>> items, bool fromSearch, SelectionChangedEventHandler handler)
+        {
+            var f = new SelectListFragment();
+            f.InitInstance(fromSearch, items, false, null, null, null, null, null);
+            f.SelectionChanged += handler;
+            return f;
+        }
+
+        /// <summary>
+        /// The list with the given selection mode and item template; the selector drawable has
+        /// nowhere to go in this fragment's state and is not kept.
+        /// </summary>
+        public static SelectListFragment NewInstance(List<Tuple<int, List<StringId>>> items, bool fromSearch, SelectionChangedEventHandler handler, SelectionMode mode, int selectorDrawable, int itemLayout)
+        {
+            var f = new SelectListFragment();
+            f.InitInstance(fromSearch, items, false, mode, null, itemLayout, null, null);
+            f.SelectionChanged += handler;
+            return f;
+        }
+
+        protected void LoadState(Bundle b)
+        {
+            if (b != null)
+            {
+                Items = JsonConvert.DeserializeObject<List<Tuple<int, List<StringId>>>>(b.GetString(argItems));
+                HasDefault = b.GetBoolean(argHasDefault);
+                Mode = (SelectionMode)b.GetInt(argMode);
+                ItemTemplateResId = b.GetInt(argItemTemplateResId);
+                HeadingTemplateResId = b.GetInt(argHeadingTemplateResId);
+                TemplateResId = b.GetInt(argTemplateResId);
+                HeadingClickable = b.GetBoolean(argHeadingClickable);
+            }
+            else
+            {
+                TemplateResId = Resource.Layout.fragment_selectlist;
+            }
         }
     }
 }

@@ -36,20 +36,20 @@ namespace mp.Fragments
         {
             // No attachToRoot flag is passed, so the two-argument Inflate decides whether the view
             // is attached to container.
-            View view = inflater.Inflate(Mp.Droid.Resource.Layout.fragment_dialog_single_string, container);
+            View view = inflater.Inflate(Resource.Layout.fragment_dialog_single_string, container);
             return view;
         }
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            TextView txtCaption = view.FindViewById<TextView>(Mp.Droid.Resource.Id.edit_txtCaption);
+            TextView txtCaption = view.FindViewById<TextView>(Resource.Id.edit_txtCaption);
             // Get field from view
             txtCaption.Text = Arguments.GetString(KEY_CAPTION);
-            editTextEntry = view.FindViewById<EditText>(Mp.Droid.Resource.Id.edit_textEntry);
+            editTextEntry = view.FindViewById<EditText>(Resource.Id.edit_textEntry);
             editTextEntry.Text = Arguments.GetString(KEY_ENTRY);
 
-            Button btnSave = view.FindViewById<Button>(Mp.Droid.Resource.Id.edit_btnSave);
+            Button btnSave = view.FindViewById<Button>(Resource.Id.edit_btnSave);
             // Needs a target fragment to be set before showing; the result is delivered before
             // Dismiss so the target gets it while the dialog is still attached.
             btnSave.Click += (object sender, System.EventArgs e) =>
@@ -60,7 +60,7 @@ namespace mp.Fragments
                 this.Dismiss();
             };
 
-            Button btnCancel = view.FindViewById<Button>(Mp.Droid.Resource.Id.edit_btnCancel);
+            Button btnCancel = view.FindViewById<Button>(Resource.Id.edit_btnCancel);
             // Cancel dismisses without calling OnActivityResult, so the target gets no result at
             // all, not a Canceled code.
             btnCancel.Click += (object sender, System.EventArgs e) =>

@@ -14,9 +14,7 @@ using AndroidX.Fragment.App;
 using AndroidX.RecyclerView.Widget;
 using Android.Net;
 
-using AlvoRa.Api;
 using RalmeMex;
-using MP.Utils;
 using Newtonsoft.Json;
 
 namespace mp.Fragments
@@ -182,7 +180,7 @@ namespace mp.Fragments
                 foreach (StringId v in suffices)
                 {
                     RadioButton radioBtn = new RadioButton(Context);
-                    radioBtn.Text = v.Value;
+                    radioBtn.Text = v.Item;
                     radioBtn.Id = buttid + suffixBtnIDStart;
                     // The preselected button is found by matching the suffix id, not by its
                     // position in the list.
@@ -321,5 +319,14 @@ namespace mp.Fragments
         }
 
 
+
+        /// <summary>
+        /// Done on the keyboard: keeps the value typed and goes back to the filter home page.
+        /// </summary>
+        private void OnPerformDone()
+        {
+            GetValue();
+            (ParentFragment as IFilterContainer)?.HomeFilter(true);
+        }
     }
 }
