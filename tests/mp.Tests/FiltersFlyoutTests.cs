@@ -21,6 +21,8 @@ namespace mp.Tests
             public void FiltersChanged() => Calls.Add("filters");
             public void SortChanged(long lSortValue) => Calls.Add("sort " + lSortValue);
             public void FiltersClosed() => Calls.Add("closed");
+            public override void OnActivityResult(int requestCode, int resultCode, Android.Content.Intent data) =>
+                Calls.Add($"result {requestCode} {resultCode} {data.GetStringExtra(SingleStringDialogFragment.I_ENTRY)}");
         }
 
         static MainActivity MainWith(ResultsProbe probe)
@@ -50,6 +52,35 @@ namespace mp.Tests
             AndroidHost.Act(() => sort.View.FindViewById<TextView>(Resource.Id.doneButton).PerformClick());
             Assert.Equal(new[] { "sort 3" }, probe.Calls);
             Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+        }
+
+        [Fact]
+        public void FilterChangesAndClosingTheFiltersReachTheListOnScreen()
+        {
+            var probe = new ResultsProbe();
+            var main = MainWith(probe);
+            AndroidHost.Act(() => main.OpenFilterDrawer());
+            AndroidHost.Act(() => main.FiltersChanged());
+            AndroidHost.Act(() => main.CloseFilters());
+            Assert.Equal(new[] { "filters", "closed" }, probe.Calls);
+            Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+        }
+
+        [Fact]
+        public void TheSingleStringDialogsSaveSendsTheEntryToItsTargetAndCancelSendsNothing()
+        {
+            var probe = new ResultsProbe();
+            var main = MainWith(probe);
+            foreach (var button in new[] { Resource.Id.edit_btnCancel, Resource.Id.edit_btnSave })
+            {
+                var dialog = SingleStringDialogFragment.newInstance("Keywords", "bike");
+                dialog.SetTargetFragment(probe, 7);
+                AndroidHost.Act(() => dialog.Show(main.SupportFragmentManager, "entry"));
+                AndroidHost.Act(() => dialog.View.FindViewById<EditText>(Resource.Id.edit_textEntry).Text += "s");
+                AndroidHost.Act(() => dialog.View.FindViewById<Button>(button).PerformClick());
+                Assert.Null(main.SupportFragmentManager.FindFragmentByTag("entry"));
+            }
+            Assert.Equal(new[] { "result 7 -1 bikes" }, probe.Calls);
         }
 
         [Fact]

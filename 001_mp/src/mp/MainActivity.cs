@@ -44,6 +44,11 @@ namespace mp
 		/// </summary>
 		IFilterableFragment Filterable => SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as IFilterableFragment;
 
+		/// <summary>
+		/// The flyout in the filter drawer.
+		/// </summary>
+		IFilterContainer Flyout => SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer) as IFilterContainer;
+
 		public void OpenFilterDrawer() => drawer.OpenDrawer(GravityCompat.End);
 
 		public void CloseFilterDrawer() => drawer.CloseDrawer(GravityCompat.End);
@@ -56,7 +61,11 @@ namespace mp
 
 		public void CloseAndApplySort() => CloseFilterDrawer();
 
-		public void OnFlyoutClosed() => Filterable?.FiltersClosed();
+		public void OnFlyoutClosed()
+		{
+			Flyout?.FlyoutClosed();
+			Filterable?.FiltersClosed();
+		}
 
 		public void FiltersChanged() => Filterable?.FiltersChanged();
 
@@ -64,8 +73,6 @@ namespace mp
 
 		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
 
-		public void HomeFilter(bool animate = true)
-		{
-		}
+		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
 	}
 }
