@@ -115,7 +115,7 @@ namespace mp.Fragments {
             if(b != null) {
                 itemId = b.GetInt(SAVE_ID);
                 heading = b.GetString(SAVE_HEADING);
-                items = JsonConvert.DeserializeObject<List<Tuple<int, List<StringId>>>>(b.GetString(SAVE_ITEMS) ?? "null");
+                items = JsonConvert.DeserializeObject<List<Tuple<int, List<StringId>>>>(b.GetString(SAVE_ITEMS));
                 parentFragmentId = b.GetInt(SAVE_PARENTFRAGMENTID);
             }
         }

@@ -319,7 +319,6 @@ namespace mp.Fragments
         }
 
 
-
         /// <summary>
         /// Done on the keyboard: keeps the value typed and goes back to the filter home page.
         /// </summary>
