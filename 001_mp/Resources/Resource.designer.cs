@@ -121,6 +121,7 @@ namespace mp
 			public const int btnTryAgain = 2131296293;
 			public const int buttonCancel = 2131296294;
 			public const int buttonPay = 2131296295;
+			public const int buttonSearch = 2131296556;
 			public const int buy_now_banner = 2131296524;
 			public const int cancelButton = 2131296296;
 			public const int cancelLayout = 2131296297;
@@ -220,7 +221,7 @@ namespace mp
 			public const int linkProgress = 2131296377;
 			public const int linkWrapper = 2131296378;
 			public const int linProp = 2131296379;
-			public const int listings_count = 2131296556;
+			public const int listings_count = 2131296571;
 			public const int listings_edit_pane2_checkbox_holder = 2131296380;
 			public const int listings_edit_recycler_view_holder = 2131296381;
 			public const int listings_filter_button = 2131296552;
@@ -331,6 +332,8 @@ namespace mp
 			public const int searchResults = 2131296535;
 			public const int sectionList = 2131296570;
 			public const int seekBarExcl = 2131296454;
+			public const int seekBarMaxPrice = 2131296572;
+			public const int seekBarMinPrice = 2131296573;
 			public const int select_list_base_empty = 2131296455;
 			public const int selection_box = 2131296517;
 			public const int SelectionOptionsLayout = 2131296456;
@@ -366,6 +369,8 @@ namespace mp
 			public const int TextActiveUntil = 2131296473;
 			public const int TextCreditAvailable = 2131296474;
 			public const int TextCreditFromFeatured = 2131296475;
+			public const int textMaxPrice = 2131296574;
+			public const int textMinPrice = 2131296575;
 			public const int TextOpenTopUp = 2131296476;
 			public const int TextToPaySum = 2131296477;
 			public const int textViewAmountId = 2131296478;
@@ -538,6 +543,10 @@ namespace mp
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
 			public const int categories_error = 2131886160;
+			public const int button_cancel = 2131886194;
+			public const int button_done = 2131886188;
+			public const int button_save = 2131886189;
+			public const int button_search = 2131886190;
 			public const int ChoosePaymentMethod = 2131886155;
 			public const int ChoosePaymentMethodExt = 2131886156;
 			public const int connecting_server_error = 2131886090;
@@ -616,7 +625,7 @@ namespace mp
 			public const int nav_search = 2131886174;
 			public const int nav_update_available = 2131886169;
 			public const int nav_watched = 2131886177;
-			public const int no_listings_found = 2131886189;
+			public const int no_listings_found = 2131886195;
 			public const int no_orders_placed = 2131886134;
 			public const int NoItems = 2131886135;
 			public const int OrderNumber = 2131886136;
@@ -624,9 +633,9 @@ namespace mp
 			public const int Permission_Required = 2131886138;
 			public const int provider_facebook = 2131886161;
 			public const int provider_google = 2131886163;
-			public const int reset = 2131886188;
+			public const int reset = 2131886196;
 			public const int search_all_results = 2131886192;
-			public const int search_recent = 2131886190;
+			public const int search_recent = 2131886197;
 			public const int search_saved = 2131886191;
 			public const int selecta_utent = 2131886139;
 			public const int SignupBusAccount = 2131886140;

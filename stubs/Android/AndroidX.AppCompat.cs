@@ -1,7 +1,8 @@
 // Stand-in for AndroidX AppCompat: the activity base class (over FragmentActivity) with its support action
 // bar, AppCompatDelegate's vector switch, AlertDialog with its Builder (items, or a single-choice list), the
 // Toolbar widget, the SearchView (its text field search_src_text; typing tells the query listener's
-// OnQueryTextChange, SetQuery with submit its OnQueryTextSubmit), and AppCompatResources.
+// OnQueryTextChange, SetQuery with submit its OnQueryTextSubmit), AppCompatResources and the dialog
+// fragment base.
 using System;
 using System.Collections.Generic;
 using Android.App;
@@ -15,6 +16,17 @@ using AndroidX.AppCompat.Widget;
 
 namespace AndroidX.AppCompat.App
 {
+	public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment
+	{
+		public AppCompatDialogFragment()
+		{
+		}
+
+		protected AppCompatDialogFragment(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer)
+		{
+		}
+	}
+
 	public class AppCompatActivity : AndroidX.Fragment.App.FragmentActivity
 	{
 		public AppCompatActivity()
