@@ -36,6 +36,8 @@ namespace AndroidX.Fragment.App
 		internal bool FromLayout { get; set; }
 		internal ViewGroup InflatedInto { get; set; }
 		internal bool Detached { get; set; }
+		// A lifecycle call threw: as on a device the fragment goes no further (the host records the exception).
+		internal bool Failed { get; set; }
 		public bool IsDetached => Detached;
 
 		public Bundle Arguments { get; set; }
@@ -519,10 +521,11 @@ namespace AndroidX.Fragment.App
 			if (newState > state)
 				ExecutePendingTransactions();
 			state = newState;
+			// Each fragment moves on its own: one that throws is recorded and stops, the others go on.
 			foreach (var fragment in added.ToList())
-				Move(fragment, fragment.Detached ? Math.Min(newState, 1) : newState);
+				Looper.Run(() => Move(fragment, fragment.Detached ? Math.Min(newState, 1) : newState));
 			foreach (var fragment in parked.ToList())
-				Move(fragment, Math.Min(newState, 1));
+				Looper.Run(() => Move(fragment, Math.Min(newState, 1)));
 		}
 
 		internal void SaveState()
@@ -537,6 +540,21 @@ namespace AndroidX.Fragment.App
 
 		// Steps the fragment up or down one state at a time; its child manager follows it.
 		void Move(Fragment f, int target)
+		{
+			if (f.Failed)
+				return;
+			try
+			{
+				Step(f, target);
+			}
+			catch
+			{
+				f.Failed = true;
+				throw;
+			}
+		}
+
+		void Step(Fragment f, int target)
 		{
 			while (f.State < target)
 			{

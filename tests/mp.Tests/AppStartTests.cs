@@ -60,12 +60,16 @@ namespace mp.Tests
         public void MainActivityResumesWithItsDrawerAndFrameContainer()
         {
             App.Start();
-            var activity = AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
+            var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
             AndroidHost.Pump();
             Assert.Same(activity, Assert.IsType<MainActivity>(AndroidHost.CurrentActivity));
             Assert.NotNull(activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout));
             Assert.NotNull(activity.FindViewById<FrameLayout>(Resource.Id.frame_container));
             Assert.Contains("frame_container", AndroidHost.DumpScreen());
+            Assert.IsType<mp.Fragments.HomeFragment>(activity.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            // The drawer's fragment is in place; its receiver's action is a hidden string.
+            Assert.IsType<mp.Fragments.NavMainFragment>(activity.SupportFragmentManager.FindFragmentById(Resource.Id.nav_drawer));
+            Assert.Contains("NavMainFragment.RegisterBroadcast", AndroidHost.DumpScreen());
         }
     }
 

@@ -36,6 +36,9 @@ namespace mp
 				SupportFragmentManager.BeginTransaction()
 					.Add(Resource.Id.frame_container, new HomeFragment())
 					.Commit();
+				SupportFragmentManager.BeginTransaction()
+					.Add(Resource.Id.nav_drawer, new NavMainFragment())
+					.Commit();
 			}
 		}
 
