@@ -33,6 +33,29 @@ namespace mp.Tests
             return task.GetAwaiter().GetResult();
         }
 
+        // MainActivity started from the launcher, as the start program does.
+        public static MainActivity Main()
+        {
+            Start();
+            return (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
+        }
+
+        // Taps a drawer item. The drawer's own view stops at a hidden string on attach, so its menu
+        // is inflated from the same layout and given the same listener that NavMainFragment sets.
+        public static bool TapDrawerItem(MainActivity main, int itemId)
+        {
+            bool handled = false;
+            AndroidHost.Act(() =>
+            {
+                var drawer = main.FindViewById<AndroidX.DrawerLayout.Widget.DrawerLayout>(Resource.Id.drawer_layout);
+                var nav = Android.Views.LayoutInflater.From(main).Inflate(Resource.Layout.nav_main_fragment, null).FindViewById<Google.Android.Material.Navigation.NavigationView>(Resource.Id.nav_view);
+                nav.SetNavigationItemSelectedListener(new mp.Fragments.OnNavigationItemSelectedListener(main, drawer));
+                drawer.OpenDrawer(AndroidX.Core.View.GravityCompat.Start);
+                handled = nav.Menu.PerformIdentifierAction(itemId, 0);
+            });
+            return handled;
+        }
+
         // A job that ends at a hidden string: the exception comes from StringLookup.
         public static void AssertHiddenString(Exception e)
         {

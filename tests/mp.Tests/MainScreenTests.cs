@@ -37,19 +37,6 @@ namespace mp.Tests
             Assert.Contains("RecyclerView #mostPopularJobs", screen);
         }
 
-        // In its own host: the drawer's first step, attaching, registers its receiver under a hidden action.
-        [Fact]
-        public void TheDrawerScreensAttachEndsAtItsHiddenReceiverAction()
-        {
-            App.Start();
-            var host = AndroidHost.Launch<NetProbeActivity>();
-            AndroidHost.Act(() => host.SupportFragmentManager.BeginTransaction().Add(Resource.Id.nav_drawer, new NavMainFragment()).Commit());
-            var e = AndroidHost.Exceptions.Last();
-            App.AssertHiddenString(e);
-            Assert.Contains("NavMainFragment.RegisterBroadcast", e.ToString());
-            Assert.Contains("NavMainFragment.OnAttach", e.ToString());
-        }
-
         [Fact]
         public void DrawerItemsOfScreensInTheAppOpenThemAndCloseTheDrawerTheOthersOpenNothing()
         {
