@@ -128,6 +128,7 @@ namespace mp
 			public const int caption = 2131296298;
 			public const int categories_tablayout = 2131296299;
 			public const int categories_viewpager = 2131296300;
+			public const int categoriesListView = 2131312641;
 			public const int categoryIcons = 2131296536;
 			public const int check_billing = 2131296301;
 			public const int checked_mark = 2131296302;
@@ -331,6 +332,7 @@ namespace mp
 			public const int search_suggestions = 2131296559;
 			public const int searchResults = 2131296535;
 			public const int sectionList = 2131296570;
+			public const int sectionsListView = 2131312640;
 			public const int seekBarExcl = 2131296454;
 			public const int seekBarMaxPrice = 2131296572;
 			public const int seekBarMinPrice = 2131296573;
@@ -542,6 +544,8 @@ namespace mp
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
+			public const int button_back = 2131902466;
+			public const int button_next = 2131902465;
 			public const int categories_error = 2131886160;
 			public const int button_cancel = 2131886194;
 			public const int button_done = 2131886188;
@@ -605,6 +609,7 @@ namespace mp
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
 			public const int more = 2131886154;
+			public const int mp_fragment_prop_save_state_saved = 2131902464;
 			public const int MyAccountNoPDFReader = 2131886133;
 			public const int national_go_url = 2131886149;
 			public const int nav_about = 2131886183;

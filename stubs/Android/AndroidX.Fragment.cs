@@ -176,6 +176,9 @@ namespace AndroidX.Fragment.App
 		internal virtual void BeforeDestroyView()
 		{
 		}
+
+		// The animation of a transaction with custom animations: none of its own, the caller may load nextAnim.
+		public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
 	}
 
 	public class DialogFragment : Fragment

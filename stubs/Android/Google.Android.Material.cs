@@ -247,3 +247,16 @@ namespace Google.Android.Material.Tabs
 		internal string Text { get; }
 	}
 }
+
+namespace Google.Android.Material.FloatingActionButton
+{
+	// The round action button; its visibility can also be set through SetVisibility.
+	public class FloatingActionButton : ImageButton
+	{
+		public FloatingActionButton(Context context) : base(context) { }
+		public FloatingActionButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected FloatingActionButton(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public void SetVisibility(ViewStates visibility) => Visibility = visibility;
+	}
+}

@@ -9,10 +9,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using Autofac;
 using AndroidX.LocalBroadcastManager.Content;
-using mp.Utils;
 using RalmeMex;
-using MPServicesAbstract;
-using MPServicesCommon;
 using Newtonsoft.Json;
 using Polly;
 

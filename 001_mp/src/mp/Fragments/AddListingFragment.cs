@@ -8,8 +8,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using Autofac;
 using RalmeMex;
-using MPServicesAbstract;
-using MPServicesCommon;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 
 namespace mp.Fragments
@@ -122,6 +121,12 @@ namespace mp.Fragments
             // The child step is read from the container after restore, because the step fragment
             // itself is recreated by the child fragment manager, not kept in the field.
             currentWizardFragment = GetCurrentStepFragment();
+
+            // On first creation the container is empty: the model's step goes in.
+            if (currentWizardFragment == null)
+            {
+                ShowStep(Model.WizardStep, CreateStep(Model.WizardStep));
+            }
         }
 
         private void SaveState(Bundle outState)
@@ -193,7 +198,7 @@ namespace mp.Fragments
 
         public override async void OnTokenAcquired()
         {
-            await CheckListingAvailability();
+            await Model.Init(ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchById(0, RealHostActivity));
         }
 
         void OnCancel_Click(object sender, EventArgs e)
@@ -201,7 +206,7 @@ namespace mp.Fragments
             if (currentWizardFragment == null)
                 return;
 
-            CancelAction.Execute(currentWizardFragment);
+            currentWizardFragment.CancelClicked();
         }
 
         void OnDone_Click(object sender, EventArgs e)
@@ -209,7 +214,7 @@ namespace mp.Fragments
             if (currentWizardFragment == null)
                 return;
 
-            DoneAction.Execute(currentWizardFragment);
+            currentWizardFragment.DoneClicked();
         }
 
         void OnBack_Click(object sender, EventArgs e)
@@ -217,7 +222,7 @@ namespace mp.Fragments
             if (currentWizardFragment == null)
                 return;
 
-            BackAction.Execute(currentWizardFragment);
+            currentWizardFragment.BackClicked();
         }
 
         void OnNext_Click(object sender, EventArgs e)
@@ -225,7 +230,7 @@ namespace mp.Fragments
             if (currentWizardFragment == null)
                 return;
 
-            NextAction.Execute(currentWizardFragment);
+            currentWizardFragment.NextClicked();
         }
 
         /// <summary>
@@ -235,12 +240,12 @@ namespace mp.Fragments
         /// </summary>
         public override bool OnBackPressed()
         {
-            if ((int)StepCounter.GetStep(Model) > 1)
+            if ((int)Model.WizardStep > 1)
             {
                 if (currentWizardFragment == null)
                     return true;
 
-                BackAction.Execute(currentWizardFragment);
+                currentWizardFragment.BackClicked();
                 return true;
             }
 
@@ -393,6 +398,123 @@ namespace mp.Fragments
             {
                 owner.vLinkingCircle.Visibility = ViewStates.Gone;
             }
+        }
+
+        /// <summary>
+        /// The listing being built. Each step works on its own copy and hands it back when the
+        /// wizard moves on.
+        /// </summary>
+        AddListingViewModel Model = new AddListingViewModel();
+
+        /// <summary>
+        /// The button bar as saved with the instance state; enabled and shown until set otherwise.
+        /// </summary>
+        class ButtonStates
+        {
+            public bool NextEnabled { get; set; } = true;
+            public bool BackEnabled { get; set; } = true;
+            public bool DoneEnabled { get; set; } = true;
+            public bool CancelEnabled { get; set; } = true;
+            public bool ButtonsVisible { get; set; } = true;
+        }
+
+        /// <summary>
+        /// The wizard for a new listing, or, given a listing's id, for editing that listing.
+        /// </summary>
+        public static AddListingFragment NewInstance(long listingId = 0)
+        {
+            var fragment = new AddListingFragment();
+            fragment.Model.PKID = listingId;
+            fragment.Model.IsEditing = listingId > 0;
+            return fragment;
+        }
+
+        void RestoreState(Bundle inState, ref ButtonStates state)
+        {
+            if (inState == null)
+                return;
+
+            string model = inState.GetString(modelKey);
+            if (model != null)
+                Model = JsonConvert.DeserializeObject<AddListingViewModel>(model);
+
+            string buttons = inState.GetString(buttonStateKey);
+            if (buttons != null)
+                state = JsonConvert.DeserializeObject<ButtonStates>(buttons);
+        }
+
+        public void NextClicked()
+        {
+            MoveStep(1);
+        }
+
+        public void PrevClicked()
+        {
+            MoveStep(-1);
+        }
+
+        /// <summary>
+        /// No step moves while a step's animation runs.
+        /// </summary>
+        public void OnAnimationStart()
+        {
+            allowWizardMove = false;
+        }
+
+        public void OnAnimationEnd()
+        {
+            allowWizardMove = true;
+        }
+
+        /// <summary>
+        /// Moves one step on or back with the model the current step hands back, passing over steps
+        /// whose screens are not in the app yet; nothing moves past the first or last step.
+        /// </summary>
+        void MoveStep(int direction)
+        {
+            if (!allowWizardMove)
+                return;
+
+            Model = currentWizardFragment?.GetModel() as AddListingViewModel ?? Model;
+
+            for (var step = Model.WizardStep + direction; step >= AddListingStep.GetSection && step <= AddListingStep.LastStep; step += direction)
+            {
+                var fragment = CreateStep(step);
+                if (fragment != null)
+                {
+                    ShowStep(step, fragment);
+                    return;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts the step's screen into wizardLayout with the model in its arguments.
+        /// </summary>
+        void ShowStep(AddListingStep step, BaseFragment fragment)
+        {
+            Model.WizardStep = step;
+
+            fragment.Arguments = new Bundle();
+            fragment.Arguments.PutString(modelKey, JsonConvert.SerializeObject(Model));
+            SwitchChildFragment(Resource.Id.wizardLayout, fragment, null, 0, 0);
+            currentWizardFragment = (IWizardFragment)fragment;
+        }
+
+        /// <summary>
+        /// The screen of a step; null while it is not in the app.
+        /// </summary>
+        static BaseFragment CreateStep(AddListingStep step)
+        {
+            switch (step)
+            {
+                case AddListingStep.GetSection:
+                    return new AddListingGetSectionFragment();
+                case AddListingStep.GetCategory:
+                    return new AddListingGetCategoryFragment();
+            }
+
+            return null;
         }
     }
 }

@@ -1,6 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using RalmeMex;
 
 namespace mp.Fragments
 {
@@ -52,13 +56,32 @@ namespace mp.Fragments
 
         public override void BackClicked()
         {
-            WizardContainer?.BackClicked();
+            WizardContainer?.PrevClicked();
         }
 
 
         public override bool HasButtonBar()
         {
             return true;
+        }
+
+
+        /// <summary>
+        /// Lists the categories of the chosen section from the app's cache; a row's id is its
+        /// category id.
+        /// </summary>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            var categories = ((PageLoader)ServiceLocator.Api).Cache.GetSectionCategories((int)Model.SectionId)
+                .Select(c => new StringId(c.Name, c.Id)).ToList();
+            var adapter = new ItemListAdapter(Context, "");
+            adapter.InitItems(new List<Tuple<int, List<StringId>>> { Tuple.Create(0, categories) }, false, 0, 0);
+
+            var list = view.FindViewById<ListView>(Resource.Id.categoriesListView);
+            list.Adapter = adapter;
+            list.ItemClick += OnCategoryClick;
         }
     }
 }

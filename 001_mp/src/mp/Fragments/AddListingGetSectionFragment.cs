@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using RalmeMex;
 
 namespace mp.Fragments
 {
@@ -36,6 +39,33 @@ namespace mp.Fragments
 		{
 			var wizard = WizardContainer;
 			wizard?.NextClicked();
+		}
+
+		/// <summary>
+		/// Lists the sections of the app's cache, loaded first when it holds none; a row's id is its
+		/// section id.
+		/// </summary>
+		public override async void OnViewCreated(View view, Android.OS.Bundle savedInstanceState)
+		{
+			base.OnViewCreated(view, savedInstanceState);
+
+			var list = view.FindViewById<ListView>(Resource.Id.sectionsListView);
+			list.ItemClick += OnListItemClick;
+
+			var cache = ((PageLoader)ServiceLocator.Api).Cache;
+			if (cache.GetSectionCount() == 0)
+			{
+				await ServiceLocator.Api.ExecuteAsync(RealHostActivity, "");
+			}
+
+			var sections = new List<StringId>();
+			for (int i = 0; i < cache.GetSectionCount(); i++)
+			{
+				sections.Add(new StringId(cache.GetSectionAt(i).Name, cache.GetSectionIdAt(i)));
+			}
+			var adapter = new ItemListAdapter(Context, "");
+			adapter.InitItems(new List<Tuple<int, List<StringId>>> { Tuple.Create(0, sections) }, false, 0, 0);
+			list.Adapter = adapter;
 		}
 	}
 }

@@ -20,5 +20,10 @@ namespace mp.Fragments
         /// </summary>
         void DisableButtons();
         void EnableButtons();
+        /// <summary>
+        /// A step's enter or exit animation has started or ended.
+        /// </summary>
+        void OnAnimationStart();
+        void OnAnimationEnd();
     }
 }

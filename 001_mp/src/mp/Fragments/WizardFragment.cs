@@ -4,6 +4,7 @@ using Android.Runtime;
 using Android.Views;
 using Android.Views.Animations;
 using RalmeMex;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using Org.Json;
 
@@ -37,7 +38,7 @@ namespace mp.Fragments
 			if (b != null)
 			{
 				b.PutString(ArgumentModel, Newtonsoft.Json.JsonConvert.SerializeObject(Model));
-				Diagnostics2.Log(ED.mp_fragment_prop_save_state_saved);
+				Diagnostics2.Log(GetString(Resource.String.mp_fragment_prop_save_state_saved));
 			}
 		}
 
@@ -134,6 +135,21 @@ namespace mp.Fragments
 		public virtual object GetModel()
 		{
 			return Model;
+		}
+
+		/// <summary>
+		/// The listing the wizard is building: each step gets the wizard's copy under "model" and
+		/// hands its own back through GetModel.
+		/// </summary>
+		protected AddListingViewModel Model;
+
+		protected void InitStateBase(Bundle b)
+		{
+			string json = b?.GetString(ArgumentModel);
+			if (json != null)
+			{
+				Model = JsonConvert.DeserializeObject<AddListingViewModel>(json);
+			}
 		}
 	}
 }

@@ -1,0 +1,71 @@
+using System.Linq;
+using Android.App;
+using Android.Widget;
+using mp.Core.Models;
+using mp.Core.ViewModels;
+using mp.Fragments;
+using RalmeMex;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class AddListingWizardTests
+    {
+        // The app's cache holds one section with one category; the wizard opens from the drawer.
+        static AddListingFragment OpenWizard()
+        {
+            var main = App.Main();
+            var saved = new Cache(null);
+            saved.m_SectionMap.Add(2, new Section { Id = 2, Name = "Vehicles" });
+            saved.m_SectionList.Add(2);
+            saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, Name = "Cars" });
+            saved.m_CategoryList.Add(12);
+            saved.m_SectionToCategoriesMap.Add(2, new System.Collections.Generic.List<long> { 12 });
+            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
+            return Assert.IsType<AddListingFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+        }
+
+        static T Step<T>(AddListingFragment wizard) => Assert.IsType<T>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+
+        static void TapRow(AddListingFragment wizard, int listId, int row) => AndroidHost.Act(() =>
+        {
+            var list = wizard.View.FindViewById<ListView>(listId);
+            list.PerformItemClick(list.GetChildAt(row), row, list.Adapter.GetItemId(row));
+        });
+
+        [Fact]
+        public void TheDrawerOpensTheWizardOnTheSectionStepListingTheSections()
+        {
+            var wizard = OpenWizard();
+            Step<AddListingGetSectionFragment>(wizard);
+            Assert.Contains("Vehicles", AndroidHost.DumpScreen());
+            // Its token load asks for the user's token, a hidden string.
+            var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("AddListingFragment.OnTokenAcquired"));
+            App.AssertHiddenString(e);
+        }
+
+        [Fact]
+        public void ChoosingASectionThenACategoryMovesOnWithTheChoiceInTheModel()
+        {
+            var wizard = OpenWizard();
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            var category = Step<AddListingGetCategoryFragment>(wizard);
+            Assert.Equal(2L, ((AddListingViewModel)category.GetModel()).SectionId);
+            Assert.Contains("Cars", AndroidHost.DumpScreen());
+            TapRow(wizard, Resource.Id.categoriesListView, 0);
+            var next = (IWizardFragment)wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout);
+            Assert.Equal((2L, 12L), (((AddListingViewModel)next.GetModel()).SectionId, ((AddListingViewModel)next.GetModel()).CategoryId));
+        }
+
+        [Fact]
+        public void BackReturnsToTheStepBefore()
+        {
+            var wizard = OpenWizard();
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            Step<AddListingGetCategoryFragment>(wizard);
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
+            Step<AddListingGetSectionFragment>(wizard);
+        }
+    }
+}
