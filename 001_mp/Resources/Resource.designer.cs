@@ -116,12 +116,14 @@ namespace mp
 			public const int btnContinueLogin = 2131296288;
 			public const int btnNext = 2131296289;
 			public const int btnprimaryActtion = 2131296290;
+			public const int btnPurchaseCredits = 2131320837;
 			public const int btnResetPassword = 2131296291;
 			public const int btnSubmit = 2131296292;
 			public const int btnTryAgain = 2131296293;
 			public const int buttonCancel = 2131296294;
 			public const int buttonPay = 2131296295;
 			public const int buttonSearch = 2131296556;
+			public const int buttonSend = 2131320847;
 			public const int buy_now_banner = 2131296524;
 			public const int cancelButton = 2131296296;
 			public const int cancelLayout = 2131296297;
@@ -167,7 +169,12 @@ namespace mp
 			public const int editsortpricehigh = 2131296333;
 			public const int editsortpricelow = 2131296334;
 			public const int editText = 2131296335;
+			public const int editTextEmail = 2131320842;
+			public const int editTextMessage = 2131320843;
+			public const int editTextName = 2131320840;
+			public const int editTextPhone = 2131320841;
 			public const int edtEmailAddress = 2131296336;
+			public const int edtPhone = 2131320832;
 			public const int education_level = 2131296337;
 			public const int email = 2131296338;
 			public const int employment_status = 2131296339;
@@ -233,6 +240,7 @@ namespace mp
 			public const int listvwpropvalues = 2131296382;
 			public const int ll_attempts_left = 2131296816;
 			public const int ll_no_results = 2131296843;
+			public const int llPhoneForm = 2131320833;
 			public const int llSubTextHost = 2131296383;
 			public const int llToggleHost = 2131296384;
 			public const int locality = 2131296385;
@@ -295,6 +303,7 @@ namespace mp
 			public const int notLoggedOnArea = 2131296426;
 			public const int OkButton = 2131296427;
 			public const int open_files = 2131296428;
+			public const int orderList = 2131320839;
 			public const int originalFee = 2131296429;
 			public const int paneHeading = 2131296430;
 			public const int paypalCheckCancel = 2131296431;
@@ -322,6 +331,7 @@ namespace mp
 			public const int ReadIndicator = 2131296753;
 			public const int resetButton = 2131296450;
 			public const int restricted_number_msg = 2131296451;
+			public const int rvAccount = 2131320836;
 			public const int sales_tax_text_view = 2131296452;
 			public const int savedData = 2131296534;
 			public const int search_all_results = 2131296562;
@@ -341,6 +351,8 @@ namespace mp
 			public const int setupView = 2131296530;
 			public const int SevenDays = 2131296458;
 			public const int SevenDaysRadio = 2131296459;
+			public const int spinnerFeedbackType = 2131320845;
+			public const int spinnerLoc = 2131320844;
 			public const int starLeft = 2131296460;
 			public const int starMid = 2131296461;
 			public const int starRight = 2131296462;
@@ -377,8 +389,11 @@ namespace mp
 			public const int textViewAmountPaid = 2131296479;
 			public const int textViewDate = 2131296480;
 			public const int textViewExcl = 2131296481;
+			public const int textViewFeedbackValidMsg = 2131320848;
 			public const int textViewIncl = 2131296482;
 			public const int textViewItemName = 2131296483;
+			public const int textViewLocHint = 2131320846;
+			public const int textViewNoOrders = 2131320838;
 			public const int textViewOrderNumber = 2131296484;
 			public const int textViewStatus = 2131296485;
 			public const int thanksOK = 2131296486;
@@ -395,11 +410,13 @@ namespace mp
 			public const int tv_validation_message = 2131297150;
 			public const int tv_validation_status = 2131297187;
 			public const int tvDescription = 2131296493;
+			public const int tvLastError = 2131320834;
 			public const int tvMessage = 2131296750;
 			public const int tvMessages = 2131296494;
 			public const int tvName = 2131296751;
 			public const int tvSignIn = 2131296495;
 			public const int tvTime = 2131296754;
+			public const int txtBalance = 2131320835;
 			public const int txtError = 2131296496;
 			public const int txtFB = 2131296497;
 			public const int txtLink = 2131296498;
@@ -539,6 +556,7 @@ namespace mp
 			public const int addlist_txt_disabled = 2131886085;
 			public const int addlist_txt_enabled = 2131886086;
 			public const int AmountPaid = 2131886087;
+			public const int An_error_occurred_while_verifying_your_phone_number = 2131910658;
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;
 			public const int authTokenType = 2131886089;
@@ -564,10 +582,15 @@ namespace mp
 			public const int facebook_login_was_cancelled = 2131886101;
 			public const int featured_now = 2131886102;
 			public const int featured_now2 = 2131886103;
+			public const int feedback_email = 2131910678;
 			public const int Feedback_Email_Not_Valid = 2131886104;
 			public const int Feedback_Email_Required = 2131886105;
+			public const int feedback_message = 2131910679;
+			public const int feedback_name = 2131910676;
 			public const int Feedback_Name_Required = 2131886106;
+			public const int feedback_phone = 2131910677;
 			public const int Feedback_Phone_Required = 2131886107;
+			public const int feedback_send = 2131910680;
 			public const int feedback_send_message_cmf = 2131886108;
 			public const int feedback_send_message_failed = 2131886109;
 			public const int fglst_finished = 2131886110;
@@ -605,6 +628,8 @@ namespace mp
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
 			public const int more = 2131886154;
+			public const int my_account_balance = 2131910674;
+			public const int my_account_purchase_credits = 2131910675;
 			public const int MyAccountNoPDFReader = 2131886133;
 			public const int national_go_url = 2131886149;
 			public const int nav_about = 2131886183;
@@ -634,6 +659,14 @@ namespace mp
 			public const int provider_facebook = 2131886161;
 			public const int provider_google = 2131886163;
 			public const int reset = 2131886196;
+			public const int review_feedback_prompt = 2131910670;
+			public const int review_later = 2131910668;
+			public const int review_no = 2131910669;
+			public const int review_ok = 2131910673;
+			public const int review_rate_prompt = 2131910666;
+			public const int review_send = 2131910671;
+			public const int review_store_prompt = 2131910667;
+			public const int review_thanks = 2131910672;
 			public const int search_all_results = 2131886192;
 			public const int search_recent = 2131886197;
 			public const int search_saved = 2131886191;
@@ -645,6 +678,15 @@ namespace mp
 			public const int unexpectected_error_logging_in = 2131886142;
 			public const int unlinked_account_error_1 = 2131886143;
 			public const int unlinked_account_error_2 = 2131886144;
+			public const int User_Verification_Failed = 2131910657;
+			public const int User_Verification_Has_Not_Been_Completed = 2131910659;
+			public const int User_Verification_Successful = 2131910656;
+			public const int validate_mobile_code_hint = 2131910663;
+			public const int validate_mobile_continue = 2131910665;
+			public const int validate_mobile_enter_number = 2131910661;
+			public const int validate_mobile_resend = 2131910664;
+			public const int validate_mobile_send_code = 2131910662;
+			public const int Verify_your_number_to_have_your_posts_showed_first = 2131910660;
 			public const int wrong_credentials = 2131886145;
 		}
 

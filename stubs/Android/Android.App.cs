@@ -398,6 +398,8 @@ namespace Android.App
 		}
 
 		internal virtual bool FragmentMenuItemSelected(IMenuItem item) => false;
+
+		public View CurrentFocus => View.FocusedView;
 	}
 
 	public abstract class Service : Context
@@ -646,6 +648,71 @@ namespace Android.App
 			protected override AndroidX.AppCompat.App.AlertDialog NewDialog() => new AlertDialog(Context);
 
 			public new AlertDialog Create() => (AlertDialog)base.Create();
+		}
+	}
+
+	public enum DownloadStatus
+	{
+		Pending = 1,
+		Running = 2,
+		Paused = 4,
+		Successful = 8,
+		Failed = 16,
+	}
+
+	// The system's download queue: an enqueued request stays pending with no file, since nothing is
+	// fetched here. Rows are kept for the device (Reset clears them) and read back through a Query.
+	public class DownloadManager : Java.Lang.Object
+	{
+		public const string ActionDownloadComplete = "android.intent.action.DOWNLOAD_COMPLETE";
+		public const string ExtraDownloadId = "extra_download_id";
+		public const string ColumnId = "_id";
+		public const string ColumnStatus = "status";
+		public const string ColumnUri = "uri";
+
+		static readonly List<Request> queue = new List<Request>();
+
+		internal static void Reset()
+		{
+			lock (queue)
+				queue.Clear();
+		}
+
+		public long Enqueue(Request request)
+		{
+			lock (queue)
+			{
+				queue.Add(request);
+				return queue.Count;
+			}
+		}
+
+		public Android.Database.ICursor InvokeQuery(Query query)
+		{
+			var cursor = new Android.Database.MatrixCursor(new[] { ColumnId, ColumnStatus, ColumnUri, "_data" });
+			lock (queue)
+				for (int i = 0; i < queue.Count; i++)
+					if (query.Ids == null || Array.IndexOf(query.Ids, (long)(i + 1)) >= 0)
+						cursor.AddRow(new object[] { (long)(i + 1), (int)DownloadStatus.Pending, queue[i].Uri.ToString(), null });
+			return cursor;
+		}
+
+		public class Request : Java.Lang.Object
+		{
+			public Request(Android.Net.Uri uri) => Uri = uri;
+
+			public Android.Net.Uri Uri { get; }
+		}
+
+		public class Query : Java.Lang.Object
+		{
+			internal long[] Ids { get; private set; }
+
+			public Query SetFilterById(params long[] ids)
+			{
+				Ids = ids;
+				return this;
+			}
 		}
 	}
 }

@@ -43,12 +43,14 @@ namespace Android.Content
 
 		public const string ConnectivityService = "connectivity";
 		public const string InputMethodService = "input_method";
+		public const string DownloadService = "download";
 
 		// The system services the app asks for: the network (up unless a test takes it down) and the
 		// soft keyboard.
 		public virtual Java.Lang.Object GetSystemService(string name) =>
 			name == ConnectivityService ? new Android.Net.ConnectivityManager() :
-			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() : null;
+			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() :
+			name == DownloadService ? new Android.App.DownloadManager() : null;
 
 		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidHost.Preferences(name);
 
@@ -213,6 +215,15 @@ namespace Android.Content
 		}
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
+
+		public string Type { get; private set; }
+
+		public Intent SetDataAndType(Android.Net.Uri data, string type)
+		{
+			Data = data;
+			Type = type;
+			return this;
+		}
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object
@@ -459,6 +470,8 @@ namespace Android.Content.Res
 		internal ColorStateList(int color) => DefaultColor = color;
 
 		internal int DefaultColor { get; }
+
+		public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color.ToArgb());
 	}
 
 	// The values of a styleable's attributes on one element. An index is a position in the styleable's

@@ -26,6 +26,8 @@ namespace Android.Graphics
 		public static int GetBlueComponent(int color) => color & 0xFF;
 
 		public override string ToString() => $"#{argb:X8}";
+
+		public static Color Argb(int alpha, int red, int green, int blue) => new Color(((alpha & 0xFF) << 24) | ((red & 0xFF) << 16) | ((green & 0xFF) << 8) | (blue & 0xFF));
 	}
 
 	// Right and bottom are exclusive.

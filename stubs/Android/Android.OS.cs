@@ -54,6 +54,12 @@ namespace Android.OS
 	{
 	}
 
+	// A window's token.
+	public class Binder : Java.Lang.Object, IBinder
+	{
+		internal static readonly Binder Window = new Binder();
+	}
+
 	// Values set are values read. It is Parcelable (a view's saved state may be one); nothing is written
 	// to a parcel here.
 	public class Bundle : Java.Lang.Object, IParcelable

@@ -418,6 +418,20 @@ namespace Android.Views
 			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
 			public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
 		}
+
+		public bool IsFocusable => Focusable;
+
+		// The view that has the focus, in whichever window.
+		internal static View FocusedView => focused.TryGetTarget(out var view) ? view : null;
+
+		// Every view here is in the one window.
+		public Android.OS.IBinder WindowToken => Android.OS.Binder.Window;
+
+		public int ScrollY { get; private set; }
+
+		public void ScrollTo(int x, int y) => ScrollY = y;
+
+		public Android.Content.Res.ColorStateList BackgroundTintList { get; set; }
 	}
 
 	public enum MeasureSpecMode
@@ -1191,5 +1205,7 @@ namespace Android.Views.InputMethods
 		public void ToggleSoftInput(ShowFlags showFlags, HideSoftInputFlags hideFlags)
 		{
 		}
+
+		public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags) => windowToken != null;
 	}
 }

@@ -431,10 +431,7 @@ namespace Android.Widget
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public int ScrollY { get; private set; }
-
-		public void ScrollTo(int x, int y) => ScrollY = y;
-		public void SmoothScrollTo(int x, int y) => ScrollY = y;
+		public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
 	}
 
 	public class RadioGroup : LinearLayout

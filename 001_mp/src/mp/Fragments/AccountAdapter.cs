@@ -80,7 +80,7 @@ namespace mp.Fragments
 
 			// Amounts and balances are shown with two decimals and group separators, e.g. 1234.5
 			// becomes "€1,234.50" in an English culture.
-			vh.Date.Text = DateFormatter.Format (item.TimeStamp, "d");
+			vh.Date.Text = item.TimeStamp.FormatWithCulture("d");
 			vh.Desc.Text = item.Description;
 			vh.Amount.Text = "€" + item.Amount.ToString("n2");
 			vh.Balance.Text = "€" + item.Balance.ToString ("n2");

@@ -1,11 +1,10 @@
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Google.Android.Material.Snackbar;
 using Java.Lang;
 using Firebase.Crashlytics;
-using MPCrossPlatformHelpers;
 using Newtonsoft.Json;
+using mp.Core.ViewModels;
 using mp.Libs;
 using RalmeMex;
 using System.Net;
@@ -43,17 +42,18 @@ namespace mp.Fragments
         {
             // Only required-field presence is checked before sending; format checks happen in
             // ValidateUserInput.
+            UpdateModel();
             if (ValidateRequiredFields())
             {
                 var msg = CreateMessageObject();
-                HttpStatusCode statusCode = await ClientFact.GetMunchiesClient().SubmitFeedback(msg);
+                HttpStatusCode statusCode = await ClientFact.FetchById(0, RealHostActivity, ClientSettings.Get(Activity)).SubmitFeedback(msg);
 
                 // Any status other than 200 OK is reported as a failed send.
                 if (statusCode == System.Net.HttpStatusCode.OK)
                 {
-                    MPAnalyticsLogger.Instance.LogFeedback(msg.Message);
+                    MPAnalyticsLogger.Instance.LogFeedback(msg.Comments);
 
-                    string s = StringHelper.Read(Resource.String.feedback_send_message_cmf);
+                    string s = GetString(Resource.String.feedback_send_message_cmf);
                     Helpers.ShowDialog(this.Activity, null, s, DialogType.OK, (o, args)=> {
                         //nav cmf screen home
                         this.Activity.SupportFragmentManager.PopBackStack();
@@ -61,7 +61,7 @@ namespace mp.Fragments
                 }
                 else
                 {
-                    string s = StringHelper.Read(Resource.String.feedback_send_message_failed);
+                    string s = GetString(Resource.String.feedback_send_message_failed);
                     Helpers.ShowDialog(this.Activity, null, s, DialogType.OK);
                 }
             }
@@ -75,17 +75,17 @@ namespace mp.Fragments
 
             if (string.IsNullOrEmpty(Model.Name))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Name_Required);
+                msg += GetString(Resource.String.Feedback_Name_Required);
             }
 
             if (string.IsNullOrEmpty(Model.PhoneNumber))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Phone_Required);
+                msg += GetString(Resource.String.Feedback_Phone_Required);
             }
 
             if (string.IsNullOrEmpty(Model.Email))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Email_Required);
+                msg += GetString(Resource.String.Feedback_Email_Required);
             }
 
             if (msg.Length > 0)
@@ -111,7 +111,7 @@ namespace mp.Fragments
 
             if (string.IsNullOrEmpty(Model.Name))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Name_Required);
+                msg += GetString(Resource.String.Feedback_Name_Required);
             }
 
             UserDetailsBasic userDetailsBasic;
@@ -119,7 +119,7 @@ namespace mp.Fragments
 
             if (string.IsNullOrEmpty(Model.PhoneNumber))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Phone_Required);
+                msg += GetString(Resource.String.Feedback_Phone_Required);
             }
             else
             {
@@ -143,13 +143,12 @@ namespace mp.Fragments
                 }
 
                 //test phone
-                (processStatusCode, userDetailsBasic) = await ClientFact.GetMunchiesClient().GetUserWithPhoneNumber(Model.PhoneNumber);
+                (processStatusCode, userDetailsBasic) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity)).GetUserDetailsBasic();
 
                 if (processStatusCode == HttpStatusCode.OK)
                 {
-                    Model.Name = userDetailsBasic.User.UserName;
-                    Model.Email = userDetailsBasic.User.EmailAddress;
-                    Model.LoyaltyNum = userDetailsBasic.Loyalty.LoyaltyNumber;
+                    Model.Name = userDetailsBasic.Username;
+                    Model.Email = userDetailsBasic.Email;
 
                     _editTextName.Text = Model.Name;
                     _editTextEmail.Text = Model.Email;
@@ -158,11 +157,11 @@ namespace mp.Fragments
 
             if (string.IsNullOrEmpty(Model.Email))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Email_Required);
+                msg += GetString(Resource.String.Feedback_Email_Required);
             }
             else if (Model.Email.Length > 0 && !Model.Email.Contains("@"))
             {
-                msg += StringHelper.Read(Resource.String.Feedback_Email_Not_Valid);
+                msg += GetString(Resource.String.Feedback_Email_Not_Valid);
             }
 
             if (msg.Length > 0)
@@ -216,6 +215,68 @@ namespace mp.Fragments
                     // its result is ignored.
                     ValidateUserInput();
                 });
+            }
+        }
+
+        private FeedbackViewModel Model = new FeedbackViewModel();
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            _editTextName = view.FindViewById<TextView>(Resource.Id.editTextName);
+            _editTextPhone = view.FindViewById<TextView>(Resource.Id.editTextPhone);
+            _editTextEmail = view.FindViewById<TextView>(Resource.Id.editTextEmail);
+            _editTextMessage = view.FindViewById<TextView>(Resource.Id.editTextMessage);
+            _spinnerLoc = view.FindViewById<Spinner>(Resource.Id.spinnerLoc);
+            _spinnerFeedbackType = view.FindViewById<Spinner>(Resource.Id.spinnerFeedbackType);
+            _textViewLocHint = view.FindViewById<TextView>(Resource.Id.textViewLocHint);
+            _buttonSend = view.FindViewById<Button>(Resource.Id.buttonSend);
+            _textViewFeedbackValidMsg = view.FindViewById<TextView>(Resource.Id.textViewFeedbackValidMsg);
+
+            _buttonSend.Click += OnButtonSend;
+        }
+
+        /// <summary>
+        /// The request for what the form holds.
+        /// </summary>
+        private FeedbackRequest CreateMessageObject()
+        {
+            return new FeedbackRequest
+            {
+                Name = Model.Name,
+                Email = Model.Email,
+                Username = Model.Username,
+                Subject = Model.Subject,
+                Comments = Model.Comments,
+                FeedbackType = (EFeedbackType)Model.Type,
+                ItemID = Model.ItemID,
+            };
+        }
+
+        /// <summary>
+        /// Copies the form's fields into the model.
+        /// </summary>
+        private void UpdateModel()
+        {
+            Model.Name = _editTextName.Text;
+            Model.PhoneNumber = _editTextPhone.Text;
+            Model.Email = _editTextEmail.Text;
+            Model.Comments = _editTextMessage.Text;
+        }
+
+        /// <summary>
+        /// Fills the form with the signed-in user's name and email.
+        /// </summary>
+        private async Task UpdateViewModel()
+        {
+            var (status, user) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity)).GetUserDetailsBasic();
+            if (status == HttpStatusCode.OK && user != null)
+            {
+                Model.Name = user.Name;
+                Model.Email = user.Email;
+                _editTextName.Text = Model.Name;
+                _editTextEmail.Text = Model.Email;
             }
         }
 

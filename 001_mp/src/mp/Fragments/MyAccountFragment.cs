@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
@@ -7,6 +8,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
+using mp.Core.ViewModels;
 using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
@@ -236,7 +238,7 @@ namespace mp.Fragments
 		/// <param name="e"></param>
 		void OnAccountItemClick(object sender, RVClickEventArgs e)
 		{
-			OnActionButtonClicked(CenterMe.GetViewOffset(e));
+			OnActionButtonClicked(e.Position);
 		}
 
 		/// <summary>
@@ -264,6 +266,72 @@ namespace mp.Fragments
 		void OnRefreshAccountBalance(object sender, EventArgs e)
 		{
 			RefreshAccountBalance();
+		}
+
+		MyAccountViewModel Model = new MyAccountViewModel();
+
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+			base.OnViewCreated(view, savedInstanceState);
+
+			txtBalance = view.FindViewById<TextView>(Resource.Id.txtBalance);
+			rvAccount = view.FindViewById<RecyclerView>(Resource.Id.rvAccount);
+			btnPurchaseCredits = view.FindViewById<Button>(Resource.Id.btnPurchaseCredits);
+
+			_accountAdapter = new AccountAdapter();
+			_accountAdapter.ItemClick += OnAccountItemClick;
+			rvAccount.SetLayoutManager(new LinearLayoutManager(Activity));
+			rvAccount.SetAdapter(_accountAdapter);
+		}
+
+		/// <summary>
+		/// Fetch the first count account transactions and the balance into the model.
+		/// </summary>
+		async Task UpdateTransactionDataAndUI(int count)
+		{
+			var client = ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
+			var result = await client.GetAccount(0, count);
+			if (result.Item1 == HttpStatusCode.OK && result.Item2 != null)
+			{
+				Model.Balance = result.Item2.Balance;
+				Model.Entries.AddRange(result.Item2.AccountEntries);
+			}
+		}
+
+		/// <summary>
+		/// Hand the receipt to the download manager; DownloadBroadcastReceiver opens it once done.
+		/// </summary>
+		void DownloadReceipt(string url)
+		{
+			if (_downloadManager == null)
+			{
+				_downloadManager = GetDownloadManager();
+			}
+			_downloadManager.Enqueue(new DownloadManager.Request(Android.Net.Uri.Parse(url)));
+		}
+
+		/// <summary>
+		/// Show the downloaded receipt; a download that did not succeed shows nothing.
+		/// </summary>
+		void OpenDownloadedFile(long iDownloadID)
+		{
+			string file = GetDownloadedFilename(iDownloadID);
+			if (!string.IsNullOrEmpty(file))
+			{
+				DoShowReceipt(Android.Net.Uri.Parse("file://" + file));
+			}
+		}
+
+		async void RefreshAccountBalance()
+		{
+			var host = RealHostActivity;
+			if (!host.IsSafe())
+				return;
+
+			host.ShowSpinner(true);
+			await RefreshTransactionServerData();
+			BindData();
+			host.ShowSpinner(false);
 		}
 	}
 }

@@ -2,11 +2,11 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
-using Google.Android.Material.Snackbar;
 using Java.Lang;
-using MPCrossPlatformHelpers;
 using RalmeMex;
 using Newtonsoft.Json;
+using mp.Activities;
+using mp.Core.ViewModels;
 using System;
 using System.Threading.Tasks;
 using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
@@ -42,9 +42,9 @@ namespace mp.Fragments
         public async override void OnTokenAcquired()
         {
             //send mode back to server
-            ProgressContainer container = this.FindParentWithType<ProgressContainer>();
+            BaseActivity container = GetBaseActivity();
 
-            if (ExceptionSafeFragment.IsValid(container))
+            if (container.IsSafe())
             {
                 container.ShowSpinner(true);
 
@@ -86,7 +86,7 @@ namespace mp.Fragments
             if (Model.TotalRecords == 0)
             {
                 _textViewNoOrders.Visibility = ViewStates.Visible;
-                _textViewNoOrders.Text = StringHelper.Read(Resource.String.no_orders_placed);
+                _textViewNoOrders.Text = GetString(Resource.String.no_orders_placed);
             }
             else
             {
@@ -100,6 +100,56 @@ namespace mp.Fragments
         private void OnOrderItemClick(object sender, System.EventArgs e)
         {
             DoInitialLoad();
+        }
+
+        private MyOrdersViewModel Model = new MyOrdersViewModel();
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            _textViewNoOrders = view.FindViewById<TextView>(Resource.Id.textViewNoOrders);
+            _orderList = view.FindViewById<RecyclerView>(Resource.Id.orderList);
+
+            _ordersAdapter = new OrdersAdapter();
+            _ordersAdapter.ItemClick += OnOrderItemClick;
+            _orderList.SetLayoutManager(new LinearLayoutManager(Activity));
+            _orderList.SetAdapter(_ordersAdapter);
+        }
+
+        /// <summary>
+        /// Loads the first page of orders afresh.
+        /// </summary>
+        private Task UpdateViewModel()
+        {
+            Model.Entries.Clear();
+            return LoadMoreOrders();
+        }
+
+        /// <summary>
+        /// Appends the next page of count orders and takes the server's total.
+        /// </summary>
+        private async Task LoadMoreOrders(int count)
+        {
+            var client = ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
+            var result = await client.GetOrders(Model.Entries.Count / count, count, OrderType.Purchases);
+            if (result.Item1 == System.Net.HttpStatusCode.OK && result.Item2 != null)
+            {
+                Model.TotalRecords = result.Item2.TotalRecords;
+                Model.Entries.AddRange(result.Item2.Orders);
+            }
+        }
+
+        private async void DoInitialLoad()
+        {
+            BaseActivity container = GetBaseActivity();
+            if (container.IsSafe())
+            {
+                container.ShowSpinner(true);
+                await UpdateViewModel();
+                UpdateAdapter();
+                container.ShowSpinner(false);
+            }
         }
 
     }

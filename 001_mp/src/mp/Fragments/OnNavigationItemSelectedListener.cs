@@ -40,6 +40,15 @@ namespace mp.Fragments
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;
+				case Resource.Id.nav_current_activity:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, MyAccountFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_my_orders:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, MyOrdersFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_feedback:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new FeedbackFragment(), null);
+					break;
 				default:
 					return false;
 			}

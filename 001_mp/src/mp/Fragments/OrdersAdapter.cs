@@ -1,6 +1,5 @@
 using Android.Views;
 using Android.Widget;
-using MPCrossPlatformHelpers;
 using RalmeMex;
 using System;
 using System.Collections.Generic;
@@ -36,10 +35,11 @@ namespace mp.Fragments
 
             // Labels are joined straight onto the value. The amount is formatted with the
             // MoneyStringFormat resource.
-            vh.OrderNumber.Text = StringHelper.Read(Resource.String.OrderNumber) + entry.OrderNumber.ToString();
-            vh.Date.Text = DateFormatter.ConvertToDateString(entry.TimeStamp, StringHelper.Read(Resource.String.DateFormatLarge));
+            var context = vh.TheView.Context;
+            vh.OrderNumber.Text = context.GetString(Resource.String.OrderNumber) + entry.OrderNumber.ToString();
+            vh.Date.Text = entry.TimeStamp.FormatWithCulture(context.GetString(Resource.String.DateFormatLarge));
             vh.ItemName.Text = entry.ItemName;
-            vh.AmountPaid.Text = StringHelper.Read(Resource.String.AmountPaid) + entry.Amount.ToString(StringHelper.Read(Resource.String.MoneyStringFormat));
+            vh.AmountPaid.Text = context.GetString(Resource.String.AmountPaid) + entry.Amount.ToString(context.GetString(Resource.String.MoneyStringFormat));
             vh.Status.Text = entry.StatusText;
 
         }

@@ -1,4 +1,9 @@
+using System.Net;
+using System.Threading.Tasks;
+using AndroidX.Fragment.App;
 using AndroidX.ViewPager2.Widget;
+using mp.Adapters;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments {
     public partial class ValidateMobileFragment : BaseValidateMobileFragment {
@@ -56,6 +61,49 @@ namespace mp.Fragments {
                 // The page change is animated because the user is moving forward. Swiping is
                 // turned off, so this is the only way to advance.
                 viewPager.SetCurrentItem(Model.CurrentPage, true);
+            }
+        }
+
+        /// <summary>
+        /// Loads the validation status of the user's number, which picks the starting pane.
+        /// </summary>
+        protected override async Task InitModel() {
+            var client = ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
+            var result = await client.GetMobileValidationStatus(LocalCache.GetLoginId());
+            if (result.Item1 == HttpStatusCode.OK && result.Item2 != null) {
+                Model.Status = result.Item2;
+            }
+        }
+
+        /// <summary>
+        /// Takes the model a step has moved on.
+        /// </summary>
+        public void UpdateModel(ValidateMobileViewModel model) {
+            Model = model;
+        }
+
+        /// <summary>
+        /// The three panes, each sharing this fragment's model.
+        /// </summary>
+        class MyPagerAdapter : SmartFragmentStateAdapter {
+            readonly ValidateMobileFragment _host;
+
+            public MyPagerAdapter(ValidateMobileFragment host) : base(host) {
+                _host = host;
+            }
+
+            public override int ItemCount => 3;
+
+            public override Fragment InstantiateItem(int p0) {
+                BaseValidateMobileFragment step;
+                if (p0 == 0)
+                    step = new ValidateMobileStep1Fragment();
+                else if (p0 == 1)
+                    step = new ValidateMobileStep2Fragment();
+                else
+                    step = new ValidateMobileStep3Fragment();
+                step.Model = _host.Model;
+                return step;
             }
         }
     }

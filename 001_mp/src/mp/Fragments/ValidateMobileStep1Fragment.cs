@@ -38,6 +38,19 @@ namespace mp.Fragments
             return inflater.Inflate(Resource.Layout.validatemobile1, container, false);
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            _bNext = view.FindViewById<Button>(Resource.Id.bNext);
+            _edtPhone = view.FindViewById<EditText>(Resource.Id.edtPhone);
+            _tvMessage = view.FindViewById<TextView>(Resource.Id.tvMessage);
+            _linearLayout = view.FindViewById<LinearLayout>(Resource.Id.llPhoneForm);
+            _tvLastError = view.FindViewById<TextView>(Resource.Id.tvLastError);
+
+            _bNext.Click += bNext_Click;
+        }
+
         #endregion
 
         #region UI events
@@ -58,7 +71,7 @@ namespace mp.Fragments
             var viewModelFrag = Activity.SupportFragmentManager.FindFragmentByTag(LBV.ValidateMobileFragmentTag) as ValidateMobileFragment;
             if (viewModelFrag == null) return;
             viewModelFrag.UpdateModel(Model);
-            viewModelFrag.ShowStep2();
+            viewModelFrag.NextStep();
         }
 
         #endregion

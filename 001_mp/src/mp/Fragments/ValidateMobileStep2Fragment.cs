@@ -76,9 +76,9 @@ namespace mp.Fragments
 			// The attempts-left panel is hidden only when validation failed and is also blocked,
 			// since no further attempts remain.
 			if (Model.Status.Status == EMobileValidationStatus.ValidationFailed && Model.Status.ValidationBlocked)
-				_llAttemptsLeft.SetVisible(false);
+				_llAttemptsLeft.SetVisibleOrGone(false);
 			else
-				_llAttemptsLeft.SetVisible(true);
+				_llAttemptsLeft.SetVisibleOrGone(true);
 		}
 
 		private void ShowError(string error)
@@ -93,6 +93,29 @@ namespace mp.Fragments
 		{
 			_tvError.Text = "";
 			_tvError.Visibility = ViewStates.Gone;
+		}
+
+		/// <summary>
+		/// Sends the code entered; once the server takes it, the last pane shows the outcome, and
+		/// otherwise the error shows here.
+		/// </summary>
+		private async void BtnContinueOnClick(object sender, EventArgs e)
+		{
+			Model.CodeEntered = _etCode.Text;
+			HideSoftKeyboard(_etCode);
+			ShowSpinner(true);
+			var client = ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
+			var result = await client.CompleteMobileValidation(LocalCache.GetLoginId(), Model.CodeEntered);
+			bool completed = UpdateFromResult(result);
+			CloseProgressDialog();
+			if (!completed)
+			{
+				SetLabels();
+				return;
+			}
+			var viewModelFrag = ParentFragment as ValidateMobileFragment;
+			viewModelFrag.UpdateModel(Model);
+			viewModelFrag.NextStep();
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
@@ -84,6 +85,19 @@ namespace mp.Fragments
 
 				break;
 			}
+		}
+
+		private void DisableContinue()
+		{
+			_btnContinue.Enabled = false;
+		}
+
+		/// <summary>
+		/// Continue leaves the validation screen.
+		/// </summary>
+		private void BtnContinueOnClick(object sender, EventArgs e)
+		{
+			Activity.OnBackPressed();
 		}
 	}
 }

@@ -263,7 +263,7 @@ namespace mp.Libs
 
         public void ForwardToGooglePlayReview()
         {
-            ReviewLauncher.ShowSystemStoreReviewUI(_parentContext);
+            Helpers.ForwardToPlayStore(_parentContext);
         }
 
         //
@@ -274,24 +274,24 @@ namespace mp.Libs
         {
             string versionName;
             int versionCode;
-            AppVersionReader.GetVersionNumbers(_parentContext, out versionName, out versionCode);
+            Helpers.GetVersionInfo(_parentContext, out versionName, out versionCode);
 
             string deviceId = "";
 
             // Device id lookup runs off the UI thread.
             await Task.Run(() =>
             {
-                deviceId = DeviceIdentity.GetDeviceId();
+                deviceId = Helpers.GetDeviceId();
             });
 
-            using (ILifetimeScope scope = ContainerAccessor.GetContainer().BeginLifetimeScope())
+            using (ILifetimeScope scope = BootStrap.Container().BeginLifetimeScope())
             {
                 IApiClient apiClient = scope.Resolve<IApiClient>();
                 // Runs after the dialog has been hidden, so it finishes after the UI moves on.
                 ApiClient2 client = apiClient.FetchById(0, null, default(CancellationToken));
                 System.Net.HttpStatusCode code = await client.SubmitAppRating(new RalmeMex.AppRatingRequest()
                 {
-                    UserID = UserSession.GetUserId(),
+                    UserID = LocalCache.GetUserId(),
                     Rating = (int)Score,
                     Feedback = Feedback,
                     WillReview = WillReview,
@@ -327,12 +327,11 @@ namespace mp.Libs
         }
 
         /// <summary>
-        /// The No button and the X both take the same path as Yes, opening the store review and
-        /// saving with WillReview true.
+        /// No saves the rating without a review.
         /// </summary>
         private void _billPromptNo_Clicked(object sender, EventArgs e)
         {
-            _billboardPromptYes_Clicked();
+            _billboardPromptNo_Clicked();
         }
 
         /// <summary>
@@ -345,7 +344,7 @@ namespace mp.Libs
 
         private void _billPromptCancelX_Clicked(object sender, EventArgs e)
         {
-            _billboardPromptYes_Clicked();
+            _billboardPromptNo_Clicked();
         }
 
         private void _feedbackSend_Clicked(object sender, EventArgs e)
@@ -354,11 +353,11 @@ namespace mp.Libs
         }
 
         /// <summary>
-        /// Pressing OK on the thanks view saves a second time.
+        /// OK on the thanks view closes; Send has saved already.
         /// </summary>
         private void _thanksPromptOk_Clicked(object sender, EventArgs e)
         {
-            _feedbackPromptNo_Clicked();
+            _feedbackPromptLater_Clicked();
         }
 
         /// <summary>

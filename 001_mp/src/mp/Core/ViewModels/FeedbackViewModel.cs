@@ -14,7 +14,7 @@ namespace mp.Core.ViewModels
 	/// </summary>
 	public class FeedbackViewModel
 	{
-		string email, name, username, comments, subject;
+		string email, name, username, comments, subject, phone_number;
 		bool enable_username;
 		FeedbackType type;
 		long item_id;
@@ -28,6 +28,7 @@ namespace mp.Core.ViewModels
 			EnableUsername = true;
 			Comments = "";
 			Subject = "";
+			PhoneNumber = "";
 			// ContactUs is the default feedback type; ItemID stays 0 when the feedback is not
 			// about a listing.
 			Type = FeedbackType.ContactUs;
@@ -65,6 +66,10 @@ namespace mp.Core.ViewModels
 		public string Subject {
 			get{ return subject; }
 			set{ subject = value; }
+		}
+		public string PhoneNumber {
+			get{ return phone_number; }
+			set{ phone_number = value; }
 		}
 	}
 }

@@ -1,0 +1,11 @@
+namespace mp
+{
+	/// <summary>
+	/// Tags under which screens are added to their activity's fragment manager, so that their panes
+	/// can find them.
+	/// </summary>
+	public static class LBV
+	{
+		public const string ValidateMobileFragmentTag = "ValidateMobileFragment";
+	}
+}
