@@ -5,7 +5,7 @@ using ObbeRex;
 using Newtonsoft.Json;
 
 [BroadcastReceiver]
-[IntentFilter(new[] { GlobalConsts.INTENT_MESSAGE })]
+[IntentFilter(new[] { BroadcastIntents.PushNotificationAction })]
 internal partial class PushMessageReceiver : BroadcastReceiver
 {
 	// Unknown actions are ignored. A payload that fails to parse, or a handler that throws, is
@@ -16,11 +16,11 @@ internal partial class PushMessageReceiver : BroadcastReceiver
 		var action = intent.GetStringExtra(BroadcastIntents.PushTypeExtra);
 		try {
 			switch (action) {
-                case GlobalConsts.ACTION_MESSAGE:
+                case MessageEventTypes.MessageNew:
                     var newMsg = JsonConvert.DeserializeObject<ObbeRex.Models.MessagePushData>(message);
                     PushHandler.Push_NewMessage(newMsg);
                     break;
-                case GlobalConsts.ACTION_READ:
+                case MessageEventTypes.MessageRead:
                     var readMsg = JsonConvert.DeserializeObject<ObbeRex.Models.MessageReadPushData>(message);
                     PushHandler.Push_MessageRead(readMsg);
 					break;

@@ -8,14 +8,9 @@ using Android.Graphics;
 using Android.Graphics.Drawables;
 using Android.Text;
 using Android.Views;
-using Android.Webkit;
 using Android.Widget;
 
-using Com.Bumptech.Glide.Load.Resource.Bitmap;
-
 using Java.Util;
-
-using External.FWClasses;
 
 using AndroidX.RecyclerView.Widget;
 using Uri = Android.Net.Uri;
@@ -63,7 +58,7 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 
 	public int IndexOfThread(long id)
 	{
-		return threads.FindIndex(ii => ii.id == id);
+		return threads.FindIndex(ii => ii.ID == id);
 	}
 
 	public void Clear()
@@ -100,7 +95,7 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 				NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
 			}
 			_selectedPosition = p;
-			NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
+			if (_selectedPosition >= 0) NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
 		}
 	}
 
@@ -138,9 +133,10 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 		// can never be moved.
 		if (p >= threads.Count || p <= 0) return;
 
-		// Only a selection on the moved row follows it. Rows between 0 and p shift down one, but a
-		// selection there keeps its old index.
+		// A selection on the moved row follows it; one on the rows between 0 and p shifts down
+		// with them.
 		if (_selectedPosition == p) _selectedPosition = 0;
+		else if (_selectedPosition >= 0 && _selectedPosition < p) _selectedPosition++;
 
 		// Checked before the move, because afterwards the list is no longer at its old scroll
 		// state. When the top row was fully visible, the view scrolls back so the moved thread
@@ -190,8 +186,9 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 		threads.RemoveAt(i);
 		NotifyItemRemoved(i);
 
-		// Clamps the selection after removal. An empty list leaves it at -1, so no row gets
-		// refreshed.
+		// A selection below the removed row moves up with it; then it is clamped. An empty list
+		// leaves it at -1, so no row gets refreshed.
+		if (i < _selectedPosition) _selectedPosition--;
 		if (_selectedPosition >= threads.Count) _selectedPosition = threads.Count - 1;
 		if (_selectedPosition >= 0) NotifyItemChanged(_selectedPosition, ITEM_STATE_ALTERNAMES);
 	}
@@ -262,6 +259,62 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 	private void ScrollToTop()
 	{
 		_rv.ScrollToPosition(0);
+	}
+
+	#endregion
+
+	#region Rows
+
+	public event EventHandler<mp.RVThreadsAdapterClickEventArgs> ItemClick;
+	public event EventHandler<mp.RVThreadsAdapterClickEventArgs> ItemLongClick;
+
+	/// <summary>
+	/// Threads use rvthreads_row; the footer row is a bare progress bar, whose holder finds none
+	/// of the row's views.
+	/// </summary>
+	public override RecyclerView.ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType)
+	{
+		View row = viewType == 0
+			? LayoutInflater.From(parent.Context).Inflate(mp.Resource.Layout.rvthreads_row, parent, false)
+			: new ProgressBar(parent.Context);
+		return new mp.RVThreadsAdapterViewHolder(row, OnClick, OnLongClick) { IsFooter = viewType != 0 };
+	}
+
+	/// <summary>
+	/// The ITEM_STATE_ALTERNAMES payload only redraws the highlight; any other bind fills the row
+	/// too. The footer shows its progress while its status is 0.
+	/// </summary>
+	public override void OnBindViewHolder(RecyclerView.ViewHolder holder, int position, IList<Java.Lang.Object> payloads)
+	{
+		var vh = (mp.RVThreadsAdapterViewHolder)holder;
+		if (vh.IsFooter)
+		{
+			vh.ItemView.Visibility = footerStatus == 0 ? ViewStates.Visible : ViewStates.Gone;
+			return;
+		}
+
+		var thread = threads[position];
+		bool highlightOnly = payloads.Count > 0 && payloads.All(p => p.Equals(new Java.Lang.Integer(ITEM_STATE_ALTERNAMES)));
+		if (!highlightOnly)
+		{
+			vh.Title.Text = thread.Title;
+			vh.Message.Text = thread.Message;
+			vh.Time.Text = thread.Time;
+			vh.FromTo.Text = thread.OtherUser;
+			vh.Unread.Visibility = thread.IsRead ? ViewStates.Gone : ViewStates.Visible;
+			mp.Extensions.LoadImage(vh.Image, thread.ImageUrl);
+		}
+		vh.ItemView.Selected = _triggerWatchlistChange && position == _selectedPosition;
+	}
+
+	void OnClick(mp.RVThreadsAdapterClickEventArgs args)
+	{
+		ItemClick?.Invoke(this, args);
+	}
+
+	void OnLongClick(mp.RVThreadsAdapterClickEventArgs args)
+	{
+		ItemLongClick?.Invoke(this, args);
 	}
 
 	#endregion

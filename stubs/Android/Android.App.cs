@@ -1,5 +1,6 @@
 // Stand-in for Android.App: Android's result codes, the manifest attributes, Application, Activity with
-// its lifecycle (run by the host in Android.Host.cs), Service/IntentService and a plain Dialog.
+// its lifecycle (run by the host in Android.Host.cs), Service/IntentService and a plain Dialog; the
+// notification tray keeps what is posted, and the activity manager reports the app's one process.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -646,6 +647,125 @@ namespace Android.App
 			protected override AndroidX.AppCompat.App.AlertDialog NewDialog() => new AlertDialog(Context);
 
 			public new AlertDialog Create() => (AlertDialog)base.Create();
+		}
+	}
+}
+
+namespace Android.App
+{
+	[System.Flags]
+	public enum PendingIntentFlags
+	{
+		CancelCurrent = 0x10000000,
+	}
+
+	// Keeps the intent it will start.
+	public sealed class PendingIntent : Java.Lang.Object
+	{
+		PendingIntent(Intent intent) => Intent = intent;
+
+		public Intent Intent { get; }
+
+		public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) => new PendingIntent(intent);
+	}
+
+	// A built notification: its channel, time, the intent a tap starts, and title and text in Extras as
+	// Android keeps them.
+	public class Notification : Java.Lang.Object
+	{
+		public const string ExtraTitle = "android.title";
+		public const string ExtraText = "android.text";
+
+		public string ChannelId { get; internal set; }
+		public long When;
+		public PendingIntent ContentIntent;
+		public Android.OS.Bundle Extras = new Android.OS.Bundle();
+	}
+
+	public class NotificationChannel : Java.Lang.Object
+	{
+		public NotificationChannel(string id, string name, NotificationImportance importance)
+		{
+			Id = id;
+			Name = name;
+			Importance = importance;
+		}
+
+		public string Id { get; }
+		public string Name { get; }
+		public NotificationImportance Importance { get; }
+		public string Description { get; set; }
+	}
+
+	// The notification tray: what is posted stays there (by id) until cancelled; the channels made.
+	public class NotificationManager : Java.Lang.Object
+	{
+		static readonly Dictionary<int, Notification> posted = new Dictionary<int, Notification>();
+		static readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
+
+		public static IReadOnlyList<Notification> Posted
+		{
+			get { lock (posted) return new List<Notification>(posted.Values); }
+		}
+
+		public static IReadOnlyList<NotificationChannel> Channels
+		{
+			get { lock (channels) return new List<NotificationChannel>(channels.Values); }
+		}
+
+		public void Notify(int id, Notification notification)
+		{
+			lock (posted)
+				posted[id] = notification;
+		}
+
+		public void CancelAll()
+		{
+			lock (posted)
+				posted.Clear();
+		}
+
+		public void CreateNotificationChannel(NotificationChannel channel)
+		{
+			lock (channels)
+			{
+				if (!channels.ContainsKey(channel.Id))
+					channels[channel.Id] = channel;
+			}
+		}
+	}
+
+	public enum Importance
+	{
+		Foreground = 100,
+	}
+
+	// This app's one process, in the foreground while one of its activities is resumed.
+	public class ActivityManager : Java.Lang.Object
+	{
+		public IList<RunningAppProcessInfo> RunningAppProcesses => new List<RunningAppProcessInfo>
+		{
+			new RunningAppProcessInfo
+			{
+				Importance = AndroidHost.CurrentActivity?.LifecycleState == Activity.State.Resumed ? Importance.Foreground : (Importance)400,
+				PkgList = new[] { Application.Context.PackageName },
+			},
+		};
+
+		public IList<RunningTaskInfo> GetRunningTasks(int maxNum) => new List<RunningTaskInfo>
+		{
+			new RunningTaskInfo { TopActivity = AndroidHost.CurrentActivity == null ? null : new ComponentName(Application.Context, AndroidHost.CurrentActivity.GetType()) },
+		};
+
+		public class RunningAppProcessInfo : Java.Lang.Object
+		{
+			public Importance Importance;
+			public string[] PkgList;
+		}
+
+		public class RunningTaskInfo : Java.Lang.Object
+		{
+			public ComponentName TopActivity;
 		}
 	}
 }

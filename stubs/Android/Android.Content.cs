@@ -43,12 +43,16 @@ namespace Android.Content
 
 		public const string ConnectivityService = "connectivity";
 		public const string InputMethodService = "input_method";
+		public const string NotificationService = "notification";
+		public const string ActivityService = "activity";
 
-		// The system services the app asks for: the network (up unless a test takes it down) and the
-		// soft keyboard.
+		// The system services the app asks for: the network (up unless a test takes it down), the
+		// soft keyboard, the notification tray and the activity manager.
 		public virtual Java.Lang.Object GetSystemService(string name) =>
 			name == ConnectivityService ? new Android.Net.ConnectivityManager() :
-			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() : null;
+			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() :
+			name == NotificationService ? new Android.App.NotificationManager() :
+			name == ActivityService ? new Android.App.ActivityManager() : null;
 
 		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidHost.Preferences(name);
 

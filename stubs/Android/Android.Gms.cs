@@ -1,6 +1,7 @@
 // Stand-in for Google Play services: the exception the app catches when Play services are missing
 // (Android.Gms.Common), and the Mobile Ads SDK (Android.Gms.Ads), which shows nothing: MobileAds.Initialize
-// and AdView.LoadAd do nothing, and no ad listener is ever called.
+// and AdView.LoadAd do nothing, and no ad listener is ever called. Tasks (Android.Gms.Tasks) are
+// complete when made: a listener added is called from the main looper.
 using Android.Content;
 using Android.Runtime;
 using Android.Util;
@@ -52,6 +53,33 @@ namespace Android.Gms.Ads
 	{
 		public virtual void OnAdLoaded()
 		{
+		}
+	}
+}
+
+namespace Android.Gms.Tasks
+{
+	public interface IOnCompleteListener
+	{
+		void OnComplete(Task task);
+	}
+
+	public class Task : Java.Lang.Object
+	{
+		public Task(bool successful, Java.Lang.Object result)
+		{
+			IsSuccessful = successful;
+			Result = result;
+		}
+
+		public bool IsSuccessful { get; }
+
+		public Java.Lang.Object Result { get; }
+
+		public Task AddOnCompleteListener(IOnCompleteListener listener)
+		{
+			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => listener.OnComplete(this));
+			return this;
 		}
 	}
 }

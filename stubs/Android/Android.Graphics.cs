@@ -123,3 +123,12 @@ namespace Android.Graphics.Drawables
 		public Color Color { get; }
 	}
 }
+
+namespace Android.Graphics
+{
+	// Nothing is decoded: a stream gives no bitmap.
+	public static class BitmapFactory
+	{
+		public static Bitmap DecodeStream(System.IO.Stream stream) => null;
+	}
+}

@@ -11,6 +11,8 @@ namespace Android.Net
 		public static Uri Parse(string uriString) => new Uri(uriString ?? throw new System.ArgumentNullException(nameof(uriString)));
 
 		public override string ToString() => text;
+
+		public static readonly Uri Empty = new Uri("");
 	}
 
 	public class ConnectivityManager : Java.Lang.Object
@@ -25,5 +27,15 @@ namespace Android.Net
 	public class NetworkInfo : Java.Lang.Object
 	{
 		public bool IsConnected { get; set; } = true;
+	}
+}
+
+namespace Android.Net
+{
+	public class ParseException : Java.Lang.Exception
+	{
+		public ParseException(string message) : base(message)
+		{
+		}
 	}
 }

@@ -1,6 +1,6 @@
 // Stand-in for Android.Util: the attribute set a view's (Context, IAttributeSet) constructor gets, read
-// from the layout XML element the inflater is building, the display's metrics, and TypedValue's unit
-// conversion.
+// from the layout XML element the inflater is building, the display's metrics, TypedValue's unit
+// conversion, and the web-address pattern.
 using System.Globalization;
 using System.Linq;
 using System.Xml;
@@ -95,5 +95,14 @@ namespace Android.Util
 		public int GetAttributeResourceValue(string @namespace, string attribute, int defaultValue) => Resource(GetAttributeValue(@namespace, attribute), defaultValue);
 
 		static int Resource(string value, int defaultValue) => value != null && value.StartsWith("@") ? HostResources.Reference(value) : defaultValue;
+	}
+}
+
+namespace Android.Util
+{
+	public static class Patterns
+	{
+		// An http(s) address or a bare host name with a dot, as a web address is matched.
+		public static readonly Java.Util.Regex.Pattern WebUrl = Java.Util.Regex.Pattern.Compile(@"^((https?://)?[\w-]+(\.[\w-]+)+)(:\d+)?(/\S*)?$");
 	}
 }

@@ -1,7 +1,7 @@
 // Stand-in for AndroidX Core: the gravity constants drawers are opened with, ContextCompat (drawables
 // and colors from the app's resources; no runtime permission is held), ActivityCompat (the user grants
 // what is asked), PackageInfoCompat, DrawableCompat (a drawable is its own wrapper, as on API 23 and
-// later) and ImageViewCompat.
+// later), ImageViewCompat and NotificationCompat (a builder of the stand-in Notification).
 using Android.Content;
 using Android.Content.PM;
 using Android.Content.Res;
@@ -66,5 +66,55 @@ namespace AndroidX.Core.Widget
 	public static class ImageViewCompat
 	{
 		public static void SetImageTintList(ImageView view, ColorStateList tintList) => view.ImageTintList = tintList;
+	}
+}
+
+namespace AndroidX.Core.App
+{
+	// Builds a notification from what is set on it.
+	public class NotificationCompat : Java.Lang.Object
+	{
+		public class Builder : Java.Lang.Object
+		{
+			readonly Android.App.Notification notification = new Android.App.Notification();
+
+			public Builder(Context context, string channelId) => notification.ChannelId = channelId;
+
+			public int SmallIcon { get; private set; }
+			public bool AutoCancel { get; private set; }
+			public Android.Net.Uri Sound { get; private set; }
+			public Style Style { get; private set; }
+
+			public Builder SetSmallIcon(int icon) { SmallIcon = icon; return this; }
+			public Builder SetContentTitle(string title) { notification.Extras.PutString(Android.App.Notification.ExtraTitle, title); return this; }
+			public Builder SetContentText(string text) { notification.Extras.PutString(Android.App.Notification.ExtraText, text); return this; }
+			public Builder SetAutoCancel(bool autoCancel) { AutoCancel = autoCancel; return this; }
+			public Builder SetContentIntent(Android.App.PendingIntent intent) { notification.ContentIntent = intent; return this; }
+			public Builder SetSound(Android.Net.Uri sound) { Sound = sound; return this; }
+			public Builder SetWhen(long when) { notification.When = when; return this; }
+			public Builder SetStyle(Style style) { Style = style; return this; }
+
+			public Android.App.Notification Build() => notification;
+		}
+
+		public abstract class Style : Java.Lang.Object
+		{
+		}
+
+		public class BigPictureStyle : Style
+		{
+			public Android.Graphics.Bitmap Picture { get; private set; }
+			public string SummaryText { get; private set; }
+
+			public BigPictureStyle BigPicture(Android.Graphics.Bitmap picture) { Picture = picture; return this; }
+			public BigPictureStyle SetSummaryText(string text) { SummaryText = text; return this; }
+		}
+
+		public class BigTextStyle : Style
+		{
+			public string Text { get; private set; }
+
+			public BigTextStyle BigText(string text) { Text = text; return this; }
+		}
 	}
 }

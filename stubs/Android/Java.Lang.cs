@@ -123,6 +123,10 @@ namespace Java.Lang
 				JniHandles.Remove(handle);
 			handle = IntPtr.Zero;
 		}
+
+		public void PrintStackTrace()
+		{
+		}
 	}
 
 	public class Exception : Throwable

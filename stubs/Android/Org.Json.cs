@@ -267,5 +267,10 @@ namespace Org.Json
 			}
 			text.Append('"');
 		}
+
+		// A message's data payload, as the app passes it.
+		public JSONObject(IDictionary<string, string> copyFrom) : this((IDictionary)new Dictionary<string, string>(copyFrom ?? throw new ArgumentNullException(nameof(copyFrom))))
+		{
+		}
 	}
 }

@@ -41,5 +41,6 @@ namespace mp
 		/// The national site that the agencies-only dialog sends other sellers to.
 		/// </summary>
 		public static string NATIONAL_GO_URL => Android.App.Application.Context.GetString(Resource.String.national_go_url);
+		public const string UK_DATE_TIME_FORMAT = "dd/MM/yyyy HH:mm:ss";
 	}
 }

@@ -279,30 +279,30 @@ namespace mp.Libs
 
         public static void SavePushTokenInPrefs(string token)
         {
-            UserSettings.PushToken = token;
+            LocalCache.SetFirebaseId(token);
         }
 
         public static async System.Threading.Tasks.Task SetPushTokenForCurrentUser(string pushToken)
         {
             // An empty auth token means no signed-in user, and nothing is sent.
-            var currentUserAuthToken = UserSettings.TokenAuth;
+            var currentUserAuthToken = AuthorizationProvider.Get(Application.Context);
             if (currentUserAuthToken.Length > 0)
             {
-                var info = await UserSettings.UserAccountInfo(Application.Context, currentUserAuthToken);
+                var info = await AccountHelper.QueryAndRefresh(Application.Context, LocalCache.GetUsername());
                 if (info != null)
                 {
-                    DebugLog.Log("attempting to save token to server for current user");
+                    Diagnostics2.Log("attempting to save token to server for current user");
 
-                    var response = await MPBackendService.SetPushTokenForUser(info.ID, pushToken);
+                    var response = await SetPushTokenForUser(info.AuthToken, pushToken);
                 }
                 else
                 {
-                    DebugLog.Log("failed to save pushtoken -no user info for current settings");
+                    Diagnostics2.Log("failed to save pushtoken -no user info for current settings");
                 }
             }
             else
             {
-                DebugLog.Log("failed to save pushtoken - no current user authtoken in settings");
+                Diagnostics2.Log("failed to save pushtoken - no current user authtoken in settings");
             }
         }
 
@@ -310,7 +310,7 @@ namespace mp.Libs
         {
             // The cached token is tried first. Only when it is missing is Firebase asked, which
             // blocks until the token task completes.
-            var instanceId = UserSettings.PushToken;
+            var instanceId = LocalCache.GetFirebaseId();
             if (String.IsNullOrEmpty(instanceId))
             {
                 try
@@ -326,7 +326,7 @@ namespace mp.Libs
 
             if (!String.IsNullOrEmpty(instanceId))
             {
-                var response = await MPBackendService.SetPushTokenForUser(authtoken, instanceId);
+                var response = await SetPushTokenForUser(authtoken, instanceId);
                 return response;
             }
 
@@ -344,14 +344,14 @@ namespace mp.Libs
             {
                 // A child lifetime scope so the resolved client and its dependencies are disposed
                 // when the block ends.
-                using var loggingContext = ((ILifetimeScope)ContainerAccessor.GetLifetimeScope())
+                using var loggingContext = ((ILifetimeScope)MainApp.Container)
                     .BeginLifetimeScope(); // result of this needs to be disposable.
 
                 var dataClient = Autofac.ResolutionExtensions.Resolve<IApiClient>(loggingContext);
                 var marketplaceClient = dataClient.FetchByCode(authToken, 0, null, CancellationToken.None);
 
 
-                string deviceId = DeviceIdentity.GetDeviceId();
+                string deviceId = Helpers.GetDeviceId();
 
                 var registerPushTokenTask = marketplaceClient.RegisterPushToken(new RegisterPushTokenRequest()
                 {
@@ -360,18 +360,18 @@ namespace mp.Libs
                     OSBuildNumber = Convert.ToByte((int)Build.VERSION.SdkInt),
                     Disabled = false,
                     DeviceId = deviceId,
-                    IssuedUTC = new ApiDate(DateTime.UtcNow).ToString()
+                    IssuedUTC = new ApiDate(DateTime.UtcNow).ApiString
                 });
 
                 response = await registerPushTokenTask;
 
                 if ((int)response == 200)
                 {
-                    DebugLog.Log("push token set response: OK");
+                    Diagnostics2.Log("push token set response: OK");
                 }
                 else
                 {
-                    DebugLog.Log($"Failed to set push token_response code:{response}");
+                    Diagnostics2.Log($"Failed to set push token_response code:{response}");
                 }
             });
             await t;
@@ -383,10 +383,10 @@ namespace mp.Libs
         /// </summary>
         public static async Task<bool> DeletePushToken(string authtoken)
         {
-            String deviceToken = UserSettings.PushToken;
+            String deviceToken = LocalCache.GetFirebaseId();
             if (!string.IsNullOrEmpty(deviceToken))
             {
-                using var loggingContext = ((ILifetimeScope)ContainerAccessor.GetLifetimeScope())
+                using var loggingContext = ((ILifetimeScope)MainApp.Container)
                     .BeginLifetimeScope(); // result of this needs to be disposable.
 
                 var dataClient = Autofac.ResolutionExtensions.Resolve<IApiClient>(loggingContext);
@@ -396,6 +396,34 @@ namespace mp.Libs
                 return response == HttpStatusCode.OK;
             }
             return true;
+        }
+
+        /// <summary>
+        /// Posts the notification: the picture as a big picture when there is one, otherwise the
+        /// whole text. It sounds, shows the push's time, and goes away when tapped. Each one takes
+        /// the place of the last, as its intent does.
+        /// </summary>
+        void Show(Bitmap bigPicture, NotificationCompat.Builder builder, int icon, string title, string message, string timeStamp, PendingIntent contentIntent)
+        {
+            builder.SetSmallIcon(icon)
+                .SetContentTitle(title)
+                .SetContentText(message)
+                .SetAutoCancel(true)
+                .SetContentIntent(contentIntent)
+                .SetSound(GetAlarmSound(true, false))
+                .SetWhen(GetTimeMilliSec(timeStamp));
+
+            if (bigPicture != null)
+            {
+                builder.SetStyle(new NotificationCompat.BigPictureStyle().BigPicture(bigPicture).SetSummaryText(message));
+            }
+            else
+            {
+                builder.SetStyle(new NotificationCompat.BigTextStyle().BigText(message));
+            }
+
+            var notificationManager = (NotificationManager)mContext.GetSystemService(Context.NotificationService);
+            notificationManager.Notify(0, builder.Build());
         }
     }
 }

@@ -9,11 +9,13 @@ using Autofac;
 using Firebase.Crashlytics;
 using RalmeMex;
 using Newtonsoft.Json;
+using mp.Core.Models;
+using mp.Libs;
 
 namespace mp.Services
 {
     [Service(Exported = false, Permission = "com.wellania.app.PRIVATE_RESOURCE")]
-    public partial class BackgroundService : IntentService, IBackgroundWorker
+    public partial class BackgroundService : IntentService, ApiOptions
     {
         /// <summary>
         /// Values are sent as ints in intent extras, so existing numbers must not be renumbered;
@@ -120,12 +122,12 @@ namespace mp.Services
             // several intents in turn.
             initialize();
 
-            // Each action is started through TaskRunner2 and this switch does not wait for it, so
-            // the handler can return before the work completes.
+            // Each action runs through TaskRunner2 to its end, so the service stops only after the
+            // work and the next intent's initialize() cannot reset fields a running task uses.
             switch (getAction(intent))
             {
                 case Actions.LoadCache:
-                    TaskRunner2.Run(() => CacheLoader.LoadCacheAsync(this));
+                    TaskRunner2.Run(async () => { await loadCategoriesAsync(); await broadcastStatusAsync(); });
                     break;
 
                 case Actions.CreateListing:
@@ -137,14 +139,14 @@ namespace mp.Services
                     break;
 
                 case Actions.CheckForUpdates:
-                    TaskRunner2.Run(() => UpdateChecker.CheckForUpdatesAsync(this));
+                    TaskRunner2.Run(() => loadCacheAsync());
                     break;
             }
         }
 
         string a_now
         {
-            get { return DateTime.UtcNow.ToString(Const.UK_DATE_TIME_FORMAT); }
+            get { return DateTime.UtcNow.ToString(Constants.UK_DATE_TIME_FORMAT); }
         }
 
         private async Task loadCacheAsync()
@@ -159,11 +161,11 @@ namespace mp.Services
 
                 // A version number of 0 means the version could not be read; the request is then
                 // skipped and only the broadcast is sent.
-                AppVersionReader.GetVersionInfo(Android.App.Application.Context, ref currentApplicationVersion, ref currentVersionNumber);
+                Helpers.GetVersionInfo(Android.App.Application.Context, out currentApplicationVersion, out currentVersionNumber);
 
                 if (currentVersionNumber > 0)
                 {
-                    using (var lifeScope = ((ILifetimeScope)ContainerAccessor.Resolve()).BeginLifetimeScope())
+                    using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
                     {
                         var service = lifeScope.Resolve<IApiClient>();
                         var client = service.FetchById(0, this, default(CancellationToken));
@@ -184,12 +186,12 @@ namespace mp.Services
                             // save versionResult
                             responseBody = result.Item2;
 
-                            VersionStore.SaveVersionInformation(responseBody);
+                            LocalCache.SaveVersionResult(responseBody);
                             versionLoaded = true;
                         }
                         else
                         {
-                            VersionFallback.ClearVersionInformation();
+                            LocalCache.ClearVersionResult();
                         }
                     }
                 }
@@ -202,7 +204,8 @@ namespace mp.Services
 
             if (broadcastManager != null)
             {
-                Intent i = VersionBroadcastIntent.Create(versionLoaded);
+                Intent i = new Intent(BroadcastIntents.CheckForUpdatesResultAction);
+                i.PutExtra(BroadcastIntents.FlagExtra, versionLoaded);
                 broadcastManager.SendBroadcast(i);
             }
         }
@@ -213,11 +216,11 @@ namespace mp.Services
         /// </summary>
         async Task broadcastStatusAsync()
         {
-            DebugLog.Status(ServiceNameFormatter.Format(this) + " broadcastStatus Start");
+            Diagnostics2.Log(GetType().Name + " broadcastStatus Start");
 
             bool isLoggedIn = await LoginChecker.CheckAsync(this);
 
-            DebugLog.Status(ServiceNameFormatter.Format(this) + " broadcastStatus Completed");
+            Diagnostics2.Log(GetType().Name + " broadcastStatus Completed");
 
             var broadcastManager = LocalBroadcastManager.GetInstance(this.ApplicationContext);
 
@@ -238,14 +241,14 @@ namespace mp.Services
 
             try
             {
-                using (var lifeScope = ((ILifetimeScope)ContainerAccessor.Resolve()).BeginLifetimeScope())
+                using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
                 {
                     var service = lifeScope.Resolve<IApiClient>();
                     var remoteClient = lifeScope.Resolve<IRemoteClient>();
 
                     // Treats a sync already in progress as success instead of starting a second
                     // one.
-                    if (SyncGuard.IsActive(remoteClient) || SyncGuardAlternate.IsActive(remoteClient))
+                    if (remoteClient.IsConnected() || remoteClient.IsReady())
                     {
                         returnValue = true;
                     }
@@ -253,7 +256,7 @@ namespace mp.Services
                     {
                         var client = service.FetchById(0, this, default(CancellationToken));
 
-                        var response = await CountFetcher.FetchAsync(client);
+                        var response = await client.GetCount();
                         if (response.Item1 != HttpStatusCode.OK)
                         {
                             codeLocation.GetLocation(330, "background - loadCategories", "FetchCount");
@@ -261,41 +264,41 @@ namespace mp.Services
                         }
 
                         int _category_LatestLastUpdatedId = response.Item2;
-                        var _category_LastUpdatedId = CounterSource.Get();
+                        var _category_LastUpdatedId = LocalCache.GetDeviceIndex();
 
-                        DebugLog.Status(string.Format("{0} ==> LastUpdateId: {1}, Latest: {2}", ServiceNameFormatter.Format(this), _category_LastUpdatedId, _category_LatestLastUpdatedId));
+                        Diagnostics2.Log(string.Format("{0} ==> LastUpdateId: {1}, Latest: {2}", GetType().Name, _category_LastUpdatedId, _category_LatestLastUpdatedId));
 
                         string sessionToken = "";
                         // A token is fetched only when the local and server ids match and are not
                         // negative; an empty token makes ExecuteAsync sync fresh data.
                         if (_category_LastUpdatedId == _category_LatestLastUpdatedId && _category_LastUpdatedId >= 0 && !a_CheckUpdateChecksSuppressed)
                         {
-                            DebugLog.Status(string.Format("{0} ==> LastUpdateId: {1} - Existing Data OK", ServiceNameFormatter.Format(this), _category_LastUpdatedId));
-                            sessionToken = await TokenProvider.GetTokenAsync(this.ApplicationContext);
+                            Diagnostics2.Log(string.Format("{0} ==> LastUpdateId: {1} - Existing Data OK", GetType().Name, _category_LastUpdatedId));
+                            sessionToken = await Helpers.ReadCacheFile(this.ApplicationContext);
                         }
                         else
                         {
-                            DebugLog.Status(ServiceNameFormatter.Format(this) + " ==> New Data Required");
+                            Diagnostics2.Log(GetType().Name + " ==> New Data Required");
                         }
 
                         int executeResult = await remoteClient.ExecuteAsync(this, sessionToken);
                         // 1 means synced, 2 means skipped; any negative result counts as failure.
                         if (executeResult == 1)
                         {
-                            DebugLog.Status(ServiceNameFormatter.Format(this) + " ==> Sync Completed");
+                            Diagnostics2.Log(GetType().Name + " ==> Sync Completed");
 
-                            string sessionKey = SessionKeyReader.Read(remoteClient);
-                            if (await SessionValidator.ValidateAsync(this.ApplicationContext, sessionKey))
+                            string sessionKey = ((PageLoader)remoteClient).Cache.Serialize();
+                            if (await Helpers.SaveCacheFile(this.ApplicationContext, sessionKey))
                             {
                                 // Notifications are cleared only after the new session key passes
                                 // validation.
-                                NotificationClearer.Clear(_category_LatestLastUpdatedId);
-                                DebugLog.Status(string.Format("{0} ==> Notifications Cleared: {1}", ServiceNameFormatter.Format(this), _category_LatestLastUpdatedId));
+                                LocalCache.SetDeviceIndex(_category_LatestLastUpdatedId);
+                                Diagnostics2.Log(string.Format("{0} ==> Notifications Cleared: {1}", GetType().Name, _category_LatestLastUpdatedId));
                             }
                         }
                         else if (executeResult == 2)
                         {
-                            DebugLog.Status(ServiceNameFormatter.Format(this) + " ==> Sync Skipped");
+                            Diagnostics2.Log(GetType().Name + " ==> Sync Skipped");
                         }
 
                         returnValue = executeResult >= 0;
@@ -308,7 +311,7 @@ namespace mp.Services
                 // cleared so an old message is not broadcast.
                 if (!a_modalError)
                 {
-                    ErrorReset.Reset(ref a_errorTitle, ref a_errorMessage);
+                    a_errorTitle = a_errorMessage = null;
                     a_sendErrorLoggedInFlag = false;
                 }
 
@@ -324,7 +327,7 @@ namespace mp.Services
             {
                 if (!a_modalError)
                 {
-                    ErrorReset.Reset(ref a_errorTitle, ref a_errorMessage);
+                    a_errorTitle = a_errorMessage = null;
                     a_sendErrorLoggedInFlag = false;
                 }
 
@@ -351,6 +354,53 @@ namespace mp.Services
 
             // Background service does not handle the error - we just ensure that the parameters are set for the parent thread.
             return Task.FromResult<bool>(false);
+        }
+
+        /// <summary>
+        /// Where a failed step of the cache load was, for the exception it logs.
+        /// </summary>
+        ErrorLocation codeLocation = new ErrorLocation();
+
+        void initialize()
+        {
+            a_errorTitle = null;
+            a_errorMessage = null;
+            a_modalError = false;
+            a_sendErrorLoggedInFlag = false;
+        }
+
+        /// <summary>
+        /// Replies in the model's thread, or starts one on its item with its recipient, then sends
+        /// the result out as sendMessage does.
+        /// </summary>
+        async Task createMessageThread(Intent intent)
+        {
+            var model = getModel<SendMessageRequest>(intent);
+            if (model == null)
+                return;
+
+            using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+            {
+                var client = lifeScope.Resolve<IApiClient>().FetchByName(getToken(intent), 0, this, default(CancellationToken));
+                var result = await ItemClient.CreateThreadAsync(client, model.ThreadID, model.RecipientID, model.ItemID, model.Message, model.UID);
+                // The status, the item and the message's UID let the screen match the reply to the
+                // text it shows as pending; the comment is null when the send failed.
+                LocalBroadcastManager.GetInstance(this.ApplicationContext).SendBroadcast(BroadcastIntents.CreateCommentIntent((int)result.Item1, model.ItemID, model.UID, result.Item2?.MessageInfo));
+            }
+        }
+
+        async Task sendMessage(Intent intent)
+        {
+            var model = getModel<SendMessageRequest>(intent);
+            if (model == null)
+                return;
+
+            using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+            {
+                var client = lifeScope.Resolve<IApiClient>().FetchByName(getToken(intent), 0, this, default(CancellationToken));
+                var result = await client.SendMessage(model.ThreadID, model.Message, model.UID);
+                LocalBroadcastManager.GetInstance(this.ApplicationContext).SendBroadcast(BroadcastIntents.CreateCommentIntent((int)result.Item1, model.ItemID, model.UID, result.Item2?.MessageInfo));
+            }
         }
     }
 }

@@ -1,6 +1,10 @@
 using System;
 using Android.App;
+using Android.Content;
 using Firebase.Messaging;
+using mp.Libs;
+using Newtonsoft.Json;
+using ObbeRex.Models;
 using Org.Json;
 
 namespace mp.Services
@@ -15,13 +19,13 @@ namespace mp.Services
         {
             base.OnNewToken(newToken);
 
-            DebugLog.Status("##WellaNia## Received New Token");
+            Diagnostics2.Log("##WellaNia## Received New Token");
 
-            TokenLogger.Save(newToken);
+            NotificationUtils.SavePushTokenInPrefs(newToken);
 
             // The token is saved locally before registration is awaited, so it is kept even if
             // registration fails.
-            await TokenRegistrar.RegisterAsync(newToken);
+            await NotificationUtils.SetPushTokenForCurrentUser(newToken);
         }
 
         public override void OnMessageReceived(RemoteMessage remoteMessage)
@@ -74,6 +78,33 @@ namespace mp.Services
                         break;
                 }
             }
+        }
+
+        void handleSellerCommentJsonObj(JSONObject json)
+        {
+            showMessage(json);
+        }
+
+        void handleBuyerCommentJsonObj(JSONObject json)
+        {
+            showMessage(json);
+        }
+
+        /// <summary>
+        /// The data payload carries the fields of the message push. It is shown as a notification
+        /// that opens the app, and told to the screens through PushMessageReceiver.
+        /// </summary>
+        void showMessage(JSONObject json)
+        {
+            var data = JsonConvert.DeserializeObject<MessagePushData>(json.ToString());
+
+            new NotificationUtils(this).ShowNotificationMessage(data.Title, data.Body, data.TimeStamp, NotificationChannels2.NewMessageChannel, new Intent(this, typeof(MainActivity)), data.ImageUrl);
+
+            var intent = new Intent(this, typeof(PushMessageReceiver));
+            intent.SetAction(BroadcastIntents.PushNotificationAction);
+            intent.PutExtra(BroadcastIntents.PushPayloadExtra, JsonConvert.SerializeObject(data));
+            intent.PutExtra(BroadcastIntents.PushTypeExtra, MessageEventTypes.MessageNew);
+            SendBroadcast(intent);
         }
     }
 }
