@@ -419,6 +419,33 @@ namespace mp
 			public const int watched_pager = 2131296963;
 			public const int welcomeTxt = 2131296531;
 			public const int wizardLayout = 2131296509;
+			public const int jobs_filters = 2131324928;
+			public const int jobs_filter_count = 2131324929;
+			public const int jobs_sort_field = 2131324930;
+			public const int jobs_sort_direction = 2131324931;
+			public const int jobs_redo_search = 2131324932;
+			public const int jobs_clear_filters = 2131324933;
+			public const int jobs_count = 2131324934;
+			public const int jobs_no_results = 2131324935;
+			public const int jobs_list = 2131324936;
+			public const int txtJobTitle = 2131324937;
+			public const int txtViewJobLocation = 2131324938;
+			public const int txtPostedBy = 2131324939;
+			public const int poster = 2131324940;
+			public const int txtJobExpires = 2131324941;
+			public const int txtIndustryName = 2131324942;
+			public const int txtJobStatus = 2131324943;
+			public const int txtCompanyDescription = 2131324944;
+			public const int txtJobDescription = 2131324945;
+			public const int jobstatust = 2131324946;
+			public const int txtJobInfo = 2131324947;
+			public const int logo = 2131324948;
+			public const int txtJobID = 2131324949;
+			public const int btnGoWebsite = 2131324950;
+			public const int btnApply = 2131324951;
+			public const int btnShareJob = 2131324952;
+			public const int layoutBannerAd = 2131324953;
+			public const int webView = 2131324954;
 		}
 
 		public partial class Layout
@@ -505,6 +532,9 @@ namespace mp
 			public const int validatemobile1 = 2131492932;
 			public const int waiting = 2131492933;
 			public const int watched_listings = 2131493015;
+			public const int activity_jobdetails = 2131521536;
+			public const int activity_webview = 2131521537;
+			public const int spinner_item = 2131521538;
 		}
 
 		public partial class Menu
@@ -646,6 +676,16 @@ namespace mp
 			public const int unlinked_account_error_1 = 2131886143;
 			public const int unlinked_account_error_2 = 2131886144;
 			public const int wrong_credentials = 2131886145;
+			public const int label_jobs_count = 2131914752;
+			public const int no_jobs_found = 2131914753;
+			public const int clear_filters = 2131914754;
+			public const int job_visit_site = 2131914755;
+			public const int job_apply = 2131914756;
+			public const int job_share = 2131914757;
+			public const int job_applied_on = 2131914758;
+			public const int cv_options_none = 2131914759;
+			public const int Err_ApplyJob_NameRequired = 2131914760;
+			public const int Err_ApplyJob_EmailInvalid = 2131914761;
 		}
 
 		public partial class Style

@@ -150,4 +150,14 @@ public class JobsApiClient : ApiClient
 
         return null;
     }
+
+    /// <summary>
+    /// Counts a visit of the job's own site, made from the job's details; true when the server
+    /// took it.
+    /// </summary>
+    public async System.Threading.Tasks.Task<bool> RecordJobSiteVisit(long jobId)
+    {
+        var response = await PostJsonAsync(String.Format("{0}jobs/{1}/sitevisit", BaseUrl, jobId), null);
+        return (int)response.StatusCode == (int)HttpStatusCode.OK;
+    }
 }

@@ -213,6 +213,23 @@ namespace Android.Content
 		}
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
+
+		public const string ActionSend = "android.intent.action.SEND";
+		public const string ActionChooser = "android.intent.action.CHOOSER";
+		public const string ExtraSubject = "android.intent.extra.SUBJECT";
+		public const string ExtraText = "android.intent.extra.TEXT";
+		public const string ExtraTitle = "android.intent.extra.TITLE";
+
+		public string Type { get; private set; }
+
+		public Intent SetType(string type)
+		{
+			Type = type;
+			return this;
+		}
+
+		// The system's chooser under its title (the stand-in has no handlers to choose from).
+		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraTitle, title);
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object

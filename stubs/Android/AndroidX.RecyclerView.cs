@@ -533,6 +533,13 @@ namespace AndroidX.RecyclerView.Widget
 		}
 
 		public int FindFirstCompletelyVisibleItemPosition() => FindFirstVisibleItemPosition();
+
+		// Every row is laid out, so the last row is the last one visible.
+		public int FindLastVisibleItemPosition()
+		{
+			int count = Owner?.GetAdapter()?.ItemCount ?? 0;
+			return count == 0 ? RecyclerView.NoPosition : count - 1;
+		}
 	}
 
 	public class GridLayoutManager : LinearLayoutManager

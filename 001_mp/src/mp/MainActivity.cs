@@ -77,5 +77,17 @@ namespace mp
 		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
 
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
+
+		/// <summary>
+		/// A screen the user came to see makes the day count as a day the app was used; a screen that
+		/// has left its activity counts nothing.
+		/// </summary>
+		public static void AttemptRecordLastViewedDate(AndroidX.Fragment.App.Fragment fragment)
+		{
+			if (fragment.Activity.IsSafe())
+			{
+				LocalCache.IncrementUsageDays();
+			}
+		}
 	}
 }

@@ -8,13 +8,14 @@ using System.Threading;
 using System.Threading.Tasks;
 using Android.App;
 using Android.Content.PM;
-using Android.Hardware;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Autofac;
 using AndroidX.Fragment.App;
 using Java.IO;
+using mp.Core.ViewModels;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 using static Android.Views.ViewGroup;
@@ -112,7 +113,7 @@ namespace mp.Fragments
 			// Request id 1 matches the id passed to VerifyPermission in BtnOpenCVFile_Click; on
 			// grant the picker is reopened with null sender and args, which that handler does not
 			// read.
-			if (e.RequestId == 1 && e.Result == Permission.Granted)
+			if (e.RequestId == 1 && e.Result == PermissionResult.Granted)
 			{
 				BtnOpenCVFile_Click(null, null);
 			}
@@ -122,7 +123,7 @@ namespace mp.Fragments
 		{
 			// Returns silently when offline or when the permission is not yet granted; in the
 			// latter case PermissionRequestCallback retries once the user answers.
-			if (!Activity.IsNetworkConnected() || Activity.VerifyPermission(Android.Manifest.Permission.ReadExternalStorage, 1,
+			if (!RealHostActivity.IsNetworkConnected() || RealHostActivity.VerifyPermission(Android.Manifest.Permission.ReadExternalStorage, 1,
 				GetString(Resource.String.Permission_Required), GetString(Resource.String.Permission_OpenCVFileRequired), PermissionRequestCallback) != PermissionResult.Granted)
 			{
 				return;
@@ -145,7 +146,7 @@ namespace mp.Fragments
 
 				if (file != null)
 				{
-					Activity.ShowSpinner(true);
+					RealHostActivity.ShowSpinner(true);
 					var fileExt = Path.GetExtension(file.FileName);
 					// A file name without an extension is ignored, so no CV path is recorded and
 					// the spinner is hidden with no message.
@@ -169,7 +170,7 @@ namespace mp.Fragments
 					}
 					// Any exception thrown after ShowSpinner(true) skips this line, because the
 					// catch blocks below swallow it without hiding the spinner.
-					Activity.ShowSpinner(false);
+					RealHostActivity.ShowSpinner(false);
 				}
 				file = null;
 			}
@@ -184,9 +185,13 @@ namespace mp.Fragments
 
 		public async Task PostApplication()
 		{
+			// A form without a name or with a bad email shows why and sends nothing.
+			if (!ValidateApplication(CommitModel()))
+				return;
+
 			// isPosting blocks a second tap from starting another submission while one is
 			// awaiting; when offline the tap does nothing.
-			if (Activity.IsNetworkConnected() && !isPosting)
+			if (RealHostActivity.IsNetworkConnected() && !isPosting)
 			{
 				isPosting = true;
 				btnPostApplication.Enabled = false;
@@ -194,7 +199,7 @@ namespace mp.Fragments
 				try
 				{
 					var application = CommitModel();
-					var client = ClientFact.CreateJobsClient(AuthorizationProvider.Get(Activity), 0, Activity, ClientSettings.Get(Activity));
+					var client = ClientFact.FetchList(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
 
 					// The application is sent once without a file and then again with the
 					// attachment; a failure on this first call throws and skips the upload.
@@ -206,16 +211,16 @@ namespace mp.Fragments
 						throw new ApplyJobException(appJobResult);
 
 					var filePath = "";
-					// Only the UploadNew option sends a local file; for any other option an empty
+					// Only the NewUpload option sends a local file; for any other option an empty
 					// path goes to SubmitApplicationWithAttachment.
-					if (spinCVOption.SelectedItemId == (long)ECVOption.UploadNew)
+					if (spinCVOption.SelectedItemId == (long)ECVOption.NewUpload)
 					{
 						filePath = GetCurrentNewCVFilePath(applyJobModel);
 					}
 
-					Activity.ShowSpinner(true);
+					RealHostActivity.ShowSpinner(true);
 					appJobResult = await client.SubmitApplicationWithAttachment(application, filePath);
-					Activity.ShowSpinner(false);
+					RealHostActivity.ShowSpinner(false);
 
 					// A failed second call shows its errors on this screen, while a success closes
 					// the activity with Result.Ok for the caller.
@@ -265,7 +270,7 @@ namespace mp.Fragments
 				EducationLevel = (EEducationLevel)spinEducationLevel.SelectedItemId,
 				CoveringLetter = edtCoveringLetter.Text,
 				CVOption = (ECVOption)spinCVOption.SelectedItemId,
-				CVName = spinCVOption.SelectedItemId == (long)ECVOption.UploadNew ? (string)spinCVOption.SelectedItem : String.Empty,
+				CVName = spinCVOption.SelectedItemId == (long)ECVOption.NewUpload ? (string)spinCVOption.SelectedItem : String.Empty,
 				CVPrivacy = ECVPrivacy.Private
 			};
 
@@ -297,14 +302,14 @@ namespace mp.Fragments
 				// the error view is never visible but empty.
 				if (profile.Errors != null && profile.Errors.Count() > 0)
 				{
-					tvErrorInfo.Text = profile.Errors.ToNewlineSeparatedString();
+					tvErrorInfo.Text = Helpers.FormatErrorsForTextBox(profile.Errors);
 				}
 				else
 				{
-					tvErrorInfo.Text = new string[]
+					tvErrorInfo.Text = Helpers.FormatErrorsForTextBox(new string[]
 					{
 						GetString(Resource.String.Err_ApplyJob_Generic)
-					}.ToNewlineSeparatedString();
+					});
 				}
 
 			}
@@ -364,13 +369,13 @@ namespace mp.Fragments
 
 		private async Task UpdateModel()
 		{
-			if (Activity.IsNetworkConnected())
+			if (RealHostActivity.IsNetworkConnected())
 			{
-				Activity.ShowSpinner(true);
+				RealHostActivity.ShowSpinner(true);
 				try
 				{
-					var client = ClientFact.CreateMarketplaceClient(AuthorizationProvider.Get(Activity), 0, Activity, ClientSettings.Get(Activity));
-					var profileResult = await client.TestApplicantToken();
+					var client = ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity, ClientSettings.Get(Activity));
+					var profileResult = await client.GetBearerToken();
 					// A non-OK status or an empty profile is turned into an ApiException so both
 					// cases show through ShowLoadError.
 					if ((profileResult.Item1 != HttpStatusCode.OK) || profileResult.Item2 == null)
@@ -379,7 +384,7 @@ namespace mp.Fragments
 
 					// Job details are fetched with an empty authorization and no cancellation
 					// token, separate from the authorized applicant call.
-					var anonClient = ClientFact.CreateJobsClient("", 0, null, default(CancellationToken));
+					var anonClient = ClientFact.FetchList("", 0, null, default(CancellationToken));
 					applyJobModel.Job = await anonClient.GetJobDetail(applyJobModel.ItemID);
 					if (applyJobModel.Job == null)
 						throw new ApiException(HttpStatusCode.InternalServerError, "", true);
@@ -389,12 +394,105 @@ namespace mp.Fragments
 					ShowLoadError(exp.ErrorMessage);
 				}
 				// The spinner stays visible if the connection dropped during loading.
-				if (this.Activity.IsNetworkConnected())
+				if (this.RealHostActivity.IsNetworkConnected())
 				{
-					Activity.ShowSpinner(false);
+					RealHostActivity.ShowSpinner(false);
 				}
 			}
 
+		}
+
+		/// <summary>
+		/// What the form is for: the job, the applicant's profile and a newly picked CV.
+		/// </summary>
+		ApplyJobViewModel applyJobModel = new ApplyJobViewModel();
+
+		private void LoadModel(Bundle bundle)
+		{
+			string json = bundle?.GetString(ApplyJobModelKey);
+			if (json != null)
+			{
+				applyJobModel = JsonConvert.DeserializeObject<ApplyJobViewModel>(json);
+			}
+		}
+
+		/// <summary>
+		/// The edits keep their own text across a recreation; the job and the CV choice come from
+		/// the model.
+		/// </summary>
+		private void RestoreViews()
+		{
+			UpdateCVButtons();
+		}
+
+		/// <summary>
+		/// Shows the job, and the CV choices in ECVOption order, so that a choice's position is its
+		/// option: none, the CV on the applicant's profile, the newly picked file. A picked file is
+		/// chosen.
+		/// </summary>
+		private void UpdateCVButtons()
+		{
+			tvHeaderName.Text = applyJobModel.Job?.JobTitle;
+			tvHeaderADName.Text = applyJobModel.Job?.Company;
+			ivHeaderCompanyLogo.LoadImage(applyJobModel.Job?.LogoUrl);
+			var options = new List<string>
+			{
+				GetString(Resource.String.cv_options_none),
+				applyJobModel.ApplicantProfile?.CVFileName ?? "",
+				applyJobModel.NewCVFileOriginalName
+			};
+			spinCVOption.Adapter = new ArrayAdapter<string>(Context, Resource.Layout.spinner_item, options);
+			spinCVOption.SetSelection(string.IsNullOrEmpty(applyJobModel.NewCVFilePath) ? (int)ECVOption.None : (int)ECVOption.NewUpload);
+		}
+
+		/// <summary>
+		/// The picked CV's copy in the cache, or "" when there is none.
+		/// </summary>
+		private static string GetCurrentNewCVFilePath(ApplyJobViewModel model)
+		{
+			return System.IO.File.Exists(model.NewCVFilePath) ? model.NewCVFilePath : "";
+		}
+
+		/// <summary>
+		/// An application needs a name and a well-formed email; what is wrong shows in the error
+		/// box, and a good form clears it.
+		/// </summary>
+		private bool ValidateApplication(JobApplication application)
+		{
+			var errors = new List<string>();
+			if (string.IsNullOrWhiteSpace(application.Name))
+			{
+				errors.Add(GetString(Resource.String.Err_ApplyJob_NameRequired));
+			}
+			if (!System.Text.RegularExpressions.Regex.IsMatch(application.Email ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$"))
+			{
+				errors.Add(GetString(Resource.String.Err_ApplyJob_EmailInvalid));
+			}
+
+			if (errors.Count > 0)
+			{
+				UpdateViews(new ApplyJobResult { Success = false, Errors = errors.ToArray() });
+				return false;
+			}
+			UpdateViews();
+			return true;
+		}
+
+		/// <summary>
+		/// A failed submission: Result holds the server's reply, or null when none came.
+		/// </summary>
+		class ApplyJobException : Exception
+		{
+			public ApplyJobResult Result { get; }
+
+			public ApplyJobException()
+			{
+			}
+
+			public ApplyJobException(ApplyJobResult result)
+			{
+				Result = result;
+			}
 		}
 	}
 }

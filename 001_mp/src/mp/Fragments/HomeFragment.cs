@@ -99,11 +99,8 @@ namespace mp.Fragments
             // The adapter's id for the tapped position is what the detail screen receives, not the
             // position itself.
             var mostpopitemid = _mostPopularJobsrecyclerViewAdapter.GetItemId(e.Position);
-            // The job details screen comes into the build with the jobs screens.
-#if JOB_DETAILS
-            var intent = JobDetailActivity.NewIntent(Context, mostpopitemid);
+            var intent = JobDetailsActivity.NewIntent(Context, mostpopitemid);
             StartActivity(intent);
-#endif
         }
       
        void Handle_SetupOnClick(object sender, EventArgs e)

@@ -15,6 +15,10 @@ namespace mp.Fragments
     using AndroidX.Fragment.App;
 
     using mp.Activities;
+    using mp.Core.ViewModels;
+    using mp.Libs;
+
+    using Firebase.Crashlytics;
 
     using RalmeMex;
     using Newtonsoft.Json;
@@ -104,16 +108,16 @@ namespace mp.Fragments
             // The ads SDK is initialised before any banner below calls LoadAd.
             Android.Gms.Ads.MobileAds.Initialize(Context);
 
-            Config lookConfig = BaseFragment.GetStaticConfig();
+            Config lookConfig = LocalCache.GetConfig();
 
             // Bottom Banner Ad
-            this.SetupBannerAd(view, ref this.adView_Bottom, Resource.Id.adView_Bottom_JobDetails, lookConfig.AdmobJobDetailsAdVisible);
+            this.SetupBannerAd(view, ref this.adView_Bottom, Resource.Id.adView_Bottom_JobDetails, lookConfig.ShowJobsBanner1);
 
             // Top Banner Ad
-            this.SetupBannerAd(view, ref this.adView_TopFixedSize, Resource.Id.adView_Top_JobDetails, lookConfig.AdmobTopBannerAdVisible);
+            this.SetupBannerAd(view, ref this.adView_TopFixedSize, Resource.Id.adView_Top_JobDetails, lookConfig.ShowJobsBanner2);
 
             // SMart Banner
-            this.SetupBannerAd(view, ref this.adView_TopSmart, Resource.Id.adView_TopSmart_JobDetails, lookConfig.AdmobTopSmartBannerAdVisible);
+            this.SetupBannerAd(view, ref this.adView_TopSmart, Resource.Id.adView_TopSmart_JobDetails, lookConfig.ShowJobsBanner3);
 
 
             return view;
@@ -143,12 +147,12 @@ namespace mp.Fragments
                 return;
             }
 
-            ExternalJob jobDetails = this.Model;
+            JobDetailsModel jobDetails = this.Model;
 
             Intent shareIntent = new Intent(Intent.ActionSend);
             shareIntent.SetType("text/plain");
             shareIntent.PutExtra(Intent.ExtraSubject, "Job Opportunity");
-            shareIntent.PutExtra(Intent.ExtraText, $"Check out this exciting job opportunity: {jobDetails.GetItemURL()}");
+            shareIntent.PutExtra(Intent.ExtraText, $"Check out this exciting job opportunity: {jobDetails.Job.DetailsURL}");
 
             StartActivity(Intent.CreateChooser(shareIntent, "VelroTro - Share Job"));
         }
@@ -177,11 +181,11 @@ namespace mp.Fragments
         {
             // Trim runs on the external link after the external check, which assumes the link is
             // non-null whenever the item is marked external.
-            if (this.Model != null && this.Model.GetItemIsExternal() && this.Model.GetItemExternalLink().Trim().Length > 0)
+            if (this.Model != null && this.Model.Job.ApplyWebsite && this.Model.Job.ApplicationURL.Trim().Length > 0)
             {
                 // Start WebView Intent
                 Intent intent = new Intent(Android.Content.Intent.ActionView);
-                string externalURL = this.Model.GetItemExternalLink();
+                string externalURL = this.Model.Job.ApplicationURL;
                 if (!externalURL.StartsWith("http://") && !externalURL.StartsWith("https://"))
                 {
                     externalURL = "https://" + externalURL;
@@ -194,7 +198,7 @@ namespace mp.Fragments
             {
                 // This branch is also reached when Model is null, and in that case it dereferences
                 // it.
-                Intent intent = mp.Activities.WebViewActivity.MakeIntent(this.Context, this.Model.GetItemURL());
+                Intent intent = mp.Activities.WebViewActivity.MakeIntent(this.Context, this.Model.Job.DetailsURL);
                 // The request code lets OnActivityResult tell this result apart from the login
                 // request code.
                 this.StartActivityForResult(intent, RequestCode_WebView);
@@ -211,13 +215,13 @@ namespace mp.Fragments
                 {
                     // A site visit is recorded only when the web view returns UPDATEANALYTICS. A
                     // false result is only logged.
-                    if (await this.ActiveToken.RecordJobSiteVisit(this.Model.ItemID))
+                    if (await ClientFact.FetchList("", 0, RealHostActivity).RecordJobSiteVisit(this.Model.ItemID))
                     {
-                        this.LogInfo("Job details: Recorded Visit Site");
+                        FirebaseCrashlytics.Instance.Log("Job details: Recorded Visit Site");
                     }
                     else
                     {
-                        this.LogInfo("Job details: Did not re-apply");
+                        FirebaseCrashlytics.Instance.Log("Job details: Did not re-apply");
                     }
                 }
             }
@@ -227,10 +231,12 @@ namespace mp.Fragments
         {
             try
             {
-                // This result is fetched but never read. Any exception it throws still skips
+                // The user's earlier applications come first; any exception they throw still skips
                 // loading the detail.
-                Tuple<System.Net.HttpStatusCode, RalmeMex.UserApplicationsForJob> result = await this.ActiveToken.GetApplicationForJob(this.Model.ItemID);
-                this.ApplyDetailResult(await this.ActiveToken.GetJobDetail(this.Model.ItemID));
+                JobsApiClient client = ClientFact.FetchList("", 0, RealHostActivity);
+                Tuple<System.Net.HttpStatusCode, RalmeMex.UserApplicationsForJob> result = await client.GetApplicationsForJob(this.Model.ItemID, false);
+                this.ApplyApplicationsResult(result.Item2);
+                this.ApplyDetailResult(await client.GetJobDetail(this.Model.ItemID));
             }
             catch (System.Exception e)
             {
@@ -239,6 +245,95 @@ namespace mp.Fragments
                 // to handle it.
                 this.ShowSpinner(false);
             }
+        }
+
+        /// <summary>
+        /// The job shown, by the id the screen was opened for, and what the user may do with it.
+        /// </summary>
+        internal JobDetailsModel Model = new JobDetailsModel();
+
+        /// <inheritdoc/>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            string json = (savedInstanceState ?? this.Arguments)?.GetString(keystate);
+            if (json != null)
+            {
+                this.Model = JsonConvert.DeserializeObject<JobDetailsModel>(json);
+            }
+
+            this.txtJobTitle = view.FindViewById<TextView>(Resource.Id.txtJobTitle);
+            this.txtViewJobLocation = view.FindViewById<TextView>(Resource.Id.txtViewJobLocation);
+            this.txtPostedBy = view.FindViewById<TextView>(Resource.Id.txtPostedBy);
+            this.poster = view.FindViewById<TextView>(Resource.Id.poster);
+            this.txtJobExpires = view.FindViewById<TextView>(Resource.Id.txtJobExpires);
+            this.txtIndustryName = view.FindViewById<TextView>(Resource.Id.txtIndustryName);
+            this.txtJobStatus = view.FindViewById<TextView>(Resource.Id.txtJobStatus);
+            this.txtCompanyDescription = view.FindViewById<TextView>(Resource.Id.txtCompanyDescription);
+            this.txtJobDescription = view.FindViewById<TextView>(Resource.Id.txtJobDescription);
+            this.jobstatust = view.FindViewById<TextView>(Resource.Id.jobstatust);
+            this.txtJobInfo = view.FindViewById<TextView>(Resource.Id.txtJobInfo);
+            this.logo = view.FindViewById<ImageView>(Resource.Id.logo);
+            this.txtJobID = view.FindViewById<TextView>(Resource.Id.txtJobID);
+            this.btnGoWebsite = view.FindViewById<Button>(Resource.Id.btnGoWebsite);
+            this.btnApply = view.FindViewById<Button>(Resource.Id.btnApply);
+            this.btnShareJob = view.FindViewById<Button>(Resource.Id.btnShareJob);
+            this.layoutFooter = view.FindViewById<LinearLayout>(Resource.Id.layoutFooter);
+            this.layoutBannerAd = view.FindViewById<LinearLayout>(Resource.Id.layoutBannerAd);
+
+            this.btnShareJob.Click += this.BtnShareJob_Click;
+            this.btnGoWebsite.Click += this.BtnGoWebsite_Click;
+            this.btnApply.Click += this.BtnApply_Click;
+        }
+
+        /// <summary>
+        /// The user's earlier application to this job, if any, and whether they may apply.
+        /// </summary>
+        private void ApplyApplicationsResult(RalmeMex.UserApplicationsForJob applications)
+        {
+            this.Model.CanApply = applications?.CanApply ?? false;
+            this.Model.DateApplied = applications?.DateApplied;
+            this.Model.AlreadyApplied = this.Model.DateApplied != null;
+        }
+
+        /// <summary>
+        /// Shows the job; Apply shows only when the user may apply, and an earlier application
+        /// shows its date.
+        /// </summary>
+        private void ApplyDetailResult(JobDetail job)
+        {
+            this.Model.Job = job;
+            this.Model.Expired = job.EndDate < DateTime.Now;
+            this.txtJobTitle.Text = job.JobTitle;
+            this.txtPostedBy.Text = job.Company;
+            this.poster.Text = job.Recruiter;
+            this.txtViewJobLocation.Text = job.Locality;
+            this.txtIndustryName.Text = ServiceLocator.Formatter.GetCategoryNames(new long[] { job.CategoryID }, "");
+            this.txtJobExpires.Text = job.EndDate?.ToShortDateString();
+            this.txtJobID.Text = job.PKID.ToString();
+            this.txtJobDescription.Text = job.Description;
+            this.txtCompanyDescription.Text = job.Qualifications;
+            this.logo.LoadImage(job.LogoUrl);
+            this.btnGoWebsite.SetVisibleOrGone(job.ApplyWebsite);
+            this.btnApply.SetVisibleOrGone(this.Model.CanApply && !this.Model.Expired);
+            this.txtJobInfo.SetVisibleOrGone(this.Model.AlreadyApplied);
+            if (this.Model.AlreadyApplied)
+            {
+                this.txtJobInfo.Text = string.Format(this.GetString(Resource.String.job_applied_on), this.Model.DateApplied.Value.ToShortDateString());
+            }
+
+            this.ShowSpinner(false);
+        }
+
+        /// <summary>
+        /// The application form takes the place of the details; Back returns to them.
+        /// </summary>
+        private void BtnApply_Click(object sender, EventArgs e)
+        {
+            this.ParentFragmentManager.BeginTransaction()
+                .Replace(Resource.Id.frame_container, ApplyJobFragment.NewInstance(this.Model.ItemID))
+                .AddToBackStack(null)
+                .Commit();
         }
     }
 }

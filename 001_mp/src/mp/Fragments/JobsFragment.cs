@@ -8,9 +8,10 @@ using Android.Gms.Ads;
 using AndroidX.RecyclerView.Widget;
 using Newtonsoft.Json;
 using RalmeMex;
-using MPWidgets;
-using Google.Android.Material.FloatingActionButton;
 using Xamarin.Essentials;
+using mp.Activities;
+using mp.Core.Models;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -92,7 +93,7 @@ namespace mp.Fragments
 		{
 			// A lone filter parameter becomes the ad context id; zero or several give -1, so no
 			// single parameter is sent.
-			long paramID = Model.pf.ParamInfoList.Length == 1 ? Model.pf.ParamInfoList[0] : -1;
+			long paramID = Model.pf.CategoryId.Length == 1 ? Model.pf.CategoryId[0] : -1;
 			RefreshContextAd.SetContext((long)ContextAdPageIndex.Jobs, paramID);
 
 			await BindData();
@@ -163,7 +164,7 @@ namespace mp.Fragments
 			host.ShowSpinner(true);
 			// Reset paging to the first record before a fresh search so FetchListings starts from
 			// zero instead of appending to the previous results.
-			JobModel.ClearData(Model);
+			Model.ClearListings();
 			Model.pp.First = 0;
 			Model.pp.Count = 0;
 			Model.pp.MaxRecords = 0;
@@ -220,8 +221,8 @@ namespace mp.Fragments
 		/// <returns></returns>
 		void BindSearchCountToDisplay()
 		{
-			txtJobCount.Text = string.Format(Localized.GetText(LocalizedString.J52_ValFoundCountFormat), Util.GetJobCount(Model.pp));
-			int iFilterCount = Filters.GetFilterCount(Model.pf);
+			txtJobCount.Text = string.Format(Resources.GetString(Resource.String.label_jobs_count), Model.pp.MaxRecords);
+			int iFilterCount = Model.pf.FilterCount();
 
 			// The filter badge is hidden when no filters are active; its text is still set to "0".
 			txtFilterCount.SetVisibleOrGone(iFilterCount > 0);
@@ -236,9 +237,8 @@ namespace mp.Fragments
 		/// <param name="e"></param>
 		void OnListingClick(object sender, RVClickEventArgs e)
 		{
-			// The clicked position is adjusted by CenterMe before lookup; ids of zero or below
-			// open nothing.
-			long jobId = _jobAdapter.GetItemId(CenterMe.GetViewOffset(e));
+			// Ids of zero or below (separator rows give -1) open nothing.
+			long jobId = _jobAdapter.GetItemId(e.Position);
 			if (jobId > 0)
 			{
 				Intent intent = JobDetailsActivity.NewIntent(Activity, jobId);
@@ -294,6 +294,161 @@ namespace mp.Fragments
 
 		public void FiltersClosed()
 		{
+		}
+
+		/// <summary>
+		/// The jobs found so far, the page asked for next and the filters of the search.
+		/// </summary>
+		internal JobsViewModel Model = new JobsViewModel();
+		AdView adView;
+
+		void BuildModels(string query, long categoryid)
+		{
+			Model.pf.Query = query;
+			// -1 (or any id below 1) searches every category.
+			if (categoryid > 0)
+				Model.pf.CategoryId = new long[] { categoryid };
+		}
+
+		/// <summary>
+		/// After a recreation the paging and filters come back from what OnSaveInstance wrote, and
+		/// the next resume loads them.
+		/// </summary>
+		public override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			if (savedInstanceState != null && savedInstanceState.ContainsKey(ARG_PAGEFILTERS))
+			{
+				Model.pp = JsonConvert.DeserializeObject<PageParams>(savedInstanceState.GetString(ARG_PAGEPARAMS));
+				Model.pf = JsonConvert.DeserializeObject<PageFiltersJobs>(savedInstanceState.GetString(ARG_PAGEFILTERS));
+				_paramsNeedSync = true;
+			}
+		}
+
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+			base.OnViewCreated(view, savedInstanceState);
+			adView = view.FindViewById<AdView>(Resource.Id.adView);
+			frameLayoutFilters = view.FindViewById(Resource.Id.jobs_filters);
+			txtFilterCount = view.FindViewById<TextView>(Resource.Id.jobs_filter_count);
+			btnSortField = view.FindViewById<Button>(Resource.Id.jobs_sort_field);
+			btnSortDirection = view.FindViewById<Button>(Resource.Id.jobs_sort_direction);
+			btnClearFilters = view.FindViewById<Button>(Resource.Id.jobs_clear_filters);
+			btnRedoSearch = view.FindViewById(Resource.Id.jobs_redo_search);
+			txtJobCount = view.FindViewById<TextView>(Resource.Id.jobs_count);
+			frameLayoutNoResults = view.FindViewById(Resource.Id.jobs_no_results);
+			rvListings = view.FindViewById<RecyclerView>(Resource.Id.jobs_list);
+
+			frameLayoutFilters.Click += OnFilterClick;
+			btnClearFilters.Click += OnClearFiltersClick;
+			btnSortField.Click += OnSortFieldClick;
+
+			_jobAdapter = new JobListAdapter();
+			_jobAdapter.ItemClick += OnListingClick;
+			rvListings.SetLayoutManager(new LinearLayoutManager(Context));
+			rvListings.SetAdapter(_jobAdapter);
+			rvListings.AddOnScrollListener(new EndOfListListener(this));
+		}
+
+		/// <summary>
+		/// Shows the filters, then loads the first page.
+		/// </summary>
+		async Task BindData()
+		{
+			BindFiltersToUI();
+			await GetServerData();
+		}
+
+		/// <summary>
+		/// A new view shows the jobs already loaded and the current filters.
+		/// </summary>
+		void SyncFilters()
+		{
+			BindListingsToDisplay();
+			BindFiltersToUI();
+		}
+
+		/// <summary>
+		/// The counts and the filter badge follow the filters; Clear shows only when there is
+		/// something to clear.
+		/// </summary>
+		void BindFiltersToUI()
+		{
+			BindSearchCountToDisplay();
+			btnClearFilters.SetVisibleOrGone(Model.pf.HasFilters());
+		}
+
+		/// <summary>
+		/// Loads the fm jobs after the last page and appends them (First and Count are that page);
+		/// the total comes with each page, and the list ends once every job found is loaded.
+		/// </summary>
+		async Task FetchListings()
+		{
+			int start = Model.pp.First + Model.pp.Count;
+			var result = await ClientFact.FetchList("", 0, RealHostActivity, GetLoadingCT())
+				.SearchJobs(start, fm, false, (SortMode)Model.pp.SortBy, Model.pf.ToSearchFilters());
+			if (result.Item1 != System.Net.HttpStatusCode.OK || result.Item2 == null)
+				throw new ApiException(result.Item1, "", true);
+
+			foreach (var job in result.Item2.Items)
+				Model.Listings.Add(new JobItemModel(job));
+			Model.SetHeadings(start);
+			Model.pp.First = start;
+			Model.pp.Count = result.Item2.Items.Length;
+			Model.pp.MaxRecords = result.Item2.TotalResults;
+			Model.EndOfListReached = Model.pp.Count == 0 || Model.Listings.Count >= Model.pp.MaxRecords;
+		}
+
+		/// <summary>
+		/// The banner asks again for an ad when the screen shows ads.
+		/// </summary>
+		void RefreshAdsState()
+		{
+			if (_ads && adView != null)
+				adView.LoadAd(new AdRequest.Builder().Build());
+		}
+
+		void ShowFilterFlyout()
+		{
+			(Activity as IFilterActivity)?.OpenFilterDrawer();
+		}
+
+		/// <summary>
+		/// Every filter but the query goes, and the search runs again.
+		/// </summary>
+		void ClearFilters()
+		{
+			Model.pf.ClearAllButQuery();
+			FiltersChanged();
+		}
+
+		/// <summary>
+		/// The sort chosen in the sort flyout; the search runs again from the first page.
+		/// </summary>
+		public async void SortChanged(long lSortValue)
+		{
+			Model.pp.SortBy = (PageParams.SortMode)lSortValue;
+			await GetServerData();
+		}
+
+		/// <summary>
+		/// A scroll down that shows the last row asks for the next page.
+		/// </summary>
+		class EndOfListListener : RecyclerView.OnScrollListener
+		{
+			readonly JobsFragment fragment;
+
+			public EndOfListListener(JobsFragment fragment)
+			{
+				this.fragment = fragment;
+			}
+
+			public override void OnScrolled(RecyclerView recyclerView, int dx, int dy)
+			{
+				var layout = (LinearLayoutManager)recyclerView.GetLayoutManager();
+				if (dy > 0 && layout.FindLastVisibleItemPosition() == recyclerView.GetAdapter().ItemCount - 1)
+					fragment.OnEndOfListReached(recyclerView, System.EventArgs.Empty);
+			}
 		}
 	}
 }

@@ -37,6 +37,9 @@ namespace mp.Fragments
 				case Resource.Id.nav_search:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SearchFragment(), null);
 					break;
+				case Resource.Id.nav_jobs:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, JobsFragment.NewInstance(""), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;

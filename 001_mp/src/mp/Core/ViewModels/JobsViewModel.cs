@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Essentials;
 using RalmeMex;
+using mp.Core.Models;
 
 namespace mp.Core.ViewModels
 {
@@ -14,6 +15,11 @@ namespace mp.Core.ViewModels
 	{
 		#region Fields
 		public List<JobItemModel> Listings;
+		/// <summary>
+		/// The page of results asked for next, and the filters of the search.
+		/// </summary>
+		public PageParams pp = new PageParams();
+		public PageFiltersJobs pf = new PageFiltersJobs();
 		#endregion
 
 		#region Properties

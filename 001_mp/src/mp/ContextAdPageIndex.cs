@@ -1,0 +1,10 @@
+namespace mp
+{
+	/// <summary>
+	/// The screens whose ads are chosen for what the screen shows.
+	/// </summary>
+	public enum ContextAdPageIndex
+	{
+		Jobs
+	}
+}

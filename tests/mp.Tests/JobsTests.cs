@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Linq;
+using Android.App;
+using Android.Views;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using mp.Core.ViewModels;
+using mp.Fragments;
+using RalmeMex;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class JobsTests
+    {
+        static JobsFragment OpenJobs(MainActivity main)
+        {
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_jobs));
+            return Assert.IsType<JobsFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+        }
+
+        // The details' Apply button puts the form into their frame; here the details stop at the
+        // banners' configuration (a hidden string) before their buttons exist, so the form is put
+        // there as that button does.
+        static ApplyJobFragment OpenApplyForm()
+        {
+            App.Start();
+            var details = AndroidHost.Launch<JobDetailsActivity>(JobDetailsActivity.NewIntent(Application.Context, 42));
+            var form = ApplyJobFragment.NewInstance(42);
+            AndroidHost.Act(() => details.SupportFragmentManager.BeginTransaction().Replace(Resource.Id.frame_container, form).AddToBackStack(null).Commit());
+            return form;
+        }
+
+        static void Fill(View form, string name, string email) => AndroidHost.Act(() =>
+        {
+            form.FindViewById<EditText>(Resource.Id.name).Text = name;
+            form.FindViewById<EditText>(Resource.Id.email).Text = email;
+            form.FindViewById<Button>(Resource.Id.btn_apply).PerformClick();
+        });
+
+        [Fact]
+        public void TheJobsDrawerItemOpensTheJobsScreenWhoseLoadGetsToSearchJobs()
+        {
+            var main = App.Main();
+            OpenJobs(main);
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("[fragment mp.Fragments.JobsFragment]", screen);
+            Assert.Contains("JobsFragment.FetchListings", screen);
+            Assert.Contains("JobsApiClient.SearchJobs", screen);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Equal("0 jobs", main.FindViewById<TextView>(Resource.Id.jobs_count).Text);
+        }
+
+        [Fact]
+        public void AFilterChangeShowsTheFilterCountAndSearchesAgainWhileClearKeepsOnlyTheQuery()
+        {
+            var main = App.Main();
+            var jobs = OpenJobs(main);
+            int before = AndroidHost.Exceptions.Count;
+            var badge = main.FindViewById<TextView>(Resource.Id.jobs_filter_count);
+            Assert.Equal(ViewStates.Gone, badge.Visibility);
+
+            jobs.Model.pf.Query = "chef";
+            jobs.Model.pf.JobType = new[] { EJobType.FullTime };
+            jobs.Model.pf.AddedToSite = 7;
+            AndroidHost.Act(() => main.FiltersChanged());
+            Assert.Equal("2", badge.Text);
+            Assert.Equal(ViewStates.Visible, badge.Visibility);
+            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
+            Assert.Contains("JobsFragment.FiltersChanged", AndroidHost.DumpScreen());
+
+            var clear = main.FindViewById<Button>(Resource.Id.jobs_clear_filters);
+            Assert.Equal(ViewStates.Visible, clear.Visibility);
+            AndroidHost.Act(() => clear.PerformClick());
+            Assert.Equal(ViewStates.Gone, badge.Visibility);
+            Assert.Equal(ViewStates.Gone, clear.Visibility);
+            Assert.Equal("chef", jobs.Model.pf.Query);
+            Assert.Equal(before + 2, AndroidHost.Exceptions.Count);
+        }
+
+        [Fact]
+        public void APopularJobTapOnHomeOpensItsDetailsWhichStopAtTheBannersConfiguration()
+        {
+            var main = App.Main();
+            var list = main.FindViewById<RecyclerView>(Resource.Id.mostPopularJobs);
+            var adapter = (JobListAdapter)list.GetAdapter();
+            AndroidHost.Act(() =>
+            {
+                adapter.SetItems(main, new List<JobItemModel> { new JobItemModel(42, "Cook", "", null, "Inn", "Valletta", "") });
+                adapter.NotifyDataSetChanged();
+            });
+            AndroidHost.Act(() => list.FindViewHolderForAdapterPosition(0).ItemView.PerformClick());
+
+            var details = Assert.IsType<JobDetailsActivity>(AndroidHost.CurrentActivity);
+            var fragment = Assert.IsType<JobDetailsFragment>(details.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal(42, fragment.Model.ItemID);
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("JobDetailsFragment.OnCreateView", screen);
+            Assert.Contains("LocalCache.GetConfig", screen);
+        }
+
+        [Fact]
+        public void ApplyingWithoutANameOrWithABadEmailShowsWhyAndSendsNothing()
+        {
+            var form = OpenApplyForm().View;
+            int before = AndroidHost.Exceptions.Count;
+            Fill(form, " ", "someone.example.com");
+            var info = form.FindViewById<TextView>(Resource.Id.tv_info);
+            Assert.Equal(ViewStates.Visible, info.Visibility);
+            Assert.Equal("* Your name is required\r* A valid email address is required", info.Text);
+            Fill(form, "Ann", "ann@example");
+            Assert.Equal("* A valid email address is required", info.Text);
+            Assert.Equal(before, AndroidHost.Exceptions.Count);
+        }
+
+        [Fact]
+        public void ApplyingWithValidFieldsSendsTheApplicationUpToItsAccessToken()
+        {
+            var form = OpenApplyForm().View;
+            int before = AndroidHost.Exceptions.Count;
+            Fill(form, "Ann", "ann@example.com");
+            Assert.Equal(ViewStates.Gone, form.FindViewById<TextView>(Resource.Id.tv_info).Visibility);
+            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("ApplyJobFragment.PostApplication", screen);
+            Assert.Contains("AuthorizationProvider.Get", screen);
+        }
+    }
+}
