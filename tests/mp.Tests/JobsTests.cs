@@ -125,6 +125,8 @@ namespace mp.Tests
             var screen = AndroidHost.DumpScreen();
             Assert.Contains("ApplyJobFragment.PostApplication", screen);
             Assert.Contains("AuthorizationProvider.Get", screen);
+            // However the post ends, the form can be sent again.
+            Assert.True(form.FindViewById<Button>(Resource.Id.btn_apply).Enabled);
         }
     }
 }

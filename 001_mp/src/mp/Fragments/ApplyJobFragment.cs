@@ -168,9 +168,6 @@ namespace mp.Fragments
 						fileStream = null;
 						newStream = null;
 					}
-					// Any exception thrown after ShowSpinner(true) skips this line, because the
-					// catch blocks below swallow it without hiding the spinner.
-					RealHostActivity.ShowSpinner(false);
 				}
 				file = null;
 			}
@@ -180,6 +177,11 @@ namespace mp.Fragments
 			}
 			catch (Exception)
 			{
+			}
+			finally
+			{
+				// The spinner goes once the pick is over, also when the copy failed.
+				RealHostActivity.ShowSpinner(false);
 			}
 		}
 
@@ -249,10 +251,12 @@ namespace mp.Fragments
 					else
 						UpdateViews(exp.Result);
 				}
-				// Only the two caught exception types reach here; any other exception leaves
-				// isPosting true and the button disabled.
-				isPosting = false;
-				btnPostApplication.Enabled = true;
+				finally
+				{
+					// However the post ends, the form can be sent again.
+					isPosting = false;
+					btnPostApplication.Enabled = true;
+				}
 			}
 		}
 

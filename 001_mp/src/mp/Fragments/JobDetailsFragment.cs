@@ -16,7 +16,6 @@ namespace mp.Fragments
 
     using mp.Activities;
     using mp.Core.ViewModels;
-    using mp.Libs;
 
     using Firebase.Crashlytics;
 
@@ -142,7 +141,7 @@ namespace mp.Fragments
 
         private void BtnShareJob_Click(object sender, EventArgs e)
         {
-            if (this.Model == null)
+            if (this.Model.Job == null)
             {
                 return;
             }
@@ -179,9 +178,15 @@ namespace mp.Fragments
         /// <param name="e">Event params.</param>
         private void BtnGoWebsite_Click(object sender, EventArgs e)
         {
+            // Nothing to visit before the job has loaded.
+            if (this.Model.Job == null)
+            {
+                return;
+            }
+
             // Trim runs on the external link after the external check, which assumes the link is
             // non-null whenever the item is marked external.
-            if (this.Model != null && this.Model.Job.ApplyWebsite && this.Model.Job.ApplicationURL.Trim().Length > 0)
+            if (this.Model.Job.ApplyWebsite && this.Model.Job.ApplicationURL.Trim().Length > 0)
             {
                 // Start WebView Intent
                 Intent intent = new Intent(Android.Content.Intent.ActionView);
@@ -196,8 +201,6 @@ namespace mp.Fragments
             }
             else
             {
-                // This branch is also reached when Model is null, and in that case it dereferences
-                // it.
                 Intent intent = mp.Activities.WebViewActivity.MakeIntent(this.Context, this.Model.Job.DetailsURL);
                 // The request code lets OnActivityResult tell this result apart from the login
                 // request code.
