@@ -430,15 +430,20 @@ namespace mp.Fragments
 		}
 
 		/// <summary>
-		/// Shows the job, and the CV choices in ECVOption order, so that a choice's position is its
-		/// option: none, the CV on the applicant's profile, the newly picked file. A picked file is
-		/// chosen.
+		/// Shows the job; the status and education choices, set to the applicant's profile; and the
+		/// CV choices in ECVOption order, so that a choice's position is its option: none, the CV on
+		/// the profile, the newly picked file. A picked file is chosen.
 		/// </summary>
 		private void UpdateCVButtons()
 		{
 			tvHeaderName.Text = applyJobModel.Job?.JobTitle;
 			tvHeaderADName.Text = applyJobModel.Job?.Company;
 			ivHeaderCompanyLogo.LoadImage(applyJobModel.Job?.LogoUrl);
+			var cache = ((PageLoader)ServiceLocator.Api).Cache;
+			spinEmploymentStatus.Adapter = ByValue(cache.GetCandidateStatus(), (int)ECandidateStatus.NotSearching);
+			spinEmploymentStatus.SetSelection((int)(applyJobModel.ApplicantProfile?.JobStatus ?? ECandidateStatus.Undefined));
+			spinEducationLevel.Adapter = ByValue(cache.GetEducation(), (int)EEducationLevel.PostGrad);
+			spinEducationLevel.SetSelection((int)(applyJobModel.ApplicantProfile?.EducationLevel ?? EEducationLevel.Undefined));
 			var options = new List<string>
 			{
 				GetString(Resource.String.cv_options_none),
@@ -447,6 +452,16 @@ namespace mp.Fragments
 			};
 			spinCVOption.Adapter = new ArrayAdapter<string>(Context, Resource.Layout.spinner_item, options);
 			spinCVOption.SetSelection(string.IsNullOrEmpty(applyJobModel.NewCVFilePath) ? (int)ECVOption.None : (int)ECVOption.NewUpload);
+		}
+
+		/// <summary>
+		/// The reference list's names by their id, from 0 to last, so that a row's position is the
+		/// value it stands for.
+		/// </summary>
+		private ArrayAdapter<string> ByValue(List<StringId> items, int last)
+		{
+			var names = Enumerable.Range(0, last + 1).Select(i => items.Find(s => s.Id == i)?.Item ?? "").ToList();
+			return new ArrayAdapter<string>(Context, Resource.Layout.spinner_item, names);
 		}
 
 		/// <summary>
