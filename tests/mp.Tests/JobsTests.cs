@@ -79,6 +79,19 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void ASortChoiceReachesTheJobsListAndSearchesAgainFromTheFirstPage()
+        {
+            var main = App.Main();
+            var jobs = OpenJobs(main);
+            int before = AndroidHost.Exceptions.Count;
+            AndroidHost.Act(() => main.SortChanged((long)mp.Core.Models.PageParams.SortMode.ByDate));
+            Assert.Equal(mp.Core.Models.PageParams.SortMode.ByDate, jobs.Model.pp.SortBy);
+            Assert.Equal(0, jobs.Model.pp.First);
+            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
+            Assert.Contains("JobsFragment.SortChanged", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
         public void APopularJobTapOnHomeOpensItsDetailsWhichStopAtTheBannersConfiguration()
         {
             var main = App.Main();
