@@ -40,6 +40,9 @@ namespace mp.Fragments
 				case Resource.Id.nav_add_listing:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new AddListingFragment(), null);
 					break;
+				case Resource.Id.nav_jobs:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, JobsFragment.NewInstance(""), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;
