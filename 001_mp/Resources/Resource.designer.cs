@@ -419,6 +419,41 @@ namespace mp
 			public const int watched_pager = 2131296963;
 			public const int welcomeTxt = 2131296531;
 			public const int wizardLayout = 2131296509;
+			public const int filter_category = 2131300352;
+			public const int filter_productsearchtype = 2131300353;
+			public const int filter_otherservicesearchtype = 2131300354;
+			public const int filter_servicesearchtype = 2131300355;
+			public const int filter_pricerange = 2131300356;
+			public const int filter_pricefrom = 2131300357;
+			public const int filter_priceto = 2131300358;
+			public const int filter_condition = 2131300359;
+			public const int filter_vehiclemake = 2131300360;
+			public const int filter_vehiclemodel = 2131300361;
+			public const int filter_propertytype = 2131300362;
+			public const int filter_bedrooms = 2131300363;
+			public const int filter_buynowonly = 2131300364;
+			public const int filter_pricebetween = 2131300365;
+			public const int filter_priceseparator = 2131300366;
+			public const int filter_priceseparator2 = 2131300367;
+			public const int filter_priceseparator3 = 2131300368;
+			public const int filters_layout = 2131300369;
+			public const int nofilters_layout = 2131300370;
+			public const int filters_adview = 2131300371;
+			public const int filter_fuel = 2131300372;
+			public const int filter_transmission = 2131300373;
+			public const int filter_doors = 2131300374;
+			public const int filter_region = 2131300375;
+			public const int filter_locality = 2131300376;
+			public const int filter_username = 2131300377;
+			public const int filter_keywords = 2131300378;
+			public const int filter_reset = 2131300379;
+			public const int filter_done = 2131300380;
+			public const int jobfilters_category = 2131300381;
+			public const int jobfilters_area = 2131300382;
+			public const int jobfilters_jobtype = 2131300383;
+			public const int jobfilters_education = 2131300384;
+			public const int jobfilters_dateposted = 2131300385;
+			public const int jobfilters_addedtosite = 2131300386;
 		}
 
 		public partial class Layout
@@ -646,6 +681,35 @@ namespace mp
 			public const int unlinked_account_error_1 = 2131886143;
 			public const int unlinked_account_error_2 = 2131886144;
 			public const int wrong_credentials = 2131886145;
+			public const int filter_category = 2131890176;
+			public const int filter_productsearchtype = 2131890177;
+			public const int filter_otherservicesearchtype = 2131890178;
+			public const int filter_servicesearchtype = 2131890179;
+			public const int filter_pricerange = 2131890180;
+			public const int filter_pricefrom = 2131890181;
+			public const int filter_priceto = 2131890182;
+			public const int filter_condition = 2131890183;
+			public const int filter_vehiclemake = 2131890184;
+			public const int filter_vehiclemodel = 2131890185;
+			public const int filter_propertytype = 2131890186;
+			public const int filter_bedrooms = 2131890187;
+			public const int filter_buynowonly = 2131890188;
+			public const int filter_pricebetween = 2131890189;
+			public const int filter_fuel = 2131890190;
+			public const int filter_transmission = 2131890191;
+			public const int filter_doors = 2131890192;
+			public const int filter_region = 2131890193;
+			public const int filter_locality = 2131890194;
+			public const int filter_username = 2131890195;
+			public const int filter_keywords = 2131890196;
+			public const int filter_reset = 2131890197;
+			public const int nofilters_text = 2131890198;
+			public const int jobfilters_category = 2131890199;
+			public const int jobfilters_area = 2131890200;
+			public const int jobfilters_jobtype = 2131890201;
+			public const int jobfilters_education = 2131890202;
+			public const int jobfilters_dateposted = 2131890203;
+			public const int jobfilters_addedtosite = 2131890204;
 		}
 
 		public partial class Style

@@ -318,7 +318,8 @@ namespace RalmeMex
         PropertyForSale = 1,
         PropertyLongLet = 2,
         PropertyShortLet = 3,
-        Cars = 4
+        Cars = 4,
+        PriceRange = 5
     }
 
     public enum SortMode

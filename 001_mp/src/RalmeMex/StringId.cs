@@ -37,5 +37,13 @@ namespace RalmeMex
             Item = item;
         }
 
+        /// <summary>
+        /// The identifier as an int, as the lists of sections and categories use it.
+        /// </summary>
+        public int GetIntId()
+        {
+            return (int)Id;
+        }
+
     }
 }

@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
@@ -120,6 +122,46 @@ namespace mp.Fragments
 				var h = CategoryChanged;
 				h?.Invoke(this, new CategoryChangedEventArgs() { SectionId = m_CurrSectionId, CategoryId = m_CurrCategoryId, MovedUpOrDown = movedUpOrDown });
 			}
+		}
+
+		/// <summary>
+		/// Nothing is selected until a row is chosen.
+		/// </summary>
+		public CategoriesFilterFragment()
+		{
+			m_CurrSectionId = -1;
+			m_CurrCategoryId = -1;
+		}
+
+		/// <summary>
+		/// The rows of the current level: the sections at the top; below it the section itself
+		/// (row 0, the way back up), then its categories.
+		/// </summary>
+		List<StringId> Items;
+
+		/// <summary>
+		/// Fills the list with the rows of the current level from the app's cache.
+		/// </summary>
+		void init()
+		{
+			var cache = ((PageLoader)ServiceLocator.Api).Cache;
+			Items = new List<StringId>();
+			if (m_CurrLevel == 0)
+			{
+				for (int i = 0; i < cache.GetSectionCount(); i++)
+				{
+					Items.Add(new StringId(cache.GetSectionName(cache.GetSectionIdAt(i)), cache.GetSectionIdAt(i)));
+				}
+			}
+			else
+			{
+				Items.Add(new StringId(cache.GetSectionName(m_CurrSectionId), m_CurrSectionId));
+				foreach (var category in cache.GetSectionCategories(m_CurrSectionId))
+				{
+					Items.Add(new StringId(category.Name, category.Id));
+				}
+			}
+			UpdateData(new List<Tuple<int, List<StringId>>> { Tuple.Create(0, Items) });
 		}
 	}
 }

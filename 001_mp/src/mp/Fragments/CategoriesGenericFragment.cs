@@ -4,11 +4,10 @@ using Android.Views;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Lifecycle;
 using Autofac;
-using GenericAdapter.AdapterComponentsInterface;
-using MPCrossPlatformHelpers;
 using Java.Lang;
 using RalmeMex;
-using MPModels.Model;
+using mp.Core.Models;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
 
@@ -83,15 +82,15 @@ namespace mp.Fragments
             try
             {
                 BaseFragment controlFrag;
-                // With at least one category a selectable list is shown; with none, a progress
-                // screen showing the "no items" text takes its place.
+                // With at least one category a selectable list is shown; with none, the empty
+                // list's screen showing the "no items" text takes its place.
                 if (ResponseDataWrapper.GetNumCategories(Model) > 0)
                 {
                     controlFrag = SelectListFragment.NewInstance(ResponseDataWrapper.GetPrimaryCategoryList(Model), true, OnItemSelected);
                 }
                 else
                 {
-                    controlFrag = ProgressFragment.NewInstance(StringHelper.Read(Resource.String.NoItems));
+                    controlFrag = SelectListEmptyFragment.NewInstance(GetString(Resource.String.NoItems));
                 }
 
                 //we are no longer storing these in the back-stack - switching fragments back and forth recreates the fragment
@@ -107,12 +106,15 @@ namespace mp.Fragments
             }
         }
 
+#if MULTI_PICKER
+        // Until the multi-picker activity is in the build.
         private void OnListViewItemClicked()
         {
             //open multi-picker activity
             Intent mpickerIntent = MultiPickerActivity.GetIntent(this.Activity, ResponseDataWrapper.GetPrimaryCategoryList(Model), ResponseDataWrapper.GetStoreList(Model), Model.BannerUrl);
             StartActivity(mpickerIntent);
         }
+#endif
 
         private async Task UpdateViewModelForPopular()
         {
@@ -124,6 +126,51 @@ namespace mp.Fragments
             SelectListFragment fragment = (SelectListFragment)SupportUI.SafeGetSupportFragmentManager(this).FindFragmentById(Resource.Id.container);
 
             fragment?.UpdateData(ResponseDataWrapper.GetPrimaryCategoryList(Model));
+        }
+
+        /// <summary>
+        /// The categories of the tab's mode (recent or popular), each with its section.
+        /// </summary>
+        protected CategoriesListViewModel Model = new CategoriesListViewModel { CurrentSection = -1, CurrentCategory = -1, ParentSectionID = -1 };
+
+        /// <summary>
+        /// A tab that lists the categories of the given mode; the mode goes in with the model.
+        /// </summary>
+        public static T NewInstance<T>(CategoriesViewMode mode) where T : CategoriesGenericFragment, new()
+        {
+            var fragment = new T();
+            fragment.Model.Mode = mode;
+            var args = new Bundle();
+            fragment.SaveInstanceState(args);
+            fragment.Arguments = args;
+            return fragment;
+        }
+
+        /// <summary>
+        /// The base state, then the model stored under TAG_MODEL.
+        /// </summary>
+        private new void LoadInstanceState(Bundle bundle)
+        {
+            base.LoadInstanceState(bundle);
+            string json = bundle?.GetString(TAG_MODEL);
+            if (json != null)
+            {
+                Model = JsonConvert.DeserializeObject<CategoriesListViewModel>(json);
+            }
+        }
+
+        private async Task UpdateViewModel()
+        {
+            await Model.RefreshModel(RealHostActivity, System.Threading.CancellationToken.None);
+        }
+
+        /// <summary>
+        /// A tapped category opens its listings on the main screen.
+        /// </summary>
+        private void OnItemSelected(SelectListFragment sender, SelectListEventArgs args)
+        {
+            SectionCategory selected = Model.SectionCategories[args.selectedIndex];
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(new PageFilters { SectionId = selected.SectionId, CategoryId = selected.CategoryId }, false), null);
         }
     }
 }

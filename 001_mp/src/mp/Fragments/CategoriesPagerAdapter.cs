@@ -1,14 +1,15 @@
 using System.Collections.Generic;
 using AndroidX.ViewPager2.Adapter;
+using mp.Core.ViewModels;
 
 using Fragment = AndroidX.Fragment.App.Fragment;
 
 namespace mp.Fragments
 {
 	/// <summary>
-	/// The categories chooser's tabs, as the chooser's child fragments. Browse (every section and
-	/// category) is the tab so far; Recent and Popular (CategoriesRecentFragment,
-	/// CategoriesPopularFragment) come before it once CategoriesGenericFragment is in the build.
+	/// The categories chooser's tabs, as the chooser's child fragments: Recent, Popular, then
+	/// Browse (every section and category). The chooser opens on Popular when there are no recent
+	/// categories.
 	/// </summary>
 	public class CategoriesPagerAdapter : FragmentStateAdapter
 	{
@@ -18,11 +19,23 @@ namespace mp.Fragments
 		{
 		}
 
-		public override int ItemCount => 1;
+		public override int ItemCount => 3;
 
 		public override Fragment CreateFragment(int position)
 		{
-			var fragment = CategoriesBrowseFragment.NewInstance();
+			Fragment fragment;
+			switch (position)
+			{
+				case 0:
+					fragment = CategoriesGenericFragment.NewInstance<CategoriesRecentFragment>(CategoriesViewMode.Recent);
+					break;
+				case 1:
+					fragment = CategoriesGenericFragment.NewInstance<CategoriesPopularFragment>(CategoriesViewMode.Popular);
+					break;
+				default:
+					fragment = CategoriesBrowseFragment.NewInstance();
+					break;
+			}
 			m_Fragments[position] = fragment;
 			return fragment;
 		}

@@ -3,12 +3,9 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using Autofac;
-using MPCrossPlatformHelpers;
 using Fragment = AndroidX.Fragment.App.Fragment;
 using Android.Content;
-using GenericAdapter.AdapterComponentsInterface;
 using Java.Lang;
-using MPModels.Model;
 using RalmeMex;
 
 namespace mp.Fragments

@@ -9,12 +9,13 @@ namespace mp.Fragments
     using Android.Views;
     using Android.Widget;
 
-    using mp.Activities;
-    using RalmeMex;
-    using RalmeMex.Filters;
-    using RalmeMex.UserCredentials;
+    using System.Collections.Generic;
+    using System.Linq;
 
-    using StringManipulationEx;
+    using mp.Activities;
+    using mp.Controls;
+    using mp.Core.Models;
+    using RalmeMex;
 
     /// <summary>
     /// Job Filters Fragment.
@@ -60,27 +61,27 @@ namespace mp.Fragments
         {
             // Each row's subtitle shows the filter's label, and its tick is set only when at least
             // one value is selected.
-            this.Category.SubTitle = MyJobFilter.GetLabelCategories(this.Model);
-            this.Category.SetChecked(MyJobFilter.GetCategories(this.Model).Length > 0);
+            this.Category.SubTitle = this.Model.GetCategoriesString();
+            this.Category.SetChecked(this.Model.CategoryId.Length > 0);
 
-            this.Area.SubTitle = MyJobFilter.GetLabelAreas(this.Model);
-            this.Area.SetChecked(MyJobFilter.GetAreas(this.Model).Length > 0);
+            this.Area.SubTitle = this.Model.GetRegionString();
+            this.Area.SetChecked(this.Model.RegionId.Length > 0);
 
-            this.JobType.SubTitle = MyJobFilter.GetLabelJobTypes(this.Model);
-            this.JobType.SetChecked(MyJobFilter.GetJobTypes(this.Model).Length > 0);
+            this.JobType.SubTitle = this.Model.GetJobTypeString();
+            this.JobType.SetChecked(this.Model.JobType.Length > 0);
 
-            this.Educational.SubTitle = MyJobFilter.GetLabelEducationLevels(this.Model);
-            this.Educational.SetChecked(MyJobFilter.GetEducationLevels(this.Model).Length > 0);
+            this.Educational.SubTitle = this.Model.GetEducationLevelString();
+            this.Educational.SetChecked(this.Model.EducationLevel.Length > 0);
 
-            this.DatePosted.SubTitle = MyJobFilter.GetLabelDatePosted(this.Model);
+            this.DatePosted.SubTitle = this.Model.GetAddedToSiteString();
             // Date posted counts as active only for a positive day count. Zero or a negative value
             // shows it as off.
-            this.DatePosted.SetChecked(MyJobFilter.GetDatePostedDays(this.Model) > 0);
+            this.DatePosted.SetChecked(this.Model.AddedToSite > 0);
 
-            // The new-to-site row has a boolean filter, so it shows a fixed selected text when on
-            // and an empty subtitle when off.
-            this.AddedToSite.SubTitle = MyJobFilter.GetNewToSite(this.Model) ? Resources.GetString(Resource.String.filters_newtositeselected) : string.Empty;
-            this.AddedToSite.SetChecked(MyJobFilter.GetNewToSite(this.Model));
+            // The new-to-site row is on while the date-posted filter is, so it shows a fixed
+            // selected text when on and an empty subtitle when off.
+            this.AddedToSite.SubTitle = (this.Model.AddedToSite > 0) ? Resources.GetString(Resource.String.filters_newtositeselected) : string.Empty;
+            this.AddedToSite.SetChecked((this.Model.AddedToSite > 0));
         }
 
         /// <summary>
@@ -143,6 +144,99 @@ namespace mp.Fragments
             // Any change in filter state triggers a full refresh rather than updating just the row
             // that changed.
             this.Refresh();
+        }
+
+        /// <summary>
+        /// The job filters this page shows and edits.
+        /// </summary>
+        private PageFiltersJobs Model = new PageFiltersJobs();
+
+        private SubTextControl Category;
+        private SubTextControl Area;
+        private SubTextControl JobType;
+        private SubTextControl Educational;
+        private SubTextControl DatePosted;
+        private SubTextControl AddedToSite;
+
+        /// <summary>
+        /// The app's cache of sections, regions and job lists.
+        /// </summary>
+        private ICache MyCache;
+
+        private ICache GetCache()
+        {
+            return ((PageLoader)ServiceLocator.Api).Cache;
+        }
+
+        /// <inheritdoc/>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            this.Category = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_category);
+            this.Area = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_area);
+            this.JobType = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_jobtype);
+            this.Educational = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_education);
+            this.DatePosted = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_dateposted);
+            this.AddedToSite = view.FindViewById<SubTextControl>(Resource.Id.jobfilters_addedtosite);
+
+            this.Category.Click += this.Category_Click;
+            this.Area.Click += this.Area_Click;
+            this.JobType.Click += this.JobType_Click;
+            this.Educational.Click += this.EducationLevel_Click;
+            this.AddedToSite.Click += this.NewJobsFilter_Click;
+
+            this.Sync();
+        }
+
+        /// <summary>
+        /// Shows the filters as they are now.
+        /// </summary>
+        private void Refresh()
+        {
+            this.Sync();
+        }
+
+        /// <summary>
+        /// A page of choices: a tap sets the filter, tells the list on screen and goes back to the
+        /// filters. This page is gone by then, so the list page's own host is used.
+        /// </summary>
+        private void ShowListPage(List<StringId> choices, string tag, Action<StringId> choose)
+        {
+            var items = new List<Tuple<int, List<StringId>>> { Tuple.Create(0, choices) };
+            var page = SelectListFragment.NewInstance(items, false, (list, e) =>
+            {
+                choose(choices[e.selectedIndex]);
+                ((IFilterActivity)list.Activity).FiltersChanged();
+                ((IFilterContainer)list.ParentFragment).HomeFilter(true);
+            });
+            ((IFilterContainer)this.ParentFragment).ShowFilterPage(page, string.Empty, tag, true);
+        }
+
+        private async void ShowCategoryPage()
+        {
+            var categories = await this.MyCache.GetJobCategoriesWithCount(this.RealHostActivity, System.Threading.CancellationToken.None);
+            this.ShowListPage(categories.Select(c => new StringId(c.Category, c.CategoryId)).ToList(), FILTER_CATEGORY, c => this.Model.CategoryId = new[] { c.Id });
+        }
+
+        private void ShowRegionPage()
+        {
+            this.ShowListPage(this.MyCache.GetRegions().Select(r => new StringId(r.Name, r.Id)).ToList(), FILTER_REGION, c => this.Model.RegionId = new[] { c.Id });
+        }
+
+        private void ShowJobTypePage()
+        {
+            this.ShowListPage(this.MyCache.GetJobTypes(), FILTER_JOBTYPE, c => this.Model.JobType = new[] { (EJobType)c.Id });
+        }
+
+        private void ShowEducationLevelPage()
+        {
+            this.ShowListPage(this.MyCache.GetEducation(), FILTER_EDUCATIONLEVEL, c => this.Model.EducationLevel = new[] { (EEducationLevel)c.Id });
+        }
+
+        private void ShowAddedToSitePage()
+        {
+            this.ShowListPage(this.MyCache.GetAddedToSite(), FILTER_ADDEDTOSITE, c => this.Model.AddedToSite = c.GetIntId());
         }
     }
 }

@@ -10,6 +10,8 @@ using Android.Content;
 using Android.Net;
 using RalmeMex;
 using Newtonsoft.Json;
+using mp.Activities;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -82,7 +84,7 @@ namespace mp.Fragments
         public void HomeFilter(bool animate=true)
         {
             BaseFragment f;
-            if (FiltersUtils.GetFsType(model) == 0)
+            if (model.FiltersType == EFiltersType.Classifieds)
             {
                 f = new ListingFiltersFragment();
             }
@@ -95,8 +97,8 @@ namespace mp.Fragments
 
         public void ShowFilterPage(BaseFragment fragment, string title, string tag, bool animate)
         {
-            // This flag has to be set before the animation choice, because IsInHomeFilter reads
-            // the model.
+            // This flag has to be set before the animation choice, because that reads it from the
+            // model.
             model.IsHomeFilter = fragment is ListingFiltersFragment || fragment is JobFiltersFragment;
             model.Title = title.Length > 0 ? title : GetString(Resource.String.filters);
 
@@ -108,7 +110,7 @@ namespace mp.Fragments
                 exitanimid = Resource.Animation.screenright;
                 // Going back to the home page reverses the slide direction, so moving forward and
                 // moving back look opposite.
-                if (FiltersUtils.IsInHomeFilter(model))
+                if (model.IsHomeFilter)
                 {
                     enteranimid = Resource.Animation.screenright;
                     exitanimid = Resource.Animation.screenleft;
@@ -145,14 +147,14 @@ namespace mp.Fragments
             if (top == null)
                 return;
 
-            if (FiltersUtils.IsInHomeFilter(model))
+            if (model.IsHomeFilter)
             {
                 back.Visibility = ViewStates.Gone;
             } else {
                 back.Visibility = ViewStates.Visible;
             }
  
-            top.Text = FiltersUtils.GetTitle(model);
+            top.Text = model.Title;
         }
 
         private void Done_Click(object sender, EventArgs e)
@@ -165,7 +167,7 @@ namespace mp.Fragments
         /// </summary>
         private void Top_Click(object sender, EventArgs e)
         {
-            if (!FiltersUtils.IsInHomeFilter(model))
+            if (!model.IsHomeFilter)
             {
                 Back();
             }
@@ -194,5 +196,33 @@ namespace mp.Fragments
             }
         }
 
+
+        ListingFiltersViewModel model;
+
+        /// <summary>
+        /// The model that SaveState kept; without one, a new model for the list on screen: the
+        /// jobs filters for a jobs list, else the listings filters.
+        /// </summary>
+        private void LoadState(Bundle b)
+        {
+            string json = b?.GetString(argModel);
+            if (json != null)
+            {
+                model = JsonConvert.DeserializeObject<ListingFiltersViewModel>(json);
+            }
+            else
+            {
+                bool jobs = Activity.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) is IFilterableJobsFragment;
+                model = new ListingFiltersViewModel { FiltersType = jobs ? EFiltersType.Jobs : EFiltersType.Classifieds };
+            }
+        }
+
+        /// <summary>
+        /// Done closes the filters; the host tells the list on screen.
+        /// </summary>
+        private void Done()
+        {
+            ((IFilterActivity)Activity).CloseFilters();
+        }
     }
 }

@@ -384,15 +384,19 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// The filter and sort flyouts live in the host's filter drawer: these open it.
+        /// The filter and sort flyouts live in the host's filter drawer: these put the flyout there
+        /// and open it. The host keeps this list's filters for the filters flyout to edit.
         /// </summary>
         private void ShowFiltersFragment()
         {
+            ((MainActivity)Activity).Filters = ViewModel.PageFilters;
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.filter_drawer, new ListingFiltersContainerFragment(), TAG_FILTERFLYOUT);
             Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
         }
 
         private void ShowSortFragment()
         {
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.filter_drawer, ListingSortContainerFragment.NewInstance((long)MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy), TAG_SORTFLYOUT);
             Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
         }
 

@@ -17,7 +17,7 @@ using RalmeMex;
 namespace mp.Fragments
 {
     /// <summary>
-    /// selected is never set in this file. Only selectedIndex is filled, from the list position.
+    /// A tapped row: selectedIndex is its list position, and selected says that it was chosen.
     /// </summary>
     public class SelectListEventArgs
     {
@@ -136,6 +136,7 @@ namespace mp.Fragments
             // The position is the raw adapter position. If HasDefault or headings add rows, it
             // does not index straight into Items.
             args.selectedIndex = e.Position;
+            args.selected = true;
             SelectionChanged?.Invoke(this, args);
         }
 
@@ -187,6 +188,17 @@ namespace mp.Fragments
             {
                 TemplateResId = Resource.Layout.fragment_selectlist;
             }
+        }
+
+        /// <summary>
+        /// Shows the given rows in place of the current ones.
+        /// </summary>
+        public void UpdateData(List<Tuple<int, List<StringId>>> items)
+        {
+            Items = items;
+            ItemListAdapter adapter = new ItemListAdapter(Context, "");
+            adapter.InitItems(Items, HasDefault, ItemTemplateResId, HeadingTemplateResId);
+            ListVw.Adapter = adapter;
         }
     }
 }

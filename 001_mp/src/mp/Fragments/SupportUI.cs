@@ -15,5 +15,14 @@ namespace mp.Fragments
         {
             return activity.IsSafe() ? activity.SupportFragmentManager : null;
         }
+
+        /// <summary>
+        /// The fragment's own manager of its child fragments, or null when its activity is missing,
+        /// finishing or destroyed.
+        /// </summary>
+        public static FragmentManager SafeGetSupportFragmentManager(Fragment fragment)
+        {
+            return fragment.Activity.IsSafe() ? fragment.ChildFragmentManager : null;
+        }
     }
 }
