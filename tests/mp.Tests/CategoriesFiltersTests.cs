@@ -114,6 +114,8 @@ namespace mp.Tests
             SeedCache();
             var listings = OpenFilters(main);
             Tap(main, Resource.Id.filter_category);
+            var title = main.SupportFragmentManager.FindFragmentByTag(ListingsFragment.TAG_FILTERFLYOUT).View.FindViewById<TextView>(Resource.Id.resetButton);
+            Assert.Equal("Category", title.Text);
             Assert.Equal(ViewStates.Visible, main.FindViewById<ImageView>(Resource.Id.back).Visibility);
             Assert.Equal(new[] { "Vehicles" }, Rows(main));
             TapRow(main, 0);
@@ -122,6 +124,7 @@ namespace mp.Tests
             TapRow(main, 1);
             Assert.Equal((2L, 181L), (listings.ViewModel.PageFilters.SectionId, listings.ViewModel.PageFilters.CategoryId));
             Assert.Equal(ViewStates.Gone, main.FindViewById<ImageView>(Resource.Id.back).Visibility);
+            Assert.Equal("Filters", title.Text);
             Assert.Equal(ViewStates.Visible, main.FindViewById<TextView>(Resource.Id.filter_vehiclemake).Visibility);
         }
 

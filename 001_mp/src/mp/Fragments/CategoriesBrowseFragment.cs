@@ -84,7 +84,7 @@ namespace mp.Fragments
         }
 
 #if SELECT_LIST
-        // Wired once the chooser's lists are SelectListFragments (SelectListFragment joins the build).
+        // Wired once the chooser's lists are SelectListFragments.
         private async void ContainerView_OnItemSelected(SelectListFragment arg1, SelectListEventArgs arg2)
         {
             try

@@ -201,7 +201,7 @@ namespace mp.Fragments
         /// A page of choices: a tap sets the filter, tells the list on screen and goes back to the
         /// filters. This page is gone by then, so the list page's own host is used.
         /// </summary>
-        private void ShowListPage(List<StringId> choices, string tag, Action<StringId> choose)
+        private void ShowListPage(List<StringId> choices, int title, string tag, Action<StringId> choose)
         {
             var items = new List<Tuple<int, List<StringId>>> { Tuple.Create(0, choices) };
             var page = SelectListFragment.NewInstance(items, false, (list, e) =>
@@ -210,33 +210,33 @@ namespace mp.Fragments
                 ((IFilterActivity)list.Activity).FiltersChanged();
                 ((IFilterContainer)list.ParentFragment).HomeFilter(true);
             });
-            ((IFilterContainer)this.ParentFragment).ShowFilterPage(page, string.Empty, tag, true);
+            ((IFilterContainer)this.ParentFragment).ShowFilterPage(page, this.GetString(title), tag, true);
         }
 
         private async void ShowCategoryPage()
         {
             var categories = await this.MyCache.GetJobCategoriesWithCount(this.RealHostActivity, System.Threading.CancellationToken.None);
-            this.ShowListPage(categories.Select(c => new StringId(c.Category, c.CategoryId)).ToList(), FILTER_CATEGORY, c => this.Model.CategoryId = new[] { c.Id });
+            this.ShowListPage(categories.Select(c => new StringId(c.Category, c.CategoryId)).ToList(), Resource.String.jobfilters_category, FILTER_CATEGORY, c => this.Model.CategoryId = new[] { c.Id });
         }
 
         private void ShowRegionPage()
         {
-            this.ShowListPage(this.MyCache.GetRegions().Select(r => new StringId(r.Name, r.Id)).ToList(), FILTER_REGION, c => this.Model.RegionId = new[] { c.Id });
+            this.ShowListPage(this.MyCache.GetRegions().Select(r => new StringId(r.Name, r.Id)).ToList(), Resource.String.jobfilters_area, FILTER_REGION, c => this.Model.RegionId = new[] { c.Id });
         }
 
         private void ShowJobTypePage()
         {
-            this.ShowListPage(this.MyCache.GetJobTypes(), FILTER_JOBTYPE, c => this.Model.JobType = new[] { (EJobType)c.Id });
+            this.ShowListPage(this.MyCache.GetJobTypes(), Resource.String.jobfilters_jobtype, FILTER_JOBTYPE, c => this.Model.JobType = new[] { (EJobType)c.Id });
         }
 
         private void ShowEducationLevelPage()
         {
-            this.ShowListPage(this.MyCache.GetEducation(), FILTER_EDUCATIONLEVEL, c => this.Model.EducationLevel = new[] { (EEducationLevel)c.Id });
+            this.ShowListPage(this.MyCache.GetEducation(), Resource.String.jobfilters_education, FILTER_EDUCATIONLEVEL, c => this.Model.EducationLevel = new[] { (EEducationLevel)c.Id });
         }
 
         private void ShowAddedToSitePage()
         {
-            this.ShowListPage(this.MyCache.GetAddedToSite(), FILTER_ADDEDTOSITE, c => this.Model.AddedToSite = c.GetIntId());
+            this.ShowListPage(this.MyCache.GetAddedToSite(), Resource.String.jobfilters_addedtosite, FILTER_ADDEDTOSITE, c => this.Model.AddedToSite = c.GetIntId());
         }
     }
 }

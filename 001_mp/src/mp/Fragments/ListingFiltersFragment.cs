@@ -347,18 +347,19 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Shows a page of the flyout in place of this one; the tag names the filter.
+        /// Shows a page of the flyout in place of this one, titled as its row; the tag names the
+        /// filter.
         /// </summary>
-        private void ShowPage(BaseFragment page, string tag)
+        private void ShowPage(BaseFragment page, int title, string tag)
         {
-            ((IFilterContainer)ParentFragment).ShowFilterPage(page, "", tag, true);
+            ((IFilterContainer)ParentFragment).ShowFilterPage(page, GetString(title), tag, true);
         }
 
         /// <summary>
         /// A page of choices: a tap sets the filter, tells the list on screen and goes back to the
         /// filters. This page is gone by then, so the list page's own host is used.
         /// </summary>
-        private void ShowListPage(List<StringId> choices, string tag, Action<StringId> choose)
+        private void ShowListPage(List<StringId> choices, int title, string tag, Action<StringId> choose)
         {
             var items = new List<Tuple<int, List<StringId>>> { Tuple.Create(0, choices) };
             ShowPage(SelectListFragment.NewInstance(items, false, (page, e) =>
@@ -366,7 +367,7 @@ namespace mp.Fragments
                 choose(choices[e.selectedIndex]);
                 ((IFilterActivity)page.Activity).FiltersChanged();
                 ((IFilterContainer)page.ParentFragment).HomeFilter(true);
-            }), tag);
+            }), title, tag);
         }
 
         private List<StringId> Prices()
@@ -384,22 +385,22 @@ namespace mp.Fragments
                 filters.MaxPrice = max;
                 ((IFilterActivity)page.Activity).FiltersChanged();
             };
-            ShowPage(page, FILTER_PRICERANGE);
+            ShowPage(page, Resource.String.filter_pricerange, FILTER_PRICERANGE);
         }
 
         private void ShowMinPricePage()
         {
-            ShowListPage(Prices(), FILTER_MINPRICE, c => filters.MinPrice = c.Id);
+            ShowListPage(Prices(), Resource.String.filter_pricefrom, FILTER_MINPRICE, c => filters.MinPrice = c.Id);
         }
 
         private void ShowMaxPricePage()
         {
-            ShowListPage(Prices(), FILTER_MAXPRICE, c => filters.MaxPrice = c.Id);
+            ShowListPage(Prices(), Resource.String.filter_priceto, FILTER_MAXPRICE, c => filters.MaxPrice = c.Id);
         }
 
         private void ShowVehicleMakePage()
         {
-            ShowListPage(Cache.GetCarMakes().Select((m, i) => new StringId(m, i)).ToList(), FILTER_VEHICLEMAKE, c =>
+            ShowListPage(Cache.GetCarMakes().Select((m, i) => new StringId(m, i)).ToList(), Resource.String.filter_vehiclemake, FILTER_VEHICLEMAKE, c =>
             {
                 filters.VehicleMake = c.Item;
                 filters.VehicleModel = PageFilters.Default;
@@ -408,32 +409,32 @@ namespace mp.Fragments
 
         private void ShowVehicleModelPage()
         {
-            ShowListPage(Cache.GetCarModels(filters.VehicleMake).Select((m, i) => new StringId(m, i)).ToList(), FILTER_VEHICLEMODEL, c => filters.VehicleModel = c.Item);
+            ShowListPage(Cache.GetCarModels(filters.VehicleMake).Select((m, i) => new StringId(m, i)).ToList(), Resource.String.filter_vehiclemodel, FILTER_VEHICLEMODEL, c => filters.VehicleModel = c.Item);
         }
 
         private void ShowFuelPage()
         {
-            ShowListPage(Cache.GetFuelList(), FILTER_FUEL, c => filters.Fuel = c.GetIntId());
+            ShowListPage(Cache.GetFuelList(), Resource.String.filter_fuel, FILTER_FUEL, c => filters.Fuel = c.GetIntId());
         }
 
         private void ShowTransmissionPage()
         {
-            ShowListPage(Cache.GetTransmissionList(), FILTER_TRANSMISSION, c => filters.Transmission = c.GetIntId());
+            ShowListPage(Cache.GetTransmissionList(), Resource.String.filter_transmission, FILTER_TRANSMISSION, c => filters.Transmission = c.GetIntId());
         }
 
         private void ShowDoorsPage()
         {
-            ShowListPage(Cache.GetDoorsList(), FILTER_DOORS, c => filters.Doors = c.GetIntId());
+            ShowListPage(Cache.GetDoorsList(), Resource.String.filter_doors, FILTER_DOORS, c => filters.Doors = c.GetIntId());
         }
 
         private void ShowPropertyTypePage()
         {
-            ShowListPage(Cache.GetPropertyTypes(), FILTER_PROPERTYTYPE, c => filters.PropertyTypes = new[] { c.GetIntId() });
+            ShowListPage(Cache.GetPropertyTypes(), Resource.String.filter_propertytype, FILTER_PROPERTYTYPE, c => filters.PropertyTypes = new[] { c.GetIntId() });
         }
 
         private void ShowBedroomsPage()
         {
-            ShowListPage(Cache.GetPropertyBedroomsList(), "", c => filters.Bedrooms = c.GetIntId());
+            ShowListPage(Cache.GetPropertyBedroomsList(), Resource.String.filter_bedrooms, "", c => filters.Bedrooms = c.GetIntId());
         }
 
         private void ToggleBuyNowOnly()
@@ -447,7 +448,7 @@ namespace mp.Fragments
         /// </summary>
         private void ShowRegionPage()
         {
-            ShowListPage(Cache.GetRegions().Select(r => new StringId(r.Name, r.Id)).ToList(), FILTER_REGION, c =>
+            ShowListPage(Cache.GetRegions().Select(r => new StringId(r.Name, r.Id)).ToList(), Resource.String.filter_region, FILTER_REGION, c =>
             {
                 filters.RegionId = c.GetIntId();
                 filters.LocalityIds = new long[] { };
@@ -456,7 +457,7 @@ namespace mp.Fragments
 
         private void ShowLocalityPage()
         {
-            ShowListPage(Cache.GetLocalities(filters.RegionId).Select(l => new StringId(l.Name, l.Id)).ToList(), FILTER_LOCALITY, c => filters.LocalityIds = new[] { c.Id });
+            ShowListPage(Cache.GetLocalities(filters.RegionId).Select(l => new StringId(l.Name, l.Id)).ToList(), Resource.String.filter_locality, FILTER_LOCALITY, c => filters.LocalityIds = new[] { c.Id });
         }
 
         private void ResetFilter()
@@ -527,13 +528,13 @@ namespace mp.Fragments
                     ((IFilterContainer)sender.ParentFragment).HomeFilter(true);
                 }
             };
-            ShowPage(page, FILTER_CATEGORY);
+            ShowPage(page, Resource.String.filter_category, FILTER_CATEGORY);
         }
 
         private void SelectCondition()
         {
             var conditions = new[] { RalmeMex.ItemCondition.Any, RalmeMex.ItemCondition.Used, RalmeMex.ItemCondition.New };
-            ShowListPage(conditions.Select(c => new StringId(c.ToString(), (long)c)).ToList(), FILTER_CONDITION, c => filters.Condition = (RalmeMex.ItemCondition)c.Id);
+            ShowListPage(conditions.Select(c => new StringId(c.ToString(), (long)c)).ToList(), Resource.String.filter_condition, FILTER_CONDITION, c => filters.Condition = (RalmeMex.ItemCondition)c.Id);
         }
 
         /// <summary>
