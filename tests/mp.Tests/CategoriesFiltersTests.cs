@@ -129,6 +129,16 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheResultsSortButtonPutsTheSortFlyoutInTheFilterDrawer()
+        {
+            var main = App.Main();
+            Show(main, ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true));
+            Tap(main, Resource.Id.listings_sort_button);
+            Assert.IsType<ListingSortContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
+            Assert.True(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+        }
+
+        [Fact]
         public void ALettingSearchHidesThePricesAndShowsThePropertyRows()
         {
             var main = App.Main();
