@@ -80,8 +80,8 @@ namespace mp.Fragments
 
             // The new-to-site row is on while the date-posted filter is, so it shows a fixed
             // selected text when on and an empty subtitle when off.
-            this.AddedToSite.SubTitle = (this.Model.AddedToSite > 0) ? Resources.GetString(Resource.String.filters_newtositeselected) : string.Empty;
-            this.AddedToSite.SetChecked((this.Model.AddedToSite > 0));
+            this.AddedToSite.SubTitle = this.Model.AddedToSite > 0 ? Resources.GetString(Resource.String.filters_newtositeselected) : string.Empty;
+            this.AddedToSite.SetChecked(this.Model.AddedToSite > 0);
         }
 
         /// <summary>

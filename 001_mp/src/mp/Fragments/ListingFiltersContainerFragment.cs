@@ -196,7 +196,6 @@ namespace mp.Fragments
             }
         }
 
-
         ListingFiltersViewModel model;
 
         /// <summary>
