@@ -26,6 +26,7 @@ namespace mp.Tests
             saved.m_CategoryMap.Add(181, new Category { Id = 181, SectionId = 2, Name = "Cars" });
             saved.m_CategoryList.Add(181);
             saved.m_SectionToCategoriesMap.Add(2, new List<long> { 181 });
+            saved.m_FilterPrices.Add(PriceFor.Generic, new List<long> { 1000, 5000 });
             Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
         }
 
@@ -136,6 +137,21 @@ namespace mp.Tests
             Tap(main, Resource.Id.listings_sort_button);
             Assert.IsType<ListingSortContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
             Assert.True(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+        }
+
+        [Fact]
+        public void APriceChosenFromItsListBecomesTheResultsMinimumAndTheFlyoutGoesBackToTheFilters()
+        {
+            var main = App.Main();
+            SeedCache();
+            var listings = OpenFilters(main);
+            Tap(main, Resource.Id.filter_pricefrom);
+            Assert.Equal(new[] { "€1000", "€5000" }, Rows(main));
+            TapRow(main, 1);
+            Assert.Equal(5000m, listings.ViewModel.PageFilters.MinPrice);
+            Assert.Equal(1, listings.ViewModel.PageFilters.FilterCount());
+            Assert.NotNull(main.FindViewById<TextView>(Resource.Id.filter_pricefrom));
+            Assert.Null(main.FindViewById<ListView>(Resource.Id.listvwpropvalues));
         }
 
         [Fact]
