@@ -1,10 +1,14 @@
 using Android.App;
+using Android.Content;
 using Android.OS;
+using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;
+using mp.Libs;
+using mp.Services;
 
 namespace mp
 {
@@ -40,6 +44,17 @@ namespace mp
 					.Add(Resource.Id.nav_drawer, new NavMainFragment())
 					.Commit();
 			}
+
+			// The background service reports on the reference data and the app's version.
+			backgroundReceiver = new BackgroundReceiver(this);
+			var backgroundFilter = new IntentFilter("BackgroundStatus");
+			backgroundFilter.AddAction(BroadcastIntents.CheckForUpdatesResultAction);
+			LocalBroadcastManager.GetInstance(this).RegisterReceiver(backgroundReceiver, backgroundFilter);
+			StartService(BackgroundService.NewIntent(this, BackgroundService.Actions.LoadCache));
+			StartService(BackgroundService.NewIntent(this, BackgroundService.Actions.CheckForUpdates));
+
+			// Posted, so the screen is up before the channels are made.
+			new Handler(MainLooper).Post(() => NotificationUtils.CreateNotificationChannels(this));
 		}
 
 		/// <summary>
@@ -77,5 +92,39 @@ namespace mp
 		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
 
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
+
+		BackgroundReceiver backgroundReceiver;
+
+		protected override void OnDestroy()
+		{
+			LocalBroadcastManager.GetInstance(this).UnregisterReceiver(backgroundReceiver);
+			base.OnDestroy();
+		}
+
+		/// <summary>
+		/// The service only keeps a failed request's error for the screen: it is shown here. A
+		/// version that must be installed sends the user to the store.
+		/// </summary>
+		class BackgroundReceiver : BroadcastReceiver
+		{
+			readonly MainActivity owner;
+
+			public BackgroundReceiver(MainActivity owner) => this.owner = owner;
+
+			public override void OnReceive(Context context, Intent intent)
+			{
+				if (intent.Action == BroadcastIntents.CheckForUpdatesResultAction)
+				{
+					if (intent.GetBooleanExtra(BroadcastIntents.FlagExtra, false) && LocalCache.GetVersionResult()?.Required == true)
+					{
+						Helpers.StartGooglePlayUpdate(owner);
+					}
+				}
+				else if (!string.IsNullOrEmpty(intent.GetStringExtra(BroadcastIntents.SecondaryExtra)))
+				{
+					Helpers.ShowDialog(owner, intent.GetStringExtra(BroadcastIntents.PendingExtra), intent.GetStringExtra(BroadcastIntents.SecondaryExtra), DialogType.OK);
+				}
+			}
+		}
 	}
 }
