@@ -1,9 +1,9 @@
 using Android.App;
 using Android.Content;
 using Android.OS;
-using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
+using AndroidX.LocalBroadcastManager.Content;
 using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;

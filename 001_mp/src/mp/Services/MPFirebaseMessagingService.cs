@@ -14,7 +14,7 @@ namespace mp.Services
     public partial class MPFirebaseMessagingService : FirebaseMessagingService
     {
         #region FirebaseMessagingService
-        // async void: an exception thrown by RegisterAsync cannot be caught by the caller.
+        // async void: an exception thrown by SetPushTokenForCurrentUser cannot be caught by the caller.
         public async override void OnNewToken(string newToken)
         {
             base.OnNewToken(newToken);
