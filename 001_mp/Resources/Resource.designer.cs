@@ -419,6 +419,20 @@ namespace mp
 			public const int watched_pager = 2131296963;
 			public const int welcomeTxt = 2131296531;
 			public const int wizardLayout = 2131296509;
+			public const int btnCall = 2131304448;
+			public const int btnEdit = 2131304449;
+			public const int btnMessage = 2131304450;
+			public const int btnShare = 2131304451;
+			public const int btnWatch = 2131304452;
+			public const int buttonBack = 2131304453;
+			public const int cat = 2131304454;
+			public const int imageCounter = 2131304455;
+			public const int images = 2131304456;
+			public const int labelIndexInfo = 2131304457;
+			public const int nfImageTextView = 2131304458;
+			public const int nfImageView = 2131304459;
+			public const int photos = 2131304460;
+			public const int seller = 2131304461;
 		}
 
 		public partial class Layout
@@ -505,6 +519,7 @@ namespace mp
 			public const int validatemobile1 = 2131492932;
 			public const int waiting = 2131492933;
 			public const int watched_listings = 2131493015;
+			public const int checkout_locality_item = 2131501056;
 		}
 
 		public partial class Menu
@@ -646,6 +661,23 @@ namespace mp
 			public const int unlinked_account_error_1 = 2131886143;
 			public const int unlinked_account_error_2 = 2131886144;
 			public const int wrong_credentials = 2131886145;
+			public const int delete_listing_confirm = 2131894272;
+			public const int details_share = 2131894273;
+			public const int details_seller = 2131894274;
+			public const int details_message = 2131894275;
+			public const int details_edit = 2131894276;
+			public const int details_no_image = 2131894277;
+			public const int button_close = 2131894278;
+			public const int checkout_confirm = 2131894279;
+			public const int checkout_paid = 2131894280;
+			public const int featured_3days = 2131894281;
+			public const int featured_7days = 2131894282;
+			public const int payment_single_fee = 2131894283;
+			public const int payment_choose_amount = 2131894284;
+			public const int payment_pay = 2131894285;
+			public const int menu_delete_listing = 2131894286;
+			public const int menu_photos = 2131894287;
+			public const int menu_premium = 2131894288;
 		}
 
 		public partial class Style

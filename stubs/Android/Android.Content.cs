@@ -213,6 +213,21 @@ namespace Android.Content
 		}
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
+
+		public const string ActionDial = "android.intent.action.DIAL";
+		public const string ActionChooser = "android.intent.action.CHOOSER";
+		public const string ExtraTitle = "android.intent.extra.TITLE";
+
+		public string Type { get; private set; }
+
+		public Intent SetType(string type)
+		{
+			Type = type;
+			return this;
+		}
+
+		// The system's chooser under its title (the stand-in has no handlers to choose from).
+		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraTitle, title);
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object
@@ -534,6 +549,19 @@ namespace Android.Content.Res
 				return null;
 			return set.GetAttributeValue(HostResources.AndroidNs, char.ToLowerInvariant(platform.Name[0]) + platform.Name.Substring(1));
 		}
+	}
+	// The device's configuration as a fragment is told of a change to it.
+	public class Configuration : Java.Lang.Object
+	{
+		public Orientation Orientation { get; set; }
+	}
+
+	public enum Orientation
+	{
+		Undefined = 0,
+		Portrait = 1,
+		Landscape = 2,
+		Square = 3,
 	}
 }
 

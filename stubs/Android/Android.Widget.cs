@@ -903,4 +903,11 @@ namespace Android.Widget
 			bool OnChildClick(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id);
 		}
 	}
+	// Its cells are laid out as any group's children.
+	public class GridLayout : ViewGroup
+	{
+		public GridLayout(Context context) : base(context) { }
+		public GridLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected GridLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
 }

@@ -176,6 +176,9 @@ namespace AndroidX.Fragment.App
 		internal virtual void BeforeDestroyView()
 		{
 		}
+		public virtual void OnConfigurationChanged(Configuration newConfig)
+		{
+		}
 	}
 
 	public class DialogFragment : Fragment

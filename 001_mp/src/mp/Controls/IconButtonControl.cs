@@ -56,7 +56,7 @@ namespace mp.Controls
         {
             Inflate(Context, Resource.Layout.icon_button, this);
 
-            Orientation = Orientation.Vertical;
+            Orientation = Android.Widget.Orientation.Vertical;
             if (attrs != null)
             {
                 TypedArray res = Context.Theme.ObtainStyledAttributes(attrs, Resource.Styleable.IconButtonControl, 0, 0);

@@ -3,6 +3,9 @@ using Android.Views;
 using Android.Widget;
 using RalmeMex;
 using System;
+using System.Linq;
+using mp.Core.ViewModels;
+using mp.Libs;
 using System.Net;
 using System.Threading.Tasks;
 
@@ -142,7 +145,7 @@ namespace mp.Fragments
         /// </summary>
         void OnPayPalCancelClick(object sender, EventArgs eventArgs)
         {
-            var i = Utils.GetMyListingsIntent(Context, 2);
+            var i = UserItemsActivity.NewInstance(Activity, -1L, 2);
             StartActivity(i);
             Activity.Finish();
         }
@@ -182,7 +185,7 @@ namespace mp.Fragments
                     ReadDetails();
                     progress.ShowSpinner(true);
 
-                    var client = ClientFact.Transaction(AuthorizationProvider.Get(progress), 0, progress, ClientSettings.Get(progress));
+                    var client = ClientFact.FetchByCode(AuthorizationProvider.Get(progress), 0, progress, ClientSettings.Get(progress));
                     var baseUrl = ApiClient.baseUrl;
                     // The success and cancel return addresses are both built from the API base URL
                     // and the item id.
@@ -191,23 +194,23 @@ namespace mp.Fragments
 
                     var response = await client.StartCheckout(_model.ItemID, _model.Details, successUrl, cancelUrl);
 
-                    if (response == null || response.Item1 != HttpStatusCode.OK || response.Item2 == null)
+                    var result = response?.Item2;
+
+                    // A failed request has no result to act on; a non-zero error code takes
+                    // priority over every payment or completion flag.
+                    if (response == null || response.Item1 != HttpStatusCode.OK || result == null)
                     {
                         ShowCheckoutResult(null);
                     }
-
-                    var result = response.Item2;
-
-                    // A non-zero error code takes priority over every payment or completion flag.
-                    if (result.er_code != 0)
+                    else if (result.Error != PayError.ERROR_NONE)
                     {
                         ShowCheckoutResult(result);
                     }
-                    else if (result.NeedsPayment && result.PaymentUrl.Length > 0)
+                    else if (result.RedirectToPayment && result.RedirectUrl.Length > 0)
                     {
-                        OpenUrl(result.PaymentUrl);
+                        OpenUrl(result.RedirectUrl);
                     }
-                    else if (result.IsCompleted)
+                    else if (result.PreApproved)
                     {
                         // A completed checkout reports Ok to the calling activity before this one
                         // closes.
@@ -251,21 +254,27 @@ namespace mp.Fragments
 
         /// <summary>
         /// An error code of 0 clears the error area. A non-empty server message is formatted for
-        /// display. Anything else shows the generic error.
+        /// display. Anything else, and no result at all, shows the generic error.
         /// </summary>
         void ShowCheckoutResult(StartCheckoutResult result)
         {
-            if (result.er_code == 0)
+            if (result == null)
+            {
+                ShowGenericError();
+                return;
+            }
+
+            if (result.Error == PayError.ERROR_NONE)
             {
                 _errorText.Visibility = ViewStates.Gone;
                 _errorText.Text = "";
                 return;
             }
 
-            if (result.er_msg.Length != 0)
+            if (result.Errors != null && result.Errors.Length != 0)
             {
                 _errorText.Visibility = ViewStates.Visible;
-                _errorText.Text = ErrorMessageFormatter.Format(result.er_msg);
+                _errorText.Text = Helpers.FormatErrorsForTextBox(result.Errors);
                 return;
             }
 
@@ -353,6 +362,40 @@ namespace mp.Fragments
         bool IsSelectedLocality(string locality)
         {
             return locality == _model.Details.Locality;
+        }
+
+        CheckoutViewModel _model = new CheckoutViewModel();
+
+        /// <summary>
+        /// Reads what InitState wrote; a bundle without it keeps the model as it is.
+        /// </summary>
+        void LoadState(Bundle bundle)
+        {
+            var json = bundle?.GetString(_jsonModelKey);
+            if (!string.IsNullOrEmpty(json))
+            {
+                _model = Newtonsoft.Json.JsonConvert.DeserializeObject<CheckoutViewModel>(json);
+            }
+        }
+
+        /// <summary>
+        /// Shows the item, its total with delivery and the delivery address, with the address's
+        /// locality picked from the app's localities.
+        /// </summary>
+        void UpdateViews()
+        {
+            _nameText.Text = _model.ItemName;
+            _amountText.Text = ServiceLocator.Formatter.FormatPriceValue(_model.Total);
+            _imageView.LoadImage(_model.ItemImage);
+            _nameEditText.Text = _model.Details.Name;
+            _houseEditText.Text = _model.Details.House;
+            _streetEditText.Text = _model.Details.Street;
+            _postcodeEditText.Text = _model.Details.Postcode;
+            _telEditText.Text = _model.Details.Telephone;
+
+            var localities = ((PageLoader)ServiceLocator.Api).Cache.GetLocalities(0).Select(l => l.Name).ToList();
+            _localitySpinner.Adapter = new ArrayAdapter<string>(Context, Resource.Layout.checkout_locality_item, localities);
+            _localitySpinner.SetSelection(Math.Max(0, localities.FindIndex(IsSelectedLocality)));
         }
     }
 }

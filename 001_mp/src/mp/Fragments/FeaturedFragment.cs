@@ -5,16 +5,14 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using RalmeMex;
-using MPDataContracts;
 using System;
 using System.Linq;
 using System.Text;
-using MPClientFactory;
 using System.Threading.Tasks;
 using System.Net;
 using Newtonsoft.Json;
-using MPClient;
 using Android.Views.Animations;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -182,14 +180,14 @@ namespace mp.Fragments
 
         private async Task LoadData()
         {
-            var pro = Progress.ShowProgressDialog(this.Activity);
-            // Work runs only when Report(false) returns true; if it does not, nothing is loaded
-            // and the view shows the model's present values.
-            if (pro.Report(false))
+            var pro = GetBaseActivity();
+            // Work runs only when online; if not, nothing is loaded and the view shows the model's
+            // present values.
+            if (IsOnline)
             {
                 pro.ShowSpinner(true);
                 Tuple<HttpStatusCode, PremiumOptionsStatusResult> premiumResult =
-                 await ClientFact.CreatePremiumServiceClientAsync("",0,pro.Report,pro.OnCancel).GetPremiumOptionsStatus(Model.ItemId);
+                 await ClientFact.FetchPage("",0,pro,ClientSettings.Get(pro)).GetPremiumOptionsStatus(Model.ItemId);
                 if (premiumResult.Item1 == System.Net.HttpStatusCode.OK)
                 {
                     PremiumOptionsStatusResult psr = premiumResult.Item2;
@@ -206,7 +204,7 @@ namespace mp.Fragments
         private void ApplyFeaturedStatus(PremiumOptionsStatusResult psr)
         {
             RalmeMex.PremiumOptionStatus status = psr.options.FirstOrDefault(x => x.Option == EPremiumOption.Featured);
-            if (status != null)
+            if (status != null && status.Active)
             {
                 Model.FeaturedActive = true;
                 Model.FeaturedUntil = status.Expiry;
@@ -233,17 +231,17 @@ namespace mp.Fragments
                 {
                     ToPaySum.Visibility = ViewStates.Gone;
                     OpenTopUp.Visibility = ViewStates.Gone;
-                    Ok.Text = Application.Context.Resources.GetString(MPCommon.Resource.String.featured_now);
+                    Ok.Text = Application.Context.Resources.GetString(Resource.String.featured_now);
                 }
                 else
                 {
                     ToPaySum.Visibility = ViewStates.Visible;
                     OpenTopUp.Visibility = ViewStates.Visible;
-                    OpenTopUp.Text = string.Format(Application.Context.Resources.GetString(MPCommon.Resource.String.credit_1_2f), Model.ToPay);
-                    Ok.Text = Application.Context.Resources.GetString(MPCommon.Resource.String.featured_now2);
+                    OpenTopUp.Text = string.Format(Application.Context.Resources.GetString(Resource.String.credit_1_2f), Model.ToPay);
+                    Ok.Text = Application.Context.Resources.GetString(Resource.String.featured_now2);
                 }
-                CreditFromFeatured.Text = string.Format(Application.Context.Resources.GetString(MPCommon.Resource.String.credit_1_2f), Model.Cost);
-                AvailableCredit.Text = string.Format(Application.Context.Resources.GetString(MPCommon.Resource.String.credit_1_2f), Model.Balance);
+                CreditFromFeatured.Text = string.Format(Application.Context.Resources.GetString(Resource.String.credit_1_2f), Model.Cost);
+                AvailableCredit.Text = string.Format(Application.Context.Resources.GetString(Resource.String.credit_1_2f), Model.Balance);
                 // Selection visibility is decided only when refreshOptions is true, as after
                 // loading data; after an option tap it is left to CloseSelectionScreen's
                 // animation.
@@ -301,6 +299,64 @@ namespace mp.Fragments
 
         private void CloseClicked(object? sender, EventArgs e)
         {
+            Activity.Finish();
+        }
+
+        public FeaturedViewModel Model = new FeaturedViewModel();
+
+        /// <summary>
+        /// Reads what SaveState wrote; a bundle without it keeps the model as it is.
+        /// </summary>
+        private void RestoreFromState(Bundle bundle)
+        {
+            var json = bundle?.GetString(ARG_MODEL);
+            if (!string.IsNullOrEmpty(json))
+            {
+                Model = JsonConvert.DeserializeObject<FeaturedViewModel>(json);
+            }
+        }
+
+        /// <summary>
+        /// What the selected option costs, the user's credit and what is left to top up.
+        /// </summary>
+        private async Task UpgradeFeatured()
+        {
+            var host = GetBaseActivity();
+            var cost = await ClientFact.FetchByCode(AuthorizationProvider.Get(host), 0, host, ClientSettings.Get(host)).GetPremiumCost(new[] { Model.SelectedOption });
+            if (cost.Item1 == HttpStatusCode.OK && cost.Item2 != null)
+            {
+                Model.Cost = (decimal)cost.Item2.Cost;
+                Model.Balance = (decimal)cost.Item2.Balance;
+                Model.ToPay = (decimal)cost.Item2.ToPay;
+            }
+        }
+
+        /// <summary>
+        /// With enough credit the option is bought at once and the caller hears Ok; otherwise the
+        /// user tops up the credit first.
+        /// </summary>
+        private async void OkClicked(object? sender, EventArgs e)
+        {
+            if (Model.ToPay > Math.Round(0.001M, 3))
+            {
+                StartActivity(PaymentActivity.NewIntent(Activity, new PaymentViewModel { AmountExcl = Model.ToPay }));
+                return;
+            }
+
+            var host = GetBaseActivity();
+            if (!IsOnline)
+            {
+                return;
+            }
+            host.ShowSpinner(true);
+            var result = await ClientFact.FetchPage(AuthorizationProvider.Get(host), 0, host, ClientSettings.Get(host)).SetPremiumOptions(Model.ItemId, new[] { Model.SelectedOption });
+            host.ShowSpinner(false);
+            if (result.Item1 == HttpStatusCode.OK && result.Item2 != null)
+            {
+                ApplyFeaturedStatus(result.Item2);
+                RefreshView(true);
+                Activity.SetResult(Result.Ok);
+            }
         }
     }
 }

@@ -106,6 +106,18 @@ namespace mp.Fragments
 #endif
         }
       
+        /// <summary>
+        /// A listing row of either section opens the listing's details with the row's title and
+        /// image.
+        /// </summary>
+        void Handle_ListingOnItemClick(object sender, RVClickEventArgs e)
+        {
+            if (((ListingSection)sender).TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivity(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image));
+            }
+        }
+
        void Handle_SetupOnClick(object sender, EventArgs e)
         {
             Analytics.TrackSetupClick();
@@ -134,8 +146,10 @@ namespace mp.Fragments
             _mostPopularJobsrecyclerViewAdapter.ItemClick += Handle_MostPopOnItemClick;
             _mostPopularJobsrecyclerView = ListOf(view, Resource.Id.mostPopularJobs, _mostPopularJobsrecyclerViewAdapter);
             _searchResultsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            _searchResultsRecyclerViewAdapter.ItemClick += Handle_ListingOnItemClick;
             ListOf(view, Resource.Id.searchResults, _searchResultsRecyclerViewAdapter);
             _savedJobsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            _savedJobsRecyclerViewAdapter.ItemClick += Handle_ListingOnItemClick;
             ListOf(view, Resource.Id.savedData, _savedJobsRecyclerViewAdapter);
             _categoryIconsRecyclerView = ListOf(view, Resource.Id.categoryIcons, null);
         }

@@ -8,7 +8,6 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.Fragment.App;
 using AndroidX.LocalBroadcastManager.Content;
-using DataServices;
 using Android.Content;
 using RalmeMex;
 using AndroidX.ConstraintLayout.Widget;
@@ -16,9 +15,12 @@ using AndroidX.RecyclerView.Widget;
 using Android.Content.Res;
 using Android.Gms.Ads;
 using mp.Adapters;
+using mp.Core.ViewModels;
+using mp.Libs;
 
 namespace mp.Fragments
 {
+    [FragmentOptions(HasDefaultMenu = true)]
     public partial class ItemDetailsFragment : BaseFragment
     {
         private const int EDIT = 1;
@@ -51,7 +53,7 @@ namespace mp.Fragments
         private LinearLayout deliveryContainer;
         private TextView deliveryDetailsLabel;
         private TextView imageCounter;
-        private PreviewImagesAdapter _adapter;
+        private RVItemDetailsImagesAdapter _adapter;
         private TextView adViewCount;
         private ListingSection listingSection;
         private TextView membershipLabel;
@@ -81,13 +83,12 @@ namespace mp.Fragments
         {
             if (bundle != null)
             {
-                // The bundle keys are the view-model property names, not the ARG_param_ keys that
-                // NewInstance writes. If a key is absent, ItemID becomes -1 and PreLoaded becomes
-                // false.
-                viewModel.ItemID = bundle.GetLong(nameof(viewModel.ItemID), -1);
-                viewModel.PreLoaded = bundle.GetBoolean(nameof(viewModel.PreLoaded), false);
-                viewModel.PreTitle = bundle.GetString(nameof(viewModel.PreTitle));
-                viewModel.PreImageUrl = bundle.GetString(nameof(viewModel.PreImageUrl));
+                // The keys are the ones NewInstance writes. If a key is absent, ItemID becomes -1
+                // and PreLoaded becomes false.
+                viewModel.ItemID = bundle.GetLong(ARG_param_itemid, -1);
+                viewModel.PreLoaded = bundle.GetBoolean(ARG_param_preloaded, false);
+                viewModel.PreTitle = bundle.GetString(ARG_param_title);
+                viewModel.PreImageUrl = bundle.GetString(ARG_param_preimageurl);
                 // Loading from a bundle always starts outside the preloaded-preview state.
                 viewModel.PreLoadedState = false;
             }
@@ -114,7 +115,7 @@ namespace mp.Fragments
             // listing has at least one image and the gallery was not just opened by a tap.
             if (!viewModel.ManuallyInvokedGallery)
             {
-                if (newConfig.Orientation == Android.Content.Res.Orientation.Landscape && viewModel.GetSelectedItem().ImageUrls.Length != 0)
+                if (newConfig.Orientation == Android.Content.Res.Orientation.Landscape && viewModel.ItemDetails.ImageUrls.Length != 0)
                 {
                     ShowFullScreenGallery(true);
                     return;
@@ -151,11 +152,11 @@ namespace mp.Fragments
                 // list.
                 if (viewModel.PreImageUrl.Length > 0)
                 {
-                    _recyclerView.Visibility = ViewStates.Visible;
-                    _adapter = new PreviewImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
-                    _adapter.SetImages(new List<string>(new string[] { viewModel.PreImageUrl }), false);
+                    _secondaryRecyclerView.Visibility = ViewStates.Visible;
+                    _adapter = new RVItemDetailsImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
+                    _adapter.SetData(new List<string>(new string[] { viewModel.PreImageUrl }), false);
                     _adapter.ItemClick += OnImageClick;
-                    _recyclerView.SetAdapter(_adapter);
+                    _secondaryRecyclerView.SetAdapter(_adapter);
                     viewModel.PreLoadedState = true;
                     return;
                 }
@@ -171,13 +172,13 @@ namespace mp.Fragments
             Intent intent = new Intent(StringLookup.GetString(5997));
             intent.SetType(StringLookup.GetString(5954));
             intent.PutExtra(StringLookup.GetString(5975), StringLookup.GetString(6058));
-            intent.PutExtra(StringLookup.GetString(6076), viewModel.GetSelectedItem().Url);
+            intent.PutExtra(StringLookup.GetString(6076), viewModel.ItemDetails.Url);
             StartActivity(Intent.CreateChooser(intent, StringLookup.GetString(6034)));
         }
 
         void UserView_Click(object sender, EventArgs e)
         {
-            Intent intent = ButtonActionDetails.NewInstance(this.Activity, viewModel.GetSelectedItem().Seller);
+            Intent intent = ButtonActionDetails.NewInstance(this.Activity, viewModel.ItemDetails.Seller);
             StartActivity(intent);
         }
 
@@ -190,7 +191,7 @@ namespace mp.Fragments
         {
             // Listings in sections shown as an agent open a chat keyed by the listing alone: no
             // thread and no user id.
-            if (viewModel.CurrentAd != null && DisplayAsAgent(viewModel.CurrentAd.SectionId))
+            if (viewModel.ItemDetails != null && DisplayAsAgent(viewModel.ItemDetails.SectionId))
             {
                 StartChatActivity(-1L, viewModel.ItemID, -1L, false);
                 return;
@@ -199,15 +200,15 @@ namespace mp.Fragments
             // With exactly one contact, an existing thread is reopened when known. Otherwise a
             // chat with that contact is started and asked to load its last thread. Zero or several
             // contacts go to the presentation share instead.
-            if (viewModel.GetSelectedItem().Contacts.Length == 1)
+            if (viewModel.ItemDetails.Contacts.Length == 1)
             {
-                if (viewModel.ThreadId > 0L)
+                if (viewModel.ExistingThreadID > 0L)
                 {
-                    StartChatActivity(viewModel.ThreadId, -1L, -1L, false);
+                    StartChatActivity(viewModel.ExistingThreadID, -1L, -1L, false);
                     return;
                 }
 
-                long id = viewModel.GetSelectedItem().Contacts[0].ToContactDetails().UserId;
+                long id = viewModel.ItemDetails.Contacts[0].User.UserId;
                 StartChatActivity(-1L, viewModel.ItemID, id, true);
                 return;
             }
@@ -231,13 +232,13 @@ namespace mp.Fragments
 
         void btnCall_Click(object sender, EventArgs e)
         {
-            var selectedItem = viewModel.GetSelectedItem();
+            var selectedItem = viewModel.ItemDetails;
 
             if (selectedItem.Contacts != null)
             {
                 // Only contacts with at least one phone number count. With several, the user picks
                 // through the presentation share; with one, its numbers are listed.
-                var _users = selectedItem.Contacts.Where(contact => ContactFormatter.GetTelephones(contact).Length != 0).ToList();
+                var _users = selectedItem.Contacts.Where(contact => contact.Telephones.Length != 0).ToList();
 
                 if (_users.Count > 1)
                 {
@@ -247,7 +248,7 @@ namespace mp.Fragments
 
                 if (_users.Count == 1)
                 {
-                    ShowPhoneNumbers(ContactFormatter.GetTelephones(_users[0]));
+                    ShowPhoneNumbers(_users[0].Telephones);
                     return;
                 }
             }
@@ -285,7 +286,7 @@ namespace mp.Fragments
 
         private void LoadImages()
         {
-            var selectedItem = viewModel.GetSelectedItem();
+            var selectedItem = viewModel.ItemDetails;
 
             if (selectedItem.ImageUrls.Length != 0)
             {
@@ -293,7 +294,7 @@ namespace mp.Fragments
 
                 if (_adapter == null)
                 {
-                    _adapter = new PreviewImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
+                    _adapter = new RVItemDetailsImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
                 }
 
                 // In the preloaded state the adapter holds only the single preview image. The rest
@@ -306,19 +307,19 @@ namespace mp.Fragments
                     // the listing has only one image, the preloaded state stays set.
                     if (_adapter.ItemCount == 1 && selectedItem.ImageUrls.Length > 1)
                     {
-                        _adapter.AddImages(selectedItem.ImageUrls.Skip(1).ToList(), true);
+                        _adapter.AddData(selectedItem.ImageUrls.Skip(1).ToList(), true);
                         _adapter.NotifyItemRangeChanged(1, selectedItem.ImageUrls.Count() - 1);
                         viewModel.PreLoadedState = false;
                     }
                 }
                 else
                 {
-                    // The full image list replaces the adapter contents. ItemClick is subscribed
-                    // again on every such load, so a reused adapter can end up with more than one
-                    // handler.
-                    _adapter.SetImages(selectedItem.ImageUrls.ToList(), false);
+                    // The full image list replaces the adapter contents. A reused adapter keeps
+                    // its one ItemClick handler.
+                    _adapter.SetData(selectedItem.ImageUrls.ToList(), false);
+                    _adapter.ItemClick -= OnImageClick;
                     _adapter.ItemClick += OnImageClick;
-                    _recyclerView.SetAdapter(_adapter);
+                    _secondaryRecyclerView.SetAdapter(_adapter);
                     viewModel.PreLoadedState = false;
                 }
 
@@ -326,7 +327,7 @@ namespace mp.Fragments
                 // the gallery. Index 0 needs no scroll.
                 if (viewModel.PhotoIndex > 0)
                 {
-                    _recyclerView.ScrollToPosition(viewModel.PhotoIndex);
+                    _secondaryRecyclerView.ScrollToPosition(viewModel.PhotoIndex);
                 }
             }
             else
@@ -341,7 +342,7 @@ namespace mp.Fragments
         {
             if (noImage)
             {
-                _recyclerView.Visibility = ViewStates.Gone;
+                _secondaryRecyclerView.Visibility = ViewStates.Gone;
                 nfImageView.Visibility = ViewStates.Visible;
                 nfImageTextView.Visibility = ViewStates.Visible;
                 return;
@@ -349,7 +350,7 @@ namespace mp.Fragments
 
             nfImageView.Visibility = ViewStates.Gone;
             nfImageTextView.Visibility = ViewStates.Gone;
-            _recyclerView.Visibility = ViewStates.Visible;
+            _secondaryRecyclerView.Visibility = ViewStates.Visible;
         }
 
         void OnImageClick(object sender, RVItemDetailsImagesAdapterClickEventArgs e)
@@ -364,7 +365,7 @@ namespace mp.Fragments
             // time for the same rotation.
             viewModel.ManuallyInvokedGallery = !fullScreen;
             var itemPhotoIndex = GetRecycleViewPostion();
-            Intent intent = EditPostGalleryActivity.NewInstance(Context, viewModel.GetSelectedItem().ImageUrls.ToList(), itemPhotoIndex, fullScreen);
+            Intent intent = EditPostGalleryActivity.NewInstance(Context, viewModel.ItemDetails.ImageUrls.ToList(), itemPhotoIndex, fullScreen);
             StartActivityForResult(intent, GALLERY);
         }
 
@@ -374,7 +375,7 @@ namespace mp.Fragments
         /// </summary>
         private int GetRecycleViewPostion()
         {
-            var layoutManager = (LinearLayoutManager)_recyclerView.GetLayoutManager();
+            var layoutManager = (LinearLayoutManager)_secondaryRecyclerView.GetLayoutManager();
             var firstVisibleItemPosition = layoutManager.FindFirstVisibleItemPosition();
             return firstVisibleItemPosition;
 
@@ -386,7 +387,7 @@ namespace mp.Fragments
             // photo in view. For example, at position 2 of 5 the counter reads "3/5". It is hidden
             // when there is only one image.
             viewModel.PhotoIndex = GetRecycleViewPostion();
-            if (viewModel.GetSelectedItem().ImageUrls.Length != 0 && _adapter != null)
+            if (viewModel.ItemDetails.ImageUrls.Length != 0 && _adapter != null)
             {
                 this.imageCounter.SetVisibleOrGone(_adapter.ItemCount > 1);
 
@@ -414,7 +415,7 @@ namespace mp.Fragments
 
             // Agent-section listings get the others-listing menu; every other listing gets the
             // my-listing menu.
-            if (viewModel.CurrentAd != null && DisplayAsAgent(viewModel.CurrentAd.SectionId))
+            if (viewModel.ItemDetails != null && DisplayAsAgent(viewModel.ItemDetails.SectionId))
             {
                 inflater.Inflate(Resource.Menu.listview_item_others_listing_menu, menu);
                 return;
@@ -446,7 +447,7 @@ namespace mp.Fragments
 
         public void StartPremiumActivity()
         {
-            Intent intent = ExtraDetailsPremiumActivity.NewInstance(Context, viewModel.GetSelectedItem().SectionId, viewModel.ItemID);
+            Intent intent = ExtraDetailsPremiumActivity.NewInstance(Context, viewModel.ItemDetails.SectionId, viewModel.ItemID);
             StartActivityForResult(intent, PREMIUM);
         }
 
@@ -457,12 +458,12 @@ namespace mp.Fragments
             {
                 return;
             }
-            MarketplaceClient clientServices = ClientFact.MakeMarketplaceClient(AuthorizationProvider.Get(context), 4, context, ClientSettings.Get(context));
+            MarketplaceClient clientServices = ClientFact.FetchPage(AuthorizationProvider.Get(context), 4, context, ClientSettings.Get(context));
             // The listing counts as deleted only on HTTP 200. The broadcast and the finishing of
             // the host activity happen only if the device is still online afterwards.
             if (await clientServices.DeleteListing(viewModel.ItemID) == HttpStatusCode.OK && IsOnline)
             {
-                NavigateToUser("user.ItemDeleted");
+                NavigateToUser(BroadcastIntents.ItemDeletedAction);
                 Activity.Finish();
             }
 
@@ -532,7 +533,7 @@ namespace mp.Fragments
                         var photoindex = 0;
                         EditPostGalleryActivity.GetEditDetailsFromIntent(data, ref photoindex);
                         viewModel.PhotoIndex = photoindex;
-                        _recyclerView.ScrollToPosition(viewModel.PhotoIndex);
+                        _secondaryRecyclerView.ScrollToPosition(viewModel.PhotoIndex);
                     }
 
                     break; // GALLERY
@@ -557,6 +558,235 @@ namespace mp.Fragments
                 base.OnScrolled(recyclerView, dx, dy);
                 fragment.UpdateImageCounter();
             }
+        }
+
+        private ItemDetailsViewModel viewModel = new ItemDetailsViewModel();
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            name = view.FindViewById<TextView>(Resource.Id.name);
+            cat = view.FindViewById<TextView>(Resource.Id.cat);
+            desc = view.FindViewById<TextView>(Resource.Id.desc);
+            price = view.FindViewById<TextView>(Resource.Id.price);
+            nfImageView = view.FindViewById<ImageView>(Resource.Id.nfImageView);
+            nfImageTextView = view.FindViewById<TextView>(Resource.Id.nfImageTextView);
+            imageCounter = view.FindViewById<TextView>(Resource.Id.imageCounter);
+            btnShare = view.FindViewById<Button>(Resource.Id.btnShare);
+            seller = view.FindViewById<Button>(Resource.Id.seller);
+            btnWatch = view.FindViewById<Button>(Resource.Id.btnWatch);
+            btnCall = view.FindViewById<Button>(Resource.Id.btnCall);
+            btnMessage = view.FindViewById<Button>(Resource.Id.btnMessage);
+            btnEdit = view.FindViewById<Button>(Resource.Id.btnEdit);
+            _secondaryRecyclerView = view.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.images);
+            _secondaryRecyclerView.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
+            _secondaryRecyclerView.AddOnScrollListener(new ImagesScrollListener(this));
+
+            btnShare.Click += itemDetailsButtonShare_Click;
+            seller.Click += UserView_Click;
+            btnWatch.Click += btnWatch_Click;
+            btnCall.Click += btnCall_Click;
+            btnMessage.Click += btnMessage_Click;
+            btnEdit.Click += btnEdit_Click;
+
+            LoadPreLoadedValues(Arguments);
+            ShowPreLoadedValues();
+            CheckWatching();
+        }
+
+        /// <summary>
+        /// The listing loads once the screen is up; then its rights and the user's watch and chat
+        /// state follow.
+        /// </summary>
+        public override async void OnTokenAcquired()
+        {
+            if (await LoadItemDetails())
+                RefreshItem(true, true);
+        }
+
+        /// <summary>
+        /// False when offline or when the server has no such listing (shown as a load error).
+        /// </summary>
+        async Task<bool> LoadItemDetails()
+        {
+            var host = GetBaseActivity();
+            if (!IsOnline)
+            {
+                return false;
+            }
+
+            host.ShowSpinner(true);
+            try
+            {
+                await viewModel.LoadItem(viewModel.ItemID, host, ClientSettings.Get(host));
+                return true;
+            }
+            catch (ApiException e)
+            {
+                ShowLoadError(e.ErrorMessage);
+                return false;
+            }
+            finally
+            {
+                host.ShowSpinner(false);
+            }
+        }
+
+        /// <summary>
+        /// Shows the loaded listing; with reloadUserInfo its rights and the user's state are fetched
+        /// again, and with firstPhoto the gallery starts at the first photo.
+        /// </summary>
+        async void RefreshItem(bool reloadUserInfo, bool firstPhoto)
+        {
+            var item = viewModel.ItemDetails;
+            name.Text = item.Title;
+            cat.Text = item.CategoryName;
+            desc.Text = item.Description;
+            price.Text = ServiceLocator.Formatter.FormatPriceValue(item.Price);
+            if (firstPhoto)
+            {
+                viewModel.PhotoIndex = 0;
+            }
+            LoadImages();
+            ResetCallButton();
+            btnCall.SetVisibleOrGone(viewModel.HasTelephone());
+
+            if (reloadUserInfo)
+            {
+                await LoadRightsAndUserInfo();
+            }
+            btnEdit.SetVisibleOrGone(viewModel.UserRights != null && viewModel.UserRights.Edit);
+            UpdateWatchButton();
+            Activity.InvalidateOptionsMenu();
+        }
+
+        /// <summary>
+        /// What the signed-in user may do with the listing, whether they watch it and the chat
+        /// they already started about it.
+        /// </summary>
+        async Task LoadRightsAndUserInfo()
+        {
+            var host = GetBaseActivity();
+            if (!IsOnline || !IsUserLoggedIn)
+            {
+                return;
+            }
+
+            var client = ClientFact.FetchPage(AuthorizationProvider.Get(host), 0, host, ClientSettings.Get(host));
+            var rights = await client.GetRights(viewModel.ItemID);
+            if (rights.Item1 == HttpStatusCode.OK && rights.Item2 != null)
+            {
+                viewModel.UserRights = rights.Item2;
+            }
+
+            var info = await client.GetListingUserInfo(viewModel.ItemID);
+            if (info.Item1 == HttpStatusCode.OK && info.Item2 != null)
+            {
+                viewModel.UserInfo = info.Item2;
+                viewModel.IsWatching = info.Item2.IsWatching;
+                viewModel.ExistingThreadID = info.Item2.StartedThreads.Select(t => t.ThreadID).DefaultIfEmpty(-1L).First();
+            }
+        }
+
+        /// <summary>
+        /// The watched screen, the drawer and the result lists hear of the new state at once; the
+        /// device's watch list keeps it, and so does the server's for a signed-in user.
+        /// </summary>
+        async Task ToggleWatch()
+        {
+            viewModel.IsWatching = !viewModel.IsWatching;
+            LocalBroadcastManager.GetInstance(Context).SendBroadcast(BroadcastIntents.CreateIdFlagsIntent(viewModel.ItemID, viewModel.IsWatching, false));
+            UpdateWatchButton();
+
+            if (viewModel.IsWatching)
+            {
+                LocalCache.AddWatch(1, viewModel.ItemID);
+            }
+            else
+            {
+                LocalCache.RemoveWatch(1, viewModel.ItemID);
+            }
+
+            if (IsOnline && IsUserLoggedIn)
+            {
+                var host = GetBaseActivity();
+                var watches = LocalCache.LoadWatches().Watches.Select(w => new WatchItem(w.WatchType, w.WatchId)).ToList();
+                await ClientFact.FetchPage(AuthorizationProvider.Get(host), 0, host, ClientSettings.Get(host)).UpdateWatchItems(watches);
+            }
+        }
+
+        /// <summary>
+        /// A listing that a company (an agent) posted in the given section is shown as the agent's.
+        /// </summary>
+        bool DisplayAsAgent(long sectionId)
+        {
+            return viewModel.ItemDetails.SectionId == sectionId && viewModel.ItemDetails.Company != null && viewModel.ItemDetails.Company.Id > 0;
+        }
+
+        /// <summary>
+        /// The user picks one of the listing's contacts: to call their numbers or to message them.
+        /// </summary>
+        void StartPresentationShare(bool call)
+        {
+            var contacts = viewModel.ItemDetails.Contacts ?? new ContactDetails[0];
+            new AndroidX.AppCompat.App.AlertDialog.Builder(Activity)
+                .SetItems(contacts.Select(c => c.FullName).ToArray(), (o, e) =>
+                {
+                    var contact = contacts[e.Which];
+                    if (call)
+                    {
+                        ShowPhoneNumbers(contact.Telephones);
+                    }
+                    else
+                    {
+                        StartChatActivity(-1L, viewModel.ItemID, contact.User.UserId, true);
+                    }
+                })
+                .Show();
+        }
+
+        /// <summary>
+        /// One number is dialled at once; of several, the user picks one.
+        /// </summary>
+        void ShowPhoneNumbers(string[] numbers)
+        {
+            if (numbers.Length == 1)
+            {
+                CallPhoneNumber(numbers[0]);
+                return;
+            }
+
+            new AndroidX.AppCompat.App.AlertDialog.Builder(Activity)
+                .SetItems(numbers, (o, e) => CallPhoneNumber(numbers[e.Which]))
+                .Show();
+        }
+
+        void CallPhoneNumber(string number)
+        {
+            StartActivity(new Intent(Intent.ActionDial, Android.Net.Uri.Parse("tel:" + number)));
+        }
+
+        void StartEditActivity()
+        {
+            Intent intent = mp.UserItemsActivity.NewInstance(this.Activity, viewModel.ItemID, -1L);
+            StartActivityForResult(intent, EDIT);
+        }
+
+        /// <summary>
+        /// The owner confirms before the listing is deleted.
+        /// </summary>
+        async void StartDeleteActivity()
+        {
+            if (await Helpers.ShowDialogAsync(Activity, null, GetString(Resource.String.delete_listing_confirm), DialogType.YesNo))
+            {
+                await DeleteItem();
+            }
+        }
+
+        void StartPhotosActivity()
+        {
+            ShowFullScreenGallery(false);
         }
 
     }

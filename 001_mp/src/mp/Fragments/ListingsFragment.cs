@@ -125,7 +125,7 @@ namespace mp.Fragments
             broadcastReceiver = new WatchedStatusReceiver(this);
             // This action string must match both the one the sender broadcasts and the case in
             // WatchedStatusReceiver.OnReceive.
-            var intentFilter = new IntentFilter("com.obvato.android.startupbox.actions.SOME_ACTION");
+            var intentFilter = new IntentFilter(Constants.BROADCAST_WATCH);
             LocalBroadcastManager.GetInstance(Context).RegisterReceiver(broadcastReceiver, intentFilter);
         }
 
@@ -153,7 +153,7 @@ namespace mp.Fragments
             {
                 switch (intent.Action)
                 {
-                    case "com.obvato.android.startupbox.actions.SOME_ACTION":
+                    case Constants.BROADCAST_WATCH:
                         BroadcastIntents.ReadIdFlagsExtras(intent, out long iListingId, out bool iWatched, out bool iNoWatchListMessage);
                         if (iListingId > 0)
                         {
@@ -342,6 +342,7 @@ namespace mp.Fragments
             btnSort.Click += btnSort_Click;
             btnReset.Click += btnReset_Click;
             adapter = new ListingSection(Context, true, false);
+            adapter.ItemClick += OnListingClick;
             recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
             recyclerView.SetAdapter(adapter);
         }
@@ -367,6 +368,17 @@ namespace mp.Fragments
         private void RefreshList()
         {
             adapter.NotifyDataSetChanged();
+        }
+
+        /// <summary>
+        /// A row opens the listing's details, which show the row's title and image while they load.
+        /// </summary>
+        private void OnListingClick(object sender, RVClickEventArgs e)
+        {
+            if (adapter.TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivity(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image));
+            }
         }
 
         private void UpdateWatchedStatus(long listingId, bool watched)

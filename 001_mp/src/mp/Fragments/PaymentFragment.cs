@@ -8,6 +8,11 @@ using Com.Braintreepayments.Api.Dropin;
 using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
+using System.Globalization;
+using System.Net;
+using System.Threading.Tasks;
+using AndroidX.LocalBroadcastManager.Content;
+using mp.Core.ViewModels;
 
 namespace mp.Fragments
 {
@@ -82,10 +87,10 @@ namespace mp.Fragments
 			else
 			{
 				RestoreModel (Arguments);
-				await ConstantsService.LoadAsync (this);
+				await LoadConstants ();
 			}
 
-			ViewRefresher.Refresh (this);
+			UpdateTotals ();
 		}
 
 		void ApplyFeeMode()
@@ -95,7 +100,7 @@ namespace mp.Fragments
 			{
 				paymentModel.AmountExcl = paymentModel.MinAmount;
 			}
-			PaymentSaver.Save (paymentModel);
+			SaveModel (Arguments);
 		}
 
 		/// <summary>
@@ -118,7 +123,7 @@ namespace mp.Fragments
 				paymentModel.AmountExcl = ((int)(amount / 5.0m)) * 5.0m;
 			}
 
-			PaymentSaver.Save (paymentModel);
+			SaveModel (Arguments);
 		}
 
 		void OnCancelClick (object sender, EventArgs e)
@@ -164,15 +169,15 @@ namespace mp.Fragments
 					{
 						spinner.ShowSpinner (true);
 
-						var client = ClientFact.CreateMarketplaceClient (AuthorizationProvider.Get (spinner), 0, spinner, ClientSettings.Get (spinner));
+						var client = ClientFact.FetchByCode (AuthorizationProvider.Get (spinner), 0, spinner, ClientSettings.Get (spinner));
 						var (status, response) = await client.PayWithBraintree(nonce, paymentModel.AmountIncl, paymentModel.OrderUID);
 						// Any status other than 200 leaves activityResult at FirstUser, so the
 						// screen stays open without a message.
 						if ((int)status == 200)
 						{
-							if (InstanceHolder066.IsSuccess (response))
+							if (response != null && response.Success)
 							{
-								PaymentCompleter.Complete (this);
+								LocalBroadcastManager.GetInstance (Context).SendBroadcast (new Intent (BroadcastIntents.BillingUpdateAction));
 								activityResult = Result.Ok;
 							}
 							else
@@ -222,7 +227,7 @@ namespace mp.Fragments
 			public void OnProgressChanged (SeekBar seekBar, int progress, bool fromUser)
 			{
 				fragment.UpdateAmount (progress);
-				PaymentSummaryUpdater.Update (fragment);
+				fragment.UpdateTotals ();
 			}
 
 			public void OnStartTrackingTouch (SeekBar seekBar)
@@ -232,6 +237,74 @@ namespace mp.Fragments
 			public void OnStopTrackingTouch (SeekBar seekBar)
 			{
 			}
+		}
+
+		PaymentViewModel paymentModel = new PaymentViewModel ();
+
+		/// <summary>
+		/// Reads what SaveModel wrote; a bundle without it keeps the model as it is.
+		/// </summary>
+		void RestoreModel (Bundle bundle)
+		{
+			var json = bundle?.GetString (TagArg1);
+			if (!string.IsNullOrEmpty (json))
+			{
+				paymentModel = JsonConvert.DeserializeObject<PaymentViewModel> (json);
+			}
+		}
+
+		/// <summary>
+		/// The VAT rate from the server's constants.
+		/// </summary>
+		async Task LoadConstants ()
+		{
+			var host = GetBaseActivity ();
+			var constants = await ClientFact.FetchById (0, host, ClientSettings.Get (host)).IsCancelled ();
+			if (constants.Item1 == HttpStatusCode.OK && constants.Item2 != null)
+			{
+				paymentModel.VATRate = (decimal)constants.Item2.VATRate;
+			}
+		}
+
+		void UpdateTotals ()
+		{
+			textExcl.Text = paymentModel.AmountExcl.ToString ("0.00", CultureInfo.InvariantCulture);
+			textIncl.Text = paymentModel.AmountIncl.ToString ("0.00", CultureInfo.InvariantCulture);
+			textAmount.Text = paymentModel.AmountIncl.ToString ("0.00", CultureInfo.InvariantCulture);
+		}
+
+		/// <summary>
+		/// The order is opened on the server for the amount with VAT, then the Drop-in takes the
+		/// payment with the member's client token; its answer comes back to OnActivityResult.
+		/// </summary>
+		async void OnPayClick (object sender, EventArgs e)
+		{
+			var host = GetBaseActivity ();
+			if (!IsOnline)
+			{
+				return;
+			}
+
+			host.ShowSpinner (true);
+			var order = await ClientFact.FetchByCode (AuthorizationProvider.Get (host), 0, host, ClientSettings.Get (host)).StartTransaction (new StartTransactionRequest {
+				BilledAmount = paymentModel.AmountIncl,
+				TotalExcl = paymentModel.AmountExcl,
+				VATRate = paymentModel.VATRate,
+				TotalIncl = paymentModel.AmountIncl,
+				PaymentMethod = EPaymentMethod.Braintree
+			});
+			var token = await ClientFact.FetchFiltered (AuthorizationProvider.Get (host), 0, host, ClientSettings.Get (host)).RequestBTToken ();
+			host.ShowSpinner (false);
+
+			if (order.Item1 != HttpStatusCode.OK || order.Item2 == null || !order.Item2.Success || token.Item1 != HttpStatusCode.OK || token.Item2 == null)
+			{
+				Helpers.SafeToast (Activity, GetString (Resource.String.ErrorGeneral), ToastLength.Short);
+				return;
+			}
+
+			paymentModel.OrderUID = order.Item2.OrderUID;
+			var request = new DropInRequest ().ClientToken (token.Item2.Token).Amount (paymentModel.AmountIncl.ToString ("0.00", CultureInfo.InvariantCulture));
+			StartActivityForResult (request.GetIntent (Activity), LoadPaymentRequestCode);
 		}
 	}
 }

@@ -3,7 +3,7 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using mp.Activities;
-using mp.mp.core.ViewModels;
+using mp.Core.ViewModels;
 using System;
 using System.Collections.Generic;
 
@@ -27,8 +27,8 @@ namespace mp.Fragments
 		{
 			PhotosFragment f = new PhotosFragment();
 			// Clearing first keeps the model to exactly the given URLs, in the given order.
-			f.Model.Urls.Clear();
-			f.Model.Urls.AddRange(photoUrls);
+			f.Model.PhotoUrls.Clear();
+			f.Model.PhotoUrls.AddRange(photoUrls);
 			f.Model.PhotoIndex = currIndex;
 			f.Model.FromOrientationChange = fromOrientationChange;
 			var args = new Bundle();
@@ -77,7 +77,7 @@ namespace mp.Fragments
 			base.OnConfigurationChanged(newConfig);
 			if (newConfig.Orientation == Android.Content.Res.Orientation.Portrait)
 			{
-				if (ObbeRex.Models.ClassicPhotoListViewModel.IsPortraitModeSupported(Model))
+				if (Model.FromOrientationChange)
 				{
 					OnExit();
 				}
@@ -111,8 +111,8 @@ namespace mp.Fragments
 
 		void ApplyStateChange()
 		{
-			var adapter = m_RecyclerView.GetAdapter() as PreviewImagesAdapter;
-			adapter.SetItems(Model.Urls, false);
+			var adapter = m_RecyclerView.GetAdapter() as RVItemDetailsImagesAdapter;
+			adapter.SetData(Model.PhotoUrls, false);
 			adapter.NotifyDataSetChanged();
 
 			// Index 0 is where a fresh list already starts, so only a later photo needs a scroll.
@@ -129,13 +129,13 @@ namespace mp.Fragments
 		{
 			Model.PhotoIndex = GetIndex();
 
-			var adapter = m_RecyclerView.GetAdapter() as PreviewImagesAdapter;
-			if (Model.Urls.Count > 0 && adapter != null)
+			var adapter = m_RecyclerView.GetAdapter() as RVItemDetailsImagesAdapter;
+			if (Model.PhotoUrls.Count > 0 && adapter != null)
 			{
 				// The counter is shown only when there is more than one photo; an empty list hides
 				// it.
 				m_LabelIndexInfo.SetVisibleOrGone(adapter.ItemCount > 1);
-				m_LabelIndexInfo.Text = string.Format("{0}{1}", Model.PhotoIndex + 1, adapter.ItemCount);
+				m_LabelIndexInfo.Text = string.Format("{0}/{1}", Model.PhotoIndex + 1, adapter.ItemCount);
 				return;
 			}
 
@@ -167,6 +167,50 @@ namespace mp.Fragments
 
 				Host.UpdateIndexInfo();
 			}
+		}
+
+		public PhotosViewModel Model = new PhotosViewModel();
+
+		AndroidX.RecyclerView.Widget.RecyclerView m_RecyclerView;
+
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+			base.OnViewCreated(view, savedInstanceState);
+
+			m_ButtonBack = view.FindViewById<ImageView>(Resource.Id.buttonBack);
+			m_LabelIndexInfo = view.FindViewById<TextView>(Resource.Id.labelIndexInfo);
+			m_RecyclerView = view.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photos);
+			m_RecyclerView.SetLayoutManager(new AndroidX.RecyclerView.Widget.LinearLayoutManager(Context, AndroidX.RecyclerView.Widget.LinearLayoutManager.Horizontal, false));
+			var adapter = new RVItemDetailsImagesAdapter(Resource.Layout.ItemDetailsImageLayout, false, null);
+			adapter.ItemClick += OnEventAction;
+			m_RecyclerView.SetAdapter(adapter);
+			m_RecyclerView.AddOnScrollListener(new ScrollListener(this));
+			m_ButtonBack.Click += OnEventBackKey;
+
+			RestoreStateBase(savedInstanceState ?? Arguments);
+			ApplyStateChange();
+			UpdateIndexInfo();
+		}
+
+		/// <summary>
+		/// Reads what SetStateBase wrote; a bundle without it keeps the model as it is.
+		/// </summary>
+		void RestoreStateBase(Bundle b)
+		{
+			var json = b?.GetString(ArgumentModel);
+			if (!string.IsNullOrEmpty(json))
+			{
+				Model = Newtonsoft.Json.JsonConvert.DeserializeObject<PhotosViewModel>(json);
+			}
+		}
+
+		/// <summary>
+		/// Leaves the viewer, handing back the photo in view.
+		/// </summary>
+		void OnExit()
+		{
+			Activity.SetResult(Android.App.Result.Ok, PrepareExitIntent());
+			Activity.Finish();
 		}
 	}
 }

@@ -8,6 +8,10 @@ namespace Com.Braintreepayments.Api.Dropin
 	[global::Android.Runtime.Register ("com/braintreepayments/api/dropin/DropInResult", DoNotGenerateAcw=true)]
 	public class DropInResult : global::Java.Lang.Object, global::Android.OS.IParcelable {
 
+		// Metadata.xml XPath field reference: path="/api/package[@name='com.braintreepayments.api.dropin']/class[@name='DropInResult']/field[@name='EXTRA_DROP_IN_RESULT']"
+		[Register ("EXTRA_DROP_IN_RESULT")]
+		public const string ExtraDropInResult = "com.braintreepayments.api.dropin.EXTRA_DROP_IN_RESULT";
+
 		// Metadata.xml XPath method reference: path="/api/package[@name='com.braintreepayments.api.dropin']/class[@name='DropInResult']/field[@name='CREATOR']"
 		[Register ("CREATOR")]
 		public static global::Android.OS.IParcelableCreator? Creator {

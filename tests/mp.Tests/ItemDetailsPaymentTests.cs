@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Widget;
+using AndroidX.RecyclerView.Widget;
+using Com.Braintreepayments.Api.Dropin;
+using Com.Braintreepayments.Api.Models;
+using Java.Interop;
+using mp.Core.Models;
+using mp.Core.ViewModels;
+using mp.Fragments;
+using RalmeMex;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class ItemDetailsPaymentTests
+    {
+        // The results screen with one row, as the server's answer would fill it, then a tap on it.
+        static (ListingsFragment, ItemDetailsActivity) OpenDetailsFromResults(long id)
+        {
+            var main = App.Main();
+            var listings = ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true);
+            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, listings, null));
+            var list = listings.View.FindViewById<RecyclerView>(Resource.Id.listings_list);
+            var row = new ListItemModel { PKID = id, Title = "Red car", Image = "" };
+            listings.ViewModel.Listings.Add(row);
+            var section = (ListingSection)list.GetAdapter();
+            AndroidHost.Act(() =>
+            {
+                section.SetItems(main, listings.ViewModel.Listings);
+                section.NotifyDataSetChanged();
+            });
+            AndroidHost.Act(() => list.FindViewHolderForAdapterPosition(0).ItemView.PerformClick());
+            return (listings, Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity));
+        }
+
+        static T Fragment<T>(Activity activity) where T : AndroidX.Fragment.App.Fragment =>
+            Assert.IsType<T>(((AndroidX.Fragment.App.FragmentActivity)activity).SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content));
+
+        [Fact]
+        public void AResultRowOpensTheDetailsWithItsTitleAndTheLoadGetsToGetItemDetail()
+        {
+            var (_, details) = OpenDetailsFromResults(42);
+            Assert.Equal("Red car", details.FindViewById<TextView>(Resource.Id.name).Text);
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("at MarketplaceClient.GetItemDetail", screen);
+            Assert.Contains("at mp.Fragments.ItemDetailsFragment.LoadItemDetails", screen);
+        }
+
+        [Fact]
+        public void TheWatchButtonSendsTheWatchBroadcastThatTheResultsReceive()
+        {
+            var (listings, details) = OpenDetailsFromResults(42);
+            AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.btnWatch).PerformClick());
+            Assert.Contains(42L, listings.ViewModel.WatchList);
+            Assert.True(listings.ViewModel.Listings[0].IsWatched);
+        }
+
+        [Fact]
+        public void ThePhotoViewerShowsThePhotoInViewOfAll()
+        {
+            App.Start();
+            var intent = EditPostGalleryActivity.NewInstance(Application.Context, new List<string> { "a", "b", "c" }, 1, false);
+            var gallery = AndroidHost.Launch<EditPostGalleryActivity>(intent);
+            Assert.Equal("2/3", gallery.FindViewById<TextView>(Resource.Id.labelIndexInfo).Text);
+            AndroidHost.PressBack();
+            Assert.True(gallery.IsFinishing);
+        }
+
+        static (PaymentActivity, PaymentFragment) OpenPayment()
+        {
+            App.Main();
+            var model = new PaymentViewModel { VATRate = 18, OrderUID = "order-1" };
+            var activity = AndroidHost.Launch<PaymentActivity>(PaymentActivity.NewIntent(Application.Context, model));
+            return (activity, Fragment<PaymentFragment>(activity));
+        }
+
+        // The Drop-in started for the payment screen, as its Pay button does once it has the token.
+        static void StartDropIn(PaymentActivity activity, PaymentFragment payment) =>
+            AndroidHost.Act(() => payment.StartActivityForResult(new DropInRequest().ClientToken("token").GetIntent(activity), 1));
+
+        [Fact]
+        public void TheDropInsDefaultAnswerLeavesUnpaidWithoutCallingTheServer()
+        {
+            var (activity, payment) = OpenPayment();
+            StartDropIn(activity, payment);
+            Assert.True(activity.IsFinishing);
+            Assert.Equal(Result.Canceled, activity.ResultCode);
+            Assert.DoesNotContain("PaymentFragment.OnActivityResult", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
+        public void ANonceFromTheDropInGoesOnToPayTheAmountWithVat()
+        {
+            var (activity, payment) = OpenPayment();
+            AndroidHost.Act(() => activity.FindViewById<RadioButton>(Resource.Id.radioButtonSingleFee).Checked = true);
+            Assert.Equal("40.00", activity.FindViewById<TextView>(Resource.Id.textViewExcl).Text);
+            Assert.Equal("47.20", activity.FindViewById<TextView>(Resource.Id.textViewIncl).Text);
+
+            var result = new DropInResult();
+            JniPeerValues.Set(result, "getPaymentMethodNonce", new PaymentMethodNonce { Nonce = "nonce-1" });
+            DropInActivity.NextResult = Result.Ok;
+            DropInActivity.NextData = new Intent().PutExtra(DropInResult.ExtraDropInResult, result);
+            StartDropIn(activity, payment);
+            // The client for PayWithBraintree takes the user's token, whose key is a hidden string.
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("at mp.AuthorizationProvider.Get", screen);
+            Assert.Contains("at mp.Fragments.PaymentFragment.OnActivityResult", screen);
+            Assert.False(activity.IsFinishing);
+        }
+
+        [Fact]
+        public void FeaturedIsMarkedActiveOnlyWhenTheServerSaysSo()
+        {
+            var featured = FeaturedFragment.NewInstance(1, 42);
+            var apply = typeof(FeaturedFragment).GetMethod("ApplyFeaturedStatus", BindingFlags.NonPublic | BindingFlags.Instance);
+            var status = new PremiumOptionStatus { Option = EPremiumOption.Featured, Active = false };
+            apply.Invoke(featured, new object[] { new PremiumOptionsStatusResult { options = new[] { status } } });
+            Assert.False(featured.Model.FeaturedActive);
+            status.Active = true;
+            apply.Invoke(featured, new object[] { new PremiumOptionsStatusResult { options = new[] { status } } });
+            Assert.True(featured.Model.FeaturedActive);
+        }
+
+        [Fact]
+        public void AFailedCheckoutShowsTheGenericErrorInsteadOfReadingANullResult()
+        {
+            var main = App.Main();
+            var checkout = CheckoutFragment.NewInstance(42);
+            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, checkout, null));
+            var show = typeof(CheckoutFragment).GetMethod("ShowCheckoutResult", BindingFlags.NonPublic | BindingFlags.Instance);
+            var e = Assert.ThrowsAny<Exception>(() => show.Invoke(checkout, new object[] { null })).InnerException;
+            App.AssertHiddenString(e);
+            Assert.Contains("ShowGenericError", e.ToString());
+            Assert.Equal(Android.Views.ViewStates.Visible, main.FindViewById<TextView>(Resource.Id.errorText).Visibility);
+        }
+    }
+}
