@@ -678,6 +678,8 @@ namespace mp
 			public const int menu_delete_listing = 2131894286;
 			public const int menu_photos = 2131894287;
 			public const int menu_premium = 2131894288;
+			public const int featured_to_pay = 2131894289;
+			public const int checkout_title = 2131894290;
 		}
 
 		public partial class Style

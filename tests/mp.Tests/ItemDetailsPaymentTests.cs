@@ -62,6 +62,16 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheDetailsMenuOpensTheFeaturedOptionsWhoseLoadGetsToGetPremiumOptionsStatus()
+        {
+            OpenDetailsFromResults(42);
+            AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.ExtraDetailsPremiumActivity));
+            var premium = Assert.IsType<ExtraDetailsPremiumActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(42, Fragment<FeaturedFragment>(premium).Model.ItemId);
+            Assert.Contains("at MarketplaceClient.GetPremiumOptionsStatus", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
         public void ThePhotoViewerShowsThePhotoInViewOfAll()
         {
             App.Start();

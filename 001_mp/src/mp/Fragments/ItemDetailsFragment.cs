@@ -717,11 +717,12 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// A listing that a company (an agent) posted in the given section is shown as the agent's.
+        /// A property listing (section 3, as in the search filters) that a company, an agent,
+        /// posted is shown as the agent's.
         /// </summary>
         bool DisplayAsAgent(long sectionId)
         {
-            return viewModel.ItemDetails.SectionId == sectionId && viewModel.ItemDetails.Company != null && viewModel.ItemDetails.Company.Id > 0;
+            return sectionId == 3L && viewModel.ItemDetails.Company != null && viewModel.ItemDetails.Company.Id > 0;
         }
 
         /// <summary>

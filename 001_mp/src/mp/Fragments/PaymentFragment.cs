@@ -270,7 +270,7 @@ namespace mp.Fragments
 		{
 			textExcl.Text = paymentModel.AmountExcl.ToString ("0.00", CultureInfo.InvariantCulture);
 			textIncl.Text = paymentModel.AmountIncl.ToString ("0.00", CultureInfo.InvariantCulture);
-			textAmount.Text = paymentModel.AmountIncl.ToString ("0.00", CultureInfo.InvariantCulture);
+			textAmount.Text = paymentModel.AmountExcl.ToString ("0.00", CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
