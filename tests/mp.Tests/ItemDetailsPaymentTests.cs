@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Reflection;
 using Android.App;
 using Android.Content;
@@ -93,6 +92,15 @@ namespace mp.Tests
         // The Drop-in started for the payment screen, as its Pay button does once it has the token.
         static void StartDropIn(PaymentActivity activity, PaymentFragment payment) =>
             AndroidHost.Act(() => payment.StartActivityForResult(new DropInRequest().ClientToken("token").GetIntent(activity), 1));
+
+        [Fact]
+        public void PayOpensTheOrderWithTheUsersTokenBeforeTheDropIn()
+        {
+            var (activity, _) = OpenPayment();
+            AndroidHost.Act(() => activity.FindViewById<Button>(Resource.Id.buttonPay).PerformClick());
+            Assert.Contains("at mp.Fragments.PaymentFragment.OnPayClick", AndroidHost.DumpScreen());
+            Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
+        }
 
         [Fact]
         public void TheDropInsDefaultAnswerLeavesUnpaidWithoutCallingTheServer()
