@@ -500,6 +500,20 @@ namespace mp
 			public const int jobfilters_education = 2131300384;
 			public const int jobfilters_dateposted = 2131300385;
 			public const int jobfilters_addedtosite = 2131300386;
+			public const int btnCall = 2131304448;
+			public const int btnEdit = 2131304449;
+			public const int btnMessage = 2131304450;
+			public const int btnShare = 2131304451;
+			public const int btnWatch = 2131304452;
+			public const int buttonBack = 2131304453;
+			public const int cat = 2131304454;
+			public const int imageCounter = 2131304455;
+			public const int images = 2131304456;
+			public const int labelIndexInfo = 2131304457;
+			public const int nfImageTextView = 2131304458;
+			public const int nfImageView = 2131304459;
+			public const int photos = 2131304460;
+			public const int seller = 2131304461;
 		}
 
 		public partial class Layout
@@ -589,6 +603,7 @@ namespace mp
 			public const int activity_jobdetails = 2131521536;
 			public const int activity_webview = 2131521537;
 			public const int spinner_item = 2131521538;
+			public const int checkout_locality_item = 2131501056;
 		}
 
 		public partial class Menu
@@ -797,6 +812,25 @@ namespace mp
 			public const int jobfilters_education = 2131890202;
 			public const int jobfilters_dateposted = 2131890203;
 			public const int jobfilters_addedtosite = 2131890204;
+			public const int delete_listing_confirm = 2131894272;
+			public const int details_share = 2131894273;
+			public const int details_seller = 2131894274;
+			public const int details_message = 2131894275;
+			public const int details_edit = 2131894276;
+			public const int details_no_image = 2131894277;
+			public const int button_close = 2131894278;
+			public const int checkout_confirm = 2131894279;
+			public const int checkout_paid = 2131894280;
+			public const int featured_3days = 2131894281;
+			public const int featured_7days = 2131894282;
+			public const int payment_single_fee = 2131894283;
+			public const int payment_choose_amount = 2131894284;
+			public const int payment_pay = 2131894285;
+			public const int menu_delete_listing = 2131894286;
+			public const int menu_photos = 2131894287;
+			public const int menu_premium = 2131894288;
+			public const int featured_to_pay = 2131894289;
+			public const int checkout_title = 2131894290;
 		}
 
 		public partial class Style

@@ -235,6 +235,8 @@ namespace Android.Content
 		public const string ExtraText = "android.intent.extra.TEXT";
 		public const string ExtraTitle = "android.intent.extra.TITLE";
 
+		public const string ActionDial = "android.intent.action.DIAL";
+
 		public Intent SetType(string type)
 		{
 			Type = type;
@@ -566,6 +568,19 @@ namespace Android.Content.Res
 				return null;
 			return set.GetAttributeValue(HostResources.AndroidNs, char.ToLowerInvariant(platform.Name[0]) + platform.Name.Substring(1));
 		}
+	}
+	// The device's configuration as a fragment is told of a change to it.
+	public class Configuration : Java.Lang.Object
+	{
+		public Orientation Orientation { get; set; }
+	}
+
+	public enum Orientation
+	{
+		Undefined = 0,
+		Portrait = 1,
+		Landscape = 2,
+		Square = 3,
 	}
 }
 

@@ -179,6 +179,10 @@ namespace AndroidX.Fragment.App
 
 		// The animation of a transaction with custom animations: none of its own, the caller may load nextAnim.
 		public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
+
+		public virtual void OnConfigurationChanged(Configuration newConfig)
+		{
+		}
 	}
 
 	public class DialogFragment : Fragment
