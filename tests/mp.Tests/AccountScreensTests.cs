@@ -58,6 +58,18 @@ namespace mp.Tests
             AndroidHost.Act(() => validation.NextStep());
             Assert.Equal(2, pager.CurrentItem);
             Assert.Equal(2, validation.Model.CurrentPage);
+
+            // Not required yet: the last pane says so, and its Continue goes on to verify.
+            AndroidHost.Act(() =>
+            {
+                validation.Model.Status.Status = EMobileValidationStatus.ValidationNotRequired;
+                validation.InitUI();
+                ((ValidateMobileStep3Fragment)validation.ChildFragmentManager.FindFragmentByTag("f2")).InitUI();
+            });
+            Assert.Equal(2, pager.CurrentItem);
+            Assert.Equal("Your number has not been verified yet", main.FindViewById<TextView>(Resource.Id.tv_validation_status).Text);
+            AndroidHost.Act(() => main.FindViewById<Button>(Resource.Id.btn_continue).PerformClick());
+            Assert.Equal(0, pager.CurrentItem);
         }
 
         [Fact]

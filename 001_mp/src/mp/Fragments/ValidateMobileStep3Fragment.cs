@@ -93,11 +93,14 @@ namespace mp.Fragments
 		}
 
 		/// <summary>
-		/// Continue leaves the validation screen.
+		/// Continue goes on to verify the number: the host starts again from the first pane.
 		/// </summary>
 		private void BtnContinueOnClick(object sender, EventArgs e)
 		{
-			Activity.OnBackPressed();
+			var viewModelFrag = ParentFragment as ValidateMobileFragment;
+			Model.Status.Status = EMobileValidationStatus.ValidationRequired;
+			viewModelFrag.UpdateModel(Model);
+			viewModelFrag.InitUI();
 		}
 	}
 }
