@@ -114,13 +114,20 @@ namespace mp
 			public const int btnCancel = 2131296286;
 			public const int btnCancelOutAbout = 2131296287;
 			public const int btnContinueLogin = 2131296288;
+			public const int btnFacebook = 2131316737;
+			public const int btnForgetUser = 2131316742;
+			public const int btnGoogle = 2131316738;
+			public const int btnLogin = 2131316736;
 			public const int btnNext = 2131296289;
 			public const int btnprimaryActtion = 2131296290;
 			public const int btnResetPassword = 2131296291;
+			public const int btnSignUp = 2131316739;
 			public const int btnSubmit = 2131296292;
 			public const int btnTryAgain = 2131296293;
 			public const int buttonCancel = 2131296294;
+			public const int buttonLogin = 2131316752;
 			public const int buttonPay = 2131296295;
+			public const int buttonRequest = 2131316746;
 			public const int buttonSearch = 2131296556;
 			public const int buy_now_banner = 2131296524;
 			public const int cancelButton = 2131296296;
@@ -175,6 +182,9 @@ namespace mp
 			public const int errorText = 2131296340;
 			public const int errorView = 2131296539;
 			public const int et_code = 2131297269;
+			public const int etConfirmPassword = 2131316745;
+			public const int etPassword = 2131316741;
+			public const int etUsername = 2131316740;
 			public const int ExtraDetailsPremiumActivity = 2131296341;
 			public const int fabAddFile = 2131296342;
 			public const int fabCamera = 2131296343;
@@ -297,6 +307,11 @@ namespace mp
 			public const int open_files = 2131296428;
 			public const int originalFee = 2131296429;
 			public const int paneHeading = 2131296430;
+			public const int panelLinkInvalid = 2131316750;
+			public const int panelPasswordIsChanged = 2131316748;
+			public const int panelRequestSuccessful = 2131316749;
+			public const int password1 = 2131316753;
+			public const int password2 = 2131316754;
 			public const int paypalCheckCancel = 2131296431;
 			public const int paypalCheckCancelLayout = 2131296432;
 			public const int paypalCheckConfirm = 2131296433;
@@ -361,6 +376,7 @@ namespace mp
 			public const int tbEmail = 2131296466;
 			public const int tbFullName = 2131296467;
 			public const int tbMobileNumber = 2131296468;
+			public const int tbUsername = 2131316744;
 			public const int tel = 2131296469;
 			public const int tel_container = 2131296526;
 			public const int telephone = 2131296470;
@@ -369,6 +385,7 @@ namespace mp
 			public const int TextActiveUntil = 2131296473;
 			public const int TextCreditAvailable = 2131296474;
 			public const int TextCreditFromFeatured = 2131296475;
+			public const int textError = 2131316747;
 			public const int textMaxPrice = 2131296574;
 			public const int textMinPrice = 2131296575;
 			public const int TextOpenTopUp = 2131296476;
@@ -395,6 +412,7 @@ namespace mp
 			public const int tv_validation_message = 2131297150;
 			public const int tv_validation_status = 2131297187;
 			public const int tvDescription = 2131296493;
+			public const int tvForgotPassword = 2131316743;
 			public const int tvMessage = 2131296750;
 			public const int tvMessages = 2131296494;
 			public const int tvName = 2131296751;
@@ -423,7 +441,9 @@ namespace mp
 
 		public partial class Layout
 		{
+			public const int activity_login = 2131513344;
 			public const int activity_main = 2131492934;
+			public const int activity_signup = 2131513345;
 			public const int activityAbout = 2131492864;
 			public const int activityEmpty = 2131492865;
 			public const int adapter_item_select_list_container_item = 2131492866;
@@ -532,6 +552,7 @@ namespace mp
 			public const int about_facebook = 2131886171;
 			public const int about_website = 2131886170;
 			public const int accountType = 2131886080;
+			public const int activate_account_failed = 2131906565;
 			public const int add_listing_checkout_button = 2131886081;
 			public const int add_listing_checkout_coupon_label = 2131886082;
 			public const int addlist_get_btns = 2131886083;
@@ -574,12 +595,15 @@ namespace mp
 			public const int fglst_work = 2131886111;
 			public const int filters = 2131886112;
 			public const int filters_newtositeselected = 2131886113;
+			public const int forgotpassword_send = 2131906575;
+			public const int forgotpassword_sent = 2131906576;
 			public const int forgotpassworderrorgeneric = 2131886114;
 			public const int forgotpassworderrorinvalidemail = 2131886115;
 			public const int frag_walkthrough_getphotos_txt_nophotos = 2131886116;
 			public const int frag_walkthrough_getphotos_txt_threepics = 2131886117;
 			public const int fragm_oncreateview = 2131886118;
 			public const int fragm_onviewstaterestored = 2131886119;
+			public const int google_server_client_id = 2131906561;
 			public const int home_empty = 2131886164;
 			public const int home_error = 2131886165;
 			public const int home_no_internet = 2131886166;
@@ -601,6 +625,10 @@ namespace mp
 			public const int ListingPayPrice = 2131886158;
 			public const int loading = 2131886147;
 			public const int logged_in = 2131886129;
+			public const int login_forgot_password = 2131906563;
+			public const int login_sign_up = 2131906564;
+			public const int login_username = 2131906562;
+			public const int login_username_required = 2131906560;
 			public const int maincopysuccess = 2131886130;
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
@@ -634,10 +662,21 @@ namespace mp
 			public const int provider_facebook = 2131886161;
 			public const int provider_google = 2131886163;
 			public const int reset = 2131886196;
+			public const int resetpassword_done = 2131906577;
+			public const int resetpassword_link_invalid = 2131906578;
 			public const int search_all_results = 2131886192;
 			public const int search_recent = 2131886197;
 			public const int search_saved = 2131886191;
 			public const int selecta_utent = 2131886139;
+			public const int signup_business_toggle = 2131906568;
+			public const int signup_company = 2131906569;
+			public const int signup_email = 2131906571;
+			public const int signup_email_invalid = 2131906567;
+			public const int signup_full_name = 2131906570;
+			public const int signup_mobile = 2131906572;
+			public const int signup_name_required = 2131906566;
+			public const int signup_sign_in = 2131906573;
+			public const int signup_try_again = 2131906574;
 			public const int SignupBusAccount = 2131886140;
 			public const int SignupPersAccount = 2131886141;
 			public const int sort = 2131886193;

@@ -661,4 +661,22 @@ partial class ListingFormatter : ILabelFormatter
         }
         return copy;
     }
+
+    /// <summary>
+    /// The sign-up form as the server takes it, for the given step.
+    /// </summary>
+    public RalmeMex.SignUpData Format(mp.Core.ViewModels.SignUpViewModel model, int step)
+    {
+        return new RalmeMex.SignUpData
+        {
+            Name = model.Name,
+            Email = model.Email,
+            Telephone = model.Telephone,
+            Username = model.Username,
+            Password = model.Password,
+            Company = model.Company,
+            IsBusiness = model.IsBusiness,
+            Step = step
+        };
+    }
 }

@@ -66,6 +66,7 @@ internal interface ILabelFormatter {
     string JoinLimited(List<string> values, int limit = 3);
     string TruncateTitle(string title);
     RalmeMex.ListingDefinition PrepareListing(RalmeMex.ListingDefinition listing, bool withImages);
+    RalmeMex.SignUpData Format(mp.Core.ViewModels.SignUpViewModel model, int step);
     string GetTransmission(int transmission, string defaultText = "");
     string ValueOrEmpty(string value, string defaultText = "");
     string NonEmptyOrFallback(string value, string fallback = "");

@@ -1,6 +1,6 @@
 // Stand-in for Android.Accounts: the AccountManager that AccountHelper reads the app's accounts from. It
-// holds no accounts (nothing in the app adds one); auth tokens and user data set on an account are read
-// back (in memory). Also the callback contract of its asynchronous requests.
+// holds the accounts added to it, and auth tokens and user data set on an account are read back (in
+// memory). Also the callback contract of its asynchronous requests, and the authenticator base class.
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Content;
@@ -30,7 +30,11 @@ namespace Android.Accounts
 
 		public static AccountManager Get(Context context) => instance;
 
-		public Account[] GetAccountsByType(string type) => new Account[0];
+		public Account[] GetAccountsByType(string type)
+		{
+			lock (values)
+				return accounts.FindAll(a => a.Type == type).ToArray();
+		}
 
 		public string PeekAuthToken(Account account, string authTokenType) => Read(account, "authtoken:" + authTokenType);
 		public void SetAuthToken(Account account, string authTokenType, string authToken) => Write(account, "authtoken:" + authTokenType, authToken);
@@ -48,6 +52,33 @@ namespace Android.Accounts
 			lock (values)
 				values[(account.Type, account.Name, key)] = value;
 		}
+
+		public const string KeyIntent = "intent";
+		public const string KeyAccountType = "accountType";
+		public const string KeyAccountAuthenticatorResponse = "accountAuthenticatorResponse";
+
+		readonly List<Account> accounts = new List<Account>();
+
+		public bool AddAccountExplicitly(Account account, string password, Android.OS.Bundle userdata)
+		{
+			lock (values)
+			{
+				if (accounts.Exists(a => a.Type == account.Type && a.Name == account.Name))
+					return false;
+				accounts.Add(account);
+				return true;
+			}
+		}
+
+		// Forgets the accounts added so far (a test's fresh start).
+		public static void Reset()
+		{
+			lock (instance.values)
+			{
+				instance.values.Clear();
+				instance.accounts.Clear();
+			}
+		}
 	}
 
 	public interface IAccountManagerCallback : IJavaObject
@@ -58,5 +89,28 @@ namespace Android.Accounts
 	public interface IAccountManagerFuture : IJavaObject
 	{
 		Task<Java.Lang.Object> GetResultAsync(long timeout, Java.Util.Concurrent.TimeUnit unit);
+	}
+
+	public class AccountAuthenticatorResponse : Java.Lang.Object, Android.OS.IParcelable
+	{
+		public int DescribeContents() => 0;
+
+		public void WriteToParcel(Android.OS.Parcel dest, [GeneratedEnum] Android.OS.ParcelableWriteFlags flags)
+		{
+		}
+	}
+
+	// The app's authenticator; the system reaches it through IBinder.
+	public abstract class AbstractAccountAuthenticator : Java.Lang.Object
+	{
+		protected AbstractAccountAuthenticator(Context context)
+		{
+		}
+
+		public Android.OS.IBinder IBinder { get; } = null;
+
+		public abstract Android.OS.Bundle AddAccount(AccountAuthenticatorResponse response, string accountType, string authTokenType, string[] requiredFeatures, Android.OS.Bundle options);
+
+		public abstract Android.OS.Bundle GetAuthToken(AccountAuthenticatorResponse response, Account account, string authTokenType, Android.OS.Bundle options);
 	}
 }

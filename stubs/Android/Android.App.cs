@@ -2,6 +2,7 @@
 // its lifecycle (run by the host in Android.Host.cs), Service/IntentService and a plain Dialog.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Android.Content;
 using Android.Content.PM;
@@ -398,6 +399,9 @@ namespace Android.App
 		}
 
 		internal virtual bool FragmentMenuItemSelected(IMenuItem item) => false;
+
+		// The bottom activity of the task: the first one still running.
+		public bool IsTaskRoot => AndroidHost.Activities.FirstOrDefault(a => !a.IsFinishing) == this;
 	}
 
 	public abstract class Service : Context

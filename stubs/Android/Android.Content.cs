@@ -117,9 +117,11 @@ namespace Android.Content
 		}
 	}
 
-	public class Intent : Java.Lang.Object
+	public class Intent : Java.Lang.Object, Android.OS.IParcelable
 	{
 		public const string ActionView = "android.intent.action.VIEW";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
 		readonly Bundle extras = new Bundle();
 
@@ -213,6 +215,12 @@ namespace Android.Content
 		}
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
+
+		public int DescribeContents() => 0;
+
+		public void WriteToParcel(Android.OS.Parcel dest, [GeneratedEnum] Android.OS.ParcelableWriteFlags flags)
+		{
+		}
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object

@@ -218,6 +218,7 @@ namespace Android.App
 			ForgetFiles();
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.Reset();
 			Android.Net.ConnectivityManager.Reset();
+			Android.Accounts.AccountManager.Reset();
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
 		}

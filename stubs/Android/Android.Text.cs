@@ -57,6 +57,11 @@ namespace Android.Text
 	{
 	}
 
+	// A span that is not copied with the text (marks a watcher as such).
+	public interface INoCopySpan : IJavaObject
+	{
+	}
+
 	[Flags]
 	public enum InputTypes
 	{

@@ -176,6 +176,8 @@ namespace AndroidX.Fragment.App
 		internal virtual void BeforeDestroyView()
 		{
 		}
+
+		public string GetText(int resId) => Resources.GetString(resId);
 	}
 
 	public class DialogFragment : Fragment

@@ -92,6 +92,8 @@ namespace Java.Lang
 		}
 
 		public override string ToString() => "class " + Name;
+
+		public static Class FromType(Type type) => Of(type);
 	}
 
 	public abstract class Enum : Object

@@ -1,6 +1,8 @@
+using System.Threading.Tasks;
 using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
+using AndroidX.LocalBroadcastManager.Content;
 using mp.Libs;
 using RalmeMex;
 
@@ -35,6 +37,15 @@ namespace mp
 		public static bool IsCreatingAccount(TokenResponse tokenResponse)
 		{
 			return AccountHelper.GetAccount(Application.Context, tokenResponse.Username) == null;
+		}
+
+		/// <summary>
+		/// After a sign-in: the screens that show the user are told that the user changed.
+		/// </summary>
+		public static Task RunPostLoginTasks(Activity activity)
+		{
+			LocalBroadcastManager.GetInstance(activity).SendBroadcast(new Intent(BroadcastIntents.UserInfoAction));
+			return Task.CompletedTask;
 		}
 	}
 }

@@ -2,7 +2,6 @@ using Android.App;
 using Android.Content;
 using Android.Net;
 using Android.OS;
-using mvvm.core;
 using RalmeMex;
 using System;
 using System.Net;
@@ -56,6 +55,21 @@ namespace mp.Activities
 			InitializeNetFragment();
 
 			await LockInterfaceAsync();
+
+			ExtractData();
+			var result = await ActivateAsync(Intent.Data);
+			ShowSpinner(false);
+			// An activated account goes on to log in with its username; otherwise the user is told
+			// why, or that it failed.
+			if (result != null && (result.Result == ActivateAccountResultCode.Success || result.Result == ActivateAccountResultCode.AlreadyActivated))
+			{
+				StartActivity(LoginActivity.NewIntent(this, LoginActivity.LoginProvider.Wellania, _Username));
+			}
+			else
+			{
+				ToastHelper.ShowToast(this, string.IsNullOrEmpty(result?.Err) ? GetString(Resource.String.activate_account_failed) : result.Err);
+			}
+			Finish();
 		}
 		private void ExtractData()
 		{
@@ -112,7 +126,7 @@ namespace mp.Activities
             // Returns null, with no request made, when there is no parsed link data or no network.
             if (_HasData && IsNetworkConnected())
             {
-				var restservice = Factory.GetService<MarketplaceApiClient>(this);
+				var restservice = Factory.FetchByCode("", 0, this);
 				var result = await restservice.ActivateAccount(new ActivateAccountRequest() { Username = this._Username, Password = this._Password, Token = this._Token });
 				// Any status other than 200 OK gives null, the same as when no request is made.
 				if (result.Item1 == HttpStatusCode.OK)

@@ -6,7 +6,6 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Accounts;
 using Android.Content;
-using Android.Gms.Auth.Api;
 using Android.Gms.Auth.Api.SignIn;
 using Android.Gms.Common.Apis;
 using Android.Graphics;
@@ -20,9 +19,12 @@ using RalmeMex;
 using Newtonsoft.Json;
 using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
-using mp.Integration;
 using GoogleSignInOptions = Android.Gms.Auth.Api.SignIn.GoogleSignInOptions;
 using Firebase.Crashlytics;
+using mp.Controls;
+using mp.Core.ViewModels;
+using mp.Fragments;
+using mp.Libs;
 
 namespace mp.Activities
 {
@@ -98,7 +100,7 @@ namespace mp.Activities
 
 		private void OnForgetUserClick(object sender, EventArgs e)
 		{
-			var lastSharedUser = InstanceHolder049.GetLastSharedUser();
+			var lastSharedUser = LocalCache.GetUsername();
 			// Clears the field only when it still holds the last shared username, and otherwise
 			// just hides the button and reopens the keyboard.
 			if (lastSharedUser.Length > 0 && usernameEditText.Text == lastSharedUser)
@@ -179,14 +181,14 @@ namespace mp.Activities
 		private async void OnLoginClick(object sender, EventArgs e)
 		{
 			string username = usernameEditText.Text.ToLower().Trim();
-			string password = PasswordHasher.SaveUserCreds(passwordInput);
-			APIHelpers.DisableScreenshots(this);
+			string password = passwordInput.Text;
+			Window.AddFlags(WindowManagerFlags.Secure);
 			EnableButtons(false);
 			ShowSpinner(true);
 			// A fresh token client is created for each attempt, with an empty value, zero and no
 			// handler, and it cannot be cancelled.
-			var tokenClient = Factory.GetTokenClient("", 0, null, CancellationToken.None);
-			var httpresponse = await tokenClient.RequestPasswordToken(username, password, APIHelpers.GetClientInformation(Model));
+			var tokenClient = Factory.FetchFiltered("", 0, null, CancellationToken.None);
+			var httpresponse = await tokenClient.RequestPasswordToken(username, password, Model.AuthTokenType);
 			var status = httpresponse.Item1;
 			var tokenResponse = httpresponse.Item2;
 			// If connectivity is gone when the request completes, the method returns before the
@@ -210,11 +212,11 @@ namespace mp.Activities
 					{
 						// For a new account, the profile is fetched first instead of saving
 						// credentials at once.
-						await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Username, password);
+						await FetchUserProfile(tokenResponse.Access_token, tokenResponse.Username, password);
 					}
 					else
 					{
-						SaveThings(TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, password, TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Refresh_token, "");
+						SaveThings(tokenResponse.Identity, tokenResponse.Username, password, tokenResponse.OwnerId, tokenResponse.OwnerUsername, tokenResponse.Access_token, tokenResponse.Refresh_token, "");
 					}
 				}
 			}
@@ -223,7 +225,7 @@ namespace mp.Activities
 				// Only ERR_001 shows the server's own description, and any other code shows the
 				// generic wrong-credentials text.
 				if (tokenResponse.Error == "ERR_001")
-					ShowError(tokenResponse.ErrorDescription());
+					ShowError(tokenResponse.Error_description);
 				else
 				{
 					ShowError(Resources.GetString(Resource.String.wrong_credentials));
@@ -238,7 +240,7 @@ namespace mp.Activities
 
 		private void ShowTokenError(TokenResponse tokenResponse)
 		{
-			string error = tokenResponse.ErrorDescription();
+			string error = tokenResponse.Error_description;
 			// An empty description falls back to a looked-up string so the error view is never
 			// shown blank.
 			if (error.Length == 0)
@@ -274,7 +276,7 @@ namespace mp.Activities
 
 		private async Task UploadProfilePictureAsync()
 		{
-			var client = Factory.GetMarketplaceClient(Model.AuthToken, 0, null, CancellationToken.None);
+			var client = Factory.FetchByCode(Model.AuthToken, 0, null, CancellationToken.None);
 			await client.UploadProfilePicture(new ProfilePictureRequest() { PictureUrl = Model.ProfilePicUrl });
 		}
 
@@ -283,11 +285,11 @@ namespace mp.Activities
 			await MPHelpers.RunPostLoginTasks(this);
 			// A caller such as the account manager can pass the next screen in KeyIntent.
 			var intent = (Intent)Intent.GetParcelableExtra(AccountManager.KeyIntent);
-			// HomeActivity is started only when this activity is the task root, otherwise
+			// MainActivity is started only when this activity is the task root, otherwise
 			// finishing shows whatever screen lies below it.
 			if (intent == null && IsTaskRoot)
 			{
-				intent = new Intent(this, typeof(HomeActivity));
+				intent = new Intent(this, typeof(MainActivity));
 			}
 			if (intent != null)
 			{
@@ -318,13 +320,13 @@ namespace mp.Activities
 			{
 				// GetResult rethrows a failure as the given ApiException type, so the catch below
 				// receives the status code.
-				var account = task.GetResult(Java.Lang.Class.FromType(typeof(ApiException))) as GoogleSignInAccount;
+				var account = task.GetResult(Java.Lang.Class.FromType(typeof(Android.Gms.Common.Apis.ApiException))) as GoogleSignInAccount;
 				if (account != null)
 				{
 					CheckIfCanProcessToken(account);
 				}
 			}
-			catch (ApiException ex)
+			catch (Android.Gms.Common.Apis.ApiException ex)
 			{
 				// Status codes listed in GoogleSignInAllowedErrors are not recorded, and among
 				// them only NetworkError shows a message, so the rest fail silently.
@@ -427,7 +429,7 @@ namespace mp.Activities
 		{
 			ShowSpinner(true);
 			var isMoreThanOneAccount = false;
-			var tokenClient = Factory.GetTokenClient("", 0, null, CancellationToken.None);
+			var tokenClient = Factory.FetchFiltered("", 0, null, CancellationToken.None);
 			// The first attempt sends no username, so the server must resolve the linked account
 			// from the provider token alone.
 			var result = await tokenClient.RequestExtendedToken(oAuthGrantType, thirdPartyToken, "", 0, "");
@@ -459,7 +461,7 @@ namespace mp.Activities
 
 		public async void LinkSelectedAccountToThirdParty(string username)
 		{
-			var tokenClient = Factory.GetTokenClient("", 0, null, CancellationToken.None);
+			var tokenClient = Factory.FetchFiltered("", 0, null, CancellationToken.None);
 			// The second request names the selected username, with the grant type and token kept
 			// in Model from the earlier step.
 			var result = await tokenClient.RequestExtendedToken(Model.oAuthGrantType, Model.ThirdPartyToken, username, 0, "");
@@ -477,15 +479,15 @@ namespace mp.Activities
 		{
 			if (MPHelpers.IsCreatingAccount(tokenResponse))
 			{
-				await FetchUserProfile(TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Username, "");
+				await FetchUserProfile(tokenResponse.Access_token, tokenResponse.Username, "");
 			}
 			else
 			{
 				// A response without a positive user id or a username is ignored, so the spinner
 				// state is left to the caller.
-				if (TokenExpiry.GetUserId(tokenResponse) > 0 && tokenResponse.Username.Length > 0)
+				if (tokenResponse.Identity > 0 && tokenResponse.Username.Length > 0)
 				{
-					SaveThings(TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, "", TokenExpiry.GetUserId(tokenResponse), tokenResponse.Username, TokenProtector.GetWellaniaTokenFromResponse(tokenResponse), tokenResponse.Refresh_token, tokenResponse.ThirdPartyProfilePic);
+					SaveThings(tokenResponse.Identity, tokenResponse.Username, "", tokenResponse.OwnerId, tokenResponse.OwnerUsername, tokenResponse.Access_token, tokenResponse.Refresh_token, tokenResponse.ThirdPartyProfilePic);
 				}
 			}
 		}
@@ -498,6 +500,83 @@ namespace mp.Activities
 		private void Redirect()
 		{
 			this.RedirectAsync();
+		}
+
+		private PasswordEditText passwordInput;
+		private ImageView homeButton;
+		private TextView forgotPasswordButton;
+
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+			SetContentView(Resource.Layout.activity_login);
+
+			loginButton = FindViewById<Button>(Resource.Id.btnLogin);
+			facebookButton = FindViewById<Button>(Resource.Id.btnFacebook);
+			googleButton = FindViewById<Button>(Resource.Id.btnGoogle);
+			signUpButton = FindViewById<Button>(Resource.Id.btnSignUp);
+			usernameEditText = FindViewById<EditText>(Resource.Id.etUsername);
+			passwordInput = FindViewById<PasswordEditText>(Resource.Id.etPassword);
+			infoTextView = FindViewById<TextView>(Resource.Id.tv_info);
+			errorTextView = FindViewById<TextView>(Resource.Id.tv_error);
+			forgetUserButton = FindViewById<ImageView>(Resource.Id.btnForgetUser);
+			homeButton = FindViewById<ImageView>(Resource.Id.Home);
+			forgotPasswordButton = FindViewById<TextView>(Resource.Id.tvForgotPassword);
+
+			loginButton.Click += OnLoginButtonClick;
+			facebookButton.Click += OnFacebookClick;
+			googleButton.Click += OnGoogleClick;
+			signUpButton.Click += OnSignUpClick;
+			homeButton.Click += OnHomeClick;
+			forgetUserButton.Click += OnForgetUserClick;
+			forgotPasswordButton.Click += OnForgotPasswordClick;
+			usernameEditText.AddTextChangedListener(new UsernameTextWatcher(this));
+			LoggedIn += (s, e) => CompleteLogin();
+			AccountPicked += (s, picked) => LinkSelectedAccountToThirdParty(picked);
+
+			callbackManager = CallbackManagerFactory.Create();
+			LoginManager.Instance.RegisterCallback(callbackManager, new FacebookLoginCallback(this));
+			var options = new GoogleSignInOptions.Builder(GoogleSignInOptions.DefaultSignIn)
+				.RequestIdToken(GetString(Resource.String.google_server_client_id))
+				.RequestEmail()
+				.Build();
+			googleSignInClient = GoogleSignIn.GetClient(this, options);
+			GoogleSignInAllowedErrors = new int[] { CommonStatusCodes.NetworkError };
+
+			accountManager = AccountManager.Get(this);
+			lifetimeScope = MainApp.Container.BeginLifetimeScope();
+
+			username = Intent.GetStringExtra(ARG_USERNAME) ?? "";
+			accountType = Intent.GetStringExtra(ARG_ACCOUNT_TYPE) ?? AccountHelper.GetAccountType(this);
+			authType = Intent.GetStringExtra(ARG_AUTH_TYPE) ?? AccountHelper.GetAuthTokenType(this);
+			var model = savedInstanceState?.GetString(ARG_MODEL);
+			if (model != null)
+				Model = JsonConvert.DeserializeObject<LoginViewModel>(model);
+			Model.AccountType = accountType;
+			Model.AuthTokenType = authType;
+
+			usernameEditText.Text = username;
+			ShowForgetUserBtn(username.Length > 0);
+			ClearError();
+		}
+
+		/// <summary>
+		/// A login without a username shows why and sends nothing.
+		/// </summary>
+		private void OnLoginButtonClick(object sender, EventArgs e)
+		{
+			if (usernameEditText.Text.Trim().Length == 0)
+			{
+				ShowError(GetString(Resource.String.login_username_required));
+				return;
+			}
+			ClearError();
+			OnLoginClick(sender, e);
+		}
+
+		private void OnForgotPasswordClick(object sender, EventArgs e)
+		{
+			SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ForgotPasswordFragment.NewInstance(), null);
 		}
 	}
 }

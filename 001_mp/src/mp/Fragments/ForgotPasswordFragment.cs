@@ -133,7 +133,7 @@ namespace mp.Fragments
                 // success and the failure path. An exception thrown from the await would skip that
                 // call and leave it showing.
                 this.ShowSpinner(true);
-                ApiClient2 client = this.ClientFact.MakeClientV2();
+                ApiClient2 client = this.ClientFact.FetchById(0, this.RealHostActivity);
 
                 // Only HttpStatusCode.OK counts as sent. Any other status, including other 2xx
                 // codes, shows the generic error and keeps the form open.
@@ -176,8 +176,8 @@ namespace mp.Fragments
                     break;
             }
 
-            this.contentO.SetVisible(formState);
-            this.footer.SetVisible(errorState);
+            this.contentO.SetVisibleOrGone(formState);
+            this.footer.SetVisibleOrGone(errorState);
         }
     }
 }

@@ -40,6 +40,12 @@ namespace mp.Fragments
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;
+				case Resource.Id.nav_login:
+					_activity.StartActivity(typeof(LoginActivity));
+					break;
+				case Resource.Id.nav_change_password:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(""), null);
+					break;
 				default:
 					return false;
 			}

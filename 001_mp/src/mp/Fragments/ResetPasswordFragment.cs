@@ -5,6 +5,8 @@ using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using mp.Activities;
+using mp.Controls;
 
 namespace mp.Fragments {
     public partial class ResetPasswordFragment : BaseFragment {
@@ -69,7 +71,7 @@ namespace mp.Fragments {
         }
 
         void buttonCancel_Click(object sender, EventArgs e) {
-            var intent = ResetNavigation.CreateLoginIntent(Activity);
+            var intent = LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania);
             StartActivity(intent);
             ((Activity)Activity).Finish();
         }
@@ -77,34 +79,34 @@ namespace mp.Fragments {
         async void buttonRequest_Click(object sender, EventArgs e) {
             var spinner = GetBaseActivity(); if(!IsOnline) return;
 
-            FormResetHelper.Reset(this);
-            // The two entries are compared after hashing. A blank hash result is treated as "no
-            // password entered".
-            var password = PasswordHasher.Hash(password1);
+            hide_error();
+            // The two entries are compared as typed. A blank entry is treated as "no password
+            // entered".
+            var password = password1.Text;
             if(string.IsNullOrWhiteSpace(password)) {
                 show_error("Geben Sie ein Passwort ein.");
                 return;
             }
-            if(password != PasswordHasher.Hash(password2)) {
+            if(password != password2.Text) {
                 show_error("Passwörter müssen übereinstimmen.");
                 return;
             }
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.Get(spinner));
-            // The token restored in LoadState is sent together with the hashed new password.
-            var response = await abc.ResetPassword(resetToken, PasswordHasher.Hash(password1));
+            var abc = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
+            // The token restored in LoadState is sent together with the new password.
+            var response = await abc.ResetPassword(resetToken, password1.Text);
 
             spinner.ShowSpinner(false);
-            // Success needs both an HTTP 200 and a non-null body. After that, ResetResultChecker
-            // decides whether the result is valid or is an error to show.
+            // Success needs both an HTTP 200 and a non-null body. After that, the result's Success
+            // decides whether it is valid or is an error to show.
             if(response.Item1 == HttpStatusCode.OK && response.Item2 != null) {
                 var data2 = response.Item2;
-                if(ResetResultChecker.IsValid(data2)) {
+                if(data2.Success) {
                     show_pane(ResetState.Success);
                 }
                 else {
-                    show_error(ResetResultMessages.ErrorString(data2));
+                    show_error(data2.Error);
                 }
             }
             else {
@@ -139,7 +141,7 @@ namespace mp.Fragments {
 
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.CreateClient(0, spinner, ClientSettings.Get(spinner));
+            var abc = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
             var response = await abc.GetByQuery(resetToken);
 
             spinner.ShowSpinner(false);
@@ -161,5 +163,26 @@ namespace mp.Fragments {
             panelLinkInvalid.SetVisibleOrGone(showError);
         }
         #endregion
-    }
+
+        PasswordEditText password1;
+        PasswordEditText password2;
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState) {
+            base.OnViewCreated(view, savedInstanceState);
+
+            buttonRequest = view.FindViewById<Button>(Resource.Id.buttonRequest);
+            textError = view.FindViewById<TextView>(Resource.Id.textError);
+            panelPasswordIsChanged = view.FindViewById<LinearLayout>(Resource.Id.panelPasswordIsChanged);
+            panelRequestSuccessful = view.FindViewById<LinearLayout>(Resource.Id.panelRequestSuccessful);
+            panelLinkInvalid = view.FindViewById<LinearLayout>(Resource.Id.panelLinkInvalid);
+            buttonCancel = view.FindViewById<Button>(Resource.Id.buttonCancel);
+            buttonLogin = view.FindViewById<Button>(Resource.Id.buttonLogin);
+            password1 = view.FindViewById<PasswordEditText>(Resource.Id.password1);
+            password2 = view.FindViewById<PasswordEditText>(Resource.Id.password2);
+
+            buttonRequest.Click += buttonRequest_Click;
+            buttonCancel.Click += buttonCancel_Click;
+            buttonLogin.Click += buttonCancel_Click;
+        }
+}
 }

@@ -1,6 +1,7 @@
 using System;
-using mp.Helpers;
-using mp.MP_Service;
+using mp.Activities;
+using mp.Core.ViewModels;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 using Android.Text;
@@ -87,6 +88,8 @@ namespace mp.Fragments
             mBtnBusAcc.Click += BtnBusAcc_Click;
             mBtnNext.Click += BtnNext_Click;
             mTvSignIn.Click += TvSignIn_Click;
+
+            UpdateViewForSignUpType();
         }
 
         #region UI events
@@ -128,5 +131,48 @@ namespace mp.Fragments
         }
         #endregion
 
-    }
+        public SignUpViewModel Model = new SignUpViewModel();
+
+        private void RetrieveViewStateValues(Bundle bundle)
+        {
+            var model = bundle?.GetString(ModelKey);
+            if (model != null)
+                Model = JsonConvert.DeserializeObject<SignUpViewModel>(model);
+        }
+
+        private bool IsBusinessAccount(SignUpViewModel model)
+        {
+            return model.IsBusiness;
+        }
+
+        /// <summary>
+        /// Page 1's checks: a name and a valid e-mail address. Page 2 then takes the model over.
+        /// </summary>
+        private void BtnNext_Click(object sender, EventArgs e)
+        {
+            GetFieldsValues();
+            var errors = new System.Collections.Generic.List<string>();
+            if (IsNullOrWhiteSpace(Model.Name))
+                errors.Add(GetString(Resource.String.signup_name_required));
+            if (!StringManipulationEx.StringManipulation.IsValidEmail(Model.Email))
+                errors.Add(GetString(Resource.String.signup_email_invalid));
+            if (errors.Count > 0)
+            {
+                Helpers.ShowErrors(mMTvMessage, false, errors.ToArray());
+                return;
+            }
+            Helpers.ClearErrors(mMTvMessage);
+
+            var page2 = new SignUpFragmentPage2 { Arguments = new Bundle() };
+            SaveViewStateValues(page2.Arguments);
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, page2, "",
+                Resource.Animation.slide_in_right, Resource.Animation.slide_out_left);
+        }
+
+        private void TvSignIn_Click(object sender, EventArgs e)
+        {
+            StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
+            Activity.Finish();
+        }
+}
 }

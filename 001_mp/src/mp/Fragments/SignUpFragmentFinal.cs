@@ -5,6 +5,7 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using RalmeMex;
 using Newtonsoft.Json;
+using mp.Activities;
 
 namespace mp.Fragments
 {
@@ -122,5 +123,19 @@ namespace mp.Fragments
                 mtvNote.Text=GetText(Resource.String.maincopyuccessnotapprove);
             }
         }
-    }
+
+        private void BtnLogin_Click(object sender, System.EventArgs e)
+        {
+            StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
+            Activity.Finish();
+        }
+
+        /// <summary>
+        /// Starts the sign-up over from page 1.
+        /// </summary>
+        private void BtnTryagain_Click(object sender, System.EventArgs e)
+        {
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SignUpFragment(), "");
+        }
+}
 }

@@ -4,8 +4,10 @@ using System.Net;
 using Android.Views;
 using Android.Widget;
 using Android.OS;
-using mp.Helpers;
-using mp.MP_Service;
+using mp.Activities;
+using mp.Controls;
+using mp.Core.ViewModels;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
@@ -45,24 +47,24 @@ namespace mp.Fragments
         /// </summary>
         private async void BtnSignup_Click(object sender, EventArgs e)
         {
-            var activity = (MainActivity)Activity;
+            var activity = GetBaseActivity();
             if (!IsOnline)
                 return;
 
             GetFieldsValues();
-            mMTvMessage.ClearMessages();
+            Helpers.ClearErrors(mMTvMessage);
             // The password mismatch is checked locally, so no request is sent until both entries
             // agree.
             if (Model.Password != Model.ConfirmPassword)
             {
-                mMTvMessage.ShowMessages(false, new string[] { StringLookup.GetString(5103) });
+                Helpers.ShowErrors(mMTvMessage, false, new string[] { StringLookup.GetString(5103) });
                 return;
             }
 
             var signUpData = ServiceLocator.Formatter.Format(Model, 2);
             var validationResults = new ValidateResults();
             var signedUp = false;
-            var client = ClientFact.CreateClient(AuthorizationProvider.Get(activity), 0, activity,
+            var client = ClientFact.FetchByCode(AuthorizationProvider.Get(activity), 0, activity,
                 ClientSettings.Get(activity));
             // The sign-up takes two server calls. SignUp runs only after ValidateSignUp returns OK
             // with Success true.
@@ -74,7 +76,7 @@ namespace mp.Fragments
             {
                 validationResults = new ValidateResults();
             }
-            else if (!serviceResult.Item2.Success)
+            else if (!serviceResult.Item2.CanProceed)
             {
                 validationResults = serviceResult.Item2;
             }
@@ -85,7 +87,7 @@ namespace mp.Fragments
                 {
                     // The username is remembered whenever SignUp returns OK with a body, even if
                     // Success is false.
-                    RememberUsername(Model.Username);
+                    LocalCache.SetUsername(Model.Username);
                     signupResult = signup.Item2;
                     signedUp = signupResult.Success;
                     if (!signedUp)
@@ -95,8 +97,8 @@ namespace mp.Fragments
 
             if (!signedUp)
             {
-                var errorlist = validationResults.Results.Select(val => val.ToString()).ToArray();
-                mMTvMessage.ShowMessages(false, errorlist);
+                var errorlist = validationResults.Results.Select(val => val.Error).ToArray();
+                Helpers.ShowErrors(mMTvMessage, false, errorlist);
                 return;
             }
 
@@ -116,10 +118,42 @@ namespace mp.Fragments
             // The username is trimmed and lowercased. Passwords are trimmed before the comparison,
             // so leading and trailing spaces never count towards a mismatch or reach the server.
             Model.Username = mTbUsername.Text.Trim().ToLower();
-            Model.Password = GetEditTextString(mEtPassword).Trim();
-            Model.ConfirmPassword = GetEditTextString(mEtConfirmPass).Trim();
+            Model.Password = mEtPassword.Text.Trim();
+            Model.ConfirmPassword = mEtConfirmPass.Text.Trim();
         }
 
         #endregion
-    }
+
+        public SignUpViewModel Model = new SignUpViewModel();
+        private PasswordEditText mEtPassword;
+        private PasswordEditText mEtConfirmPass;
+
+        /// <summary>
+        /// The model comes from page 1 through the Arguments.
+        /// </summary>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            var model = Arguments?.GetString("model");
+            if (model != null)
+                Model = JsonConvert.DeserializeObject<SignUpViewModel>(model);
+
+            mTbUsername = view.FindViewById<EditText>(Resource.Id.tbUsername);
+            mEtPassword = view.FindViewById<PasswordEditText>(Resource.Id.etPassword);
+            mEtConfirmPass = view.FindViewById<PasswordEditText>(Resource.Id.etConfirmPassword);
+            mBtnSignup = view.FindViewById<Button>(Resource.Id.btnSignUp);
+            mTvSignIn = view.FindViewById<TextView>(Resource.Id.tvSignIn);
+            mMTvMessage = view.FindViewById<TextView>(Resource.Id.tvMessages);
+
+            mBtnSignup.Click += BtnSignup_Click;
+            mTvSignIn.Click += TvSignIn_Click;
+        }
+
+        private void TvSignIn_Click(object sender, EventArgs e)
+        {
+            StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
+            Activity.Finish();
+        }
+}
 }

@@ -1,0 +1,162 @@
+using System.Linq;
+using Android.App;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using mp.Activities;
+using mp.Controls;
+using mp.Fragments;
+using Xunit;
+
+namespace mp.Tests
+{
+    public class LoginSignUpTests
+    {
+        static LoginActivity Login()
+        {
+            var main = App.Main();
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_login));
+            return Assert.IsType<LoginActivity>(AndroidHost.CurrentActivity);
+        }
+
+        static void Click(Activity a, int id) => AndroidHost.Act(() => a.FindViewById<View>(id).PerformClick());
+
+        static void Type(Activity a, int id, string text) => AndroidHost.Act(() => a.FindViewById<EditText>(id).Text = text);
+
+        static void TypePassword(Activity a, int id, string text) => AndroidHost.Act(() => a.FindViewById<PasswordEditText>(id).Text = text);
+
+        [Fact]
+        public void LoginWithAnEmptyUsernameShowsItsMessageAndSendsNothing()
+        {
+            var login = Login();
+            int before = AndroidHost.Exceptions.Count;
+            TypePassword(login, Resource.Id.etPassword, "secret");
+            Click(login, Resource.Id.btnLogin);
+            var error = login.FindViewById<TextView>(Resource.Id.tv_error);
+            Assert.Equal("Please enter your username.", error.Text);
+            Assert.Equal(ViewStates.Visible, error.Visibility);
+            Assert.Equal(before, AndroidHost.Exceptions.Count);
+        }
+
+        [Fact]
+        public void LoginWithUsernameAndPasswordReachesRequestPasswordToken()
+        {
+            var login = Login();
+            Type(login, Resource.Id.etUsername, "Anna");
+            TypePassword(login, Resource.Id.etPassword, "secret");
+            Click(login, Resource.Id.btnLogin);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("TokenClient.RequestPasswordToken", screen);
+            Assert.Contains("LoginActivity.OnLoginClick", screen);
+        }
+
+        [Fact]
+        public void FacebookAndGoogleAnswerCancelledAndTheScreenSaysSo()
+        {
+            var login = Login();
+            Click(login, Resource.Id.btnFacebook);
+            Assert.Same(login, AndroidHost.CurrentActivity);
+            Assert.Contains("Facebook login was cancelled", AndroidHost.Toasts);
+
+            // A cancelled Google sign-in is not among the allowed errors: it is reported and shown.
+            Click(login, Resource.Id.btnGoogle);
+            Assert.Same(login, AndroidHost.CurrentActivity);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("LoginActivity.HandleGoogleSignInResult", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
+        public void SignUpPage1StopsAnInvalidEmailAndAValidOneGoesOnToPage2()
+        {
+            var login = Login();
+            Click(login, Resource.Id.btnSignUp);
+            var signUp = Assert.IsType<SignUpActivity>(AndroidHost.CurrentActivity);
+            Assert.True(login.IsFinishing);
+            Type(signUp, Resource.Id.tbFullName, "Anna Muster");
+            Type(signUp, Resource.Id.tbEmail, "anna@example");
+            Click(signUp, Resource.Id.bNext);
+            var messages = signUp.FindViewById<TextView>(Resource.Id.tvMessages);
+            Assert.Contains("Please enter a valid e-mail address.", messages.Text);
+            Assert.IsType<SignUpFragment>(signUp.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+
+            Type(signUp, Resource.Id.tbEmail, "anna@example.com");
+            Click(signUp, Resource.Id.bNext);
+            var page2 = Assert.IsType<SignUpFragmentPage2>(signUp.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal("anna@example.com", page2.Model.Email);
+        }
+
+        [Fact]
+        public void SignUpPage2WithMatchingPasswordsGoesOnToTheClientsToken()
+        {
+            var login = Login();
+            Click(login, Resource.Id.btnSignUp);
+            var signUp = (SignUpActivity)AndroidHost.CurrentActivity;
+            Type(signUp, Resource.Id.tbFullName, "Anna Muster");
+            Type(signUp, Resource.Id.tbEmail, "anna@example.com");
+            Click(signUp, Resource.Id.bNext);
+            Type(signUp, Resource.Id.tbUsername, "Anna");
+            TypePassword(signUp, Resource.Id.etPassword, "secret");
+            TypePassword(signUp, Resource.Id.etConfirmPassword, "secret");
+            Click(signUp, Resource.Id.btnSignUp);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("AuthorizationProvider.Get", screen);
+            Assert.Contains("SignUpFragmentPage2.BtnSignup_Click", screen);
+        }
+
+        [Fact]
+        public void ForgotPasswordChecksTheEmailBeforeSending()
+        {
+            var login = Login();
+            Click(login, Resource.Id.tvForgotPassword);
+            Assert.IsType<ForgotPasswordFragment>(login.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            int before = AndroidHost.Exceptions.Count;
+            Type(login, Resource.Id.edtEmailAddress, "not an email");
+            Click(login, Resource.Id.btnResetPassword);
+            var message = login.FindViewById<TextView>(Resource.Id.txtMessage);
+            Assert.Equal(ViewStates.Visible, message.Visibility);
+            Assert.Equal("Forgotpassworderrorinvalidemail", message.Text);
+            Assert.Equal(before, AndroidHost.Exceptions.Count);
+
+            Type(login, Resource.Id.edtEmailAddress, "anna@example.com");
+            Click(login, Resource.Id.btnResetPassword);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("ApiClient2.SendAccountRecoveryEmail", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
+        public void ChangePasswordChecksTheLinkThenSendsTheMatchingNewPassword()
+        {
+            var main = App.Main();
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_change_password));
+            Assert.IsType<ResetPasswordFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Contains("ApiClient2.GetByQuery", AndroidHost.DumpScreen());
+
+            int before = AndroidHost.Exceptions.Count;
+            TypePassword(main, Resource.Id.password1, "secret");
+            TypePassword(main, Resource.Id.password2, "other");
+            Click(main, Resource.Id.buttonRequest);
+            Assert.Equal("Passwörter müssen übereinstimmen.", main.FindViewById<TextView>(Resource.Id.textError).Text);
+            Assert.Equal(before, AndroidHost.Exceptions.Count);
+
+            TypePassword(main, Resource.Id.password2, "secret");
+            Click(main, Resource.Id.buttonRequest);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("ApiClient2.ResetPassword", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
+        public void AnActivationLinkIsParsedAndSentToActivateAccount()
+        {
+            App.Start();
+            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://www.wellania.com/activateaccount?username=anna&password=pw&token=t1"));
+            AndroidHost.Launch<ActivateAccountActivity>(link);
+            AndroidHost.Pump();
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("MarketplaceApiClient.ActivateAccount", screen);
+            Assert.Contains("ActivateAccountActivity.ActivateAsync", screen);
+        }
+    }
+}
