@@ -726,6 +726,7 @@ namespace mp
 
 		public partial class Xml
 		{
+			public const int authenticator = 2132103168;
 		}
 	}
 }

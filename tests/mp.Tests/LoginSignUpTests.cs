@@ -158,5 +158,27 @@ namespace mp.Tests
             Assert.Contains("MarketplaceApiClient.ActivateAccount", screen);
             Assert.Contains("ActivateAccountActivity.ActivateAsync", screen);
         }
+
+        [Fact]
+        public void TheAuthenticatorAddsAccountsThroughTheLoginAndAnswersAStoredToken()
+        {
+            App.Start();
+            var context = AndroidHost.Application;
+            var authenticator = new mp.Services.MPAuthenticator(context);
+            var add = (Intent)authenticator.AddAccount(null, "type", "full", null, null).GetParcelable(Android.Accounts.AccountManager.KeyIntent);
+            Assert.Equal(typeof(LoginActivity), add.ComponentType);
+            Assert.True(add.GetBooleanExtra(LoginActivity.ARG_IS_ADDING_NEW_ACCOUNT, false));
+
+            var account = new Android.Accounts.Account("anna", mp.Libs.AccountHelper.GetAccountType(context));
+            var relogin = (Intent)authenticator.GetAuthToken(null, account, "full", null).GetParcelable(Android.Accounts.AccountManager.KeyIntent);
+            Assert.Equal("anna", relogin.GetStringExtra(LoginActivity.ARG_USERNAME));
+
+            var am = Android.Accounts.AccountManager.Get(context);
+            am.AddAccountExplicitly(account, "pw", null);
+            am.SetAuthToken(account, mp.Libs.AccountHelper.GetAuthTokenType(context), "t1");
+            var answer = authenticator.GetAuthToken(null, account, "full", null);
+            Assert.Equal("t1", answer.GetString(Android.Accounts.AccountManager.KeyAuthtoken));
+            Assert.Null(answer.GetParcelable(Android.Accounts.AccountManager.KeyIntent));
+        }
     }
 }

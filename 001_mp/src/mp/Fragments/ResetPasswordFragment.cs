@@ -184,5 +184,5 @@ namespace mp.Fragments {
             buttonCancel.Click += buttonCancel_Click;
             buttonLogin.Click += buttonCancel_Click;
         }
-}
+    }
 }

@@ -174,5 +174,5 @@ namespace mp.Fragments
             StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
             Activity.Finish();
         }
-}
+    }
 }

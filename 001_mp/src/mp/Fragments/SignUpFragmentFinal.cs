@@ -137,5 +137,5 @@ namespace mp.Fragments
         {
             Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SignUpFragment(), "");
         }
-}
+    }
 }

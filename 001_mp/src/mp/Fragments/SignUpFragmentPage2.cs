@@ -67,7 +67,7 @@ namespace mp.Fragments
             var client = ClientFact.FetchByCode(AuthorizationProvider.Get(activity), 0, activity,
                 ClientSettings.Get(activity));
             // The sign-up takes two server calls. SignUp runs only after ValidateSignUp returns OK
-            // with Success true.
+            // with CanProceed true.
             var serviceResult = await client.ValidateSignUp(signUpData);
             var signupResult = new SignUpResult();
             // A non-OK status leaves a fresh ValidateResults, so the error list shows only
@@ -155,5 +155,5 @@ namespace mp.Fragments
             StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
             Activity.Finish();
         }
-}
+    }
 }
