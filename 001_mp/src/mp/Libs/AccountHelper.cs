@@ -112,9 +112,9 @@ namespace mp.Libs
                 using (var scope = MainApp.Container.BeginLifetimeScope())
                 {
                     var httpApi = scope.Resolve<IApiClient>();
-                    // The client is scoped to this user and lives only inside the lifetime scope,
+                    // The client carries this user's token and lives only inside the lifetime scope,
                     // so it is disposed along with the scope after the await.
-                    var tokenClient = httpApi.FetchFiltered(userInfo.Username, 0, null, System.Threading.CancellationToken.None);
+                    var tokenClient = httpApi.FetchFiltered(userInfo.AuthToken, 0, null, System.Threading.CancellationToken.None);
                     var refreshResponse = await tokenClient.RefreshToken(userInfo.RefreshToken);
                     var status = refreshResponse.Item1;
                     var content = refreshResponse.Item2;
