@@ -67,6 +67,18 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void AUsernameHandedToTheLoginIsFilledInAndItsForgetButtonAsksForTheSavedUser()
+        {
+            App.Start();
+            var login = AndroidHost.Launch<LoginActivity>(LoginActivity.NewIntent(AndroidHost.Application, LoginActivity.LoginProvider.Wellania, "anna"));
+            Assert.Equal("anna", login.FindViewById<EditText>(Resource.Id.etUsername).Text);
+            Assert.Equal(ViewStates.Visible, login.FindViewById<View>(Resource.Id.btnForgetUser).Visibility);
+            Click(login, Resource.Id.btnForgetUser);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("LoginActivity.OnForgetUserClick", AndroidHost.DumpScreen());
+        }
+
+        [Fact]
         public void SignUpPage1StopsAnInvalidEmailAndAValidOneGoesOnToPage2()
         {
             var login = Login();
