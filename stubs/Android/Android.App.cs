@@ -3,6 +3,7 @@
 // notification tray keeps what is posted, and the activity manager reports the app's one process.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Android.Content;
 using Android.Content.PM;
@@ -401,6 +402,9 @@ namespace Android.App
 		internal virtual bool FragmentMenuItemSelected(IMenuItem item) => false;
 
 		public View CurrentFocus => View.FocusedView;
+
+		// The bottom activity of the task: the first one still running.
+		public bool IsTaskRoot => AndroidHost.Activities.FirstOrDefault(a => !a.IsFinishing) == this;
 	}
 
 	public abstract class Service : Context

@@ -123,9 +123,11 @@ namespace Android.Content
 		}
 	}
 
-	public class Intent : Java.Lang.Object
+	public class Intent : Java.Lang.Object, Android.OS.IParcelable
 	{
 		public const string ActionView = "android.intent.action.VIEW";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
 		readonly Bundle extras = new Bundle();
 
@@ -245,6 +247,12 @@ namespace Android.Content
 
 		// The system's chooser under its title (the stand-in has no handlers to choose from).
 		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraTitle, title);
+
+		public int DescribeContents() => 0;
+
+		public void WriteToParcel(Android.OS.Parcel dest, [GeneratedEnum] Android.OS.ParcelableWriteFlags flags)
+		{
+		}
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object

@@ -219,6 +219,7 @@ namespace Android.App
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.Reset();
 			Android.Net.ConnectivityManager.Reset();
 			Android.App.DownloadManager.Reset();
+			Android.Accounts.AccountManager.Reset();
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
 		}

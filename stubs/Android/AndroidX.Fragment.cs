@@ -183,6 +183,8 @@ namespace AndroidX.Fragment.App
 		public virtual void OnConfigurationChanged(Configuration newConfig)
 		{
 		}
+
+		public string GetText(int resId) => Resources.GetString(resId);
 	}
 
 	public class DialogFragment : Fragment

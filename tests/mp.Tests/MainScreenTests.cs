@@ -49,8 +49,7 @@ namespace mp.Tests
                 nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
                 drawer.OpenDrawer(GravityCompat.Start);
             });
-            Assert.All(new[] { Resource.Id.nav_login, Resource.Id.nav_my_listings, Resource.Id.nav_watched,
-                Resource.Id.nav_my_account },
+            Assert.All(new[] { Resource.Id.nav_my_listings, Resource.Id.nav_watched, Resource.Id.nav_my_account },
                 id => Assert.False(nav.Menu.PerformIdentifierAction(id, 0)));
             Assert.True(drawer.IsDrawerOpen(GravityCompat.Start));
 

@@ -55,6 +55,12 @@ namespace mp.Fragments
 				case Resource.Id.nav_feedback:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new FeedbackFragment(), null);
 					break;
+				case Resource.Id.nav_login:
+					_activity.StartActivity(typeof(LoginActivity));
+					break;
+				case Resource.Id.nav_change_password:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(""), null);
+					break;
 				default:
 					return false;
 			}
