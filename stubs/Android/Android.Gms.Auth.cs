@@ -90,26 +90,3 @@ namespace Android.Gms.Common.Apis
 		public int StatusCode { get; }
 	}
 }
-
-namespace Android.Gms.Tasks
-{
-	public class Task : Java.Lang.Object
-	{
-		readonly Java.Lang.Object result;
-		readonly Java.Lang.Exception exception;
-
-		public Task(Java.Lang.Object result, Java.Lang.Exception exception)
-		{
-			this.result = result;
-			this.exception = exception;
-		}
-
-		// A failure of the given exception class is thrown as it is.
-		public Java.Lang.Object GetResult(Java.Lang.Class exceptionType)
-		{
-			if (exception != null)
-				throw exception;
-			return result;
-		}
-	}
-}

@@ -72,9 +72,25 @@ namespace Android.Gms.Tasks
 			Result = result;
 		}
 
+		// A failed task: its exception is thrown when its result is asked for.
+		public Task(Java.Lang.Object result, Java.Lang.Exception exception) : this(exception == null, result)
+		{
+			this.exception = exception;
+		}
+
+		readonly Java.Lang.Exception exception;
+
 		public bool IsSuccessful { get; }
 
 		public Java.Lang.Object Result { get; }
+
+		// A failure of the given exception class is thrown as it is.
+		public Java.Lang.Object GetResult(Java.Lang.Class exceptionType)
+		{
+			if (exception != null)
+				throw exception;
+			return Result;
+		}
 
 		public Task AddOnCompleteListener(IOnCompleteListener listener)
 		{
