@@ -735,7 +735,6 @@ namespace mp
 			public const int login_forgot_password = 2131906563;
 			public const int login_sign_up = 2131906564;
 			public const int login_username = 2131906562;
-			public const int login_username_required = 2131906560;
 			public const int maincopysuccess = 2131886130;
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
@@ -789,10 +788,8 @@ namespace mp
 			public const int signup_business_toggle = 2131906568;
 			public const int signup_company = 2131906569;
 			public const int signup_email = 2131906571;
-			public const int signup_email_invalid = 2131906567;
 			public const int signup_full_name = 2131906570;
 			public const int signup_mobile = 2131906572;
-			public const int signup_name_required = 2131906566;
 			public const int signup_sign_in = 2131906573;
 			public const int signup_try_again = 2131906574;
 			public const int SignupBusAccount = 2131886140;
@@ -820,8 +817,6 @@ namespace mp
 			public const int job_share = 2131914757;
 			public const int job_applied_on = 2131914758;
 			public const int cv_options_none = 2131914759;
-			public const int Err_ApplyJob_NameRequired = 2131914760;
-			public const int Err_ApplyJob_EmailInvalid = 2131914761;
 			public const int filter_category = 2131890176;
 			public const int filter_productsearchtype = 2131890177;
 			public const int filter_otherservicesearchtype = 2131890178;

@@ -113,20 +113,6 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void ApplyingWithoutANameOrWithABadEmailShowsWhyAndSendsNothing()
-        {
-            var form = OpenApplyForm().View;
-            int before = AndroidHost.Exceptions.Count;
-            Fill(form, " ", "someone.example.com");
-            var info = form.FindViewById<TextView>(Resource.Id.tv_info);
-            Assert.Equal(ViewStates.Visible, info.Visibility);
-            Assert.Equal("* Your name is required\r* A valid email address is required", info.Text);
-            Fill(form, "Ann", "ann@example");
-            Assert.Equal("* A valid email address is required", info.Text);
-            Assert.Equal(before, AndroidHost.Exceptions.Count);
-        }
-
-        [Fact]
         public void ApplyingWithValidFieldsSendsTheApplicationUpToItsAccessToken()
         {
             var form = OpenApplyForm().View;

@@ -523,7 +523,7 @@ namespace mp.Activities
 			homeButton = FindViewById<ImageView>(Resource.Id.Home);
 			forgotPasswordButton = FindViewById<TextView>(Resource.Id.tvForgotPassword);
 
-			loginButton.Click += OnLoginButtonClick;
+			loginButton.Click += OnLoginClick;
 			facebookButton.Click += OnFacebookClick;
 			googleButton.Click += OnGoogleClick;
 			signUpButton.Click += OnSignUpClick;
@@ -558,20 +558,6 @@ namespace mp.Activities
 			usernameEditText.Text = username;
 			ShowForgetUserBtn(username.Length > 0);
 			ClearError();
-		}
-
-		/// <summary>
-		/// A login without a username shows why and sends nothing.
-		/// </summary>
-		private void OnLoginButtonClick(object sender, EventArgs e)
-		{
-			if (usernameEditText.Text.Trim().Length == 0)
-			{
-				ShowError(GetString(Resource.String.login_username_required));
-				return;
-			}
-			ClearError();
-			OnLoginClick(sender, e);
 		}
 
 		private void OnForgotPasswordClick(object sender, EventArgs e)

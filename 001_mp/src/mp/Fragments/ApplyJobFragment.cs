@@ -187,10 +187,6 @@ namespace mp.Fragments
 
 		public async Task PostApplication()
 		{
-			// A form without a name or with a bad email shows why and sends nothing.
-			if (!ValidateApplication(CommitModel()))
-				return;
-
 			// isPosting blocks a second tap from starting another submission while one is
 			// awaiting; when offline the tap does nothing.
 			if (RealHostActivity.IsNetworkConnected() && !isPosting)
@@ -470,31 +466,6 @@ namespace mp.Fragments
 		private static string GetCurrentNewCVFilePath(ApplyJobViewModel model)
 		{
 			return System.IO.File.Exists(model.NewCVFilePath) ? model.NewCVFilePath : "";
-		}
-
-		/// <summary>
-		/// An application needs a name and a well-formed email; what is wrong shows in the error
-		/// box, and a good form clears it.
-		/// </summary>
-		private bool ValidateApplication(JobApplication application)
-		{
-			var errors = new List<string>();
-			if (string.IsNullOrWhiteSpace(application.Name))
-			{
-				errors.Add(GetString(Resource.String.Err_ApplyJob_NameRequired));
-			}
-			if (!System.Text.RegularExpressions.Regex.IsMatch(application.Email ?? "", @"^[^@\s]+@[^@\s]+\.[^@\s]+$"))
-			{
-				errors.Add(GetString(Resource.String.Err_ApplyJob_EmailInvalid));
-			}
-
-			if (errors.Count > 0)
-			{
-				UpdateViews(new ApplyJobResult { Success = false, Errors = errors.ToArray() });
-				return false;
-			}
-			UpdateViews();
-			return true;
 		}
 
 		/// <summary>

@@ -146,22 +146,13 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Page 1's checks: a name and a valid e-mail address. Page 2 then takes the model over.
+        /// Page 1's check is the model's own step check; page 2 then takes the model over.
         /// </summary>
         private void BtnNext_Click(object sender, EventArgs e)
         {
             GetFieldsValues();
-            var errors = new System.Collections.Generic.List<string>();
-            if (IsNullOrWhiteSpace(Model.Name))
-                errors.Add(GetString(Resource.String.signup_name_required));
-            if (!StringManipulationEx.StringManipulation.IsValidEmail(Model.Email))
-                errors.Add(GetString(Resource.String.signup_email_invalid));
-            if (errors.Count > 0)
-            {
-                Helpers.ShowErrors(mMTvMessage, false, errors.ToArray());
+            if (!Model.ValidateStep1())
                 return;
-            }
-            Helpers.ClearErrors(mMTvMessage);
 
             var page2 = new SignUpFragmentPage2 { Arguments = new Bundle() };
             SaveViewStateValues(page2.Arguments);
