@@ -261,6 +261,8 @@ namespace mp
 			public const int my_listings_extra = 2131296405;
 			public const int my_listings_extra_counts = 2131296406;
 			public const int my_listings_filter = 2131296407;
+			public const int my_listings_page_empty = 2131308548;
+			public const int my_listings_page_list = 2131308547;
 			public const int my_listings_relist_only = 2131296408;
 			public const int my_listings_sub_max_RELIST = 2131296409;
 			public const int my_listings_tab_manage = 2131296410;
@@ -416,6 +418,9 @@ namespace mp
 			public const int viewPassword = 2131296508;
 			public const int watch_icon = 2131296515;
 			public const int watch_icon_on = 2131296516;
+			public const int watched_page_list = 2131308544;
+			public const int watched_page_no_results = 2131308545;
+			public const int watched_page_no_results_text = 2131308546;
 			public const int watched_pager = 2131296963;
 			public const int welcomeTxt = 2131296531;
 			public const int wizardLayout = 2131296509;
@@ -597,14 +602,29 @@ namespace mp
 			public const int LESS_THAN_14_DAYS = 2131886126;
 			public const int LESS_THAN_3_DAYS = 2131886127;
 			public const int LESS_THAN_7_DAYS = 2131886128;
+			public const int listing_menu_delete = 2131898381;
+			public const int listing_menu_edit = 2131898380;
+			public const int listing_menu_photos = 2131898382;
+			public const int listing_menu_premium = 2131898383;
 			public const int ListingPaymayFailBulk = 2131886157;
 			public const int ListingPayPrice = 2131886158;
 			public const int loading = 2131886147;
 			public const int logged_in = 2131886129;
+			public const int login_required = 2131898368;
 			public const int maincopysuccess = 2131886130;
 			public const int maincopyuccessnotapprove = 2131886131;
 			public const int MoneyStringFormat = 2131886132;
 			public const int more = 2131886154;
+			public const int my_listings_billing = 2131898378;
+			public const int my_listings_edit = 2131898373;
+			public const int my_listings_empty = 2131898379;
+			public const int my_listings_manage = 2131898370;
+			public const int my_listings_past = 2131898371;
+			public const int my_listings_relist = 2131898372;
+			public const int my_listings_select_all = 2131898377;
+			public const int my_listings_sort_newest = 2131898374;
+			public const int my_listings_sort_price_high = 2131898376;
+			public const int my_listings_sort_price_low = 2131898375;
 			public const int MyAccountNoPDFReader = 2131886133;
 			public const int national_go_url = 2131886149;
 			public const int nav_about = 2131886183;
@@ -645,6 +665,8 @@ namespace mp
 			public const int unexpectected_error_logging_in = 2131886142;
 			public const int unlinked_account_error_1 = 2131886143;
 			public const int unlinked_account_error_2 = 2131886144;
+			public const int watched_edit = 2131898384;
+			public const int watched_none = 2131898369;
 			public const int wrong_credentials = 2131886145;
 		}
 

@@ -12,11 +12,11 @@ internal partial class ListingPagerAdapter : FragmentPagerAdapter
 	/// </summary>
 	private Dictionary<int, Fragment> _dictViewFragments = new Dictionary<int, Fragment>();
 
-	public override int Count => GlobalCache.WatchList.PageCount;
+	public override int Count => GlobalCache.WatchList.PageIds.Count;
 
 	public override ICharSequence GetPageTitleFormatted(int position)
 	{
-		return new String(GlobalCache.WatchList.PageNames[position]);
+		return new String(GlobalCache.WatchList.PageTitles[position]);
 	}
 
 	public override Java.Lang.Object InstantiateItem(Android.Views.ViewGroup container, int position)
@@ -61,5 +61,15 @@ internal partial class ListingPagerAdapter : FragmentPagerAdapter
 		}
 
 		return frag;
+	}
+
+	/// <summary>
+	/// The watched-listings screen whose pages this adapter shows; it makes each page.
+	/// </summary>
+	private WatchedListingsFragment _svcData;
+
+	public ListingPagerAdapter(FragmentManager fm, WatchedListingsFragment svcData) : base(fm)
+	{
+		_svcData = svcData;
 	}
 }

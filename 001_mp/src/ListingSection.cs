@@ -19,6 +19,11 @@ class ListingSection : PagedAdapter<ListItemModel>
 
     public event EventHandler<RVClickEventArgs> ItemClick;
 
+    /// <summary>
+    /// A row's selection box was ticked or cleared; GetIds already holds the change.
+    /// </summary>
+    public event EventHandler<RVSelectEventArgs> ItemSelect;
+
     public ListingSection ( Context context, bool showWatch, bool showChecks ) : base ()
     {
         this.context = context;
@@ -57,6 +62,7 @@ class ListingSection : PagedAdapter<ListItemModel>
         ItemIds.Remove (id);
         if ( e.Selected )
             ItemIds.Add (id);
+        ItemSelect?.Invoke (this, e);
     }
 
     void OnWatch ( RVSelectEventArgs e )

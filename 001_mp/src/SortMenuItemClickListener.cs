@@ -8,12 +8,10 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Fragment = AndroidX.Fragment.App.Fragment;
-using MP.Utilities;
 using Android.Graphics.Drawables;
 using AndroidX.Core.Graphics.Drawable;
 using AndroidX.Core.View;
 using Android.App;
-using Com.Google.Android.Material.Snackbar;
 using Android.Graphics;
 using mp;
 
@@ -27,17 +25,17 @@ partial class SortMenuItemClickListener : Java.Lang.Object, Android.Widget.Popup
     {
         switch (item.ItemId)
         {
-            case Resource.Id.editsortdate649:
+            case Resource.Id.mylistings_sort_menu_submitted:
                 item.SetChecked(true);
                 owner.Model.CurrentSortMode = MyListingsSortMode.MostRecent;
                 owner.SortAndDisplayData(true);
                 return true;
-            case Resource.Id.editsortpricelow:
+            case Resource.Id.mylistings_sort_menu_price_low:
                 item.SetChecked(true);
                 owner.Model.CurrentSortMode = MyListingsSortMode.PriceLow;
                 owner.SortAndDisplayData(true);
                 return true;
-            case Resource.Id.editsortpricehigh:
+            case Resource.Id.mylistings_sort_menu_price_high:
                 item.SetChecked(true);
                 owner.Model.CurrentSortMode = MyListingsSortMode.PriceHigh;
                 owner.SortAndDisplayData(true);
@@ -45,5 +43,15 @@ partial class SortMenuItemClickListener : Java.Lang.Object, Android.Widget.Popup
         }
 
         return false;
+    }
+
+    /// <summary>
+    /// The My Listings screen whose sort the menu sets.
+    /// </summary>
+    readonly mp.Fragments.MyListingsFragment owner;
+
+    public SortMenuItemClickListener(mp.Fragments.MyListingsFragment owner)
+    {
+        this.owner = owner;
     }
 }

@@ -99,6 +99,14 @@ namespace Android.Graphics
 			SrcIn = 5,
 		}
 	}
+
+	[System.Flags]
+	public enum PaintFlags
+	{
+		AntiAlias = 1,
+		UnderlineText = 8,
+		StrikeThruText = 16,
+	}
 }
 
 namespace Android.Graphics.Drawables

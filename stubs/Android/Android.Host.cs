@@ -99,6 +99,9 @@ namespace Android.App
 		// The options menu of the resumed activity (made after OnResume and on InvalidateOptionsMenu).
 		public static IMenu OptionsMenu => CurrentActivity?.OptionsMenu;
 
+		// The popup menu shown last (PopupMenu.Show); a test taps its items through its Menu.
+		public static Android.Widget.PopupMenu CurrentPopupMenu { get; internal set; }
+
 		// The calling thread becomes the main thread; Application.Context is set and OnCreate runs on the looper.
 		public static void Start(Application app)
 		{
@@ -215,6 +218,7 @@ namespace Android.App
 				preferences.Clear();
 			}
 			Application.Context = null;
+			CurrentPopupMenu = null;
 			ForgetFiles();
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.Reset();
 			Android.Net.ConnectivityManager.Reset();

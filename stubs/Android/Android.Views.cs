@@ -223,14 +223,23 @@ namespace Android.Views
 		{
 			if (!Focusable || Visibility != ViewStates.Visible)
 				return false;
+			var old = focused.TryGetTarget(out var was) ? was : null;
 			focused.SetTarget(this);
+			if (old != this)
+			{
+				old?.FocusChange?.Invoke(old, new FocusChangeEventArgs(false));
+				FocusChange?.Invoke(this, new FocusChangeEventArgs(true));
+			}
 			return true;
 		}
 
 		public void ClearFocus()
 		{
 			if (IsFocused)
+			{
 				focused.SetTarget(null);
+				FocusChange?.Invoke(this, new FocusChangeEventArgs(false));
+			}
 		}
 
 		public ViewPropertyAnimator Animate() => animator ??= new ViewPropertyAnimator(this);
@@ -418,6 +427,24 @@ namespace Android.Views
 			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
 			public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
 		}
+
+		// RequestFocus and ClearFocus tell it (the view that loses the focus too).
+		public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+		public class FocusChangeEventArgs : EventArgs
+		{
+			public FocusChangeEventArgs(bool hasFocus) => HasFocus = hasFocus;
+
+			public bool HasFocus { get; }
+		}
+
+		// Nothing is drawn, so there is nothing to draw again; nothing is laid out, so the width is 0.
+		public void Invalidate()
+		{
+		}
+
+		public int Width => 0;
+		public bool SaveFromParentEnabled { get; set; } = true;
 	}
 
 	public enum MeasureSpecMode
@@ -852,6 +879,7 @@ namespace Android.Views
 		bool PerformIdentifierAction(int id, [GeneratedEnum] MenuPerformFlags flags);
 		void RemoveItem(int id);
 		int Size();
+		void SetGroupCheckable(int group, bool checkable, bool exclusive);
 	}
 
 	public interface ISubMenu : IMenu
@@ -971,6 +999,16 @@ namespace Android.Views
 		public void RemoveItem(int id) => Items.RemoveAll(i => i.ItemId == id);
 
 		public int Size() => Items.Count;
+
+		// The group's items become checkable (exclusive: checking one unchecks the others).
+		public void SetGroupCheckable(int group, bool checkable, bool exclusive)
+		{
+			foreach (var item in Items.Where(i => i.GroupId == group))
+			{
+				item.SetCheckable(checkable);
+				item.Exclusive = exclusive;
+			}
+		}
 
 		internal sealed class SubMenuBuilder : MenuBuilder, ISubMenu
 		{

@@ -147,6 +147,8 @@ namespace Android.Widget
 		{
 			bool OnEditorAction(TextView v, [GeneratedEnum] Android.Views.InputMethods.ImeAction actionId, KeyEvent e);
 		}
+		// Kept only: nothing is drawn.
+		public Android.Graphics.PaintFlags PaintFlags { get; set; }
 	}
 
 	public class EditText : TextView
@@ -901,6 +903,33 @@ namespace Android.Widget
 		public interface IOnChildClickListener : IJavaObject
 		{
 			bool OnChildClick(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id);
+		}
+	}
+
+	// A menu over an anchor view: Show makes it the host's current popup menu; a tap on an item goes to the
+	// click listener.
+	public class PopupMenu : Java.Lang.Object
+	{
+		readonly Context context;
+		IOnMenuItemClickListener listener;
+
+		public PopupMenu(Context context, View anchor)
+		{
+			this.context = context;
+			Menu = new MenuBuilder(context, item => listener?.OnMenuItemClick(item) ?? false);
+		}
+
+		public IMenu Menu { get; }
+
+		public void Inflate(int menuRes) => new MenuInflater(context).Inflate(menuRes, Menu);
+
+		public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => this.listener = listener;
+
+		public void Show() => AndroidHost.CurrentPopupMenu = this;
+
+		public interface IOnMenuItemClickListener : IJavaObject
+		{
+			bool OnMenuItemClick(IMenuItem item);
 		}
 	}
 }

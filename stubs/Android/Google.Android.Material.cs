@@ -3,6 +3,7 @@
 // TabLayout: tabs from <TabItem> children or from the titles of a ViewPager it is set up with; selecting
 // a tab (Tab.Select, SelectTab) tells the listeners and handlers and moves the pager, and a page the
 // pager moves to selects its tab. The dump shows the tabs' texts, the selected one in brackets.
+// AppBarLayout: a vertical layout whose scrolling behavior is only kept.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -245,5 +246,20 @@ namespace Google.Android.Material.Tabs
 		public TabItem(Context context, IAttributeSet attrs) : base(context, attrs) => Text = HostResources.Text(attrs?.GetAttributeValue(HostResources.AndroidNs, "text"));
 
 		internal string Text { get; }
+	}
+}
+
+namespace Google.Android.Material.AppBar
+{
+	// The app bar: a vertical layout; the scrolling behavior of the content under it is only kept.
+	public class AppBarLayout : global::Android.Widget.LinearLayout
+	{
+		public AppBarLayout(Context context) : base(context) { }
+		public AppBarLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+		protected AppBarLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+
+		public class ScrollingViewBehavior : AndroidX.CoordinatorLayout.Widget.CoordinatorLayout.Behavior
+		{
+		}
 	}
 }

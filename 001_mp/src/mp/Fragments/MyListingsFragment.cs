@@ -15,6 +15,7 @@ using Google.Android.Material.AppBar;
 using Google.Android.Material.Tabs;
 using mp.Libs;
 using RalmeMex;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 
 namespace mp.Fragments
@@ -58,7 +59,7 @@ namespace mp.Fragments
         private View expiredCountSeparator;
         private View extraCounts;
         private LinearLayout headerLeftButtons;
-        private CancellationTokenSource filterCancellation;
+        private CancellationTokenSource filterCancellation = new CancellationTokenSource();
         private Button filterClearButton;
         private ImageView searchOptionsButton;
         private ImageView searchCloseButton;
@@ -100,7 +101,7 @@ namespace mp.Fragments
             // to StartEditMode.
             if (!LoadListingsHelper.IsProAccount())
             {
-		        if (MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowAll)
+		        if (Model.CurrentViewMode == MyListingsViewMode.ShowAll)
 			        inflater.Inflate(Resource.Menu.menu_mylistings_pane1, menu);
 		        else
 			        inflater.Inflate(Resource.Menu.menu_mylistings_pane2, menu);
@@ -168,8 +169,8 @@ namespace mp.Fragments
             editCancelButton!.Click += Cancel_Click;
             selectAllCheckBox!.CheckedChange += SelectAll_CheckedChange;
 
-            filterClearButton!.Click += HideSearchButton_Click;
-            searchOptionsButton!.Click += FilterClearButton_Click;
+            filterClearButton!.Click += FilterClearButton_Click;
+            searchOptionsButton!.Click += HideSearchButton_Click;
             relistButton.Click += Relist_Click;
             expiredCountSeparator.Click += TabPastListings_Click;
             relistOnlyButton.Click += Pane2ExtraButton_Click;
@@ -206,9 +207,9 @@ namespace mp.Fragments
 				if (e.IsChecked)
 					adapter.SelectAll();
 				else
-					adapter.SelectNone();
+					adapter.DeselectAll();
 
-				adapter.NotifyDataSetChanged();
+				adapter.RefreshPage();
 			}
 		}
 
@@ -252,7 +253,7 @@ namespace mp.Fragments
 
 		public override bool OnBackPressed()
 		{
-			if (MyListingsHelper.IsHeaderHidden(Model))
+			if (Model.IsFilterExpanded)
 			{
 				ShowSearchMode(false);
 				return true;
@@ -271,7 +272,7 @@ namespace mp.Fragments
 		private void TabManage_TabSelected(object sender, TabLayout.TabSelectedEventArgs e)
 		{
 			Model.CurrentPageIndex = e.Tab.Position;
-			Model.CurrentPageId = MyListingsHelper.GetPages(Model)[e.Tab.Position];
+			Model.CurrentPageId = Model.PageIds[e.Tab.Position];
 		}
 
 		private void TabManage_Click(object sender, EventArgs e)
@@ -292,8 +293,8 @@ namespace mp.Fragments
 
 		private void UpdateModeUi()
 		{
-			tabManageButton.Selected = MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowAll;
-			tabPastListingsButton.Selected = MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowExpired;
+			tabManageButton.Selected = Model.CurrentViewMode == MyListingsViewMode.ShowAll;
+			tabPastListingsButton.Selected = Model.CurrentViewMode == MyListingsViewMode.ShowExpired;
 
 			if (tabManageButton.Selected)
 			{
@@ -309,7 +310,7 @@ namespace mp.Fragments
 			// Defaults to the submitted sort; any sort mode other than the two price modes keeps
 			// this default.
 			var sort_id = Resource.Id.mylistings_sort_menu_submitted;
-			switch (MyListingsHelper.GetSortMode(Model))
+			switch (Model.CurrentSortMode)
 			{
 				case MyListingsSortMode.PriceLow:
 					sort_id = Resource.Id.mylistings_sort_menu_price_low;
@@ -347,7 +348,7 @@ namespace mp.Fragments
             // Pluralizes for every count but 1, for example 0 Listings, 1 Listing, 2 Listings.
             listingCountText.Text = $"{maxRecords} Listing{(maxRecords == 1 ? "" : "s")}";
             expiredCountText.Text = $"{expiredRecords} Expired";
-            listingCountText.Visibility = MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowAll ? ViewStates.Visible : ViewStates.Gone;
+            listingCountText.Visibility = Model.CurrentViewMode == MyListingsViewMode.ShowAll ? ViewStates.Visible : ViewStates.Gone;
             // The separator is also a click target for the expired tab, so it is only shown when
             // there are expired listings to switch to.
             expiredCountSeparator.Visibility = expiredRecords > 0 ? ViewStates.Visible : ViewStates.Gone;
@@ -355,7 +356,7 @@ namespace mp.Fragments
             // is visible.
             extraCounts.Visibility = expiredRecords == 0 ? ViewStates.Visible : ViewStates.Gone;
 
-            if (MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowExpired && expiredRecords > 0)
+            if (Model.CurrentViewMode == MyListingsViewMode.ShowExpired && expiredRecords > 0)
             {
                 // Relist is offered only in the expired view with at least one expired listing,
                 // and never for pro accounts.
@@ -408,8 +409,7 @@ namespace mp.Fragments
 
 		private async Task GetSellerInformation()
 		{
-			await DotNetCallHelper.GetPropertySellerInfo(Activity, null, userInfo =>
-			{
+			var (_, userInfo) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).IsCancelled();
                 // set the actual tab selection
                 if (userInfo != null)
 				{
@@ -417,7 +417,6 @@ namespace mp.Fragments
 
                     UpdateModeUi();
                 }
-			});
 		}
 
 		private async void RefreshPages()
@@ -442,14 +441,12 @@ namespace mp.Fragments
 
 		private async void GetBillingInformation()
 		{
-			await DotNetCallHelper.GetUserBillingInfo(Activity, null, userBillingInfo =>
-			{
+			var (_, userBillingInfo) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).GetUserBillingInfo();
                 if (userBillingInfo != null)
                 {
                     Model.BillingInfo = userBillingInfo;
                     ShowProInfo();
                 }
-			});
 		}
 
 		private void ShowProInfo()
@@ -476,7 +473,7 @@ namespace mp.Fragments
 
 		private void StartEditMode()
 		{
-			var title = MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowAll ? "Editing Listings" : "Relisting Expired Listings";
+			var title = Model.CurrentViewMode == MyListingsViewMode.ShowAll ? "Editing Listings" : "Relisting Expired Listings";
 
             EnableEditMode(true, 0, title);
 						
@@ -509,7 +506,7 @@ namespace mp.Fragments
 			if (fragment != null)
 			{
 				if (reset_selection)
-					fragment.SelectNone();
+					fragment.DeselectAll();
 
 				fragment.SetShowChecks(Model.ShowChecks);
 				fragment.RefreshForEditMode();
@@ -519,7 +516,7 @@ namespace mp.Fragments
 			{
 				// In the all-listings view edit mode shows no action buttons or select-all box;
 				// those only apply to relisting expired listings.
-				if (MyListingsHelper.GetViewMode(Model) == MyListingsViewMode.ShowAll)
+				if (Model.CurrentViewMode == MyListingsViewMode.ShowAll)
 				{
 					editButtonsLayout.Visibility = ViewStates.Gone;
 					checkboxHolder.Visibility = ViewStates.Gone;
@@ -567,7 +564,7 @@ namespace mp.Fragments
 
 		private void Cancel_Click(object sender, EventArgs e)
 		{
-			CancelSelected();
+			CancelSelectedItems();
 		}
 
 		private void Finish_Click(object sender, EventArgs e)
@@ -596,7 +593,7 @@ namespace mp.Fragments
                     return;
                 }
 
-                var selected = new List<long>();
+                var selected = new List<long>(page_adapter.Model.SelectedItems);
                 await page_adapter.DeleteSelected(selected);
 			}
         }
@@ -614,7 +611,7 @@ namespace mp.Fragments
                     return;
                 }
 
-                var selected = new List<long>();
+                var selected = new List<long>(page_adapter.Model.SelectedItems);
                 await page_adapter.RelistSelected(selected);
 			}
         }
@@ -631,8 +628,8 @@ namespace mp.Fragments
 			{
 				// The current page reloads with the view mode, sort and text filter taken from
 				// Model, so Model must be updated before calling this.
-				await adapter.Reload(MyListingsHelper.GetViewMode(Model), MyListingsHelper.GetSortMode(Model), MyListingsHelper.GetTextFilter(Model));
-                adapter.NotifyDataSetChanged();
+				await adapter.Reload(Model.CurrentViewMode, Model.CurrentSortMode, Model.CurrentTextFilter);
+                adapter.RefreshPage();
             }
 		}
 
@@ -653,7 +650,7 @@ namespace mp.Fragments
 		{
 			// The width is only recorded while the header is shown, because a hidden header would
 			// report a width that does not reflect the visible buttons.
-			if (!MyListingsHelper.IsHeaderHidden(Model))
+			if (!Model.IsFilterExpanded)
                 Model.LeftButtonsWidth = headerLeftButtons.Width;
 		}
 
@@ -661,5 +658,42 @@ namespace mp.Fragments
 		{
 		    filterText.RequestLayout();
 		}
+
+		public MyListingsViewModel Model { get; private set; } = new MyListingsViewModel();
+
+		/// <summary>
+		/// The Model saved by SaveState comes back; without a saved state the Model stays as
+		/// NewInstance left it.
+		/// </summary>
+		private void RestoreState(Bundle b)
+		{
+			var json = b?.GetString(app);
+			if (json != null)
+				Model = JsonConvert.DeserializeObject<MyListingsViewModel>(json);
+		}
+
+		/// <summary>
+		/// In search mode the filter box takes the header: the left buttons give way to the close
+		/// button. Leaving it clears the focus from the box.
+		/// </summary>
+		private void ShowSearchMode(bool show)
+		{
+			Model.IsFilterExpanded = show;
+			headerLeftButtons.SetVisibleOrGone(!show);
+			searchCloseButton.SetVisibleOrGone(show);
+			if (!show)
+				filterText.ClearFocus();
+		}
+
+		/// <summary>
+		/// The sort chosen in the sort menu (already in Model) is applied: the current page loads
+		/// again in that order.
+		/// </summary>
+		public void SortAndDisplayData(bool reload)
+		{
+			if (reload)
+				Reset();
+		}
 	}
 }
+

@@ -14,17 +14,14 @@ using AndroidX.Core.Content;
 using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using Autofac;
-using Com.Google.Android.Material.Snackbar;
-using Mobile.AccountCreationFlow;
-using MP;
 using RalmeMex;
-using MPDataServices;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
-using mp.Clients;
 using Newtonsoft.Json.Linq;
 using Polly;
 using AlertDialog = AndroidX.AppCompat.App.AlertDialog;
 using JObject = Newtonsoft.Json.Linq.JObject;
+using Context = Android.Content.Context;
 
 namespace mp.Fragments
 {
@@ -166,10 +163,10 @@ namespace mp.Fragments
         void RegisterBroadcastListeners()
         {
             _messageReceiver = new ListingsReceiver(this);
-            var filter = new IntentFilter(MyConstants.NewMessageIntentFilterAction);
-            filter.AddAction(MyConstants.PaymentReceivedFilterAction);
-            filter.AddAction(MyConstants.ListingActionDeleteFilterAction);
-            filter.AddAction(MyConstants.ListingActionRelistFilterAction);
+            var filter = new IntentFilter(BroadcastIntents.PushNotificationAction);
+            filter.AddAction(BroadcastIntents.BillingUpdateAction);
+            filter.AddAction(BroadcastIntents.ItemDeletedAction);
+            filter.AddAction(BroadcastIntents.CreateListingResultAction);
             filter.AddAction("PriceChanged");
 
             LocalBroadcastManager.GetInstance(Context).RegisterReceiver(_messageReceiver, filter);
@@ -189,13 +186,13 @@ namespace mp.Fragments
             if (Model.ShowChecks)
             {
                 var id = _myListingsPageAdapter.GetItemId(e.Position);
-                if (e.IsSelected)
+                if (e.Selected)
                 {
-                    ConversionExtensions.AddIfMissing(Model.SelectedIds, id);
+                    ConversionExtensions.AddIfMissing(Model.SelectedItems, id);
                 }
                 else
                 {
-                    Model.SelectedIds.Remove(id);
+                    Model.SelectedItems.Remove(id);
                 }
                 SetSelectedCount();
             }
@@ -216,7 +213,7 @@ namespace mp.Fragments
         async Task LoadData(bool pullToRefreshDisplay = true)
         {
             var activity = Activity;
-            if (!InternetCheck.IsConnected(activity))
+            if (!IsOnline)
             {
                 return;
             }
@@ -242,18 +239,18 @@ namespace mp.Fragments
             ShowEmptyView(false);
             _myListingsPageAdapter.ClearItems();
             rv_ListingDetails.SetAdapter(_myListingsPageAdapter);
-            SetLoading(true);
+            ShowSpinner(true);
 
             // EndLoad runs before the second connectivity check, so a dropped connection still
             // ends the load but skips hiding the spinner and repainting.
             var _rv_loaded = await LoadMore();
             EndLoad();
-            if (!InternetCheck.IsConnected(activity))
+            if (!IsOnline)
             {
                 return;
             }
 
-            SetLoading(false);
+            ShowSpinner(false);
             if (_rv_loaded)
             {
                 RefreshPage();
@@ -270,7 +267,7 @@ namespace mp.Fragments
         /// </summary>
         async void LoadNextPage()
         {
-            if (Model.AllLoaded || !IsUserLoggedIn)
+            if (Model.EndOfListReached || !IsUserLoggedIn)
             {
                 return;
             }
@@ -285,28 +282,28 @@ namespace mp.Fragments
         /// </summary>
         async Task<bool> LoadMore()
         {
-            return await LoadMore(Model.Items.Count + 1, loadSize);
+            return await LoadMore(Model.Listings.Count + 1, loadSize);
         }
 
         public void DeselectAll()
         {
             Model.AllSelected = false;
-            Model.SelectedIds.Clear();
+            Model.SelectedItems.Clear();
             _myListingsPageAdapter.ClearIds();
             SetSelectedCount();
         }
 
         public void GetRecordCounts(out int maxRecords, out int expiredRecords)
         {
-            maxRecords = Model.MyListingsCount;
-            expiredRecords = Model.MyExpiredListingsCount;
+            maxRecords = Model.MaxRecords;
+            expiredRecords = Model.ExpiredRecords;
         }
 
         public void RefreshPage()
         {
             if (_myListingsPageAdapter != null)
             {
-                _myListingsPageAdapter.SetItems(Context, Model.Items, Model.SelectedIds, Model.ShowChecks, true);
+                _myListingsPageAdapter.SetItems(Context, Model.Listings, Model.SelectedItems, Model.AllSelected, true);
                 _myListingsPageAdapter.SetHasMore(Model.ShowChecks);
                 _myListingsPageAdapter.NotifyDataSetChanged();
             }
@@ -336,15 +333,15 @@ namespace mp.Fragments
 
         public Task Reload()
         {
-            return Reload(Model.CurrentViewMode, Model.CurrentSortMode, Model.QueryString);
+            return Reload(Model.CurrentViewMode, Model.CurrentSortMode, Model.TextFilterUpperCase);
         }
 
         void ResetList()
         {
             _myListingsPageAdapter.ClearItems();
             _myListingsPageAdapter.ClearIds();
-            Model.Items.Clear();
-            Model.SelectedIds.Clear();
+            Model.Listings.Clear();
+            Model.SelectedItems.Clear();
             if (Model.ShowChecks)
             {
                 SetSelectedCount();
@@ -366,7 +363,7 @@ namespace mp.Fragments
                 int selectedCount;
                 if (Model.AllSelected)
                 {
-                    selectedCount = Model.CurrentViewMode == MyListingsViewMode.Active ? Model.MyListingsCount : Model.MyExpiredListingsCount;
+                    selectedCount = Model.CurrentViewMode == MyListingsViewMode.ShowAll ? Model.MaxRecords : Model.ExpiredRecords;
                 }
                 else
                 {
@@ -383,7 +380,7 @@ namespace mp.Fragments
 
             if (parent != null)
             {
-                parent.SetListingCount(Model.MyListingsCount, Model.MyExpiredListingsCount);
+                parent.SetListingCount(Model.MaxRecords, Model.ExpiredRecords);
             }
         }
 
@@ -397,7 +394,7 @@ namespace mp.Fragments
 
         void UpdateEmptyView()
         {
-            ShowEmptyView(Model.Items.Count == 0);
+            ShowEmptyView(Model.Listings.Count == 0);
         }
 
 
@@ -433,7 +430,7 @@ namespace mp.Fragments
                 switch (intent.Action)
                 {
                     // Id 0 (extra missing) or negative is ignored for all id-based actions.
-                    case MyConstants.NewMessageIntentFilterAction:
+                    case BroadcastIntents.PushNotificationAction:
                     case "PriceChanged":
                         {
                             var listingId = intent.GetLongExtra(BroadcastIntents.ListingIdExtra, 0);
@@ -445,7 +442,7 @@ namespace mp.Fragments
                         break;
                     // A paid listing leaves this list, so it is removed locally without a server
                     // round trip.
-                    case MyConstants.PaymentReceivedFilterAction:
+                    case BroadcastIntents.BillingUpdateAction:
                         {
                             var listingId = intent.GetLongExtra(BroadcastIntents.ListingIdExtra, 0);
                             if (listingId > 0)
@@ -457,15 +454,168 @@ namespace mp.Fragments
                         break;
                     // Delete and relist change counts and ordering, so the whole list is reloaded;
                     // the returned task is not awaited.
-                    case MyConstants.ListingActionDeleteFilterAction:
+                    case BroadcastIntents.ItemDeletedAction:
                         _fragment.Reload();
                         break;
 
-                    case MyConstants.ListingActionRelistFilterAction:
+                    case BroadcastIntents.CreateListingResultAction:
                         _fragment.Reload();
                         break;
                 }
             }
         }
+
+        public MyListingsPageViewModel Model { get; private set; } = new MyListingsPageViewModel();
+
+        /// <summary>
+        /// A page of the seller's listings with the screen's view mode, sort and text filter; the
+        /// model goes in the arguments, which OnViewStateRestored reads.
+        /// </summary>
+        public static MyListingsPageFragment NewInstance(long pageId, MyListingsViewModel screen)
+        {
+            var fragment = new MyListingsPageFragment();
+            fragment.Model.PageId = pageId;
+            fragment.Model.CurrentViewMode = screen.CurrentViewMode;
+            fragment.Model.CurrentSortMode = screen.CurrentSortMode;
+            fragment.Model.TextFilterUpperCase = screen.CurrentTextFilter.ToUpper();
+            fragment.Arguments = new Bundle();
+            fragment.SerializeViewModel(fragment.Arguments);
+            return fragment;
+        }
+
+        void ParseViewModel(Bundle b)
+        {
+            var json = b?.GetString(viewModelStateKey);
+            if (json != null)
+            {
+                Model = JsonConvert.DeserializeObject<MyListingsPageViewModel>(json);
+            }
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            rv_ListingDetails = view.FindViewById<RecyclerView>(Resource.Id.my_listings_page_list);
+            layout_Empty = view.FindViewById(Resource.Id.my_listings_page_empty);
+            rv_ListingDetails.SetLayoutManager(new LinearLayoutManager(Context));
+            RefreshForEditMode();
+        }
+
+        /// <summary>
+        /// A fresh adapter binds the rows, with selection boxes while checks are shown.
+        /// </summary>
+        public void RefreshForEditMode()
+        {
+            _myListingsPageAdapter = new ListingSection(Context, false, Model.ShowChecks);
+            _myListingsPageAdapter.ItemSelect += OnSelectionChanged;
+            rv_ListingDetails.SetAdapter(_myListingsPageAdapter);
+            RefreshPage();
+        }
+
+        public void SelectAll()
+        {
+            Model.AllSelected = true;
+            _myListingsPageAdapter.SelectAllIds();
+            SetSelectedCount();
+        }
+
+        /// <summary>
+        /// The page loads again from its first row with the screen's view mode, sort and filter.
+        /// </summary>
+        public Task Reload(MyListingsViewMode viewMode, MyListingsSortMode sortMode, string textFilter)
+        {
+            Model.CurrentViewMode = viewMode;
+            Model.CurrentSortMode = sortMode;
+            Model.TextFilterUpperCase = (textFilter ?? "").ToUpper();
+            return LoadData(true);
+        }
+
+        /// <summary>
+        /// One batch of the seller's listings from the given row; the counts go to the screen.
+        /// </summary>
+        async Task<bool> LoadMore(int first, int size)
+        {
+            var (code, listings) = await Model.GetListings(AuthorizationProvider.Get(Context), Model.PageId, first, size,
+                Model.CurrentViewMode, Model.CurrentSortMode, Model.TextFilterUpperCase, getCancellationToken());
+            if (code != System.Net.HttpStatusCode.OK)
+            {
+                return false;
+            }
+
+            Model.EndOfListReached = listings.Count < size;
+            SetListingCounts();
+            UpdateEmptyView();
+            return true;
+        }
+
+        /// <summary>
+        /// A listing changed (a message or a new price): its row is fetched and shown again.
+        /// </summary>
+        async void UpdateItem(long listingId)
+        {
+            var (code, item) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Context), 0, RealHostActivity, getCancellationToken()).GetListingItem(listingId);
+            int index = Model.Listings.FindIndex(p => p.PKID == listingId);
+            if (code == System.Net.HttpStatusCode.OK && index >= 0)
+            {
+                Model.Listings[index] = new ListItemModel(item);
+                RefreshPage();
+            }
+        }
+
+        void RemoveDeletedItems(List<long> ids)
+        {
+            Model.Listings.RemoveAll(p => ids.Contains(p.PKID));
+            Model.SelectedItems.RemoveAll(ids.Contains);
+            RefreshPage();
+            UpdateEmptyView();
+        }
+
+        public async Task RelistAll()
+        {
+            var (code, _) = await ClientFact.FetchPage(AuthorizationProvider.Get(Context), 0, RealHostActivity, getCancellationToken()).RelistAllListings();
+            if (code == System.Net.HttpStatusCode.OK)
+            {
+                ExitEditMode();
+                await Reload();
+            }
+        }
+
+        public async Task RelistSelected(List<long> ids)
+        {
+            var (code, _) = await ClientFact.FetchPage(AuthorizationProvider.Get(Context), 0, RealHostActivity, getCancellationToken()).ProcessListingBatchWithAuth(ids);
+            if (code == System.Net.HttpStatusCode.OK)
+            {
+                ExitEditMode();
+                await Reload();
+            }
+        }
+
+        public async Task DeleteAll()
+        {
+            var ids = Model.Listings.Select(p => p.PKID).ToList();
+            var (code, _) = await ClientFact.FetchPage(AuthorizationProvider.Get(Context), 0, RealHostActivity, getCancellationToken()).ProcessListingBatch(ids);
+            if (code == System.Net.HttpStatusCode.OK)
+            {
+                ExitEditMode();
+                await Reload();
+            }
+        }
+
+        public async Task DeleteSelected(List<long> ids)
+        {
+            var client = ClientFact.FetchPage(AuthorizationProvider.Get(Context), 0, RealHostActivity, getCancellationToken());
+            var deleted = new List<long>();
+            foreach (var id in ids)
+            {
+                if (await client.DeleteListing(id) == System.Net.HttpStatusCode.OK)
+                {
+                    deleted.Add(id);
+                }
+            }
+
+            RemoveDeletedItems(deleted);
+            ExitEditMode();
+        }
     }
 }
+

@@ -5,7 +5,6 @@ using AndroidX.Fragment.App;
 using AndroidX.ViewPager.Widget;
 using Google.Android.Material.Tabs;
 using RalmeMex;
-using MPWrapper;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -108,11 +107,11 @@ namespace mp.Fragments
             // Reset adapter before the pages are reloaded
             _pager.Adapter = null;
 
-            await DataService.GetPages(pageIds);
+            await GlobalCache.WatchList.GetPages(AuthorizationProvider.Get(Activity));
 
             // A fresh adapter starts with an empty fragment cache, so nothing cached for old pages
             // survives a rebuild.
-            _pagerAdapter = new ListingPagerAdapter(ChildFragmentManager, DataService);
+            _pagerAdapter = new ListingPagerAdapter(ChildFragmentManager, this);
 
             _pager.Adapter = _pagerAdapter;
             _pager.Adapter.NotifyDataSetChanged();
@@ -125,7 +124,7 @@ namespace mp.Fragments
             if (pageIds.Count == 0)
                 isNoResults = true;
 
-            _llNoResults.SetVisible(!isNoResults);
+            _llNoResults.SetVisibleOrGone(isNoResults);
         }
 
         private void SelectCurrentPage()
@@ -203,12 +202,12 @@ namespace mp.Fragments
         private async void SaveClicked()
         {
             // Saving applies only to the current page; with no cached fragment nothing is saved.
-            WatchedListingsPageFragment fragment = GetCurrentFragment(DataService.CurrentPageIndex);
+            WatchedListingsPageFragment fragment = GetCurrentFragment(GlobalCache.WatchList.CurrentPageIndex);
 
             if (fragment == null)
                 return;
 
-            await fragment.SaveChanges();
+            await fragment.UnwatchSelected();
         }
 
         
@@ -241,6 +240,39 @@ namespace mp.Fragments
         public override void OnViewStateRestored(Bundle savedInstanceState)
         {
             base.OnViewStateRestored(savedInstanceState);
+        }
+
+        /// <summary>
+        /// A signed-in user gets the tabs built again from the watch list.
+        /// </summary>
+        private async Task GetData()
+        {
+            if (await CheckLoggedIn())
+            {
+                RebuildPages();
+            }
+        }
+
+        /// <summary>
+        /// The page of the watch list with this id.
+        /// </summary>
+        public Fragment GetPageFragment(long pageId)
+        {
+            return WatchedListingsPageFragment.NewInstance(pageId);
+        }
+
+        /// <summary>
+        /// Whether a user is signed in; when not, and promptLogin is set, the user is told to log in.
+        /// </summary>
+        public bool CheckSignedIn(bool promptLogin = false)
+        {
+            bool signedIn = IsUserLoggedIn;
+            if (!signedIn && promptLogin)
+            {
+                TokenRetryHandler.HandleLoginRequired(this);
+            }
+
+            return signedIn;
         }
     }
 }

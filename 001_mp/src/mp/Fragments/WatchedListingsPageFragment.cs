@@ -9,6 +9,7 @@ using Android.Widget;
 using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using RalmeMex;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using AndroidUri = Android.Net.Uri;
 
@@ -107,17 +108,17 @@ namespace mp.Fragments
 
                 if (e.Selected)
                 {
-                    // AddIfMissing keeps Checked free of duplicate ids when the same row is
+                    // AddIfMissing keeps SelectedItems free of duplicate ids when the same row is
                     // selected more than once.
-                    ConversionExtensions.AddIfMissing(viewModel.Checked, id);
+                    ConversionExtensions.AddIfMissing(viewModel.SelectedItems, id);
                 }
                 else
                 {
-                    viewModel.Checked.Remove(id);
+                    viewModel.SelectedItems.Remove(id);
                 }
 
                 // The count shown to the parent comes from the adapter's ids, not from
-                // viewModel.Checked.
+                // viewModel.SelectedItems.
                 SetEditSelectedCount();
             }
         }
@@ -143,15 +144,15 @@ namespace mp.Fragments
             if (parentFragment.CheckSignedIn(true))
             {
                 //refresh from location settings
-                viewModel.IsLocal = !UserAccount.HomeSettings.Initialized;
+                viewModel.IsLocal = !IsUserLoggedIn;
 
                 // Adapter ids and items are cleared before the view model lists so the adapter
                 // holds no entries the view model no longer has.
                 listAdapter.ClearIds();
                 listAdapter.ClearItems();
 
-                viewModel.SearchResults.Clear();
-                viewModel.Checked.Clear();
+                viewModel.Listings.Clear();
+                viewModel.SelectedItems.Clear();
 
                 parentFragment.ShowSpinner(true);
 
@@ -184,7 +185,7 @@ namespace mp.Fragments
         {
             bool loaded = true;
 
-            if (Util.Connected(Context))
+            if (IsOnline)
             {
                 //Next page parameters
                 var page = listAdapter.ItemCount + 1;
@@ -219,8 +220,8 @@ namespace mp.Fragments
                         //fetch results from server and add product object to list
                         if (viewModel.IsLocal == false)
                         {
-                            var searchResult = await appData.GetListings(User.Token, pageNumber, rowCount, viewModel.SortOption,
-                            viewModel.AccountFilter);
+                            var searchResult = await viewModel.GetListings(AuthorizationProvider.Get(Context), pageNumber, rowCount, RealHostActivity,
+                            GetLoadingCT());
                             success = searchResult;
                         }
                     }
@@ -243,7 +244,7 @@ namespace mp.Fragments
                     // is still filled from local data.
                     if (viewModel.IsLocal)
                     {
-                        var watchTable = _viewDictRepo.GetWatchTable();
+                        var watchTable = LocalCache.LoadWatches();
 
                         var localWatch = watchTable.Watches.Select(_ =>
                         new WatchItem(_.WatchType, _.WatchId));
@@ -251,18 +252,18 @@ namespace mp.Fragments
                         // Local paging skips pageNumber - 1 watches and takes rowCount; with page
                         // 1 and 10 rows this is watches 0 to 9. The total watch count is passed
                         // alongside.
-                        var localResults = await appData.GetListings(User.Token, localWatch.Skip(pageNumber - 1).Take(rowCount), localWatch.Count(), viewModel.SortOption,
-                        viewModel.AccountFilter);
+                        var localResults = await viewModel.GetListings(AuthorizationProvider.Get(Context), localWatch.Skip(pageNumber - 1).Take(rowCount), localWatch.Count(), RealHostActivity,
+                        GetLoadingCT());
 
-                        // A null result counts as failure; an empty but non-null result is success
-                        // with nothing added.
+                        // A null result counts as failure; the ids the server no longer has leave the
+                        // local watch store.
                         if (localResults is object)
                         {
                             success = true;
 
                             if (localResults.Count > 0)
                             {
-                                viewModel.AddWatchItems(localResults.Select(_ => new LocalCache.WatchEntry(1, _)).ToList());
+                                LocalCache.RemoveWatches(localResults.Select(_ => new LocalCache.WatchEntry(1, _)).ToList());
                             }
                         }
                         else
@@ -274,13 +275,13 @@ namespace mp.Fragments
                     if (success)
                     {
                         listAdapter.SetItems(Context, 
-                            viewModel.SearchResults,
-                viewModel.Checked,
+                            viewModel.Listings,
+                viewModel.SelectedItems,
                 viewModel.ShowChecks, FILTER_SEARCH);
                         // Announces an insert starting at pageNumber spanning the whole
                         // SearchResults count.
                         listAdapter.NotifyItemRangeInserted(
-                            pageNumber, viewModel.SearchResults.Count);
+                            pageNumber, viewModel.Listings.Count);
                         listItems.Invalidate();
                     }
                 }
@@ -296,8 +297,8 @@ namespace mp.Fragments
         public void RefreshPage()
         {
             listAdapter.SetItems(Context,
-                    viewModel.SearchResults, 
-                viewModel.Checked,
+                    viewModel.Listings, 
+                viewModel.SelectedItems,
                 viewModel.ShowChecks, FILTER_SEARCH);
             listAdapter.NotifyDataSetChanged();
 
@@ -311,7 +312,7 @@ namespace mp.Fragments
 
             if (!show)
             {
-                viewModel.Checked.Clear();
+                viewModel.SelectedItems.Clear();
                 listAdapter.ClearIds();
             }
         }
@@ -326,28 +327,28 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Deletes each watch in viewModel.CheckedIds, then reloads the first page; IsDirty stays
-        /// true until the reload completes while still signed in.
+        /// Deletes each selected watch, then reloads the first page; IsDirty stays true until the
+        /// reload completes while still signed in.
         /// </summary>
         public async Task<bool> UnwatchSelected()
         {
             if (parentFragment.CheckSignedIn(true))
             {
-                // appData.IsLocal is set to the inverse of the view model's IsLocal.
-                appData.IsLocal = !viewModel.IsLocal;
+                // The selection is taken before the lists are cleared below.
+                var checkedIds = viewModel.SelectedItems.ToList();
 
                 listAdapter.ClearIds();
 
                 listAdapter.ClearItems();
 
-                viewModel.SearchResults.Clear();
-                viewModel.Checked.Clear();
+                viewModel.Listings.Clear();
+                viewModel.SelectedItems.Clear();
 
                 parentFragment.ShowSpinner(true);
 
                 UpdateNoResults(false, "");
 
-                foreach (var checkedId in viewModel.CheckedIds)
+                foreach (var checkedId in checkedIds)
                 {
                     await DeleteWatch(checkedId);
                 }
@@ -416,9 +417,9 @@ namespace mp.Fragments
             // nothing.
             if (noResults != null)
             {
-                if (viewModel.SearchResults.Count == 0)
+                if (viewModel.Listings.Count == 0)
                 {
-                    UpdateNoResults(true, viewModel.IsFavouriteView ? Constants.MSG_NO_WATCHED_VIEW : Constants.MSG_NO_WATCHED);
+                    UpdateNoResults(true, viewModel.IsLocal ? Constants.MSG_NO_WATCHED_VIEW : Constants.MSG_NO_WATCHED);
                 }
                 else
                 {
@@ -467,9 +468,9 @@ namespace mp.Fragments
 
                 // Only the expected action is handled; a listing id of 0 or less, or a signal
                 // marked ignore, is dropped.
-                if (intent.Action == StringLookup.GetString(7023))
+                if (intent.Action == Constants.BROADCAST_WATCH)
                 {
-                    WatchSignal.ReadIntent(intent, ref listingId, ref watched, ref ignore);
+                    BroadcastIntents.ReadIdFlagsExtras(intent, out listingId, out watched, out ignore);
 
                     if (listingId > 0 && !ignore)
                     {
@@ -478,5 +479,98 @@ namespace mp.Fragments
                 }
             }
         }
+
+        WatchedListingsPageViewModel viewModel = new WatchedListingsPageViewModel();
+
+        WatchedListingsFragment parentFragment => ParentFragment as WatchedListingsFragment;
+
+        public static WatchedListingsPageFragment NewInstance(long pageId)
+        {
+            var fragment = new WatchedListingsPageFragment();
+            fragment.viewModel.PageId = pageId;
+            fragment.Arguments = new Bundle();
+            return fragment;
+        }
+
+        /// <summary>
+        /// The page comes back from its saved state, or else from what SaveCache left in the
+        /// arguments.
+        /// </summary>
+        public override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            var json = (savedInstanceState ?? Arguments)?.GetString(SAVE_VIEWMODEL);
+            if (json != null)
+            {
+                viewModel = JsonConvert.DeserializeObject<WatchedListingsPageViewModel>(json);
+            }
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            listItems = view.FindViewById<RecyclerView>(Resource.Id.watched_page_list);
+            noResults = view.FindViewById(Resource.Id.watched_page_no_results);
+            txtNoResults = view.FindViewById<TextView>(Resource.Id.watched_page_no_results_text);
+            listItems.SetLayoutManager(new LinearLayoutManager(Context));
+
+            InitList();
+        }
+
+        /// <summary>
+        /// A fresh adapter, with selection boxes while checks are shown, bound to the page's rows.
+        /// </summary>
+        public void InitList()
+        {
+            listAdapter = new ListingSection(Context, false, viewModel.ShowChecks);
+            listAdapter.ItemSelect += ListAdapter_OnItemSelect;
+            listItems.SetAdapter(listAdapter);
+
+            RefreshPage();
+        }
+
+        /// <summary>
+        /// The page as loaded is kept in the arguments, so the page made again for this tab starts
+        /// from it.
+        /// </summary>
+        void SaveCache()
+        {
+            UpdateModel(Arguments);
+        }
+
+        /// <summary>
+        /// Ends one watch: in the device's watch store for a local page, else on the server.
+        /// </summary>
+        async Task DeleteWatch(long listingId)
+        {
+            if (viewModel.IsLocal)
+            {
+                LocalCache.RemoveWatch(1, listingId);
+                return;
+            }
+
+            await ClientFact.FetchPage(AuthorizationProvider.Get(Context), 0, RealHostActivity, GetLoadingCT())
+                .UpdateWatchItems(new List<WatchItem> { new WatchItem(0, listingId) });
+        }
+
+        /// <summary>
+        /// A listing watched or unwatched elsewhere: an unwatched one leaves the page at once; a
+        /// newly watched one comes in with the page loaded again.
+        /// </summary>
+        async void OnWatchChanged(long listingId, bool watched)
+        {
+            if (!watched)
+            {
+                viewModel.Listings.RemoveAll(p => p.PKID == listingId);
+                viewModel.SelectedItems.Remove(listingId);
+                RefreshPage();
+                return;
+            }
+
+            await SetListings();
+        }
     }
 }
+

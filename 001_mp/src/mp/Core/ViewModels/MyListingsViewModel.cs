@@ -8,6 +8,7 @@ namespace mp.Core.ViewModels
     public class MyListingsViewModel : PagedListingsViewModel
     {
         public UserBillingInfo BillingInfo;
+        public PropertySellerInfo SellerInfo;
         public MyListingsViewMode CurrentViewMode { get; set; }
         public MyListingsSortMode CurrentSortMode { get; set; }
         public string CurrentTextFilter { get; set; }
