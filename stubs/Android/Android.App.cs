@@ -267,10 +267,14 @@ namespace Android.App
 		public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
 		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
+		// As on Android, the menu is made again on the looper's next turn.
 		public void InvalidateOptionsMenu()
 		{
-			if (LifecycleState == State.Resumed)
-				AndroidHost.CreateOptionsMenu(this);
+			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
+			{
+				if (LifecycleState == State.Resumed)
+					AndroidHost.CreateOptionsMenu(this);
+			});
 		}
 
 		protected virtual void OnCreate(Bundle savedInstanceState)

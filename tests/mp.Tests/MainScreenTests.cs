@@ -49,7 +49,7 @@ namespace mp.Tests
                 nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
                 drawer.OpenDrawer(GravityCompat.Start);
             });
-            Assert.All(new[] { Resource.Id.nav_login, Resource.Id.nav_my_listings, Resource.Id.nav_watched,
+            Assert.All(new[] { Resource.Id.nav_login,
                 Resource.Id.nav_add_listing, Resource.Id.nav_jobs, Resource.Id.nav_my_account, Resource.Id.nav_my_orders, Resource.Id.nav_feedback },
                 id => Assert.False(nav.Menu.PerformIdentifierAction(id, 0)));
             Assert.True(drawer.IsDrawerOpen(GravityCompat.Start));

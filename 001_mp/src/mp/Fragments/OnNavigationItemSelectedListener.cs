@@ -37,6 +37,12 @@ namespace mp.Fragments
 				case Resource.Id.nav_search:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SearchFragment(), null);
 					break;
+				case Resource.Id.nav_my_listings:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, MyListingsFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_watched:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, WatchedListingsFragment.NewInstance(), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;

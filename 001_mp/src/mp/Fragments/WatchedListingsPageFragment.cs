@@ -277,7 +277,7 @@ namespace mp.Fragments
                         listAdapter.SetItems(Context, 
                             viewModel.Listings,
                 viewModel.SelectedItems,
-                viewModel.ShowChecks, FILTER_SEARCH);
+                false, FILTER_SEARCH);
                         // Announces an insert starting at pageNumber spanning the whole
                         // SearchResults count.
                         listAdapter.NotifyItemRangeInserted(
@@ -299,7 +299,7 @@ namespace mp.Fragments
             listAdapter.SetItems(Context,
                     viewModel.Listings, 
                 viewModel.SelectedItems,
-                viewModel.ShowChecks, FILTER_SEARCH);
+                false, FILTER_SEARCH);
             listAdapter.NotifyDataSetChanged();
 
             SetNoResults();
@@ -480,7 +480,7 @@ namespace mp.Fragments
             }
         }
 
-        WatchedListingsPageViewModel viewModel = new WatchedListingsPageViewModel();
+        internal WatchedListingsPageViewModel viewModel = new WatchedListingsPageViewModel();
 
         WatchedListingsFragment parentFragment => ParentFragment as WatchedListingsFragment;
 
