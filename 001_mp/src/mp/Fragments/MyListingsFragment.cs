@@ -410,13 +410,13 @@ namespace mp.Fragments
 		private async Task GetSellerInformation()
 		{
 			var (_, userInfo) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).IsCancelled();
-                // set the actual tab selection
-                if (userInfo != null)
-				{
-					Model.SellerInfo = userInfo;
+			// set the actual tab selection
+			if (userInfo != null)
+			{
+				Model.SellerInfo = userInfo;
 
-                    UpdateModeUi();
-                }
+				UpdateModeUi();
+			}
 		}
 
 		private async void RefreshPages()
@@ -442,11 +442,11 @@ namespace mp.Fragments
 		private async void GetBillingInformation()
 		{
 			var (_, userBillingInfo) = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).GetUserBillingInfo();
-                if (userBillingInfo != null)
-                {
-                    Model.BillingInfo = userBillingInfo;
-                    ShowProInfo();
-                }
+			if (userBillingInfo != null)
+			{
+				Model.BillingInfo = userBillingInfo;
+				ShowProInfo();
+			}
 		}
 
 		private void ShowProInfo()
@@ -673,14 +673,13 @@ namespace mp.Fragments
 		}
 
 		/// <summary>
-		/// In search mode the filter box takes the header: the left buttons give way to the close
-		/// button. Leaving it clears the focus from the box.
+		/// In search mode the filter box takes the header from the left buttons. Leaving it clears
+		/// the focus from the box.
 		/// </summary>
 		private void ShowSearchMode(bool show)
 		{
 			Model.IsFilterExpanded = show;
 			headerLeftButtons.SetVisibleOrGone(!show);
-			searchCloseButton.SetVisibleOrGone(show);
 			if (!show)
 				filterText.ClearFocus();
 		}
@@ -696,4 +695,3 @@ namespace mp.Fragments
 		}
 	}
 }
-

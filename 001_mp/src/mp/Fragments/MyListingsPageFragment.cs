@@ -618,4 +618,3 @@ namespace mp.Fragments
         }
     }
 }
-

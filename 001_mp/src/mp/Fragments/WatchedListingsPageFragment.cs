@@ -279,7 +279,7 @@ namespace mp.Fragments
                 viewModel.SelectedItems,
                 false, FILTER_SEARCH);
                         // Announces an insert starting at pageNumber spanning the whole
-                        // SearchResults count.
+                        // Listings count.
                         listAdapter.NotifyItemRangeInserted(
                             pageNumber, viewModel.Listings.Count);
                         listItems.Invalidate();
@@ -573,4 +573,3 @@ namespace mp.Fragments
         }
     }
 }
-
