@@ -88,6 +88,8 @@ namespace mp.Tests
             Assert.True(App.TapDrawerItem(main, Resource.Id.nav_my_listings));
             Assert.IsType<MyListingsFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
             AssertStoppedIn("MyListingsFragment.RefreshPages");
+            // The billing link's address is asked for on the way.
+            Assert.Contains("MyListingsFragment.GetBillingInformation", AndroidHost.DumpScreen());
         }
 
         [Fact]

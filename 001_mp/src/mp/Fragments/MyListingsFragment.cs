@@ -404,6 +404,7 @@ namespace mp.Fragments
 		{
             // this is an entry page so we need to acquire Seller Information from the API
 			GetSellerInformation();
+			GetBillingInformation();
             RefreshPages();
 		}
 
