@@ -563,9 +563,9 @@ namespace mp.Fragments
 				selectAllCheckBox.Checked = false;
 		}
 
-		private void Cancel_Click(object sender, EventArgs e)
+		private async void Cancel_Click(object sender, EventArgs e)
 		{
-			CancelSelectedItems();
+			await CancelSelectedItems();
 		}
 
 		private void Finish_Click(object sender, EventArgs e)
