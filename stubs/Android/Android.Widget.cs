@@ -147,6 +147,8 @@ namespace Android.Widget
 		{
 			bool OnEditorAction(TextView v, [GeneratedEnum] Android.Views.InputMethods.ImeAction actionId, KeyEvent e);
 		}
+		// Kept only: nothing is drawn.
+		public Android.Graphics.PaintFlags PaintFlags { get; set; }
 	}
 
 	public class EditText : TextView
@@ -906,5 +908,32 @@ namespace Android.Widget
 		public GridLayout(Context context) : base(context) { }
 		public GridLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected GridLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
+	}
+
+	// A menu over an anchor view: Show makes it the host's current popup menu; a tap on an item goes to the
+	// click listener.
+	public class PopupMenu : Java.Lang.Object
+	{
+		readonly Context context;
+		IOnMenuItemClickListener listener;
+
+		public PopupMenu(Context context, View anchor)
+		{
+			this.context = context;
+			Menu = new MenuBuilder(context, item => listener?.OnMenuItemClick(item) ?? false);
+		}
+
+		public IMenu Menu { get; }
+
+		public void Inflate(int menuRes) => new MenuInflater(context).Inflate(menuRes, Menu);
+
+		public void SetOnMenuItemClickListener(IOnMenuItemClickListener listener) => this.listener = listener;
+
+		public void Show() => AndroidHost.CurrentPopupMenu = this;
+
+		public interface IOnMenuItemClickListener : IJavaObject
+		{
+			bool OnMenuItemClick(IMenuItem item);
+		}
 	}
 }

@@ -43,6 +43,12 @@ namespace mp.Fragments
 				case Resource.Id.nav_jobs:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, JobsFragment.NewInstance(""), null);
 					break;
+				case Resource.Id.nav_my_listings:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, MyListingsFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_watched:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, WatchedListingsFragment.NewInstance(), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;
