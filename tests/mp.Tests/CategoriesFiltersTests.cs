@@ -181,25 +181,24 @@ namespace mp.Tests
             Assert.Equal("bike", listings.ViewModel.PageFilters.Query);
         }
 
-        // A jobs list on screen, as the filter drawer's host sees it.
-        class JobsProbe : Fragment, IFilterableFragment, IFilterableJobsFragment
-        {
-            public void FiltersChanged() { }
-            public void SortChanged(long lSortValue) { }
-            public void FiltersClosed() { }
-        }
-
         [Fact]
-        public void TheFlyoutOverAJobsListShowsTheJobFiltersWhoseRowsOpenTheirPages()
+        public void TheJobsFilterButtonShowsTheJobFiltersWhoseChoiceReachesTheJobsList()
         {
             var main = App.Main();
-            Show(main, new JobsProbe());
-            var flyout = new ListingFiltersContainerFragment();
-            Show(main, flyout, Resource.Id.filter_drawer);
+            var saved = new Cache(null);
+            saved.m_JobTypes.Add(new StringId("Full time", (int)EJobType.FullTime));
+            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_jobs));
+            var jobs = Assert.IsType<JobsFragment>(Screen(main));
+            Tap(main, Resource.Id.jobs_filters);
+            Assert.True(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+            var flyout = Assert.IsType<ListingFiltersContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
             Assert.IsType<JobFiltersFragment>(flyout.ChildFragmentManager.FindFragmentById(Resource.Id.innerFragment));
             Tap(main, Resource.Id.jobfilters_jobtype);
             Assert.IsType<SelectListFragment>(flyout.ChildFragmentManager.FindFragmentById(Resource.Id.innerFragment));
-            Tap(main, Resource.Id.back);
+            TapRow(main, 0);
+            Assert.Equal(new[] { EJobType.FullTime }, jobs.Model.pf.JobType);
+            Assert.Equal("1", main.FindViewById<TextView>(Resource.Id.jobs_filter_count).Text);
             Assert.IsType<JobFiltersFragment>(flyout.ChildFragmentManager.FindFragmentById(Resource.Id.innerFragment));
         }
     }

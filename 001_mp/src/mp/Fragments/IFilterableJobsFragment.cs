@@ -1,3 +1,5 @@
+using mp.Core.Models;
+
 namespace mp.Fragments
 {
     /// <summary>
@@ -5,5 +7,9 @@ namespace mp.Fragments
     /// </summary>
     public interface IFilterableJobsFragment
     {
+        /// <summary>
+        /// The list's own filters, which the jobs filters page edits.
+        /// </summary>
+        PageFiltersJobs JobFilters { get; }
     }
 }

@@ -186,6 +186,8 @@ namespace mp.Fragments
             this.Educational.Click += this.EducationLevel_Click;
             this.AddedToSite.Click += this.NewJobsFilter_Click;
 
+            // The page edits the filters of the jobs list on screen.
+            this.Model = (this.Activity.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as IFilterableJobsFragment)?.JobFilters ?? this.Model;
             this.Sync();
         }
 

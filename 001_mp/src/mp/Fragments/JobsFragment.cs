@@ -408,10 +408,16 @@ namespace mp.Fragments
 				adView.LoadAd(new AdRequest.Builder().Build());
 		}
 
+		/// <summary>
+		/// The filters flyout goes into the filter drawer, where its jobs page edits this list's filters.
+		/// </summary>
 		void ShowFilterFlyout()
 		{
+			Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.filter_drawer, new ListingFiltersContainerFragment(), TAG_FILTERFLYOUT);
 			(Activity as IFilterActivity)?.OpenFilterDrawer();
 		}
+
+		public PageFiltersJobs JobFilters => Model.pf;
 
 		/// <summary>
 		/// Every filter but the query goes, and the search runs again.
