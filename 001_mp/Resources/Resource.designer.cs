@@ -301,7 +301,6 @@ namespace mp
 			public const int nav_home = 2131296541;
 			public const int nav_jobs = 2131296547;
 			public const int nav_login = 2131296419;
-			public const int nav_my_account = 2131296548;
 			public const int nav_my_listings = 2131296544;
 			public const int nav_my_orders = 2131296549;
 			public const int nav_page_settings = 2131296420;
@@ -772,7 +771,6 @@ namespace mp
 			public const int nav_jobs = 2131886179;
 			public const int nav_login = 2131886184;
 			public const int nav_login_prompt = 2131886167;
-			public const int nav_my_account = 2131886180;
 			public const int nav_my_listings = 2131886176;
 			public const int nav_my_orders = 2131886181;
 			public const int nav_page_settings = 2131886187;

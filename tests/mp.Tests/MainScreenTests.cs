@@ -49,7 +49,7 @@ namespace mp.Tests
                 nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
                 drawer.OpenDrawer(GravityCompat.Start);
             });
-            Assert.All(new[] { Resource.Id.nav_my_account },
+            Assert.All(new[] { Resource.Id.nav_page_settings },
                 id => Assert.False(nav.Menu.PerformIdentifierAction(id, 0)));
             Assert.True(drawer.IsDrawerOpen(GravityCompat.Start));
 
