@@ -540,6 +540,10 @@ namespace mp
 			public const int addlist_set_btns = 2131886084;
 			public const int addlist_txt_disabled = 2131886085;
 			public const int addlist_txt_enabled = 2131886086;
+			public const int addlisting_photo_failed = 2131902470;
+			public const int addlisting_photos_camera_permission = 2131902468;
+			public const int addlisting_photos_files_permission = 2131902469;
+			public const int addlisting_photos_permission_title = 2131902467;
 			public const int AmountPaid = 2131886087;
 			public const int ANY = 2131886088;
 			public const int app_name = 2131886146;

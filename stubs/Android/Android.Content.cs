@@ -213,6 +213,19 @@ namespace Android.Content
 		}
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
+
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+
+		// The MIME type of the data asked for.
+		public string Type { get; private set; }
+
+		public Intent SetType(string type)
+		{
+			Type = type;
+			return this;
+		}
+
+		public Intent PutExtra(string name, Android.Net.Uri value) => Put(name, value);
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object
@@ -434,6 +447,9 @@ namespace Android.Content.Res
 
 		// A <dimen> of values/*.xml in pixels, rounded (at least 1 when not 0).
 		public int GetDimensionPixelSize(int id) => TypedArray.PixelSize(HostResources.DimensionOf(id));
+
+		// A <dimen> of values/*.xml in pixels.
+		public float GetDimension(int id) => HostResources.DimensionOf(id);
 
 		public class Theme : Java.Lang.Object
 		{

@@ -90,6 +90,14 @@ namespace Android.Graphics
 		{
 			Argb8888 = 5,
 		}
+
+		// No pixels are kept, so nothing is written.
+		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream) => true;
+
+		public enum CompressFormat
+		{
+			Jpeg = 0,
+		}
 	}
 
 	public class PorterDuff : Java.Lang.Object

@@ -11,6 +11,8 @@ namespace Android.Net
 		public static Uri Parse(string uriString) => new Uri(uriString ?? throw new System.ArgumentNullException(nameof(uriString)));
 
 		public override string ToString() => text;
+
+		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
 	}
 
 	public class ConnectivityManager : Java.Lang.Object

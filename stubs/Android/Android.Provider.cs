@@ -1,5 +1,5 @@
 // Stand-in for Android.Provider: Settings.Secure answering the device's Android id, and DocumentsContract,
-// which the app imports with `using static` and calls nothing of.
+// which the app imports with `using static` and calls nothing of, and MediaStore's camera action and output extra.
 using Android.Content;
 
 namespace Android.Provider
@@ -17,5 +17,14 @@ namespace Android.Provider
 
 	public static class DocumentsContract
 	{
+	}
+}
+
+namespace Android.Provider
+{
+	public static class MediaStore
+	{
+		public const string ActionImageCapture = "android.media.action.IMAGE_CAPTURE";
+		public const string ExtraOutput = "output";
 	}
 }

@@ -418,6 +418,9 @@ namespace Android.Views
 			public static int MakeMeasureSpec(int size, MeasureSpecMode mode) => (size & ~ModeMask) | ((int)mode & ModeMask);
 			public static int GetSize(int measureSpec) => measureSpec & ~ModeMask;
 		}
+
+		public float Rotation { get; set; }
+		public float TranslationY { get; set; }
 	}
 
 	public enum MeasureSpecMode
@@ -718,6 +721,17 @@ namespace Android.Views
 				scheduled = false;
 				Start();
 			});
+		}
+
+		public ViewPropertyAnimator Rotation(float value) => Change(v => v.Rotation = value);
+		public ViewPropertyAnimator TranslationY(float value) => Change(v => v.TranslationY = value);
+
+		// The listener hears the end once the changes are made.
+		public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener)
+		{
+			endAction = new Java.Lang.Runnable(() => listener?.OnAnimationEnd(null));
+			Schedule();
+			return this;
 		}
 	}
 

@@ -8,6 +8,7 @@ namespace Android
 		public sealed class Permission
 		{
 			public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+			public const string Camera = "android.permission.CAMERA";
 		}
 	}
 

@@ -35,6 +35,8 @@ namespace Bumptech.Glide
 		}
 
 		public RequestBuilder Load(string url) => new RequestBuilder(url, new RequestOptions());
+
+		public RequestManager AsBitmap() => this;
 	}
 
 	public class RequestBuilder : Java.Lang.Object
@@ -76,6 +78,8 @@ namespace Bumptech.Glide
 					view.SetImageResource(options.Error);
 			});
 		}
+
+		public FutureTarget Submit() => new FutureTarget();
 	}
 }
 
@@ -110,6 +114,14 @@ namespace Bumptech.Glide.Request
 			CircleCrop = CircleCrop || other.CircleCrop,
 			DiskCache = other.DiskCache ?? DiskCache,
 		};
+
+		public static RequestOptions OverrideOf(int width, int height) => new RequestOptions();
+	}
+
+	// A load run off the view: it completes without an image.
+	public class FutureTarget : Java.Lang.Object
+	{
+		public System.Threading.Tasks.Task<Java.Lang.Object> GetAsync() => System.Threading.Tasks.Task.FromResult<Java.Lang.Object>(null);
 	}
 }
 

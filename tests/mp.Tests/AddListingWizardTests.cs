@@ -59,6 +59,26 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
+        {
+            var wizard = OpenWizard();
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            TapRow(wizard, Resource.Id.categoriesListView, 0);
+            Step<AddListingGetPhotosFragment>(wizard);
+            var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
+            AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
+            Assert.Equal(Android.Views.ViewStates.Visible, camera.Visibility);
+            AndroidHost.Act(() => camera.PerformClick());
+            Assert.Contains("To take photos for your listing the app needs the camera", AndroidHost.DumpScreen());
+
+            // The system answers the request with a refusal: the menu closes and no camera opens.
+            var main = (MainActivity)wizard.Activity;
+            AndroidHost.Act(() => main.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
+            Assert.Equal(Android.Views.ViewStates.Gone, camera.Visibility);
+            Assert.Empty(AndroidHost.OutsideIntents);
+        }
+
+        [Fact]
         public void BackReturnsToTheStepBefore()
         {
             var wizard = OpenWizard();

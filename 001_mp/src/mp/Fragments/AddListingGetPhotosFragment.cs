@@ -16,6 +16,10 @@ using mp.Adapters;
 using mp.Controls;
 using AndroidX.LocalBroadcastManager.Content;
 using mp.Activities;
+using mp.Core.ViewModels;
+using mp.Libs;
+using Android.Provider;
+using Newtonsoft.Json;
 using Google.Android.Material.FloatingActionButton;
 using Android.Animation;
 using Java.Util.Concurrent;
@@ -160,7 +164,7 @@ namespace mp.Fragments
             //photos list
 
             rv = view.FindViewById<RecyclerView>(Resource.Id.photoslistview);
-            rvAdapter = new LabelSelectionAdapter(this.Model.ListingPhotoObjects, true);
+            rvAdapter = new LabelSelectionAdapter(this.Model.Images, true);
             rvAdapter.ItemClick += this.OnPhotosListItemClick_ListingPhotos;
 
             // The photo grid has three columns.
@@ -171,17 +175,14 @@ namespace mp.Fragments
 
             msgNoPics = view.FindViewById<TextView>(Resource.Id.msgNoPics);
             msgMorePics = view.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded);
-            
+            CheckNoPhotos();
 
             // PAGE SETUP
 
-            //set up the wizard container
-            SetWizardContainer(this);
-
             // Once photos are uploaded, the button bar and the Next and Back buttons are hidden.
-            WizardContainer.ShowButtonBar(!this.Model.PhotosUploaded);
-            WizardContainer.ShowButton(WizardButton.Next, !this.Model.PhotosUploaded, true);
-            WizardContainer.ShowButton(WizardButton.Back, !this.Model.PhotosUploaded, true);
+            WizardContainer.ShowButtonBar(!this.Model.AllDone);
+            WizardContainer.ShowButton(WizardButton.Next, !this.Model.AllDone, true);
+            WizardContainer.ShowButton(WizardButton.Back, !this.Model.AllDone, true);
             WizardContainer.ShowButton(WizardButton.Done, false, true);
             WizardContainer.ShowButton(WizardButton.Cancel, false, false);
 
@@ -197,26 +198,20 @@ namespace mp.Fragments
             fabAddFile.Click += OnAddFileActionButtonClick;
             fabViewPhoto.Click += OnMainFabButtonClicked;
 
-            // Photo limits are fetched only if this call succeeds. If the limits request fails,
-            // the values already on the Model stay in place.
-            ActivityTaskResult r = this.ClientFact.GetFinalListingValues(Settings.SecurityToken, this.ClientFact.MasterdataVersionNumber, this.Model.DraftApproved);
+            // The photo limits of the listing's category. If the limits request fails, the values
+            // already on the Model stay in place.
+            var sizingResult = await this.ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity).GetPhotoSpecs(this.Model.CategoryId, this.Model.SectionId);
 
-            if (ActivityTaskResult.Succeeded(r))
+            // Takes all three limits from one response, so MaxPhotos, MaxWidth and MaxHeight
+            // always come from the same spec.
+            if (sizingResult.Item1 == System.Net.HttpStatusCode.OK && sizingResult.Item2 != null)
             {
-                var sizingResult = await this.ClientFact.PhotoSpecs(this.Model.CategoryId, this.Model.VertId);
-
-                // Takes all three limits from one response, so MaxPhotos, MaxWidth and MaxHeight
-                // always come from the same spec.
-                if (sizingResult.Item1 == System.Net.HttpStatusCode.OK && sizingResult.Item2 != null)
-                {
-                    this.Model.MaxPhotos = sizingResult.Item2.MaxPhotos;
-                    this.Model.MaxWidth = sizingResult.Item2.MaxWidth;
-                    this.Model.MaxHeight = sizingResult.Item2.MaxHeight;
-                }
-
-                ((AppCompatActivity)r.ResultData).SupportActionBar.Title = _iconTitle;
-
+                this.Model.MaxPhotos = sizingResult.Item2.Max;
+                this.Model.MaxWidth = sizingResult.Item2.MaxWidth;
+                this.Model.MaxHeight = sizingResult.Item2.MaxHeight;
             }
+
+            ((AppCompatActivity)Activity).SupportActionBar.Title = _iconTitle;
 
         }
 
@@ -270,7 +265,7 @@ namespace mp.Fragments
             switch (e.RequestId)
             {
                 case 1:
-                    if (e.Result == Permission.Granted)
+                    if (e.Result == PermissionResult.Granted)
                     {
                         OnCameraActionButtonClick(null, null);
                         return;
@@ -278,7 +273,7 @@ namespace mp.Fragments
                     ShowOrHideFABOptions(false);
                     return;
                 case 3:
-                    if (e.Result == Permission.Granted)
+                    if (e.Result == PermissionResult.Granted)
                     {
                         OnAddFileActionButtonClick(null, null);
                         return;
@@ -301,7 +296,7 @@ namespace mp.Fragments
                 return;
             }
 
-            BackNavigation.Navigate(container);
+            container.PrevClicked();
         }
 
         public override void NextClicked()
@@ -315,7 +310,7 @@ namespace mp.Fragments
                 return;
             }
 
-            NextNavigation.Navigate(container);
+            container.NextClicked();
         }
 
         public override void DoneClicked()
@@ -429,7 +424,7 @@ namespace mp.Fragments
 
             // With no photos, both messages are set and the method returns early. This branch sets
             // no visibility, so views hidden by an earlier call stay Gone.
-            if (this.Model.ListingPhotoObjects.Count== 0)
+            if (this.Model.Images.Count== 0)
             {
                 msgNoPics.SetText(Resource.String.frag_walkthrough_getphotos_txt_nophotos);
                 msgMorePics.Text = string.Format(this.GetString(Resource.String.frag_walkthrough_getphotos_txt_threepics), this.Model.MaxPhotos);
@@ -439,7 +434,7 @@ namespace mp.Fragments
             this.msgNoPics.Visibility = ViewStates.Gone;
 
             // Once the count reaches MaxPhotos, no "more needed" message is shown.
-            if (this.Model.ListingPhotoObjects.Count >= (this.Model.MaxPhotos))
+            if (this.Model.Images.Count >= (this.Model.MaxPhotos))
             {
                 this.msgMorePics.Visibility = ViewStates.Gone;
                 return;
@@ -447,7 +442,7 @@ namespace mp.Fragments
 
             // For example, with MaxPhotos 5 and 3 photos, this reads "Please select 2 more
             // pictures". With 4 photos it reads "1 more picture".
-            var needed = this.Model.MaxPhotos - this.Model.ListingPhotoObjects.Count;
+            var needed = this.Model.MaxPhotos - this.Model.Images.Count;
 
             var pic = needed > 1 ? "pictures" : "picture";
 
@@ -456,19 +451,176 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Sends the whole serialized Model through the local broadcast manager, so only receivers
-        /// inside this app get it.
+        /// Tells the listing's receivers, through the local broadcast manager so only receivers
+        /// inside this app get it, that its photos changed.
         /// </summary>
         private void SendModelRefreshBroadcast()
         {
             Intent i = new Intent(Constants.RESPOND_FILTER);
-            i.PutExtra(BroadcastIntents.ListingIdExtra, IXBELORContent.SerializeObject(this.Model));
+            i.PutExtra(BroadcastIntents.ListingIdExtra, this.Model.PKID);
             LocalBroadcastManager.GetInstance(this.Context).SendBroadcast(i);
         }
 
         private void OnFABCLicked(object sender, EventArgs e)
         {
             ShowOrHideFABOptions(false);
+        }
+
+        /// <summary>
+        /// The file the camera app writes the photo it takes into.
+        /// </summary>
+        string cameraPhotoPath;
+
+        /// <summary>
+        /// A tap on a photo selects it, alone, for the menu's actions.
+        /// </summary>
+        void OnPhotosListItemClick_ListingPhotos(object sender, RVClickEventArgs e)
+        {
+            rvAdapter.ClearSelection();
+            rvAdapter.SelectItem(e.Position);
+            SetEditState(true);
+        }
+
+        /// <summary>
+        /// Opens the camera app once the app may use the camera; until then the user is told why it
+        /// is needed, and the answer comes back to OnPermissionRequestResult (request 1).
+        /// </summary>
+        void OnCameraActionButtonClick(object sender, EventArgs e)
+        {
+            if (RealHostActivity.VerifyPermission(Android.Manifest.Permission.Camera, 1, GetString(Resource.String.addlisting_photos_permission_title), GetString(Resource.String.addlisting_photos_camera_permission), OnPermissionRequestResult) != PermissionResult.Granted)
+            {
+                return;
+            }
+
+            ShowOrHideFABOptions(false);
+            var file = new Java.IO.File(Context.CacheDir, Guid.NewGuid().ToString("N") + ".jpg");
+            cameraPhotoPath = file.AbsolutePath;
+            var intent = new Intent(MediaStore.ActionImageCapture);
+            intent.PutExtra(MediaStore.ExtraOutput, Android.Net.Uri.FromFile(file));
+            StartActivityForResult(intent, CameraRequest);
+        }
+
+        /// <summary>
+        /// Lets the user pick a picture once the app may read the device's files; the answer to the
+        /// request comes back to OnPermissionRequestResult (request 3).
+        /// </summary>
+        void OnAddFileActionButtonClick(object sender, EventArgs e)
+        {
+            if (RealHostActivity.VerifyPermission(Android.Manifest.Permission.ReadExternalStorage, 3, GetString(Resource.String.addlisting_photos_permission_title), GetString(Resource.String.addlisting_photos_files_permission), OnPermissionRequestResult) != PermissionResult.Granted)
+            {
+                return;
+            }
+
+            ShowOrHideFABOptions(false);
+            var intent = new Intent(Intent.ActionGetContent);
+            intent.SetType("image/*");
+            StartActivityForResult(intent, SelectPhotoRequest);
+        }
+
+        /// <summary>
+        /// A photo taken or picked is fitted to the listing's photo size, into a file of its own,
+        /// and joins the listing's photos.
+        /// </summary>
+        public override async void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+
+            string source = requestCode == CameraRequest ? cameraPhotoPath : requestCode == SelectPhotoRequest ? data?.Data?.ToString() : null;
+            if (resultCode != (int)Android.App.Result.Ok || source == null)
+            {
+                return;
+            }
+
+            // DownsizePhoto writes into a file that exists.
+            string target = Path.Combine(Context.CacheDir.AbsolutePath, Guid.NewGuid().ToString("N") + ".jpg");
+            File.Create(target).Dispose();
+            if (!await DownsizePhoto(source, target))
+            {
+                ShowMessage(GetString(Resource.String.addlisting_photo_failed));
+                return;
+            }
+
+            this.Model.Images.Add(new ImageDataModel { path = target });
+            rvAdapter.NotifyItemInserted(this.Model.Images.Count - 1);
+            CheckNoPhotos();
+        }
+
+        /// <summary>
+        /// Leaving edit mode clears the selection.
+        /// </summary>
+        void SetEditState(bool editing)
+        {
+            _editState = editing;
+            if (!editing)
+            {
+                rvAdapter?.ClearSelection();
+            }
+        }
+
+        /// <summary>
+        /// The selected photo's index, -1 when none is.
+        /// </summary>
+        int CurrentlySelected()
+        {
+            return this.Model.Images.FindIndex(photo => photo.selected);
+        }
+
+        /// <summary>
+        /// Turns a photo by the degrees given. A photo on the device is turned in its file; one on
+        /// the server is turned and sent again as the listing's photo data.
+        /// </summary>
+        async void SpinAndUploadPhoto(int index, int degrees)
+        {
+            var photo = this.Model.Images[index];
+            var source = await Glide.With(this.Context).AsBitmap().Load(photo.onserver ? photo.url : photo.path).Submit().GetAsync();
+            var turned = ImageLib.Rotate((Android.Graphics.Bitmap)source, degrees);
+
+            if (!photo.onserver)
+            {
+                using (var file = new FileStream(photo.path, FileMode.Create, System.IO.FileAccess.Write))
+                {
+                    turned.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 80, file);
+                }
+            }
+            else
+            {
+                var data = new MemoryStream();
+                turned.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 80, data);
+                var (status, uploaded) = await this.ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity).UploadPhotoData(this.Model.PKID, data.ToArray(), "image/jpeg", null, null);
+                if (status != System.Net.HttpStatusCode.OK || uploaded == null)
+                {
+                    ShowMessage(GetString(Resource.String.addlisting_photo_failed));
+                    return;
+                }
+                photo.url = uploaded.largeimageurl;
+            }
+
+            rvAdapter.NotifyItemChanged(index);
+            SendModelRefreshBroadcast();
+        }
+
+        /// <summary>
+        /// Takes a photo off the listing and deletes its file from the device.
+        /// </summary>
+        void DeleteSelectedPhoto(int index)
+        {
+            var photo = this.Model.Images[index];
+            rvAdapter.RemoveItem(index);
+            if (!photo.onserver && photo.path != null)
+            {
+                File.Delete(photo.path);
+            }
+            CheckNoPhotos();
+        }
+
+        /// <summary>
+        /// Takes a photo that is on the server off the listing: the server drops it when the listing
+        /// is saved without it.
+        /// </summary>
+        void MarkForDelete(int index)
+        {
+            rvAdapter.RemoveItem(index);
+            CheckNoPhotos();
         }
     }
 }
