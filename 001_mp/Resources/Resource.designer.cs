@@ -93,12 +93,14 @@ namespace mp
 			public const int adView_TopSmart_JobDetails = 2131296267;
 			public const int agenciesOnlyCancel = 2131296268;
 			public const int agenciesOnlyOK = 2131296269;
+			public const int agentsBar = 2131312664;
 			public const int amount = 2131296270;
 			public const int amount_text_view = 2131296271;
 			public const int app_bar_layout = 2131296272;
 			public const int back = 2131296273;
 			public const int balance = 2131296274;
 			public const int banner = 2131296275;
+			public const int bedroomsBar = 2131312658;
 			public const int billboardCancelX = 2131296276;
 			public const int billboardLater = 2131296277;
 			public const int billboardNo = 2131296278;
@@ -129,13 +131,16 @@ namespace mp
 			public const int categories_tablayout = 2131296299;
 			public const int categories_viewpager = 2131296300;
 			public const int categoriesListView = 2131312641;
+			public const int categoryBar = 2131312642;
 			public const int categoryIcons = 2131296536;
 			public const int check_billing = 2131296301;
 			public const int checked_mark = 2131296302;
 			public const int chkHideNumber = 2131296303;
 			public const int CloseButtonDialog = 2131296304;
 			public const int comp_logo = 2131296305;
+			public const int companiesBar = 2131312663;
 			public const int company = 2131296525;
+			public const int conditionBar = 2131312645;
 			public const int confirmButton = 2131296306;
 			public const int confirmLayout = 2131296307;
 			public const int container = 2131296308;
@@ -146,9 +151,11 @@ namespace mp
 			public const int currentSilver = 2131296313;
 			public const int cv_options = 2131296314;
 			public const int date = 2131296315;
+			public const int dateRegBar = 2131312654;
 			public const int dateText = 2131296316;
 			public const int deletemylisting = 2131296317;
 			public const int desc = 2131296318;
+			public const int descriptionBar = 2131312644;
 			public const int dialog_image = 2131296713;
 			public const int dialog_message = 2131296866;
 			public const int dialog_title = 2131297219;
@@ -156,6 +163,7 @@ namespace mp
 			public const int discount_line = 2131296320;
 			public const int discountFee = 2131296321;
 			public const int doneButton = 2131296322;
+			public const int doorsBar = 2131312652;
 			public const int drawer_layout = 2131296510;
 			public const int drillDownArea = 2131296323;
 			public const int edit = 2131296324;
@@ -173,6 +181,7 @@ namespace mp
 			public const int email = 2131296338;
 			public const int employment_status = 2131296339;
 			public const int emptyView = 2131296538;
+			public const int engineSizeBar = 2131312655;
 			public const int errorText = 2131296340;
 			public const int errorView = 2131296539;
 			public const int et_code = 2131297269;
@@ -188,9 +197,12 @@ namespace mp
 			public const int feedbackPrompt = 2131296350;
 			public const int feedbackSend = 2131296351;
 			public const int filter_drawer = 2131296512;
+			public const int finishLevelBar = 2131312659;
 			public const int fragment_select_list_container = 2131296352;
 			public const int frame_container = 2131296353;
 			public const int from_to = 2131296528;
+			public const int fuelBar = 2131312650;
+			public const int gardenBar = 2131312660;
 			public const int hidePassword = 2131296354;
 			public const int Home = 2131296355;
 			public const int house = 2131296356;
@@ -199,6 +211,7 @@ namespace mp
 			public const int image_text = 2131296359;
 			public const int imageView = 2131296360;
 			public const int impersonateUser = 2131296361;
+			public const int importBar = 2131312653;
 			public const int imvErrorIcon = 2131296362;
 			public const int imvsuccessicon = 2131296363;
 			public const int imvWarningIcon = 2131296364;
@@ -238,11 +251,15 @@ namespace mp
 			public const int llToggleHost = 2131296384;
 			public const int locality = 2131296385;
 			public const int locality_container = 2131296527;
+			public const int localityBar = 2131312662;
 			public const int loggedOnArea = 2131296386;
+			public const int makeBar = 2131312648;
 			public const int manage_listings_search_close_button = 2131296387;
 			public const int manage_listings_search_filter_clear_button = 2131296388;
 			public const int manage_listings_search_options_button = 2131296389;
+			public const int mileageBar = 2131312656;
 			public const int ml_header_left_buttons = 2131296390;
+			public const int modelBar = 2131312649;
 			public const int more_less = 2131296391;
 			public const int mostPopularJobs = 2131296532;
 			public const int mostSavedTxt = 2131296533;
@@ -292,6 +309,8 @@ namespace mp
 			public const int need_analysis_text_view = 2131296423;
 			public const int need_free_container_view = 2131296424;
 			public const int need_sales_tax_container_view = 2131296425;
+			public const int nextBar = 2131312665;
+			public const int nextBarText = 2131312666;
 			public const int noInternetView = 2131296540;
 			public const int notLoggedOnArea = 2131296426;
 			public const int OkButton = 2131296427;
@@ -304,9 +323,11 @@ namespace mp
 			public const int paypalCheckLayout = 2131296434;
 			public const int pdflink = 2131296435;
 			public const int photoslistview = 2131296436;
+			public const int poolBar = 2131312661;
 			public const int postcode = 2131296437;
 			public const int price = 2131296513;
 			public const int price_suffix = 2131296514;
+			public const int priceBar = 2131312646;
 			public const int profileImage = 2131296438;
 			public const int Progress = 2131296752;
 			public const int propertysellertype_buttoncontinue = 2131296439;
@@ -316,6 +337,7 @@ namespace mp
 			public const int propertysellertype_radiobuttondeveloper = 2131296443;
 			public const int propertysellertype_radiobuttonmainagency = 2131296444;
 			public const int propertysellertype_radiobuttonowner = 2131296445;
+			public const int propertyTypeBar = 2131312657;
 			public const int propHint = 2131296446;
 			public const int radioButtonSingleFee = 2131296447;
 			public const int radioGroup = 2131296448;
@@ -366,6 +388,7 @@ namespace mp
 			public const int tel = 2131296469;
 			public const int tel_container = 2131296526;
 			public const int telephone = 2131296470;
+			public const int TelephoneBar = 2131312647;
 			public const int terms = 2131296471;
 			public const int text = 2131296472;
 			public const int TextActiveUntil = 2131296473;
@@ -387,9 +410,11 @@ namespace mp
 			public const int thanksPrompt = 2131296487;
 			public const int ThreeDaysLayout = 2131296488;
 			public const int ThreeDaysRadio = 2131296489;
+			public const int titleBar = 2131312643;
 			public const int titleText = 2131296490;
 			public const int top_banner = 2131296520;
 			public const int total_text_view = 2131296491;
+			public const int transmissionBar = 2131312651;
 			public const int tv_error = 2131296638;
 			public const int tv_info = 2131296492;
 			public const int tv_phone_number = 2131296979;
@@ -426,6 +451,7 @@ namespace mp
 		public partial class Layout
 		{
 			public const int activity_main = 2131492934;
+			public const int activity_read_string_input = 2131509248;
 			public const int activityAbout = 2131492864;
 			public const int activityEmpty = 2131492865;
 			public const int adapter_item_select_list_container_item = 2131492866;

@@ -61,6 +61,11 @@ namespace Android.Text
 	public enum InputTypes
 	{
 		ClassText = 1,
+		ClassNumber = 2,
+		ClassPhone = 3,
+		NumberFlagDecimal = 0x2000,
+		TextFlagCapWords = 0x2000,
+		TextFlagCapSentences = 0x4000,
 	}
 
 	// Text set on an EditText with this filter is cut to Max characters.

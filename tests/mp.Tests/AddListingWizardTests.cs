@@ -59,12 +59,31 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
+        public void TheDetailsFormSendsItsListingForTheServersCheckUpToAHiddenString()
         {
             var wizard = OpenWizard();
             TapRow(wizard, Resource.Id.sectionsListView, 0);
             TapRow(wizard, Resource.Id.categoriesListView, 0);
-            Step<AddListingGetPhotosFragment>(wizard);
+            var details = Step<AddListingGetDetailsFragment>(wizard);
+            Assert.Contains("\"Cars\"", AndroidHost.DumpScreen());
+
+            // Next sends the form's listing definition to ValidateListing with the user's token.
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("AddListingGetDetailsFragment.finalNextClicked", screen);
+            Assert.Contains("AuthorizationProvider.Get", screen);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
+        }
+
+        [Fact]
+        public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
+        {
+            var wizard = OpenWizard();
+            // The photo step follows details the server has accepted; it goes in as the wizard puts a step.
+            var photos = new AddListingGetPhotosFragment { Arguments = new Android.OS.Bundle() };
+            photos.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.GetPhotos }));
+            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, photos).Commit());
             var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
             AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
             Assert.Equal(Android.Views.ViewStates.Visible, camera.Visibility);

@@ -512,6 +512,8 @@ namespace mp.Fragments
                     return new AddListingGetSectionFragment();
                 case AddListingStep.GetCategory:
                     return new AddListingGetCategoryFragment();
+                case AddListingStep.GetDetails:
+                    return new AddListingGetDetailsFragment();
                 case AddListingStep.GetPhotos:
                     return new AddListingGetPhotosFragment();
             }

@@ -9,6 +9,7 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.LocalBroadcastManager.Content;
 using RalmeMex;
+using mp.Controls;
 using ObbeRex;
 
 namespace mp.Fragments
@@ -59,15 +60,15 @@ namespace mp.Fragments
 
         public override void BackClicked()
         {
-            // A user-car listing has no previous wizard step, so Back closes the activity instead.
-            if (!Model.isUserCar())
+            // A listing being edited has no previous wizard step, so Back closes the activity instead.
+            if (!Model.IsEditing)
             {
                 var container = WizardContainer;
                 if (container == null)
                 {
                     return;
                 }
-                container.AddListingContinue_BackClicked();
+                container.PrevClicked();
             }
             else
             {
@@ -91,7 +92,7 @@ namespace mp.Fragments
                 {
                     return;
                 }
-                container.AddListingContinue_NextClicked();
+                container.NextClicked();
             }
         }
 
@@ -114,19 +115,15 @@ namespace mp.Fragments
                     // Submission happens only after connectivity is confirmed and validation
                     // passes. A non-OK status shows an alert and keeps the screen open with the
                     // model intact.
-                    var response = await listingService.createListing(UploadSingleton.temporaryListingGuid, Model, false, null, null);
+                    var response = await ItemClient.UploadListingAsync(AuthorizationProvider.Get(activity), Model.ToListingDefinition(true), null, null, false);
                     if ((int)response.Item1 == (int)HttpStatusCode.OK)
                     {
-                        // For a non-user-car listing, the server's PKID is copied back so later
-                        // broadcasts carry the saved listing's id.
-                        if (!Model.isUserCar() && response.Item2 != null)
+                        // For a new listing, the server's PKID is copied back so later broadcasts
+                        // carry the saved listing's id.
+                        if (!Model.IsEditing && response.Item2 != null)
                         {
                             Model.PKID = response.Item2.PKID;
                         }
-
-                        // The temporary listing is reset only after a successful create, so a
-                        // failed submit can be tried again.
-                        UploadSingleton.temporaryListingSingleton.reset();
 
                         // Connectivity is checked a second time before closing, so the activity
                         // only returns Ok while the network is still available.
@@ -150,13 +147,13 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// The action name differs for user cars and other listings, and the listing id travels in
+        /// The action name differs for edited and new listings, and the listing id travels in
         /// the extra so receivers can tell which listing changed.
         /// </summary>
         private void broadcastModelChanged()
         {
             Intent intent;
-            if (Model.isUserCar())
+            if (Model.IsEditing)
             {
                 intent = new Intent(StringLookup.GetString(8296));
             }
@@ -187,7 +184,7 @@ namespace mp.Fragments
         {
             List<StringId> labels = null;
 
-            var options = AppHelpers.GetPriceOptions(Model.Category);
+            var options = AppHelpers.GetPriceOptions(Model.CategoryId);
 
             if (options.Count > 0)
             {
@@ -208,24 +205,25 @@ namespace mp.Fragments
             String string_value = Model.ContactTel;
             // When the manual number is the one shown, it is edited in place of the contact
             // number.
-            if (Model.showManualTel())
+            if (Model.ContactTelRestricted)
             {
-                string_value = Model.ManualTel;
+                string_value = Model.ContactTelValidated;
             }
 
             var intent = ReadStringInputActivity4.intent(Context, StringLookup.GetString(8971), StringLookup.GetString(8988),
                 string_value, Android.Text.InputTypes.ClassPhone, 30,
                 null, -1, "", "");
 
-            if (Model.showManualTel())
+            if (Model.ContactTelRestricted)
             {
 
                 var loc_name = StringLookup.GetString(9068);
                 // The description text names the sub-locality when one is set, otherwise it uses
                 // the generic wording.
-                if (Model.SubLocalityName.Length > 0)
+                var subLocalityName = ServiceLocator.Formatter.GetLocalityNames(new long[] { Model.LocalityId }, "");
+                if (subLocalityName.Length > 0)
                 {
-                    loc_name = loc_name + StringLookup.GetString(9044) + Model.SubLocalityName;
+                    loc_name = loc_name + StringLookup.GetString(9044) + subLocalityName;
                 }
                 else
                 {
@@ -233,7 +231,7 @@ namespace mp.Fragments
                 }
                 loc_name += StringLookup.GetString(9125);
 
-                ReadStringInputActivity4.putDescription(intent, Model.ManualTel, loc_name);
+                ReadStringInputActivity4.putDescription(intent, Model.ContactTelValidated, loc_name);
             }
 
             StartActivityForResult(intent, INPUT_REQUEST_TEL);
@@ -302,14 +300,14 @@ namespace mp.Fragments
 
                     var title = data.GetStringExtra(StringLookup.GetString(9727));
                     Model.Title = title;
-                    titleBar.SubTitle = ServiceLocator.Formatter.FormatTitle(Model.Title);
+                    titleBar.SubTitle = ServiceLocator.Formatter.TruncateTitle(Model.Title);
                     await finalNextClicked();
                     break;
                 case INPUT_REQUEST_DESCRIPTION:
 
                     var text = data.GetStringExtra(StringLookup.GetString(9727));
                     Model.Description = text;
-                    descriptionBar.SubTitle = ServiceLocator.Formatter.FormatDescription(Model.Description);
+                    descriptionBar.SubTitle = ServiceLocator.Formatter.TruncateDescription(Model.Description);
                     await finalNextClicked();
                     break;
                 case INPUT_REQUEST_CONDITION:
@@ -318,7 +316,7 @@ namespace mp.Fragments
                     if (condition > -1)
                     {
                         Model.Condition = (ItemCondition)(int)condition;
-                        conditionBar.SubTitle = ServiceLocator.Formatter.FormatCondition(Model.Condition);
+                        conditionBar.SubTitle = ServiceLocator.Formatter.ItemConditionLabel(Model.Condition);
                     }
                     await finalNextClicked();
                     break;
@@ -346,13 +344,13 @@ namespace mp.Fragments
                     Model.PriceSuffix = suffix;
                     // The subtitle is formatted from the parsed number, which TryParse sets to 0
                     // when parsing fails, so it matches the stored Model.Price in both branches.
-                    priceBar.SubTitle = ServiceLocator.Formatter.FormatPrice(decimal_price, suffix);
+                    priceBar.SubTitle = ServiceLocator.Formatter.PriceLabel(decimal_price, suffix);
                     await finalNextClicked();
                     break;
                 case INPUT_REQUEST_TEL:
                     var tel = data.GetStringExtra(StringLookup.GetString(9727));
                     Model.ContactTel = tel;
-                    TelephoneBar.SubTitle = ServiceLocator.Formatter.FormatTelephone(Model.ContactTel, "");
+                    TelephoneBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.ContactTel, "");
                     await finalNextClicked();
                     break;
 
@@ -365,8 +363,8 @@ namespace mp.Fragments
                     {
                         Model.VehicleModel = "";
                         Model.VehicleMake = make;
-                        makeBar.SubTitle = ServiceLocator.Formatter.FormatMake(Model.VehicleMake, "");
-                        modelBar.SubTitle = ServiceLocator.Formatter.FormatModel(Model.VehicleModel, "");
+                        makeBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.VehicleMake, "");
+                        modelBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.VehicleModel, "");
                     }
                     await finalNextClicked();
                     break;
@@ -375,7 +373,7 @@ namespace mp.Fragments
                     if (model != "")
                     {
                         Model.VehicleModel = model;
-                        modelBar.SubTitle = ServiceLocator.Formatter.FormatModel(Model.VehicleModel, "");
+                        modelBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.VehicleModel, "");
                     }
                     await finalNextClicked();
                     break;
@@ -384,7 +382,7 @@ namespace mp.Fragments
                     if (fuel > -1)
                     {
                         Model.Fuel = (int)fuel;
-                        fuelBar.SubTitle = ServiceLocator.Formatter.FormatFuel(Model.Fuel, "");
+                        fuelBar.SubTitle = ServiceLocator.Formatter.GetFuel(Model.Fuel, "");
                     }
                     await finalNextClicked();
                     break;
@@ -393,7 +391,7 @@ namespace mp.Fragments
                     if (transmission > -1)
                     {
                         Model.Transmission = (int)transmission;
-                        transmissionBar.SubTitle = ServiceLocator.Formatter.FormatTransmission(Model.Transmission, "");
+                        transmissionBar.SubTitle = ServiceLocator.Formatter.GetTransmission(Model.Transmission, "");
                     }
                     await finalNextClicked();
                     break;
@@ -402,7 +400,7 @@ namespace mp.Fragments
                     if (doors > -1)
                     {
                         Model.Doors = (int)doors;
-                        doorsBar.SubTitle = ServiceLocator.Formatter.FormatDoors(Model.Doors, "");
+                        doorsBar.SubTitle = ServiceLocator.Formatter.GetDoors(Model.Doors, "");
                     }
                     await finalNextClicked();
                     break;
@@ -411,7 +409,7 @@ namespace mp.Fragments
                     if (imported > -1)
                     {
                         Model.Imported = (int)imported;
-                        importBar.SubTitle = ServiceLocator.Formatter.FormatImported(Model.Imported, "");
+                        importBar.SubTitle = ServiceLocator.Formatter.GetImportedName(Model.Imported, "");
                     }
                     await finalNextClicked();
                     break;
@@ -422,7 +420,7 @@ namespace mp.Fragments
                     if (int.TryParse(date_rege, out var year))
                     {
                         Model.RegYear = year;
-                        dateRegBar.SubTitle = ServiceLocator.Formatter.FormatRegYear(Model.RegYear, "");
+                        dateRegBar.SubTitle = ServiceLocator.Formatter.GetIntText(Model.RegYear, "");
                     }
                     else
                     {
@@ -437,7 +435,7 @@ namespace mp.Fragments
                     if (int.TryParse(engine, out var cc))
                     {
                         Model.EngineSize = cc;
-                        engineSizeBar.SubTitle = ServiceLocator.Formatter.FormatEngineSize(Model.EngineSize, "");
+                        engineSizeBar.SubTitle = ServiceLocator.Formatter.GetIntText(Model.EngineSize, "");
                     }
                     else
                     {
@@ -463,7 +461,7 @@ namespace mp.Fragments
                         }
 
                         Model.Mileage = miles;
-                        mileageBar.SubTitle = ServiceLocator.Formatter.FormatMileage(Model.Mileage, "");
+                        mileageBar.SubTitle = ServiceLocator.Formatter.FormatMilesAndKm(Model.Mileage, "");
                     }
                     else
                     {
@@ -477,7 +475,7 @@ namespace mp.Fragments
                     if (type > -1)
                     {
                         Model.PropertyType = (int)type;
-                        propertyTypeBar.SubTitle = ServiceLocator.Formatter.FormatPropertyType(Model.PropertyType, "");
+                        propertyTypeBar.SubTitle = ServiceLocator.Formatter.GetPropertyType(Model.PropertyType, "");
                     }
                     await finalNextClicked();
                     break;
@@ -486,7 +484,7 @@ namespace mp.Fragments
                     if (bedrooms > -1)
                     {
                         Model.Bedrooms = (int)bedrooms;
-                        bedroomsBar.SubTitle = ServiceLocator.Formatter.FormatBedrooms(Model.Bedrooms, "", false);
+                        bedroomsBar.SubTitle = ServiceLocator.Formatter.GetPropertyBedrooms(Model.Bedrooms, "", false);
                     }
                     await finalNextClicked();
                     break;
@@ -495,7 +493,7 @@ namespace mp.Fragments
                     if (condition_input > -1)
                     {
                         Model.FinishLevel = (int)condition_input;
-                        finishLevelBar.SubTitle = ServiceLocator.Formatter.FormatFinishLevel(Model.FinishLevel, "");
+                        finishLevelBar.SubTitle = ServiceLocator.Formatter.GetPropertyFinish(Model.FinishLevel, "");
                     }
                     await finalNextClicked();
                     break;
@@ -504,7 +502,7 @@ namespace mp.Fragments
                     if (garden > -1)
                     {
                         Model.GardenOrYard = (int)garden;
-                        gardenBar.SubTitle = ServiceLocator.Formatter.FormatGarden(Model.GardenOrYard, "");
+                        gardenBar.SubTitle = ServiceLocator.Formatter.GetPropertyGarden(Model.GardenOrYard, "");
                     }
                     await finalNextClicked();
                     break;
@@ -513,7 +511,7 @@ namespace mp.Fragments
                     if (pool > -1)
                     {
                         Model.Pool = (int)pool;
-                        poolBar.SubTitle = ServiceLocator.Formatter.FormatPool(Model.Pool, "");
+                        poolBar.SubTitle = ServiceLocator.Formatter.GetPropertyPool(Model.Pool, "");
                     }
                     await finalNextClicked();
                     break;
@@ -522,7 +520,7 @@ namespace mp.Fragments
                     if (locality > -1)
                     {
                         Model.LocalityId = (int)locality;
-                        localityBar.SubTitle = ServiceLocator.Formatter.FormatLocalities(new long[] { Model.LocalityId }, "");
+                        localityBar.SubTitle = ServiceLocator.Formatter.GetLocalityNames(new long[] { Model.LocalityId }, "");
                     }
                     await finalNextClicked();
                     break;
@@ -540,40 +538,40 @@ namespace mp.Fragments
         /// </summary>
         private void updateText()
         {
-            categoryBar.SubTitle = ServiceLocator.Formatter.FormatCategory((int)Model.Type, (int)Model.Category);
-            titleBar.SubTitle = ServiceLocator.Formatter.FormatTitle(Model.Title);
-            descriptionBar.SubTitle = ServiceLocator.Formatter.FormatDescription(Model.Description);
-            conditionBar.SubTitle = ServiceLocator.Formatter.FormatCondition(Model.Condition);
-            priceBar.SubTitle = ServiceLocator.Formatter.FormatPrice(Model.Price, Model.PriceSuffix);
-            if (Model.showManualTel())
+            categoryBar.SubTitle = ServiceLocator.Formatter.GetSectionOrCategoryName((int)Model.SectionId, (int)Model.CategoryId);
+            titleBar.SubTitle = ServiceLocator.Formatter.TruncateTitle(Model.Title);
+            descriptionBar.SubTitle = ServiceLocator.Formatter.TruncateDescription(Model.Description);
+            conditionBar.SubTitle = ServiceLocator.Formatter.ItemConditionLabel(Model.Condition);
+            priceBar.SubTitle = ServiceLocator.Formatter.PriceLabel(Model.Price, Model.PriceSuffix);
+            if (Model.ContactTelRestricted)
             {
                 TelephoneBar.SubTitle = Model.ContactTel;
             }
             else
             {
-                TelephoneBar.SubTitle = ServiceLocator.Formatter.FormatTelephone(Model.ContactTel, "");
+                TelephoneBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.ContactTel, "");
             }
 
-            makeBar.SubTitle = ServiceLocator.Formatter.FormatMake(Model.VehicleMake, "");
-            modelBar.SubTitle = ServiceLocator.Formatter.FormatModel(Model.VehicleModel, "");
-            fuelBar.SubTitle = ServiceLocator.Formatter.FormatFuel(Model.Fuel, "");
-            transmissionBar.SubTitle = ServiceLocator.Formatter.FormatTransmission(Model.Transmission, "");
-            doorsBar.SubTitle = ServiceLocator.Formatter.FormatDoors(Model.Doors, "");
-            importBar.SubTitle = ServiceLocator.Formatter.FormatImported(Model.Imported, "");
-            dateRegBar.SubTitle = ServiceLocator.Formatter.FormatRegYear(Model.RegYear, "");
-            mileageBar.SubTitle = ServiceLocator.Formatter.FormatMileage(Model.Mileage, "");
-            engineSizeBar.SubTitle = ServiceLocator.Formatter.FormatEngineSize(Model.EngineSize, "");
+            makeBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.VehicleMake, "");
+            modelBar.SubTitle = ServiceLocator.Formatter.ValueOrDefault(Model.VehicleModel, "");
+            fuelBar.SubTitle = ServiceLocator.Formatter.GetFuel(Model.Fuel, "");
+            transmissionBar.SubTitle = ServiceLocator.Formatter.GetTransmission(Model.Transmission, "");
+            doorsBar.SubTitle = ServiceLocator.Formatter.GetDoors(Model.Doors, "");
+            importBar.SubTitle = ServiceLocator.Formatter.GetImportedName(Model.Imported, "");
+            dateRegBar.SubTitle = ServiceLocator.Formatter.GetIntText(Model.RegYear, "");
+            mileageBar.SubTitle = ServiceLocator.Formatter.FormatMilesAndKm(Model.Mileage, "");
+            engineSizeBar.SubTitle = ServiceLocator.Formatter.GetIntText(Model.EngineSize, "");
 
-            propertyTypeBar.SubTitle = ServiceLocator.Formatter.FormatPropertyType(Model.PropertyType, "");
-            bedroomsBar.SubTitle = ServiceLocator.Formatter.FormatBedrooms(Model.Bedrooms, "", false);
-            finishLevelBar.SubTitle = ServiceLocator.Formatter.FormatFinishLevel(Model.FinishLevel, "");
-            gardenBar.SubTitle = ServiceLocator.Formatter.FormatGarden(Model.GardenOrYard, "");
-            poolBar.SubTitle = ServiceLocator.Formatter.FormatPool(Model.Pool, "");
+            propertyTypeBar.SubTitle = ServiceLocator.Formatter.GetPropertyType(Model.PropertyType, "");
+            bedroomsBar.SubTitle = ServiceLocator.Formatter.GetPropertyBedrooms(Model.Bedrooms, "", false);
+            finishLevelBar.SubTitle = ServiceLocator.Formatter.GetPropertyFinish(Model.FinishLevel, "");
+            gardenBar.SubTitle = ServiceLocator.Formatter.GetPropertyGarden(Model.GardenOrYard, "");
+            poolBar.SubTitle = ServiceLocator.Formatter.GetPropertyPool(Model.Pool, "");
 
-            localityBar.SubTitle = ServiceLocator.Formatter.FormatLocalities(new long[] { Model.LocalityId }, "");
+            localityBar.SubTitle = ServiceLocator.Formatter.GetLocalityNames(new long[] { Model.LocalityId }, "");
 
             var has_companies = false;
-            if (Model.CanSelectCompany && Model.CompanyDetails.Length != 0)
+            if (Model.ShowCompany && Model.Companies.Length != 0)
             {
                 has_companies = true;
             }
@@ -583,15 +581,15 @@ namespace mp.Fragments
             {
                 // A stored company id that is not in the list is reset to 0, so a stale selection
                 // cannot stay on the listing.
-                var found = Model.CompanyDetails.FirstOrDefault(arg => arg.CompanyProfileId == Model.CompanyProfileId);
-                companiesBar.SubTitle = found == null ? "" : found.CompanyName;
+                var found = Model.Companies.FirstOrDefault(arg => arg.Id == Model.CompanyProfileId);
+                companiesBar.SubTitle = found == null ? "" : found.Name;
                 if (found == null)
                 {
                     Model.CompanyProfileId = 0;
                 }
             }
 
-            var has_agents = Model.CanSelectAgent && Model.SharedUsers.Length != 0;
+            var has_agents = Model.ShowUsers && Model.SharedUsers.Length != 0;
             agentsBar.SetVisibleOrGone(has_agents);
 
             if (has_agents)
@@ -613,14 +611,14 @@ namespace mp.Fragments
                 }
                 else
                 {
-                    agentsBar.SubTitle = StringLookup.GetString(8874) + UserDetailsSingleton.User + StringLookup.GetString(8892);
+                    agentsBar.SubTitle = StringLookup.GetString(8874) + LocalCache.GetUsername() + StringLookup.GetString(8892);
                 }
             }
 
 
             // A valid enterprise agent locks the title, description, property and locality bars,
             // while vehicle, price and phone stay editable.
-            var is_enterprise = Model.hasValidEnterpriseAgent();
+            var is_enterprise = Model.EditsAreLocked;
 
             titleBar.SetLocked(is_enterprise, is_enterprise);
             descriptionBar.SetLocked(is_enterprise, is_enterprise);
@@ -630,15 +628,14 @@ namespace mp.Fragments
             gardenBar.SetLocked(is_enterprise, is_enterprise);
             poolBar.SetLocked(is_enterprise, is_enterprise);
             localityBar.SetLocked(is_enterprise, is_enterprise);
-            // The category locks once the listing status is above 0, meaning it has moved past the
-            // initial status.
-            categoryBar.SetLocked((int)Model.ListingStatus > 0, (int)Model.ListingStatus > 0);
+            // The category locks once the listing exists.
+            categoryBar.SetLocked(Model.IsEditing, Model.IsEditing);
 
             // The next bar is shown only when there is a status label to display.
-            if (Model.StatusLabel.Length > 0)
+            if (Model.Lockmsg?.Length > 0)
             {
                 nextBar.Visibility = ViewStates.Visible;
-                nextBarText.Text = Model.StatusLabel;
+                nextBarText.Text = Model.Lockmsg;
             }
             else
             {
@@ -654,7 +651,7 @@ namespace mp.Fragments
         /// </summary>
         bool getSharedUserName(long id, ref String name)
         {
-            var su = Model.SharedUsers.FirstOrDefault(arg => arg.UserID == Math.Abs(id));
+            var su = Model.SharedUsers.FirstOrDefault(arg => arg.Id == Math.Abs(id));
             name = "";
             if (su != null)
             {
@@ -670,13 +667,13 @@ namespace mp.Fragments
         /// </summary>
         string getSharedUserName(SharedUser su)
         {
-            if (su.IsOwner)
+            if (su.Id == LocalCache.GetUserId())
             {
-                return su.MemberName + StringLookup.GetString(8890);
+                return su.Name + StringLookup.GetString(8890);
             }
             else
             {
-                return su.MemberName + StringLookup.GetString(8833) + su.AgentName + StringLookup.GetString(8846);
+                return su.Name + StringLookup.GetString(8833) + su.Username + StringLookup.GetString(8846);
             }
 
         }
@@ -684,6 +681,66 @@ namespace mp.Fragments
         private void Close_Clicked(object sender, EventArgs e)
         {
             Activity.Finish();
+        }
+
+        SubTextControl categoryBar, titleBar, descriptionBar, conditionBar, priceBar, TelephoneBar;
+        SubTextControl makeBar, modelBar, fuelBar, transmissionBar, doorsBar, importBar, dateRegBar, engineSizeBar, mileageBar;
+        SubTextControl propertyTypeBar, bedroomsBar, finishLevelBar, gardenBar, poolBar, localityBar, companiesBar, agentsBar;
+
+        /// <summary>
+        /// Finds the form's bars, lets the text bars open their input screens, and shows the
+        /// model's values.
+        /// </summary>
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            categoryBar = view.FindViewById<SubTextControl>(Resource.Id.categoryBar);
+            titleBar = view.FindViewById<SubTextControl>(Resource.Id.titleBar);
+            descriptionBar = view.FindViewById<SubTextControl>(Resource.Id.descriptionBar);
+            conditionBar = view.FindViewById<SubTextControl>(Resource.Id.conditionBar);
+            priceBar = view.FindViewById<SubTextControl>(Resource.Id.priceBar);
+            TelephoneBar = view.FindViewById<SubTextControl>(Resource.Id.TelephoneBar);
+            makeBar = view.FindViewById<SubTextControl>(Resource.Id.makeBar);
+            modelBar = view.FindViewById<SubTextControl>(Resource.Id.modelBar);
+            fuelBar = view.FindViewById<SubTextControl>(Resource.Id.fuelBar);
+            transmissionBar = view.FindViewById<SubTextControl>(Resource.Id.transmissionBar);
+            doorsBar = view.FindViewById<SubTextControl>(Resource.Id.doorsBar);
+            importBar = view.FindViewById<SubTextControl>(Resource.Id.importBar);
+            dateRegBar = view.FindViewById<SubTextControl>(Resource.Id.dateRegBar);
+            engineSizeBar = view.FindViewById<SubTextControl>(Resource.Id.engineSizeBar);
+            mileageBar = view.FindViewById<SubTextControl>(Resource.Id.mileageBar);
+            propertyTypeBar = view.FindViewById<SubTextControl>(Resource.Id.propertyTypeBar);
+            bedroomsBar = view.FindViewById<SubTextControl>(Resource.Id.bedroomsBar);
+            finishLevelBar = view.FindViewById<SubTextControl>(Resource.Id.finishLevelBar);
+            gardenBar = view.FindViewById<SubTextControl>(Resource.Id.gardenBar);
+            poolBar = view.FindViewById<SubTextControl>(Resource.Id.poolBar);
+            localityBar = view.FindViewById<SubTextControl>(Resource.Id.localityBar);
+            companiesBar = view.FindViewById<SubTextControl>(Resource.Id.companiesBar);
+            agentsBar = view.FindViewById<SubTextControl>(Resource.Id.agentsBar);
+            nextBar = view.FindViewById(Resource.Id.nextBar);
+            nextBarText = view.FindViewById<TextView>(Resource.Id.nextBarText);
+
+            titleBar.Click += Title_Clicked;
+            descriptionBar.Click += Description_Clicked;
+            priceBar.Click += Price_Clicked;
+            TelephoneBar.Click += Tel_Clicked;
+            dateRegBar.Click += DateRegistered_Clicked;
+            mileageBar.Click += Mileage_Clicked;
+            engineSizeBar.Click += EngineSize_Clicked;
+
+            updateText();
+        }
+
+        /// <summary>
+        /// Checks the form with the server: the listing as it would be saved goes to ValidateListing,
+        /// and true means the server lets it proceed.
+        /// </summary>
+        async System.Threading.Tasks.Task<bool> finalNextClicked()
+        {
+            var definition = Model.ToListingDefinition(true);
+            var (status, result) = await ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity).ValidateListing(definition);
+            return status == HttpStatusCode.OK && result != null && result.CanProceed;
         }
     }
 }
