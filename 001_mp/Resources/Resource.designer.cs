@@ -116,6 +116,7 @@ namespace mp
 			public const int btnCancel = 2131296286;
 			public const int btnCancelOutAbout = 2131296287;
 			public const int btnContinueLogin = 2131296288;
+			public const int btnDone = 2131312667;
 			public const int btnNext = 2131296289;
 			public const int btnprimaryActtion = 2131296290;
 			public const int btnResetPassword = 2131296291;
@@ -210,6 +211,8 @@ namespace mp
 			public const int image = 2131296358;
 			public const int image_text = 2131296359;
 			public const int imageView = 2131296360;
+			public const int imgFinished = 2131312672;
+			public const int imgWorking = 2131312671;
 			public const int impersonateUser = 2131296361;
 			public const int importBar = 2131312653;
 			public const int imvErrorIcon = 2131296362;
@@ -232,6 +235,7 @@ namespace mp
 			public const int linearFeaturedSubmitted = 2131296374;
 			public const int linearLayoutcontainer = 2131296375;
 			public const int linearTopupLayout = 2131296376;
+			public const int linkLayout = 2131312668;
 			public const int linkProgress = 2131296377;
 			public const int linkWrapper = 2131296378;
 			public const int linProp = 2131296379;
@@ -392,8 +396,10 @@ namespace mp
 			public const int terms = 2131296471;
 			public const int text = 2131296472;
 			public const int TextActiveUntil = 2131296473;
+			public const int textContent = 2131312670;
 			public const int TextCreditAvailable = 2131296474;
 			public const int TextCreditFromFeatured = 2131296475;
+			public const int textLayout = 2131312669;
 			public const int textMaxPrice = 2131296574;
 			public const int textMinPrice = 2131296575;
 			public const int TextOpenTopUp = 2131296476;
@@ -438,6 +444,7 @@ namespace mp
 			public const int txtVersionAndBuild = 2131296504;
 			public const int unread = 2131296529;
 			public const int updateArea = 2131296505;
+			public const int vFrameSpaceTop = 2131312673;
 			public const int viewpager = 2131296506;
 			public const int viewpager0001 = 2131296507;
 			public const int viewPassword = 2131296508;

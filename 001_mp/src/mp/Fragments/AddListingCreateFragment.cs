@@ -10,6 +10,7 @@ using AndroidX.Fragment.App;
 using Autofac;
 using AndroidX.LocalBroadcastManager.Content;
 using RalmeMex;
+using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using Polly;
 
@@ -120,7 +121,7 @@ namespace mp.Fragments
         {
             // Register for the particular broadcast based on ACTION string
             receiver = new CreateResultReceiver(this);
-            IntentFilter filter = new IntentFilter(BReceiverActions.DetailsAction);
+            IntentFilter filter = new IntentFilter(BroadcastIntents.CreateListingResultAction);
 
             LocalBroadcastManager.GetInstance(Context).RegisterReceiver(receiver, filter);
         }
@@ -154,9 +155,9 @@ namespace mp.Fragments
 
         void OnDone_Click(object sender, EventArgs e)
         {
-            // The created listing is handed to the details screen in serialized form, and this
-            // activity is finished so Back does not return to the wizard.
-            Intent intent = Spatula.CreateIntentForListingDetails(Activity, ListingSerializer.Serialize(listingToCreate), false, "", "");
+            // The created listing's details open, and this activity is finished so Back does not
+            // return to the wizard.
+            Intent intent = ItemDetailsActivity.NewIntent(Activity, listingToCreate.PKID, false, "", "");
 
             StartActivity(intent);
 
@@ -181,8 +182,8 @@ namespace mp.Fragments
 
         void BroadcastListingResult()
         {
-            Intent intent = new Intent(BReceiverActions.ListingChangedAction);
-            intent.PutExtra(IntentKeys.ListingIdExtra, ListingSerializer.Serialize(listingToCreate));
+            Intent intent = new Intent(BroadcastIntents.ItemCreatedAction);
+            intent.PutExtra(BroadcastIntents.ListingIdExtra, listingToCreate.PKID);
             LocalBroadcastManager.GetInstance(Context).SendBroadcast(intent);
         }
 
@@ -249,6 +250,100 @@ namespace mp.Fragments
             return false;
         }
 
+        /// <summary>
+        /// The listing to create or update, with where its work stands.
+        /// </summary>
+        AddListingViewModel listingToCreate;
+
+        /// <summary>
+        /// Reads the saved state, or on first creation the arguments the wizard gave.
+        /// </summary>
+        void RestoreState(Bundle inState)
+        {
+            inState = inState ?? Arguments;
+            if (inState == null)
+                return;
+
+            string model = inState.GetString(modelKey);
+            if (model != null)
+                listingToCreate = JsonConvert.DeserializeObject<AddListingViewModel>(model);
+            mLastErrorMsg = inState.GetString(titleKey);
+        }
+
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+
+            btnNext = view.FindViewById<Button>(Resource.Id.btnNext);
+            btnBack = view.FindViewById<Button>(Resource.Id.btnBack);
+            btnDone = view.FindViewById<Button>(Resource.Id.btnDone);
+            btnCancel = view.FindViewById<Button>(Resource.Id.btnCancel);
+            linkLayout = view.FindViewById<LinearLayout>(Resource.Id.linkLayout);
+            textLayout = view.FindViewById<TextView>(Resource.Id.textLayout);
+            textContent = view.FindViewById<TextView>(Resource.Id.textContent);
+            imgWorking = view.FindViewById<ImageView>(Resource.Id.imgWorking);
+            imgFinished = view.FindViewById<ImageView>(Resource.Id.imgFinished);
+            vFrameSpaceTop = view.FindViewById(Resource.Id.vFrameSpaceTop);
+
+            btnDone.Click += OnDone_Click;
+            btnNext.Click += OnRetry_Click;
+        }
+
+        /// <summary>
+        /// The working view, while the listing's work goes on.
+        /// </summary>
+        void StartListingUpdate()
+        {
+            ShowProgressActivity(true, "");
+        }
+
+        /// <summary>
+        /// Saves the listing and uploads its photos. The result comes back as the create-result
+        /// broadcast, so a screen recreated meanwhile still hears it. False when there is no
+        /// listing to work on.
+        /// </summary>
+        bool StartNewListingCreation()
+        {
+            if (listingToCreate == null)
+                return false;
+
+            listingToCreate.WorkStarted = true;
+            StartListingUpdate();
+            UploadListing(Context.ApplicationContext, AuthorizationProvider.Get(Activity), listingToCreate.ToListingDefinition(true));
+            return true;
+        }
+
+        static async void UploadListing(Android.Content.Context context, string token, ListingDefinition listing)
+        {
+            var (status, result) = await ItemClient.UploadListingAsync(token, listing, null, null, true);
+
+            Intent intent = new Intent(BroadcastIntents.CreateListingResultAction);
+            intent.PutExtra(BroadcastIntents.ThreadIdExtra, (int)status);
+            intent.PutExtra(BroadcastIntents.CommentDataExtra, JsonConvert.SerializeObject(result));
+            LocalBroadcastManager.GetInstance(context).SendBroadcast(intent);
+        }
+
+        /// <summary>
+        /// A saved listing takes the server's id and is announced; either way the result shows,
+        /// with the server's error when there is one.
+        /// </summary>
+        void HandleCreateResult(HttpStatusCode status, CreateOrUpdateResult result)
+        {
+            listingToCreate.WorkDone = true;
+            listingToCreate.Result = result;
+            listingToCreate.Success = status == HttpStatusCode.OK && result != null && result.Success;
+            listingToCreate.AllDone = listingToCreate.Success;
+
+            if (listingToCreate.Success)
+            {
+                listingToCreate.PKID = result.PKID;
+                BroadcastListingResult();
+            }
+
+            mLastErrorMsg = Spatula.DescribeError(Spatula.GetLastError(listingToCreate));
+            ShowProgressActivity(Spatula.DoesListingHaveServerError(listingToCreate), mLastErrorMsg);
+        }
+
         private partial class CreateResultReceiver : BroadcastReceiver
         {
             AddListingCreateFragment owner;
@@ -267,10 +362,19 @@ namespace mp.Fragments
                 {
                     // A missing status extra counts as 500, so an absent code is handled as a
                     // server error.
-                    HttpStatusCode status = (HttpStatusCode)ResultIntent.GetIntExtra(IntentKeys.ThreadIdExtra, 500);
-                    CreateOrUpdateResult result = JsonConvert.DeserializeObject<CreateOrUpdateResult>(ResultIntent.GetStringExtra(IntentKeys.CommentDataExtra));
+                    HttpStatusCode status = (HttpStatusCode)ResultIntent.GetIntExtra(BroadcastIntents.ThreadIdExtra, 500);
+                    CreateOrUpdateResult result = JsonConvert.DeserializeObject<CreateOrUpdateResult>(ResultIntent.GetStringExtra(BroadcastIntents.CommentDataExtra));
                     Owner.owner.HandleCreateResult(status, result);
                 }
+            }
+
+            /// <summary>
+            /// The result is handled on the UI thread, by the screen the receiver belongs to.
+            /// </summary>
+            public override void OnReceive(Android.Content.Context context, Intent intent)
+            {
+                var handler = new ResultHandler { ResultIntent = intent, Owner = this };
+                owner.Activity?.RunOnUiThread(handler.HandleResult);
             }
         }
     }

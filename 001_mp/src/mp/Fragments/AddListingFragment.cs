@@ -489,7 +489,8 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Puts the step's screen into wizardLayout with the model in its arguments.
+        /// Puts the step's screen into wizardLayout with the model in its arguments, and the button
+        /// bar shows when the step has one.
         /// </summary>
         void ShowStep(AddListingStep step, BaseFragment fragment)
         {
@@ -499,6 +500,7 @@ namespace mp.Fragments
             fragment.Arguments.PutString(modelKey, JsonConvert.SerializeObject(Model));
             SwitchChildFragment(Resource.Id.wizardLayout, fragment, null, 0, 0);
             currentWizardFragment = (IWizardFragment)fragment;
+            ShowButtonBar(currentWizardFragment.HasButtonBar());
         }
 
         /// <summary>
