@@ -673,6 +673,12 @@ namespace mp
 			public const int OrderNumber = 2131886136;
 			public const int Permission_OpenCVFileRequired = 2131886137;
 			public const int Permission_Required = 2131886138;
+			public const int propertysellertype_agent = 2131902471;
+			public const int propertysellertype_broker = 2131902472;
+			public const int propertysellertype_developer = 2131902473;
+			public const int propertysellertype_mainagency = 2131902474;
+			public const int propertysellertype_owner = 2131902475;
+			public const int propertysellertype_senttodeveloper = 2131902476;
 			public const int provider_facebook = 2131886161;
 			public const int provider_google = 2131886163;
 			public const int reset = 2131886196;

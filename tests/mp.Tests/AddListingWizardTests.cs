@@ -106,5 +106,26 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
             Step<AddListingGetSectionFragment>(wizard);
         }
+
+        [Fact]
+        public void TheSellerTypeOfAListingBeingEditedIsReadAndSavedUpToTheHiddenToken()
+        {
+            App.Start();
+            mp.PropertyEdit.MainActivity.m_PropertyFromMyListings = new ListItemModel { PKID = 7 };
+            try
+            {
+                var edit = AndroidHost.Launch<mp.PropertyEdit.MainActivity>();
+                Assert.Contains("PropertySellerTypeFragment.OnTokenAcquired", AndroidHost.DumpScreen());
+                AndroidHost.Act(() => edit.FindViewById<RadioButton>(Resource.Id.propertysellertype_radiobuttonowner).Checked = true);
+                AndroidHost.Act(() => edit.FindViewById<Button>(Resource.Id.propertysellertype_buttoncontinue).PerformClick());
+                Assert.Contains("PropertySellerTypeFragment.OnContinue", AndroidHost.DumpScreen());
+                App.AssertHiddenString(AndroidHost.Exceptions.Last());
+                Assert.False(edit.IsFinishing);
+            }
+            finally
+            {
+                mp.PropertyEdit.MainActivity.m_PropertyFromMyListings = null;
+            }
+        }
     }
 }

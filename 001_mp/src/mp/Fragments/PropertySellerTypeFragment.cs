@@ -50,11 +50,11 @@ namespace mp.Fragments
 		{
 			if (PropertyEdit.MainActivity.m_PropertyFromMyListings != null)
 			{
-				var res = await PropertyEdit.MainActivity.GetSellerInfoAsync(this.Activity, PropertyEdit.MainActivity.m_PropertyFromMyListings.id);
+				var res = await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).IsCancelled();
 
 				if (res.Item1 == System.Net.HttpStatusCode.OK)
 				{
-					SetPropertySellerType(res.Item2.PropertySellerInfo);
+					SetPropertySellerType(res.Item2.PropertySellerType);
 				}
 			}
 		}
@@ -81,7 +81,7 @@ namespace mp.Fragments
 				{
 					if (PropertyEdit.MainActivity.m_PropertyFromMyListings != null)
 					{
-						await PropertyEdit.MainActivity.WriteSellerInfoAsync(this.Activity, PropertyEdit.MainActivity.m_PropertyFromMyListings.id, GetPropertySellerType());
+						await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).SetPropertySellerInfo(new SetPropertySellerInfoRequest { PropertySellerType = GetPropertySellerType() });
 					}
 
 					ssa.GoToNextActivity();
