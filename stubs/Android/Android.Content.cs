@@ -43,12 +43,18 @@ namespace Android.Content
 
 		public const string ConnectivityService = "connectivity";
 		public const string InputMethodService = "input_method";
+		public const string DownloadService = "download";
+		public const string NotificationService = "notification";
+		public const string ActivityService = "activity";
 
-		// The system services the app asks for: the network (up unless a test takes it down) and the
-		// soft keyboard.
+		// The system services the app asks for: the network (up unless a test takes it down), the
+		// soft keyboard, downloads, the notification tray and the activity manager.
 		public virtual Java.Lang.Object GetSystemService(string name) =>
 			name == ConnectivityService ? new Android.Net.ConnectivityManager() :
-			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() : null;
+			name == InputMethodService ? new Android.Views.InputMethods.InputMethodManager() :
+			name == DownloadService ? new Android.App.DownloadManager() :
+			name == NotificationService ? new Android.App.NotificationManager() :
+			name == ActivityService ? new Android.App.ActivityManager() : null;
 
 		public ISharedPreferences GetSharedPreferences(string name, FileCreationMode mode) => AndroidHost.Preferences(name);
 
@@ -214,10 +220,16 @@ namespace Android.Content
 
 		T Get<T>(string name, T defaultValue) => extras.Get(name) is T typed ? typed : defaultValue;
 
-		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-
-		// The MIME type of the data asked for.
 		public string Type { get; private set; }
+
+		public Intent SetDataAndType(Android.Net.Uri data, string type)
+		{
+			Data = data;
+			Type = type;
+			return this;
+		}
+
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
 		public Intent SetType(string type)
 		{
@@ -475,6 +487,8 @@ namespace Android.Content.Res
 		internal ColorStateList(int color) => DefaultColor = color;
 
 		internal int DefaultColor { get; }
+
+		public static ColorStateList ValueOf(Android.Graphics.Color color) => new ColorStateList(color.ToArgb());
 	}
 
 	// The values of a styleable's attributes on one element. An index is a position in the styleable's

@@ -12,6 +12,8 @@ namespace Android.Net
 
 		public override string ToString() => text;
 
+		public static readonly Uri Empty = new Uri("");
+
 		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
 	}
 
@@ -27,5 +29,15 @@ namespace Android.Net
 	public class NetworkInfo : Java.Lang.Object
 	{
 		public bool IsConnected { get; set; } = true;
+	}
+}
+
+namespace Android.Net
+{
+	public class ParseException : Java.Lang.Exception
+	{
+		public ParseException(string message) : base(message)
+		{
+		}
 	}
 }
