@@ -105,6 +105,14 @@ namespace mp.Tests
             Step<AddListingGetCategoryFragment>(wizard);
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
             Step<AddListingGetSectionFragment>(wizard);
+
+            // The system Back does the same; on the first step the app takes it.
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            AndroidHost.PressBack();
+            Step<AddListingGetSectionFragment>(wizard);
+            var main = (MainActivity)wizard.Activity;
+            AndroidHost.PressBack();
+            Assert.True(main.IsFinishing);
         }
 
         [Fact]

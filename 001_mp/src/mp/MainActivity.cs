@@ -77,5 +77,17 @@ namespace mp
 		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
 
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
+
+		/// <summary>
+		/// The screen in frame_container may take Back for itself (the add-listing wizard steps
+		/// back); otherwise Back goes on as usual.
+		/// </summary>
+		public override void OnBackPressed()
+		{
+			if ((SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as BaseFragment)?.OnBackPressed() != true)
+			{
+				base.OnBackPressed();
+			}
+		}
 	}
 }
