@@ -86,6 +86,7 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, photos).Commit());
             var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
             AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
+            Assert.Contains("No photos yet", AndroidHost.DumpScreen());
             Assert.Equal(Android.Views.ViewStates.Visible, camera.Visibility);
             AndroidHost.Act(() => camera.PerformClick());
             Assert.Contains("To take photos for your listing the app needs the camera", AndroidHost.DumpScreen());

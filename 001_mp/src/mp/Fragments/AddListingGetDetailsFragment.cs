@@ -203,8 +203,7 @@ namespace mp.Fragments
         private void Tel_Clicked(object sender, EventArgs e)
         {
             String string_value = Model.ContactTel;
-            // When the manual number is the one shown, it is edited in place of the contact
-            // number.
+            // When the contact number is restricted, the validated number is edited in its place.
             if (Model.ContactTelRestricted)
             {
                 string_value = Model.ContactTelValidated;
@@ -616,8 +615,8 @@ namespace mp.Fragments
             }
 
 
-            // A valid enterprise agent locks the title, description, property and locality bars,
-            // while vehicle, price and phone stay editable.
+            // Locked edits lock the title, description, property and locality bars, while vehicle,
+            // price and phone stay editable.
             var is_enterprise = Model.EditsAreLocked;
 
             titleBar.SetLocked(is_enterprise, is_enterprise);
@@ -631,7 +630,7 @@ namespace mp.Fragments
             // The category locks once the listing exists.
             categoryBar.SetLocked(Model.IsEditing, Model.IsEditing);
 
-            // The next bar is shown only when there is a status label to display.
+            // The next bar is shown only when there is a lock message to display.
             if (Model.Lockmsg?.Length > 0)
             {
                 nextBar.Visibility = ViewStates.Visible;
