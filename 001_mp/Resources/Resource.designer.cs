@@ -561,6 +561,7 @@ namespace mp
 
 		public partial class Menu
 		{
+			public const int addlisting_photos_menu = 2131640320;
 			public const int listview_item_my_listing_menu = 2131623936;
 			public const int listview_item_others_listing_menu = 2131623937;
 			public const int menu_mylistings_pane1 = 2131623938;
@@ -590,7 +591,11 @@ namespace mp
 			public const int addlist_set_btns = 2131886084;
 			public const int addlist_txt_disabled = 2131886085;
 			public const int addlist_txt_enabled = 2131886086;
+			public const int addlisting_photo_delete = 2131902477;
 			public const int addlisting_photo_failed = 2131902470;
+			public const int addlisting_photo_markdelete = 2131902478;
+			public const int addlisting_photo_rotate_left = 2131902479;
+			public const int addlisting_photo_rotate_right = 2131902480;
 			public const int addlisting_photos_camera_permission = 2131902468;
 			public const int addlisting_photos_files_permission = 2131902469;
 			public const int addlisting_photos_permission_title = 2131902467;

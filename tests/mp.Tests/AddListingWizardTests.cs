@@ -76,14 +76,39 @@ namespace mp.Tests
             Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
         }
 
+        // The photo step follows details the server has accepted; it goes in as the wizard puts a step.
+        static void PutPhotoStep(AddListingFragment wizard, AddListingViewModel model)
+        {
+            model.WizardStep = AddListingStep.GetPhotos;
+            var photos = new AddListingGetPhotosFragment { Arguments = new Android.OS.Bundle() };
+            photos.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
+            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, photos).Commit());
+        }
+
+        [Fact]
+        public void DeletingTheSelectedPhotoRemovesItAndItsFileAndTheCountMessageFollows()
+        {
+            var wizard = OpenWizard();
+            var file = System.IO.Path.GetTempFileName();
+            var model = new AddListingViewModel();
+            model.Images.Add(new ImageDataModel { path = file });
+            model.Images.Add(new ImageDataModel { url = "http://cdn/b.jpg", onserver = true });
+            PutPhotoStep(wizard, model);
+            var list = wizard.View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photoslistview);
+            Assert.Equal("Please select 2 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
+
+            AndroidHost.Act(() => list.GetChildAt(0).PerformClick());
+            Assert.True(AndroidHost.SelectOptionsItem(Resource.Id.action_deleteicon));
+            Assert.False(System.IO.File.Exists(file));
+            Assert.Equal("http://cdn/b.jpg", ((AddListingViewModel)Step<AddListingGetPhotosFragment>(wizard).GetModel()).Images.Single().url);
+            Assert.Equal("Please select 3 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
+        }
+
         [Fact]
         public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
         {
             var wizard = OpenWizard();
-            // The photo step follows details the server has accepted; it goes in as the wizard puts a step.
-            var photos = new AddListingGetPhotosFragment { Arguments = new Android.OS.Bundle() };
-            photos.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.GetPhotos }));
-            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, photos).Commit());
+            PutPhotoStep(wizard, new AddListingViewModel { SectionId = 2, CategoryId = 12 });
             var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
             AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
             Assert.Contains("No photos yet", AndroidHost.DumpScreen());

@@ -622,5 +622,14 @@ namespace mp.Fragments
             rvAdapter.RemoveItem(index);
             CheckNoPhotos();
         }
+
+        /// <summary>
+        /// The actions on the selected photo: turn it either way, delete it, take it off the listing.
+        /// </summary>
+        public override void OnCreateOptionsMenu(IMenu menu, MenuInflater inflater)
+        {
+            inflater.Inflate(Resource.Menu.addlisting_photos_menu, menu);
+            base.OnCreateOptionsMenu(menu, inflater);
+        }
     }
 }
