@@ -161,5 +161,20 @@ namespace mp.Tests
                 mp.PropertyEdit.MainActivity.m_PropertyFromMyListings = null;
             }
         }
+
+        [Fact]
+        public void TheInputScreenShowsTheFieldAndSendsItBackUnderTheFormsHiddenKey()
+        {
+            App.Start();
+            var intent = ReadStringInputActivity4.intent(Application.Context, "Title", "What you sell", "Bike", Android.Text.InputTypes.ClassText, 80, null, -1, "", "");
+            var input = AndroidHost.Launch<ReadStringInputActivity4>(intent);
+            var edit = input.FindViewById<EditText>(Resource.Id.editinputValue);
+            Assert.Equal("Bike", edit.Text);
+            Assert.Contains("What you sell", AndroidHost.DumpScreen());
+            AndroidHost.Act(() => edit.Text = "Red bike");
+            AndroidHost.Act(() => input.FindViewById<Button>(Resource.Id.btnSubmit).PerformClick());
+            Assert.Contains("ReadStringInputActivity4.OnDone", AndroidHost.DumpScreen());
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+        }
     }
 }
