@@ -3,6 +3,7 @@
 // notification tray keeps what is posted, and the activity manager reports the app's one process.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using Android.Content;
 using Android.Content.PM;
@@ -268,10 +269,14 @@ namespace Android.App
 		public virtual bool OnCreateOptionsMenu(IMenu menu) => true;
 		public virtual bool OnOptionsItemSelected(IMenuItem item) => false;
 
+		// As on Android, the menu is made again on the looper's next turn.
 		public void InvalidateOptionsMenu()
 		{
-			if (LifecycleState == State.Resumed)
-				AndroidHost.CreateOptionsMenu(this);
+			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
+			{
+				if (LifecycleState == State.Resumed)
+					AndroidHost.CreateOptionsMenu(this);
+			});
 		}
 
 		protected virtual void OnCreate(Bundle savedInstanceState)
@@ -401,6 +406,9 @@ namespace Android.App
 		internal virtual bool FragmentMenuItemSelected(IMenuItem item) => false;
 
 		public View CurrentFocus => View.FocusedView;
+
+		// The bottom activity of the task: the first one still running.
+		public bool IsTaskRoot => AndroidHost.Activities.FirstOrDefault(a => !a.IsFinishing) == this;
 	}
 
 	public abstract class Service : Context

@@ -123,9 +123,11 @@ namespace Android.Content
 		}
 	}
 
-	public class Intent : Java.Lang.Object
+	public class Intent : Java.Lang.Object, Android.OS.IParcelable
 	{
 		public const string ActionView = "android.intent.action.VIEW";
+		public const string CategoryDefault = "android.intent.category.DEFAULT";
+		public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
 
 		readonly Bundle extras = new Bundle();
 
@@ -229,12 +231,29 @@ namespace Android.Content
 			return this;
 		}
 
+		public const string ActionSend = "android.intent.action.SEND";
+		public const string ActionChooser = "android.intent.action.CHOOSER";
+		public const string ExtraSubject = "android.intent.extra.SUBJECT";
+		public const string ExtraText = "android.intent.extra.TEXT";
+		public const string ExtraTitle = "android.intent.extra.TITLE";
+
+		public const string ActionDial = "android.intent.action.DIAL";
+
 		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
 		public Intent SetType(string type)
 		{
 			Type = type;
 			return this;
+		}
+
+		// The system's chooser under its title (the stand-in has no handlers to choose from).
+		public static Intent CreateChooser(Intent target, string title) => new Intent(ActionChooser).PutExtra(ExtraTitle, title);
+
+		public int DescribeContents() => 0;
+
+		public void WriteToParcel(Android.OS.Parcel dest, [GeneratedEnum] Android.OS.ParcelableWriteFlags flags)
+		{
 		}
 
 		public Intent PutExtra(string name, Android.Net.Uri value) => Put(name, value);
@@ -564,6 +583,19 @@ namespace Android.Content.Res
 				return null;
 			return set.GetAttributeValue(HostResources.AndroidNs, char.ToLowerInvariant(platform.Name[0]) + platform.Name.Substring(1));
 		}
+	}
+	// The device's configuration as a fragment is told of a change to it.
+	public class Configuration : Java.Lang.Object
+	{
+		public Orientation Orientation { get; set; }
+	}
+
+	public enum Orientation
+	{
+		Undefined = 0,
+		Portrait = 1,
+		Landscape = 2,
+		Square = 3,
 	}
 }
 

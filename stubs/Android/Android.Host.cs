@@ -99,6 +99,9 @@ namespace Android.App
 		// The options menu of the resumed activity (made after OnResume and on InvalidateOptionsMenu).
 		public static IMenu OptionsMenu => CurrentActivity?.OptionsMenu;
 
+		// The popup menu shown last (PopupMenu.Show); a test taps its items through its Menu.
+		public static Android.Widget.PopupMenu CurrentPopupMenu { get; internal set; }
+
 		// The calling thread becomes the main thread; Application.Context is set and OnCreate runs on the looper.
 		public static void Start(Application app)
 		{
@@ -215,10 +218,12 @@ namespace Android.App
 				preferences.Clear();
 			}
 			Application.Context = null;
+			CurrentPopupMenu = null;
 			ForgetFiles();
 			AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.Reset();
 			Android.Net.ConnectivityManager.Reset();
 			Android.App.DownloadManager.Reset();
+			Android.Accounts.AccountManager.Reset();
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
 		}

@@ -179,6 +179,12 @@ namespace AndroidX.Fragment.App
 
 		// The animation of a transaction with custom animations: none of its own, the caller may load nextAnim.
 		public virtual Android.Views.Animations.Animation OnCreateAnimation(int transit, bool enter, int nextAnim) => null;
+
+		public virtual void OnConfigurationChanged(Configuration newConfig)
+		{
+		}
+
+		public string GetText(int resId) => Resources.GetString(resId);
 	}
 
 	public class DialogFragment : Fragment

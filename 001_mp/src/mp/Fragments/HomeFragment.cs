@@ -99,13 +99,22 @@ namespace mp.Fragments
             // The adapter's id for the tapped position is what the detail screen receives, not the
             // position itself.
             var mostpopitemid = _mostPopularJobsrecyclerViewAdapter.GetItemId(e.Position);
-            // The job details screen comes into the build with the jobs screens.
-#if JOB_DETAILS
-            var intent = JobDetailActivity.NewIntent(Context, mostpopitemid);
+            var intent = JobDetailsActivity.NewIntent(Context, mostpopitemid);
             StartActivity(intent);
-#endif
         }
       
+        /// <summary>
+        /// A listing row of either section opens the listing's details with the row's title and
+        /// image.
+        /// </summary>
+        void Handle_ListingOnItemClick(object sender, RVClickEventArgs e)
+        {
+            if (((ListingSection)sender).TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivity(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image));
+            }
+        }
+
        void Handle_SetupOnClick(object sender, EventArgs e)
         {
             Analytics.TrackSetupClick();
@@ -134,8 +143,10 @@ namespace mp.Fragments
             _mostPopularJobsrecyclerViewAdapter.ItemClick += Handle_MostPopOnItemClick;
             _mostPopularJobsrecyclerView = ListOf(view, Resource.Id.mostPopularJobs, _mostPopularJobsrecyclerViewAdapter);
             _searchResultsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            _searchResultsRecyclerViewAdapter.ItemClick += Handle_ListingOnItemClick;
             ListOf(view, Resource.Id.searchResults, _searchResultsRecyclerViewAdapter);
             _savedJobsRecyclerViewAdapter = new ListingSection(Context, false, false);
+            _savedJobsRecyclerViewAdapter.ItemClick += Handle_ListingOnItemClick;
             ListOf(view, Resource.Id.savedData, _savedJobsRecyclerViewAdapter);
             _categoryIconsRecyclerView = ListOf(view, Resource.Id.categoryIcons, null);
         }

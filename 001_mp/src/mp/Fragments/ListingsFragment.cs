@@ -125,7 +125,7 @@ namespace mp.Fragments
             broadcastReceiver = new WatchedStatusReceiver(this);
             // This action string must match both the one the sender broadcasts and the case in
             // WatchedStatusReceiver.OnReceive.
-            var intentFilter = new IntentFilter("com.obvato.android.startupbox.actions.SOME_ACTION");
+            var intentFilter = new IntentFilter(Constants.BROADCAST_WATCH);
             LocalBroadcastManager.GetInstance(Context).RegisterReceiver(broadcastReceiver, intentFilter);
         }
 
@@ -153,7 +153,7 @@ namespace mp.Fragments
             {
                 switch (intent.Action)
                 {
-                    case "com.obvato.android.startupbox.actions.SOME_ACTION":
+                    case Constants.BROADCAST_WATCH:
                         BroadcastIntents.ReadIdFlagsExtras(intent, out long iListingId, out bool iWatched, out bool iNoWatchListMessage);
                         if (iListingId > 0)
                         {
@@ -342,6 +342,7 @@ namespace mp.Fragments
             btnSort.Click += btnSort_Click;
             btnReset.Click += btnReset_Click;
             adapter = new ListingSection(Context, true, false);
+            adapter.ItemClick += OnListingClick;
             recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
             recyclerView.SetAdapter(adapter);
         }
@@ -369,6 +370,17 @@ namespace mp.Fragments
             adapter.NotifyDataSetChanged();
         }
 
+        /// <summary>
+        /// A row opens the listing's details, which show the row's title and image while they load.
+        /// </summary>
+        private void OnListingClick(object sender, RVClickEventArgs e)
+        {
+            if (adapter.TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivity(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image));
+            }
+        }
+
         private void UpdateWatchedStatus(long listingId, bool watched)
         {
             ViewModel.WatchList.Remove(listingId);
@@ -384,15 +396,19 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// The filter and sort flyouts live in the host's filter drawer: these open it.
+        /// The filter and sort flyouts live in the host's filter drawer: these put the flyout there
+        /// and open it. The host keeps this list's filters for the filters flyout to edit.
         /// </summary>
         private void ShowFiltersFragment()
         {
+            ((MainActivity)Activity).Filters = ViewModel.PageFilters;
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.filter_drawer, new ListingFiltersContainerFragment(), TAG_FILTERFLYOUT);
             Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
         }
 
         private void ShowSortFragment()
         {
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.filter_drawer, ListingSortContainerFragment.NewInstance((long)MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy), TAG_SORTFLYOUT);
             Activity.FindViewById<DrawerLayout>(Resource.Id.drawer_layout)?.OpenDrawer(GravityCompat.End);
         }
 

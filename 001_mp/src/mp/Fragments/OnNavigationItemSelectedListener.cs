@@ -40,6 +40,15 @@ namespace mp.Fragments
 				case Resource.Id.nav_add_listing:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new AddListingFragment(), null);
 					break;
+				case Resource.Id.nav_jobs:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, JobsFragment.NewInstance(""), null);
+					break;
+				case Resource.Id.nav_my_listings:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, MyListingsFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_watched:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, WatchedListingsFragment.NewInstance(), null);
+					break;
 				case Resource.Id.nav_about:
 					_activity.StartActivity(typeof(AboutActivity));
 					break;
@@ -51,6 +60,12 @@ namespace mp.Fragments
 					break;
 				case Resource.Id.nav_feedback:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new FeedbackFragment(), null);
+					break;
+				case Resource.Id.nav_login:
+					_activity.StartActivity(typeof(LoginActivity));
+					break;
+				case Resource.Id.nav_change_password:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(""), null);
 					break;
 				default:
 					return false;

@@ -1,6 +1,7 @@
 using System;
-using mp.Helpers;
-using mp.MP_Service;
+using mp.Activities;
+using mp.Core.ViewModels;
+using mp.Libs;
 using RalmeMex;
 using Newtonsoft.Json;
 using Android.Text;
@@ -87,6 +88,8 @@ namespace mp.Fragments
             mBtnBusAcc.Click += BtnBusAcc_Click;
             mBtnNext.Click += BtnNext_Click;
             mTvSignIn.Click += TvSignIn_Click;
+
+            UpdateViewForSignUpType();
         }
 
         #region UI events
@@ -128,5 +131,39 @@ namespace mp.Fragments
         }
         #endregion
 
+        public SignUpViewModel Model = new SignUpViewModel();
+
+        private void RetrieveViewStateValues(Bundle bundle)
+        {
+            var model = bundle?.GetString(ModelKey);
+            if (model != null)
+                Model = JsonConvert.DeserializeObject<SignUpViewModel>(model);
+        }
+
+        private bool IsBusinessAccount(SignUpViewModel model)
+        {
+            return model.IsBusiness;
+        }
+
+        /// <summary>
+        /// Page 1's check is the model's own step check; page 2 then takes the model over.
+        /// </summary>
+        private void BtnNext_Click(object sender, EventArgs e)
+        {
+            GetFieldsValues();
+            if (!Model.ValidateStep1())
+                return;
+
+            var page2 = new SignUpFragmentPage2 { Arguments = new Bundle() };
+            SaveViewStateValues(page2.Arguments);
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, page2, "",
+                Resource.Animation.slide_in_right, Resource.Animation.slide_out_left);
+        }
+
+        private void TvSignIn_Click(object sender, EventArgs e)
+        {
+            StartActivity(LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania));
+            Activity.Finish();
+        }
     }
 }
