@@ -176,5 +176,40 @@ namespace mp.Tests
             Assert.Contains("ReadStringInputActivity4.OnDone", AndroidHost.DumpScreen());
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
         }
+
+        [Fact]
+        public void TheCreateStepUploadsUpToTheHiddenTokenAndItsResultBroadcastShowsTheListingDone()
+        {
+            var wizard = OpenWizard();
+            var create = new AddListingCreateFragment { Arguments = new Android.OS.Bundle() };
+            create.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(new AddListingViewModel { SectionId = 2, CategoryId = 12, Title = "Bike" }));
+            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, create).Commit());
+            Assert.Contains("AddListingCreateFragment.StartNewListingCreation", AndroidHost.DumpScreen());
+            Assert.Contains("\"Working on your listing\"", AndroidHost.DumpScreen());
+
+            // The upload's result comes back as its broadcast: the listing is done and announced.
+            long created = 0;
+            var announced = new Android.Content.IntentFilter(BroadcastIntents.ItemCreatedAction);
+            AndroidHost.Act(() =>
+            {
+                AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(wizard.Activity).RegisterReceiver(new Probe(i => created = i.GetLongExtra(BroadcastIntents.ListingIdExtra, -1)), announced);
+                var result = new Android.Content.Intent(BroadcastIntents.CreateListingResultAction);
+                result.PutExtra(BroadcastIntents.ThreadIdExtra, 200);
+                result.PutExtra(BroadcastIntents.CommentDataExtra, "{\"Success\":true,\"PKID\":55}");
+                AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(wizard.Activity).SendBroadcast(result);
+            });
+            Assert.Equal(55, created);
+            Assert.Contains("\"Your listing is done\"", AndroidHost.DumpScreen());
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnDone).PerformClick());
+            Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(55, AndroidHost.CurrentActivity.Intent.GetLongExtra("itemid", -1));
+        }
+
+        class Probe : Android.Content.BroadcastReceiver
+        {
+            readonly System.Action<Android.Content.Intent> heard;
+            public Probe(System.Action<Android.Content.Intent> heard) => this.heard = heard;
+            public override void OnReceive(Android.Content.Context context, Android.Content.Intent intent) => heard(intent);
+        }
     }
 }

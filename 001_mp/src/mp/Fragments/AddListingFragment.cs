@@ -518,6 +518,8 @@ namespace mp.Fragments
                     return new AddListingGetDetailsFragment();
                 case AddListingStep.GetPhotos:
                     return new AddListingGetPhotosFragment();
+                case AddListingStep.Create:
+                    return new AddListingCreateFragment();
             }
 
             return null;
