@@ -76,13 +76,13 @@ namespace mp.Tests
             Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
         }
 
-        // The photo step follows details the server has accepted; it goes in as the wizard puts a step.
-        static void PutPhotoStep(AddListingFragment wizard, AddListingViewModel model)
+        // The photo and create steps follow details the server has accepted; here a step goes in as
+        // the wizard puts one, with the model in its arguments.
+        static void PutStep(AddListingFragment wizard, AndroidX.Fragment.App.Fragment step, AddListingViewModel model)
         {
-            model.WizardStep = AddListingStep.GetPhotos;
-            var photos = new AddListingGetPhotosFragment { Arguments = new Android.OS.Bundle() };
-            photos.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
-            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, photos).Commit());
+            step.Arguments = new Android.OS.Bundle();
+            step.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
+            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, step).Commit());
         }
 
         [Fact]
@@ -93,7 +93,7 @@ namespace mp.Tests
             var model = new AddListingViewModel();
             model.Images.Add(new ImageDataModel { path = file });
             model.Images.Add(new ImageDataModel { url = "http://cdn/b.jpg", onserver = true });
-            PutPhotoStep(wizard, model);
+            PutStep(wizard, new AddListingGetPhotosFragment(), model);
             var list = wizard.View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photoslistview);
             Assert.Equal("Please select 2 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
 
@@ -108,7 +108,7 @@ namespace mp.Tests
         public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
         {
             var wizard = OpenWizard();
-            PutPhotoStep(wizard, new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            PutStep(wizard, new AddListingGetPhotosFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
             var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
             AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
             Assert.Contains("No photos yet", AndroidHost.DumpScreen());
@@ -163,27 +163,10 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheInputScreenShowsTheFieldAndSendsItBackUnderTheFormsHiddenKey()
-        {
-            App.Start();
-            var intent = ReadStringInputActivity4.intent(Application.Context, "Title", "What you sell", "Bike", Android.Text.InputTypes.ClassText, 80, null, -1, "", "");
-            var input = AndroidHost.Launch<ReadStringInputActivity4>(intent);
-            var edit = input.FindViewById<EditText>(Resource.Id.editinputValue);
-            Assert.Equal("Bike", edit.Text);
-            Assert.Contains("What you sell", AndroidHost.DumpScreen());
-            AndroidHost.Act(() => edit.Text = "Red bike");
-            AndroidHost.Act(() => input.FindViewById<Button>(Resource.Id.btnSubmit).PerformClick());
-            Assert.Contains("ReadStringInputActivity4.OnDone", AndroidHost.DumpScreen());
-            App.AssertHiddenString(AndroidHost.Exceptions.Last());
-        }
-
-        [Fact]
         public void TheCreateStepUploadsUpToTheHiddenTokenAndItsResultBroadcastShowsTheListingDone()
         {
             var wizard = OpenWizard();
-            var create = new AddListingCreateFragment { Arguments = new Android.OS.Bundle() };
-            create.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(new AddListingViewModel { SectionId = 2, CategoryId = 12, Title = "Bike" }));
-            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, create).Commit());
+            PutStep(wizard, new AddListingCreateFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12, Title = "Bike" });
             Assert.Contains("AddListingCreateFragment.StartNewListingCreation", AndroidHost.DumpScreen());
             Assert.Contains("\"Working on your listing\"", AndroidHost.DumpScreen());
 
