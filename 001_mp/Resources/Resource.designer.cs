@@ -93,12 +93,14 @@ namespace mp
 			public const int adView_TopSmart_JobDetails = 2131296267;
 			public const int agenciesOnlyCancel = 2131296268;
 			public const int agenciesOnlyOK = 2131296269;
+			public const int agentsBar = 2131312664;
 			public const int amount = 2131296270;
 			public const int amount_text_view = 2131296271;
 			public const int app_bar_layout = 2131296272;
 			public const int back = 2131296273;
 			public const int balance = 2131296274;
 			public const int banner = 2131296275;
+			public const int bedroomsBar = 2131312658;
 			public const int billboardCancelX = 2131296276;
 			public const int billboardLater = 2131296277;
 			public const int billboardNo = 2131296278;
@@ -114,6 +116,7 @@ namespace mp
 			public const int btnCancel = 2131296286;
 			public const int btnCancelOutAbout = 2131296287;
 			public const int btnContinueLogin = 2131296288;
+			public const int btnDone = 2131312667;
 			public const int btnFacebook = 2131316737;
 			public const int btnForgetUser = 2131316742;
 			public const int btnGoogle = 2131316738;
@@ -138,13 +141,16 @@ namespace mp
 			public const int categories_tablayout = 2131296299;
 			public const int categories_viewpager = 2131296300;
 			public const int categoriesListView = 2131312641;
+			public const int categoryBar = 2131312642;
 			public const int categoryIcons = 2131296536;
 			public const int check_billing = 2131296301;
 			public const int checked_mark = 2131296302;
 			public const int chkHideNumber = 2131296303;
 			public const int CloseButtonDialog = 2131296304;
 			public const int comp_logo = 2131296305;
+			public const int companiesBar = 2131312663;
 			public const int company = 2131296525;
+			public const int conditionBar = 2131312645;
 			public const int confirmButton = 2131296306;
 			public const int confirmLayout = 2131296307;
 			public const int container = 2131296308;
@@ -155,9 +161,11 @@ namespace mp
 			public const int currentSilver = 2131296313;
 			public const int cv_options = 2131296314;
 			public const int date = 2131296315;
+			public const int dateRegBar = 2131312654;
 			public const int dateText = 2131296316;
 			public const int deletemylisting = 2131296317;
 			public const int desc = 2131296318;
+			public const int descriptionBar = 2131312644;
 			public const int dialog_image = 2131296713;
 			public const int dialog_message = 2131296866;
 			public const int dialog_title = 2131297219;
@@ -165,6 +173,7 @@ namespace mp
 			public const int discount_line = 2131296320;
 			public const int discountFee = 2131296321;
 			public const int doneButton = 2131296322;
+			public const int doorsBar = 2131312652;
 			public const int drawer_layout = 2131296510;
 			public const int drillDownArea = 2131296323;
 			public const int edit = 2131296324;
@@ -187,6 +196,7 @@ namespace mp
 			public const int email = 2131296338;
 			public const int employment_status = 2131296339;
 			public const int emptyView = 2131296538;
+			public const int engineSizeBar = 2131312655;
 			public const int errorText = 2131296340;
 			public const int errorView = 2131296539;
 			public const int et_code = 2131297269;
@@ -205,9 +215,12 @@ namespace mp
 			public const int feedbackPrompt = 2131296350;
 			public const int feedbackSend = 2131296351;
 			public const int filter_drawer = 2131296512;
+			public const int finishLevelBar = 2131312659;
 			public const int fragment_select_list_container = 2131296352;
 			public const int frame_container = 2131296353;
 			public const int from_to = 2131296528;
+			public const int fuelBar = 2131312650;
+			public const int gardenBar = 2131312660;
 			public const int hidePassword = 2131296354;
 			public const int Home = 2131296355;
 			public const int house = 2131296356;
@@ -215,7 +228,10 @@ namespace mp
 			public const int image = 2131296358;
 			public const int image_text = 2131296359;
 			public const int imageView = 2131296360;
+			public const int imgFinished = 2131312672;
+			public const int imgWorking = 2131312671;
 			public const int impersonateUser = 2131296361;
+			public const int importBar = 2131312653;
 			public const int imvErrorIcon = 2131296362;
 			public const int imvsuccessicon = 2131296363;
 			public const int imvWarningIcon = 2131296364;
@@ -236,6 +252,7 @@ namespace mp
 			public const int linearFeaturedSubmitted = 2131296374;
 			public const int linearLayoutcontainer = 2131296375;
 			public const int linearTopupLayout = 2131296376;
+			public const int linkLayout = 2131312668;
 			public const int linkProgress = 2131296377;
 			public const int linkWrapper = 2131296378;
 			public const int linProp = 2131296379;
@@ -256,11 +273,15 @@ namespace mp
 			public const int llToggleHost = 2131296384;
 			public const int locality = 2131296385;
 			public const int locality_container = 2131296527;
+			public const int localityBar = 2131312662;
 			public const int loggedOnArea = 2131296386;
+			public const int makeBar = 2131312648;
 			public const int manage_listings_search_close_button = 2131296387;
 			public const int manage_listings_search_filter_clear_button = 2131296388;
 			public const int manage_listings_search_options_button = 2131296389;
+			public const int mileageBar = 2131312656;
 			public const int ml_header_left_buttons = 2131296390;
+			public const int modelBar = 2131312649;
 			public const int more_less = 2131296391;
 			public const int mostPopularJobs = 2131296532;
 			public const int mostSavedTxt = 2131296533;
@@ -311,6 +332,8 @@ namespace mp
 			public const int need_analysis_text_view = 2131296423;
 			public const int need_free_container_view = 2131296424;
 			public const int need_sales_tax_container_view = 2131296425;
+			public const int nextBar = 2131312665;
+			public const int nextBarText = 2131312666;
 			public const int noInternetView = 2131296540;
 			public const int notLoggedOnArea = 2131296426;
 			public const int OkButton = 2131296427;
@@ -329,9 +352,11 @@ namespace mp
 			public const int paypalCheckLayout = 2131296434;
 			public const int pdflink = 2131296435;
 			public const int photoslistview = 2131296436;
+			public const int poolBar = 2131312661;
 			public const int postcode = 2131296437;
 			public const int price = 2131296513;
 			public const int price_suffix = 2131296514;
+			public const int priceBar = 2131312646;
 			public const int profileImage = 2131296438;
 			public const int Progress = 2131296752;
 			public const int propertysellertype_buttoncontinue = 2131296439;
@@ -341,6 +366,7 @@ namespace mp
 			public const int propertysellertype_radiobuttondeveloper = 2131296443;
 			public const int propertysellertype_radiobuttonmainagency = 2131296444;
 			public const int propertysellertype_radiobuttonowner = 2131296445;
+			public const int propertyTypeBar = 2131312657;
 			public const int propHint = 2131296446;
 			public const int radioButtonSingleFee = 2131296447;
 			public const int radioGroup = 2131296448;
@@ -395,12 +421,15 @@ namespace mp
 			public const int tel = 2131296469;
 			public const int tel_container = 2131296526;
 			public const int telephone = 2131296470;
+			public const int TelephoneBar = 2131312647;
 			public const int terms = 2131296471;
 			public const int text = 2131296472;
 			public const int TextActiveUntil = 2131296473;
+			public const int textContent = 2131312670;
 			public const int TextCreditAvailable = 2131296474;
 			public const int TextCreditFromFeatured = 2131296475;
 			public const int textError = 2131316747;
+			public const int textLayout = 2131312669;
 			public const int textMaxPrice = 2131296574;
 			public const int textMinPrice = 2131296575;
 			public const int TextOpenTopUp = 2131296476;
@@ -420,9 +449,11 @@ namespace mp
 			public const int thanksPrompt = 2131296487;
 			public const int ThreeDaysLayout = 2131296488;
 			public const int ThreeDaysRadio = 2131296489;
+			public const int titleBar = 2131312643;
 			public const int titleText = 2131296490;
 			public const int top_banner = 2131296520;
 			public const int total_text_view = 2131296491;
+			public const int transmissionBar = 2131312651;
 			public const int tv_error = 2131296638;
 			public const int tv_info = 2131296492;
 			public const int tv_phone_number = 2131296979;
@@ -449,6 +480,7 @@ namespace mp
 			public const int txtVersionAndBuild = 2131296504;
 			public const int unread = 2131296529;
 			public const int updateArea = 2131296505;
+			public const int vFrameSpaceTop = 2131312673;
 			public const int viewpager = 2131296506;
 			public const int viewpager0001 = 2131296507;
 			public const int viewPassword = 2131296508;
@@ -542,6 +574,7 @@ namespace mp
 		{
 			public const int activity_login = 2131513344;
 			public const int activity_main = 2131492934;
+			public const int activity_read_string_input = 2131509248;
 			public const int activity_signup = 2131513345;
 			public const int activityAbout = 2131492864;
 			public const int activityEmpty = 2131492865;
@@ -632,6 +665,7 @@ namespace mp
 
 		public partial class Menu
 		{
+			public const int addlisting_photos_menu = 2131640320;
 			public const int listview_item_my_listing_menu = 2131623936;
 			public const int listview_item_others_listing_menu = 2131623937;
 			public const int menu_mylistings_pane1 = 2131623938;
@@ -662,6 +696,14 @@ namespace mp
 			public const int addlist_set_btns = 2131886084;
 			public const int addlist_txt_disabled = 2131886085;
 			public const int addlist_txt_enabled = 2131886086;
+			public const int addlisting_photo_delete = 2131902477;
+			public const int addlisting_photo_failed = 2131902470;
+			public const int addlisting_photo_markdelete = 2131902478;
+			public const int addlisting_photo_rotate_left = 2131902479;
+			public const int addlisting_photo_rotate_right = 2131902480;
+			public const int addlisting_photos_camera_permission = 2131902468;
+			public const int addlisting_photos_files_permission = 2131902469;
+			public const int addlisting_photos_permission_title = 2131902467;
 			public const int AmountPaid = 2131886087;
 			public const int An_error_occurred_while_verifying_your_phone_number = 2131910658;
 			public const int ANY = 2131886088;
@@ -783,6 +825,12 @@ namespace mp
 			public const int OrderNumber = 2131886136;
 			public const int Permission_OpenCVFileRequired = 2131886137;
 			public const int Permission_Required = 2131886138;
+			public const int propertysellertype_agent = 2131902471;
+			public const int propertysellertype_broker = 2131902472;
+			public const int propertysellertype_developer = 2131902473;
+			public const int propertysellertype_mainagency = 2131902474;
+			public const int propertysellertype_owner = 2131902475;
+			public const int propertysellertype_senttodeveloper = 2131902476;
 			public const int provider_facebook = 2131886161;
 			public const int provider_google = 2131886163;
 			public const int reset = 2131886196;

@@ -239,6 +239,8 @@ namespace Android.Content
 
 		public const string ActionDial = "android.intent.action.DIAL";
 
+		public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+
 		public Intent SetType(string type)
 		{
 			Type = type;
@@ -253,6 +255,8 @@ namespace Android.Content
 		public void WriteToParcel(Android.OS.Parcel dest, [GeneratedEnum] Android.OS.ParcelableWriteFlags flags)
 		{
 		}
+
+		public Intent PutExtra(string name, Android.Net.Uri value) => Put(name, value);
 	}
 
 	public abstract class BroadcastReceiver : Java.Lang.Object
@@ -474,6 +478,9 @@ namespace Android.Content.Res
 
 		// A <dimen> of values/*.xml in pixels, rounded (at least 1 when not 0).
 		public int GetDimensionPixelSize(int id) => TypedArray.PixelSize(HostResources.DimensionOf(id));
+
+		// A <dimen> of values/*.xml in pixels.
+		public float GetDimension(int id) => HostResources.DimensionOf(id);
 
 		public class Theme : Java.Lang.Object
 		{

@@ -23,6 +23,8 @@ namespace Android.Net
 				return colon < 0 || text.Substring(colon + 1).StartsWith("/");
 			}
 		}
+
+		public static Uri FromFile(Java.IO.File file) => new Uri("file://" + file.AbsolutePath);
 	}
 
 	public class ConnectivityManager : Java.Lang.Object

@@ -459,6 +459,9 @@ namespace Android.Views
 
 		public int Width => 0;
 		public bool SaveFromParentEnabled { get; set; } = true;
+
+		public float Rotation { get; set; }
+		public float TranslationY { get; set; }
 	}
 
 	public enum MeasureSpecMode
@@ -759,6 +762,17 @@ namespace Android.Views
 				scheduled = false;
 				Start();
 			});
+		}
+
+		public ViewPropertyAnimator Rotation(float value) => Change(v => v.Rotation = value);
+		public ViewPropertyAnimator TranslationY(float value) => Change(v => v.TranslationY = value);
+
+		// The listener hears the end once the changes are made.
+		public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener)
+		{
+			endAction = new Java.Lang.Runnable(() => listener?.OnAnimationEnd(null));
+			Schedule();
+			return this;
 		}
 	}
 

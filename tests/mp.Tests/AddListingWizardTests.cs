@@ -59,6 +59,71 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheDetailsFormSendsItsListingForTheServersCheckUpToAHiddenString()
+        {
+            var wizard = OpenWizard();
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            TapRow(wizard, Resource.Id.categoriesListView, 0);
+            var details = Step<AddListingGetDetailsFragment>(wizard);
+            Assert.Contains("\"Cars\"", AndroidHost.DumpScreen());
+
+            // Next sends the form's listing definition to ValidateListing with the user's token.
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("AddListingGetDetailsFragment.finalNextClicked", screen);
+            Assert.Contains("AuthorizationProvider.Get", screen);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
+        }
+
+        // The photo and create steps follow details the server has accepted; here a step goes in as
+        // the wizard puts one, with the model in its arguments.
+        static void PutStep(AddListingFragment wizard, AndroidX.Fragment.App.Fragment step, AddListingViewModel model)
+        {
+            step.Arguments = new Android.OS.Bundle();
+            step.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
+            AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, step).Commit());
+        }
+
+        [Fact]
+        public void DeletingTheSelectedPhotoRemovesItAndItsFileAndTheCountMessageFollows()
+        {
+            var wizard = OpenWizard();
+            var file = System.IO.Path.GetTempFileName();
+            var model = new AddListingViewModel();
+            model.Images.Add(new ImageDataModel { path = file });
+            model.Images.Add(new ImageDataModel { url = "http://cdn/b.jpg", onserver = true });
+            PutStep(wizard, new AddListingGetPhotosFragment(), model);
+            var list = wizard.View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photoslistview);
+            Assert.Equal("Please select 2 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
+
+            AndroidHost.Act(() => list.GetChildAt(0).PerformClick());
+            Assert.True(AndroidHost.SelectOptionsItem(Resource.Id.action_deleteicon));
+            Assert.False(System.IO.File.Exists(file));
+            Assert.Equal("http://cdn/b.jpg", ((AddListingViewModel)Step<AddListingGetPhotosFragment>(wizard).GetModel()).Images.Single().url);
+            Assert.Equal("Please select 3 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
+        }
+
+        [Fact]
+        public void ThePhotoStepExplainsTheCameraPermissionAndARefusalClosesItsMenu()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetPhotosFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            var camera = wizard.View.FindViewById(Resource.Id.fabCamera);
+            AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
+            Assert.Contains("No photos yet", AndroidHost.DumpScreen());
+            Assert.Equal(Android.Views.ViewStates.Visible, camera.Visibility);
+            AndroidHost.Act(() => camera.PerformClick());
+            Assert.Contains("To take photos for your listing the app needs the camera", AndroidHost.DumpScreen());
+
+            // The system answers the request with a refusal: the menu closes and no camera opens.
+            var main = (MainActivity)wizard.Activity;
+            AndroidHost.Act(() => main.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
+            Assert.Equal(Android.Views.ViewStates.Gone, camera.Visibility);
+            Assert.Empty(AndroidHost.OutsideIntents);
+        }
+
+        [Fact]
         public void BackReturnsToTheStepBefore()
         {
             var wizard = OpenWizard();
@@ -66,6 +131,68 @@ namespace mp.Tests
             Step<AddListingGetCategoryFragment>(wizard);
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
             Step<AddListingGetSectionFragment>(wizard);
+
+            // The system Back does the same; on the first step the app takes it.
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            AndroidHost.PressBack();
+            Step<AddListingGetSectionFragment>(wizard);
+            var main = (MainActivity)wizard.Activity;
+            AndroidHost.PressBack();
+            Assert.True(main.IsFinishing);
+        }
+
+        [Fact]
+        public void TheSellerTypeOfAListingBeingEditedIsReadAndSavedUpToTheHiddenToken()
+        {
+            App.Start();
+            mp.PropertyEdit.MainActivity.m_PropertyFromMyListings = new ListItemModel { PKID = 7 };
+            try
+            {
+                var edit = AndroidHost.Launch<mp.PropertyEdit.MainActivity>();
+                Assert.Contains("PropertySellerTypeFragment.OnTokenAcquired", AndroidHost.DumpScreen());
+                AndroidHost.Act(() => edit.FindViewById<RadioButton>(Resource.Id.propertysellertype_radiobuttonowner).Checked = true);
+                AndroidHost.Act(() => edit.FindViewById<Button>(Resource.Id.propertysellertype_buttoncontinue).PerformClick());
+                Assert.Contains("PropertySellerTypeFragment.OnContinue", AndroidHost.DumpScreen());
+                App.AssertHiddenString(AndroidHost.Exceptions.Last());
+                Assert.False(edit.IsFinishing);
+            }
+            finally
+            {
+                mp.PropertyEdit.MainActivity.m_PropertyFromMyListings = null;
+            }
+        }
+
+        [Fact]
+        public void TheCreateStepUploadsUpToTheHiddenTokenAndItsResultBroadcastShowsTheListingDone()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingCreateFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12, Title = "Bike" });
+            Assert.Contains("AddListingCreateFragment.StartNewListingCreation", AndroidHost.DumpScreen());
+            Assert.Contains("\"Working on your listing\"", AndroidHost.DumpScreen());
+
+            // The upload's result comes back as its broadcast: the listing is done and announced.
+            long created = 0;
+            var announced = new Android.Content.IntentFilter(BroadcastIntents.ItemCreatedAction);
+            AndroidHost.Act(() =>
+            {
+                AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(wizard.Activity).RegisterReceiver(new Probe(i => created = i.GetLongExtra(BroadcastIntents.ListingIdExtra, -1)), announced);
+                var result = new Android.Content.Intent(BroadcastIntents.CreateListingResultAction);
+                result.PutExtra(BroadcastIntents.ThreadIdExtra, 200);
+                result.PutExtra(BroadcastIntents.CommentDataExtra, "{\"Success\":true,\"PKID\":55}");
+                AndroidX.LocalBroadcastManager.Content.LocalBroadcastManager.GetInstance(wizard.Activity).SendBroadcast(result);
+            });
+            Assert.Equal(55, created);
+            Assert.Contains("\"Your listing is done\"", AndroidHost.DumpScreen());
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnDone).PerformClick());
+            Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(55, AndroidHost.CurrentActivity.Intent.GetLongExtra("itemid", -1));
+        }
+
+        class Probe : Android.Content.BroadcastReceiver
+        {
+            readonly System.Action<Android.Content.Intent> heard;
+            public Probe(System.Action<Android.Content.Intent> heard) => this.heard = heard;
+            public override void OnReceive(Android.Content.Context context, Android.Content.Intent intent) => heard(intent);
         }
     }
 }

@@ -94,6 +94,18 @@ namespace mp
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
 
 		/// <summary>
+		/// The screen in frame_container may take Back for itself (the add-listing wizard steps
+		/// back); otherwise Back goes on as usual.
+		/// </summary>
+		public override void OnBackPressed()
+		{
+			if ((SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as BaseFragment)?.OnBackPressed() != true)
+			{
+				base.OnBackPressed();
+			}
+		}
+
+		/// <summary>
 		/// A screen the user came to see makes the day count as a day the app was used; a screen that
 		/// has left its activity counts nothing.
 		/// </summary>
