@@ -537,6 +537,8 @@ namespace mp
 			public const int nfImageView = 2131304459;
 			public const int photos = 2131304460;
 			public const int seller = 2131304461;
+			public const int threads_list = 2131333120;
+			public const int messages_list = 2131333121;
 		}
 
 		public partial class Layout
@@ -629,6 +631,7 @@ namespace mp
 			public const int activity_webview = 2131521537;
 			public const int spinner_item = 2131521538;
 			public const int checkout_locality_item = 2131501056;
+			public const int activity_chat = 2131529728;
 		}
 
 		public partial class Menu
