@@ -64,6 +64,7 @@ namespace mp.Tests
             var wizard = OpenWizard();
             TapRow(wizard, Resource.Id.sectionsListView, 0);
             TapRow(wizard, Resource.Id.categoriesListView, 0);
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
             var details = Step<AddListingGetDetailsFragment>(wizard);
             Assert.Contains("\"Cars\"", AndroidHost.DumpScreen());
 
@@ -74,6 +75,41 @@ namespace mp.Tests
             Assert.Contains("AuthorizationProvider.Get", screen);
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
+        }
+
+        [Fact]
+        public void ThePricingStepFollowsTheCategoryAndLoadsThePricingUpToTheHiddenToken()
+        {
+            var wizard = OpenWizard();
+            TapRow(wizard, Resource.Id.sectionsListView, 0);
+            TapRow(wizard, Resource.Id.categoriesListView, 0);
+            var pricing = Step<AddListingGetPricingFragment>(wizard);
+            Assert.Equal(AddListingStep.GetPricing, ((AddListingViewModel)pricing.GetModel()).WizardStep);
+            // Its load (the model's Init with the user's token) stops at a hidden string.
+            Assert.Contains("AddListingGetPricingFragment.OnTokenAcquired", AndroidHost.DumpScreen());
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+        }
+
+        // Totals draws the server's pricing once the load is done; here it is called as the load would.
+        static void Totals(AddListingFragment wizard, ListingPricing pricing)
+        {
+            PutStep(wizard, new AddListingGetPricingFragment(), new AddListingViewModel { Pricing = pricing });
+            var step = Step<AddListingGetPricingFragment>(wizard);
+            AndroidHost.Act(() => typeof(AddListingGetPricingFragment).GetMethod("Totals", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(step, null));
+        }
+
+        [Fact]
+        public void TheDiscountLineShowsOnlyWithAnOriginalFeeAndAPositiveDiscount()
+        {
+            var wizard = OpenWizard();
+            Totals(wizard, new ListingPricing { DiscountFee = 5 });
+            Assert.Equal(Android.Views.ViewStates.Gone, wizard.View.FindViewById(Resource.Id.discount_line).Visibility);
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.coupon_line).Visibility);
+
+            Totals(wizard, new ListingPricing { OriginalFee = 20, DiscountFee = 5 });
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.discount_line).Visibility);
+            Assert.Equal("5.00", wizard.View.FindViewById<TextView>(Resource.Id.discountFee).Text);
+            Assert.Equal("Checkout", wizard.View.FindViewById<Button>(Resource.Id.btnNext).Text);
         }
 
         // The photo and create steps follow details the server has accepted; here a step goes in as

@@ -37,6 +37,18 @@ namespace RalmeMex
         public decimal GroupCannotPayOnListingCreate { get; set; }
 
         /// <summary>
+        /// The breakdown of this listing's charge as the server answers it: amount, fee, the fee
+        /// before and the discount off it, sales tax and the coupon's tax and fee.
+        /// </summary>
+        public decimal Amount { get; set; }
+        public decimal Fee { get; set; }
+        public decimal OriginalFee { get; set; }
+        public decimal DiscountFee { get; set; }
+        public decimal Tax { get; set; }
+        public decimal CouponTax { get; set; }
+        public decimal ComputedCouponFee { get; set; }
+
+        /// <summary>
         /// Only Impersonating is set explicitly. Every amount and count starts at zero and
         /// PricedUpTo starts as null.
         /// </summary>

@@ -514,6 +514,8 @@ namespace mp.Fragments
                     return new AddListingGetSectionFragment();
                 case AddListingStep.GetCategory:
                     return new AddListingGetCategoryFragment();
+                case AddListingStep.GetPricing:
+                    return new AddListingGetPricingFragment();
                 case AddListingStep.GetDetails:
                     return new AddListingGetDetailsFragment();
                 case AddListingStep.GetPhotos:

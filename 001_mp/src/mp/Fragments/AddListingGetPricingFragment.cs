@@ -36,7 +36,7 @@ namespace mp.Fragments
         /// </summary>
         public override async void OnTokenAcquired()
 		{
-            await LoadModel();
+            await Model.Init(ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchById(0, RealHostActivity));
 
             Totals();
         }
@@ -83,64 +83,64 @@ namespace mp.Fragments
 
         public override void BackClicked()
         {
-            WizardContainer?.BackClicked();
+            WizardContainer?.PrevClicked();
         }
 
 
         /// <summary>
-        /// Fills the price breakdown from the loaded model, so it runs only after LoadModel, once
+        /// Fills the price breakdown from the loaded model, so it runs only after the model's Init, once
         /// views are bound.
         /// </summary>
         void Totals()
 		{
-            var p = Model.GetPricing();
+            var p = Model.Pricing;
 
-            amountText.Text = Utils.FormatMoneyXLocale(p.Amount);
-            feeText.Text = Utils.FormatMoneyXLocale(p.Fee);
-            totalText.Text = Utils.FormatMoneyXLocale(p.Total);
+            amountText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.Amount);
+            feeText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.Fee);
+            totalText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.TotalPrice);
 
             // The original-fee line is shown for any non-zero value, negative included; 0.001 is
             // the tolerance for treating a decimal as zero.
-            Utils.ShowIf(discountFeeLineView, Math.Abs(p.OriginalFee) > 0.001m);
-            originalFeeText.Text = Utils.FormatMoneyXLocale(p.OriginalFee);
+            discountFeeLineView.SetVisibleOrGone(Math.Abs(p.OriginalFee) > 0.001m);
+            originalFeeText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.OriginalFee);
 
             // The discount line needs both a non-zero original fee and a positive discount, so a
             // discount without a base fee stays hidden.
-            Utils.ShowIf(discountLineView, Math.Abs(p.OriginalFee) > 0.001m && p.DiscountFee > 0.001m);
-            discountFeeText.Text = Utils.FormatMoneyXLocale(p.DiscountFee);
+            discountLineView.SetVisibleOrGone(Math.Abs(p.OriginalFee) > 0.001m && p.DiscountFee > 0.001m);
+            discountFeeText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.DiscountFee);
 
-            Utils.ShowIf(couponLineView, p.DiscountFee > 0.001m);
-            salesTaxText.Text = Utils.FormatMoneyXLocale(p.Tax);
+            couponLineView.SetVisibleOrGone(p.DiscountFee > 0.001m);
+            salesTaxText.Text = ServiceLocator.Formatter.FormatSmallPrice(p.Tax);
 
             // The coupon text shows only when the fee and the coupon tax differ by more than the
             // zero tolerance.
-            Utils.ShowIf(couponCodeText, Math.Abs(p.Fee - p.CouponTax) > 0.001m);
+            couponCodeText.SetVisibleOrGone(Math.Abs(p.Fee - p.CouponTax) > 0.001m);
 
             // The label format takes three arguments in this order: amount, coupon tax, computed
             // coupon fee.
             couponCodeText.Text = string.Format(Resources.GetString(Resource.String.add_listing_checkout_coupon_label),
-                Utils.FormatMoneyXLocale(p.Amount), Utils.FormatMoneyXLocale(p.CouponTax),
-                Utils.FormatMoneyXLocale(p.ComputedCouponFee));
+                ServiceLocator.Formatter.FormatSmallPrice(p.Amount), ServiceLocator.Formatter.FormatSmallPrice(p.CouponTax),
+                ServiceLocator.Formatter.FormatSmallPrice(p.ComputedCouponFee));
 
-            Utils.ShowIf(needSalesTaxView, Model.NeedsSalesTax());
+            needSalesTaxView.SetVisibleOrGone(Model.HasCharges);
 
             // An empty analysis string hides the advisory block. The text is assigned only when it
             // will be visible.
-            if (Model.NeedsAnalysis.Length > 0)
+            if (Model.NoteText.Length > 0)
             {
                 needAnalysisView.Visibility = ViewStates.Visible;
-                needsAnalysisText.Text = Model.NeedsAnalysis;
+                needsAnalysisText.Text = Model.NoteText;
             }
             else
             {
                 needAnalysisView.Visibility = ViewStates.Gone;
             }
 
-            Utils.ShowIf(needFreeView, Model.NeedsFree());
+            needFreeView.SetVisibleOrGone(Model.Pricing.InFreeTier);
 
             // This threshold is 0.01, not the 0.001 used above, so a discount between the two
             // shows its line but keeps the default button text.
-            if (Model.GetPricing().DiscountFee >= 0.01m)
+            if (Model.Pricing.DiscountFee >= 0.01m)
             {
                 WizardContainer.SetButtonText(WizardButton.Next, Resources.GetString(Resource.String.add_listing_checkout_button));
             }
@@ -153,6 +153,12 @@ namespace mp.Fragments
         public override bool HasButtonBar()
         {
             return true;
+        }
+
+
+        public override void NextClicked()
+        {
+            WizardContainer?.NextClicked();
         }
 	}
 }
