@@ -467,8 +467,8 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// Moves one step on or back with the model the current step hands back, passing over steps
-        /// whose screens are not in the app yet; nothing moves past the first or last step.
+        /// Moves one step on or back with the model the current step hands back; nothing moves past
+        /// the first or last step.
         /// </summary>
         void MoveStep(int direction)
         {
@@ -477,15 +477,9 @@ namespace mp.Fragments
 
             Model = currentWizardFragment?.GetModel() as AddListingViewModel ?? Model;
 
-            for (var step = Model.WizardStep + direction; step >= AddListingStep.GetSection && step <= AddListingStep.LastStep; step += direction)
-            {
-                var fragment = CreateStep(step);
-                if (fragment != null)
-                {
-                    ShowStep(step, fragment);
-                    return;
-                }
-            }
+            var step = Model.WizardStep + direction;
+            if (step >= AddListingStep.GetSection && step <= AddListingStep.LastStep)
+                ShowStep(step, CreateStep(step));
         }
 
         /// <summary>
