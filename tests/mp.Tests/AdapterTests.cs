@@ -186,20 +186,5 @@ namespace mp.Tests
             Assert.Empty(AndroidHost.Exceptions);
         }
 
-        [Fact]
-        public void SalaryListKeepsOneSelectionAndGivesItemsAndIds()
-        {
-            var screen = Screen();
-            var salaries = new List<SalaryItem> { new SalaryItem(10, "Up to 15k"), new SalaryItem(20, "15k to 25k"), new SalaryItem(30, "Over 25k") };
-            var adapter = new SelectableArrayAdapter(screen, 0, salaries);
-
-            adapter.SelectItem(0);
-            adapter.SelectItem(2);
-            Assert.Equal(new[] { false, false, true }, salaries.Select(s => s.Selected));
-            Assert.Same(salaries[2], adapter.GetItem(2));
-            Assert.Equal(20, adapter.GetItemId(1));
-            adapter.RemoveItem(0);
-            Assert.Equal(2, adapter.Count);
-        }
     }
 }

@@ -22,6 +22,9 @@ namespace mp.Tests
         public static void Start()
         {
             AndroidHost.Reset();
+            // Each test is a new process: the app's own run-long state starts empty.
+            GlobalCache.WatchList = new mp.Core.ViewModels.WatchedListingsViewModel();
+            ((System.Collections.IDictionary)typeof(MPApplication.Sections).GetField("sections", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             AndroidHost.Start(new MainApp(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
         }
 
@@ -80,7 +83,7 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void MainActivityResumesWithItsDrawerAndFrameContainer()
+        public void MainActivityResumesWithHomeAndTheDrawerAndHomesLoadGetsToThePopularJobsRequest()
         {
             App.Start();
             var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
@@ -92,7 +95,13 @@ namespace mp.Tests
             Assert.IsType<mp.Fragments.HomeFragment>(activity.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
             // The drawer's fragment is in place; its receiver's action is a hidden string.
             Assert.IsType<mp.Fragments.NavMainFragment>(activity.SupportFragmentManager.FindFragmentById(Resource.Id.nav_drawer));
-            Assert.Contains("NavMainFragment.RegisterBroadcast", AndroidHost.DumpScreen());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("NavMainFragment.RegisterBroadcast", screen);
+            Assert.Contains("#setupView", screen);
+            Assert.Contains("RecyclerView #mostPopularJobs", screen);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("HomeFragment.HandleSetupCompleteAsync", screen);
+            Assert.Contains("JobsApiClient.GetFeaturedJobs", screen);
         }
     }
 

@@ -130,13 +130,20 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheResultsSortButtonPutsTheSortFlyoutInTheFilterDrawer()
+        public void TheResultsSortFlyoutsDoneSortsTheResultsAgainAndClosesTheDrawer()
         {
             var main = App.Main();
             Show(main, ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true));
             Tap(main, Resource.Id.listings_sort_button);
             Assert.IsType<ListingSortContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
-            Assert.True(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+            var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
+            Assert.True(drawer.IsDrawerOpen(GravityCompat.End));
+            Tap(main, Resource.Id.doneButton);
+            Assert.False(drawer.IsDrawerOpen(GravityCompat.End));
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("ListingsFragment.SortChanged", screen);
+            Assert.Contains("MarketplaceClient.SearchListings", screen);
         }
 
         [Fact]
@@ -198,8 +205,16 @@ namespace mp.Tests
             Assert.IsType<SelectListFragment>(flyout.ChildFragmentManager.FindFragmentById(Resource.Id.innerFragment));
             TapRow(main, 0);
             Assert.Equal(new[] { EJobType.FullTime }, jobs.Model.pf.JobType);
-            Assert.Equal("1", main.FindViewById<TextView>(Resource.Id.jobs_filter_count).Text);
+            var badge = main.FindViewById<TextView>(Resource.Id.jobs_filter_count);
+            Assert.Equal(("1", ViewStates.Visible), (badge.Text, badge.Visibility));
             Assert.IsType<JobFiltersFragment>(flyout.ChildFragmentManager.FindFragmentById(Resource.Id.innerFragment));
+            // Clearing keeps only the query, and the search runs again.
+            jobs.Model.pf.Query = "chef";
+            int before = AndroidHost.Exceptions.Count;
+            Tap(main, Resource.Id.jobs_clear_filters);
+            Assert.Equal(ViewStates.Gone, badge.Visibility);
+            Assert.Equal(("chef", 0), (jobs.Model.pf.Query, jobs.Model.pf.JobType.Length));
+            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
         }
     }
 }

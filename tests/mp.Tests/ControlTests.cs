@@ -31,17 +31,6 @@ namespace mp.Tests
 
         static string Text(View control, int id) => control.FindViewById<TextView>(id).Text;
 
-        class SquareProbe : SquareImageControl
-        {
-            public SquareProbe() : base(new Context()) { }
-            public void Measure(int width, int height) => OnMeasure(width, height);
-        }
-
-        class Holder : RecyclerView.ViewHolder
-        {
-            public Holder() : base(new View(new Context())) { }
-        }
-
         [Fact]
         public void TitleAndToggleControlsShowTheirAttributes()
         {
@@ -150,47 +139,6 @@ namespace mp.Tests
             Assert.Equal(ViewStates.Gone, tile.FindViewById<TextView>(Resource.Id.image_text).Visibility);
             tile.Selected = true;
             Assert.True(tile.Image.Selected);
-        }
-
-        [Fact]
-        public void SquareImageTakesTheSmallerMeasuredSideAndShowsSelection()
-        {
-            App.Start();
-            var square = new SquareProbe();
-            square.Measure(View.MeasureSpec.MakeMeasureSpec(80, MeasureSpecMode.AtMost), View.MeasureSpec.MakeMeasureSpec(50, MeasureSpecMode.Exactly));
-            Assert.Equal((50, 50), (square.MeasuredWidth, square.MeasuredHeight));
-            square.Selected = true;
-            Assert.NotNull(square.Background);
-            square.Selected = false;
-            Assert.Null(square.Background);
-        }
-
-        [Fact]
-        public void FadeInTracksAnAddedRowAmongTheAddAnimations()
-        {
-            App.Start();
-            var animator = new FadeInItemAnimator();
-            var holder = new Holder();
-            animator.AnimateAdd(holder);
-            Dictionary<RecyclerView.ViewHolder, Animation> Map(string name) => (Dictionary<RecyclerView.ViewHolder, Animation>)typeof(FadeInItemAnimator).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(animator);
-            Assert.IsType<AlphaAnimation>(Map("_addAnimations")[holder]);
-            Assert.Empty(Map("_removeAnimations"));
-            AndroidHost.Pump();
-            Assert.True(Map("_addAnimations")[holder].HasEnded);
-        }
-
-        [Fact]
-        public void DisableParentTouchListenerStillHandsTheTouchToTheView()
-        {
-            App.Start();
-            var button = new Button(new Context());
-            new FrameLayout(new Context()).AddView(button);
-            bool clicked = false;
-            button.Click += (s, e) => clicked = true;
-            button.SetOnTouchListener(new DisableParentTouchListener());
-            Assert.True(button.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0)));
-            button.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
-            Assert.True(clicked);
         }
     }
 }

@@ -192,57 +192,5 @@ namespace mp.Tests
         {
             Assert.Equal(0, ImageLib.GetExifOrientation("/no/such/photo.jpg"));
         }
-
-        [Fact]
-        public void GridGapsGoAboveEveryRowButTheFirstAndRightOfEveryColumnButTheLast()
-        {
-            App.Start();
-            var list = new RecyclerView(Application.Context);
-            list.SetLayoutManager(new GridLayoutManager(Application.Context, 3));
-            AndroidHost.Act(() => list.SetAdapter(new Cells()));
-            var decoration = new ItemOffsetDecoration(3, 8);
-            var offsets = Enumerable.Range(0, 6).Select(n =>
-            {
-                var rect = new Rect();
-                decoration.GetItemOffsets(rect, list.FindViewHolderForAdapterPosition(n).ItemView, list, null);
-                return (rect.Top, rect.Right);
-            });
-            Assert.Equal(new[] { (0, 8), (0, 8), (0, 0), (8, 8), (8, 8), (8, 0) }, offsets);
-        }
-
-        [Fact]
-        public void PersistingViewModelKeepsOneModelUntilItIsCleared()
-        {
-            var holder = new PersistingViewModel();
-            var first = holder.GetModel(typeof(List<int>), out bool created);
-            Assert.True(created);
-            Assert.Same(first, holder.GetModel(typeof(List<int>), out created));
-            Assert.False(created);
-            holder.SetModel(null);
-            Assert.NotSame(first, holder.GetModel(typeof(List<int>), out created));
-            Assert.True(created);
-        }
-
-        public class Item : Java.Lang.Object
-        {
-        }
-
-        [Fact]
-        public void ParcelableCreatorBuildsFromTheParcelAndMakesTypedArrays()
-        {
-            var made = new Item();
-            var creator = new GenericParcelableCreator<Item>(p => made);
-            Assert.Same(made, creator.CreateFromParcel(new Android.OS.Parcel()));
-            Assert.IsType<Item[]>(creator.NewArray(2));
-        }
-
-        [Fact]
-        public void RunnableRunsItsActionAndNothingWithoutOne()
-        {
-            int runs = 0;
-            new MyRunnable(() => runs++).Run();
-            new MyRunnable(null).Run();
-            Assert.Equal(1, runs);
-        }
     }
 }

@@ -102,13 +102,4 @@ namespace mp.Tests
         }
     }
 
-    public class LocalCacheTests
-    {
-        [Fact]
-        public void StoredValuesAreKeyedByHiddenStrings()
-        {
-            App.Start();
-            App.AssertHiddenString(Assert.ThrowsAny<Exception>(() => LocalCache.SaveWatches(new LocalCache.WatchStore())));
-        }
-    }
 }

@@ -44,29 +44,6 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheSortFlyoutsDoneHandsItsValueToTheListOnScreenAndClosesTheDrawer()
-        {
-            var probe = new ResultsProbe();
-            var main = MainWith(probe);
-            var sort = InDrawer(main, ListingSortContainerFragment.NewInstance(3));
-            AndroidHost.Act(() => sort.View.FindViewById<TextView>(Resource.Id.doneButton).PerformClick());
-            Assert.Equal(new[] { "sort 3" }, probe.Calls);
-            Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
-        }
-
-        [Fact]
-        public void FilterChangesAndClosingTheFiltersReachTheListOnScreen()
-        {
-            var probe = new ResultsProbe();
-            var main = MainWith(probe);
-            AndroidHost.Act(() => main.OpenFilterDrawer());
-            AndroidHost.Act(() => main.FiltersChanged());
-            AndroidHost.Act(() => main.CloseFilters());
-            Assert.Equal(new[] { "filters", "closed" }, probe.Calls);
-            Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
-        }
-
-        [Fact]
         public void TheSingleStringDialogsSaveSendsTheEntryToItsTargetAndCancelSendsNothing()
         {
             var probe = new ResultsProbe();

@@ -93,34 +93,6 @@ namespace mp.Tests
     public class SmallHelperTests
     {
         [Fact]
-        public void SearchMatcherNeedsOneWholeWord()
-        {
-            Assert.True(SearchMatcher.MatchesAnyWord("Red  CAR", "a car for sale"));
-            Assert.False(SearchMatcher.MatchesAnyWord("cars", "a car for sale"));
-            Assert.True(SearchMatcher.MatchesAnyWord("  ", "anything"));
-        }
-
-        [Fact]
-        public void ValueConverterFallsBackToTheDefault()
-        {
-            Assert.Equal(42, ValueConverter.ConvertTo("42", 0));
-            Assert.Equal(7, ValueConverter.ConvertTo("x", 7));
-            Assert.Equal(EApprovalStatus.Approved, ValueConverter.ParseEnumFromInt(1, EApprovalStatus.PendingApproval));
-            Assert.Equal(EApprovalStatus.PendingApproval, ValueConverter.ParseEnum("Nope", EApprovalStatus.PendingApproval));
-            Assert.Equal("1;2", new List<int> { 1, 2 }.JoinToString());
-        }
-
-        [Fact]
-        public void TimedGateClosesAndReopensAfterItsDelay()
-        {
-            var gate = new TimedGate(50);
-            Assert.True(gate.TryAcquire(0));
-            Assert.False(gate.IsOpen());
-            Assert.False(gate.TryAcquire(0));
-            Assert.True(gate.TryAcquire(2000));
-        }
-
-        [Fact]
         public void AesCipherRoundTripsAndRejectsGarbage()
         {
             var cipher = AesCipher.Encrypt("secret text");

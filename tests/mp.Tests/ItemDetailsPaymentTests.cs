@@ -98,7 +98,9 @@ namespace mp.Tests
         {
             var (activity, _) = OpenPayment();
             AndroidHost.Act(() => activity.FindViewById<Button>(Resource.Id.buttonPay).PerformClick());
+            App.AssertHiddenString(AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1]);
             Assert.Contains("at mp.Fragments.PaymentFragment.OnPayClick", AndroidHost.DumpScreen());
+            Assert.Contains("AuthorizationProvider.Get", AndroidHost.DumpScreen());
             Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
         }
 

@@ -52,33 +52,6 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void AFilterChangeShowsTheFilterCountAndSearchesAgainWhileClearKeepsOnlyTheQuery()
-        {
-            var main = App.Main();
-            var jobs = OpenJobs(main);
-            int before = AndroidHost.Exceptions.Count;
-            var badge = main.FindViewById<TextView>(Resource.Id.jobs_filter_count);
-            Assert.Equal(ViewStates.Gone, badge.Visibility);
-
-            jobs.Model.pf.Query = "chef";
-            jobs.Model.pf.JobType = new[] { EJobType.FullTime };
-            jobs.Model.pf.AddedToSite = 7;
-            AndroidHost.Act(() => main.FiltersChanged());
-            Assert.Equal("2", badge.Text);
-            Assert.Equal(ViewStates.Visible, badge.Visibility);
-            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
-            Assert.Contains("JobsFragment.FiltersChanged", AndroidHost.DumpScreen());
-
-            var clear = main.FindViewById<Button>(Resource.Id.jobs_clear_filters);
-            Assert.Equal(ViewStates.Visible, clear.Visibility);
-            AndroidHost.Act(() => clear.PerformClick());
-            Assert.Equal(ViewStates.Gone, badge.Visibility);
-            Assert.Equal(ViewStates.Gone, clear.Visibility);
-            Assert.Equal("chef", jobs.Model.pf.Query);
-            Assert.Equal(before + 2, AndroidHost.Exceptions.Count);
-        }
-
-        [Fact]
         public void ASortChoiceReachesTheJobsListAndSearchesAgainFromTheFirstPage()
         {
             var main = App.Main();
@@ -102,7 +75,11 @@ namespace mp.Tests
                 adapter.SetItems(main, new List<JobItemModel> { new JobItemModel(42, "Cook", "", null, "Inn", "Valletta", "") });
                 adapter.NotifyDataSetChanged();
             });
-            AndroidHost.Act(() => list.FindViewHolderForAdapterPosition(0).ItemView.PerformClick());
+            var row = (RVJobsAdapterViewHolder)list.FindViewHolderForAdapterPosition(0);
+            Assert.Equal("Cook", row.Title.Text);
+            Assert.Equal(ViewStates.Gone, row.TelContainer.Visibility);
+            Assert.Equal(ViewStates.Visible, row.LocalityContainer.Visibility);
+            AndroidHost.Act(() => row.ItemView.PerformClick());
 
             var details = Assert.IsType<JobDetailsActivity>(AndroidHost.CurrentActivity);
             var fragment = Assert.IsType<JobDetailsFragment>(details.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));

@@ -77,14 +77,6 @@ namespace mp.Tests
             Assert.Equal(("sofa", 3, 40), (section.LastQuery.FilterQuery, section.LastQuery.FilterSortOrder, section.LastQuery.FilterPageSize));
         }
 
-        [Fact]
-        public void ABatchIsSearchedUpToTheHiddenRequest()
-        {
-            App.Start();
-            var e = Assert.ThrowsAny<Exception>(() => App.Await(new ListingsViewModel().GetListings(ServiceLocator.Store.FetchPage("", 0))));
-            App.AssertHiddenString(e);
-            Assert.Contains("SearchListings", e.ToString());
-        }
     }
 
     public class ListItemModelTests

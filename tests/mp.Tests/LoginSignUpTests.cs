@@ -66,7 +66,7 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void SignUpPage1GoesOnToPage2WithWhatWasTyped()
+        public void SignUpPage2WithMatchingPasswordsGoesOnToTheClientsToken()
         {
             var login = Login();
             Click(login, Resource.Id.btnSignUp);
@@ -77,17 +77,6 @@ namespace mp.Tests
             Click(signUp, Resource.Id.bNext);
             var page2 = Assert.IsType<SignUpFragmentPage2>(signUp.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
             Assert.Equal("anna@example.com", page2.Model.Email);
-        }
-
-        [Fact]
-        public void SignUpPage2WithMatchingPasswordsGoesOnToTheClientsToken()
-        {
-            var login = Login();
-            Click(login, Resource.Id.btnSignUp);
-            var signUp = (SignUpActivity)AndroidHost.CurrentActivity;
-            Type(signUp, Resource.Id.tbFullName, "Anna Muster");
-            Type(signUp, Resource.Id.tbEmail, "anna@example.com");
-            Click(signUp, Resource.Id.bNext);
             Type(signUp, Resource.Id.tbUsername, "Anna");
             TypePassword(signUp, Resource.Id.etPassword, "secret");
             TypePassword(signUp, Resource.Id.etConfirmPassword, "secret");

@@ -23,21 +23,6 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void MainActivityStartsWithHomeInFrameContainerWhoseLoadGetsToThePopularJobsRequest()
-        {
-            var main = Main();
-            Assert.IsType<HomeFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
-            var e = AndroidHost.Exceptions.Last();
-            App.AssertHiddenString(e);
-            Assert.Contains("HomeFragment.HandleSetupCompleteAsync", e.ToString());
-            Assert.Contains("JobsApiClient.GetFeaturedJobs", e.ToString());
-            var screen = AndroidHost.DumpScreen();
-            Assert.Contains("[fragment mp.Fragments.HomeFragment]", screen);
-            Assert.Contains("#setupView", screen);
-            Assert.Contains("RecyclerView #mostPopularJobs", screen);
-        }
-
-        [Fact]
         public void DrawerItemsOfScreensInTheAppOpenThemAndCloseTheDrawerTheOthersOpenNothing()
         {
             var main = Main();
@@ -112,23 +97,5 @@ namespace mp.Tests
             Assert.Single(opened);
         }
 
-        [Fact]
-        public void JobRowsHideAnEmptyTelephoneAndATapGivesTheJobsId()
-        {
-            AndroidHost.Reset();
-            AndroidHost.AppAssembly = typeof(MainApp).Assembly;
-            var screen = AndroidHost.Launch<ListProbeActivity>();
-            var jobs = new JobListAdapter();
-            var opened = new List<long>();
-            jobs.ItemClick += (o, e) => opened.Add(jobs.GetItemId(e.Position));
-            jobs.SetItems(screen, new List<JobItemModel> { new JobItemModel(31, "Cook", "", null, "Inn", "Valletta", "") });
-            AndroidHost.Act(() => screen.List.SetAdapter(jobs));
-            var row = (RVJobsAdapterViewHolder)screen.List.FindViewHolderForAdapterPosition(0);
-            Assert.Equal("Cook", row.Title.Text);
-            Assert.Equal(ViewStates.Gone, row.TelContainer.Visibility);
-            Assert.Equal(ViewStates.Visible, row.LocalityContainer.Visibility);
-            AndroidHost.Act(() => row.ItemView.PerformClick());
-            Assert.Equal(new long[] { 31 }, opened);
-        }
     }
 }

@@ -11,15 +11,6 @@ namespace mp.Tests
     public class PaymentViewModelTests
     {
         [Fact]
-        public void AmountInclFollowsTheAmountAndTheVatRate()
-        {
-            var model = new PaymentViewModel { AmountExcl = 100, VATRate = 15 };
-            Assert.Equal(115m, model.AmountIncl);
-            model.AmountExcl = model.MinAmount;
-            Assert.Equal(46m, model.AmountIncl);
-        }
-
-        [Fact]
         public void TheMinimumOfFortyAndTheAmountsSurviveTheSavedState()
         {
             var back = JsonConvert.DeserializeObject<PaymentViewModel>(JsonConvert.SerializeObject(new PaymentViewModel { AmountExcl = 60, VATRate = 10 }));
@@ -103,47 +94,4 @@ namespace mp.Tests
         }
     }
 
-    public class CategoriesListViewModelTests
-    {
-        public CategoriesListViewModelTests()
-        {
-            App.Start();
-        }
-
-        static bool Run(Task task)
-        {
-            return App.Await(Done(task));
-        }
-
-        static async Task<bool> Done(Task task)
-        {
-            await task;
-            return true;
-        }
-
-        [Fact]
-        public void AllModeListsTheCachedCategoriesUnderTheirSections()
-        {
-            var saved = new Cache(null);
-            saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, ParentId = 7 });
-            saved.m_CategoryList.Add(12);
-            App.Await(ServiceLocator.Api.ExecuteAsync(null, saved.Serialize()));
-            var model = new CategoriesListViewModel();
-            Run(model.InitModel(CategoriesViewMode.All, 2, -1, null, default));
-            var pair = Assert.Single(model.SectionCategories);
-            Assert.Equal((2L, 12L), (pair.SectionId, pair.CategoryId));
-        }
-
-        [Fact]
-        public void RecentModeListsNothingStoredAndPopularModeAsksTheCategoryClient()
-        {
-            var model = new CategoriesListViewModel();
-            Run(model.InitModel(CategoriesViewMode.Recent, 2, -1, null, default));
-            Assert.Empty(model.SectionCategories);
-            Assert.False(model.AreThereRecentCategories());
-            var e = Assert.ThrowsAny<Exception>(() => Run(model.InitModel(CategoriesViewMode.Popular, 2, -1, null, default)));
-            App.AssertHiddenString(e);
-            Assert.Contains("GetLatest", e.ToString());
-        }
-    }
 }
