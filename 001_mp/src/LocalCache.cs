@@ -1121,6 +1121,20 @@ static partial class LocalCache
 
         public UserInfo() {
         }
+#if USER_DETAILS
+        // Nothing calls it, and UserDetailsBasic holds none of these fields.
+        public UserInfo(UserDetailsBasic details) {
+            FirstName = details.FirstName;
+            LastName = details.LastName;
+            Email = details.Email;
+            Phone = details.Phone;
+            Address = details.Address;
+            IsVerified = details.IsVerified;
+            Avatar = details.Avatar;
+            IsPremium = details.IsPremium;
+            IsActive = details.IsActive;
+        }
+#endif
     }
 
     public class UserFlags
@@ -1131,6 +1145,12 @@ static partial class LocalCache
         public UserFlags() {
             Flags = 0;
         }
+#if USER_DETAILS
+        // Nothing calls it, and UserDetailsBasic has no flags.
+        public UserFlags(UserDetailsBasic details) {
+            Flags = details.Flags;
+        }
+#endif
     }
 
     #endregion

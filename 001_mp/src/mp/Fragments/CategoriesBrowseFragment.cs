@@ -83,8 +83,6 @@ namespace mp.Fragments
             st?.PutString(ModelKey, JsonConvert.SerializeObject(_model));
         }
 
-#if SELECT_LIST
-        // Wired once the chooser's lists are SelectListFragments.
         private async void ContainerView_OnItemSelected(SelectListFragment arg1, SelectListEventArgs arg2)
         {
             try
@@ -103,7 +101,6 @@ namespace mp.Fragments
                 RefreshUserInterface(false, true);
             }
         }
-#endif
 
 
         public override bool OnOptionsItemSelected(IMenuItem item)

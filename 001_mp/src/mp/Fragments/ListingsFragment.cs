@@ -69,6 +69,24 @@ namespace mp.Fragments
             return view;
         }
 
+#if WINDOW_FOCUS
+        // Nothing calls it (a fragment gets no window focus), and SearchesManager exists nowhere.
+        #region Window Focus
+        public void OnWindowFocusChanged(bool focusHasChanged)
+        {
+            if (ViewModel.FromOtherSearchQuery && ConnectivityChecker.HasFilters(ViewModel.PageFilters))
+            {
+                SearchesManager.ClearSearchIdentifiers();
+                ShowTutorial(btnFilter);
+            }
+        }
+
+        private void ShowTutorial(View view)
+        {
+        }
+        #endregion
+#endif
+
         public override void OnActivityCreated(Bundle savedInstanceState)
         {
             base.OnActivityCreated(savedInstanceState);

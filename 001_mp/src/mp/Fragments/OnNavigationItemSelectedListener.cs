@@ -14,6 +14,29 @@ namespace mp.Fragments
 
 		MainActivity _activity;
 
+#if SYNC_TASK
+		// Nothing calls it, and SyncTaskProvider and TaskCompletionHandler exist nowhere.
+		private async Task RunSyncAsync()
+		{
+			await SyncTaskProvider.RunSync(_activity);
+		}
+
+		private sealed partial class SyncCompletionHandler
+		{
+			public SyncCompletionHandler()
+			{
+			}
+
+			/// <summary>
+			/// Completion is reported for Target whatever state the finished task ended in.
+			/// </summary>
+			internal void OnSyncCompleted(Task task)
+			{
+				TaskCompletionHandler.Complete(Target);
+			}
+		}
+#endif
+
 		public OnNavigationItemSelectedListener(MainActivity activity, DrawerLayout drawerLayout)
 		{
 			_activity = activity;
