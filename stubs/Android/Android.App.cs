@@ -808,6 +808,14 @@ namespace Android.App
 					channels[channel.Id] = channel;
 			}
 		}
+
+		internal static void Reset()
+		{
+			lock (posted)
+				posted.Clear();
+			lock (channels)
+				channels.Clear();
+		}
 	}
 
 	public enum Importance

@@ -200,8 +200,8 @@ namespace Android.App
 			return item != null && OptionsItemSelected(activity, item);
 		}
 
-		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences;
-		// the network is up again.
+		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences,
+		// notifications, what Crashlytics kept, the Firebase token; the network is up again.
 		public static void Reset()
 		{
 			Looper.MainLooper.Reset();
@@ -224,6 +224,12 @@ namespace Android.App
 			Android.Net.ConnectivityManager.Reset();
 			Android.App.DownloadManager.Reset();
 			Android.Accounts.AccountManager.Reset();
+			Android.App.NotificationManager.Reset();
+			lock (Firebase.Crashlytics.FirebaseCrashlytics.Instance.Recorded)
+				Firebase.Crashlytics.FirebaseCrashlytics.Instance.Recorded.Clear();
+			lock (Firebase.Crashlytics.FirebaseCrashlytics.Instance.Logged)
+				Firebase.Crashlytics.FirebaseCrashlytics.Instance.Logged.Clear();
+			Firebase.Messaging.FirebaseMessaging.Token = null;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
 		}

@@ -3,10 +3,9 @@
 // it creates (OnCreateViewHolder) and binds (OnBindViewHolder) a view holder for every item that has none,
 // rebinds the changed ones (with their payloads), drops the removed ones, and keeps the item views as the
 // RecyclerView's children in adapter order; after NotifyDataSetChanged every item is rebound, a holder
-// kept where its view type is unchanged. The item animator is told what appeared, went, moved and
-// changed; decorations are asked for their offsets. Nothing is drawn: every item counts as visible, the
+// kept where its view type is unchanged. Nothing is drawn: every item counts as visible, the
 // first visible one being where ScrollToPosition put the list. ScrollToPosition tells the scroll
-// listeners OnScrolled(0, 0) after the pass; ScrollBy is a user's drag (state changes and OnScrolled).
+// listeners OnScrolled(0, 0) after the pass.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,14 +22,10 @@ namespace AndroidX.RecyclerView.Widget
 	public class RecyclerView : ViewGroup
 	{
 		public const int NoPosition = -1;
-		public const int ScrollStateIdle = 0;
-		public const int ScrollStateDragging = 1;
-		public const int ScrollStateSettling = 2;
 
 		readonly List<ViewHolder> holders = new List<ViewHolder>();
 		readonly List<Update> pending = new List<Update>();
 		readonly List<OnScrollListener> scrollListeners = new List<OnScrollListener>();
-		readonly List<ItemDecoration> decorations = new List<ItemDecoration>();
 		Adapter adapter;
 		LayoutManager layout;
 		bool rebindAll;
@@ -64,10 +59,6 @@ namespace AndroidX.RecyclerView.Widget
 		{
 		}
 
-		public void SetItemAnimator(ItemAnimator animator) => Animator = animator;
-
-		internal ItemAnimator Animator { get; private set; } = new DefaultItemAnimator();
-
 		public Adapter GetAdapter() => adapter;
 
 		public void SetAdapter(Adapter adapter)
@@ -97,7 +88,6 @@ namespace AndroidX.RecyclerView.Widget
 				layout.Owner = this;
 		}
 
-		public void AddItemDecoration(ItemDecoration decor) => decorations.Add(decor);
 		public void AddOnScrollListener(OnScrollListener listener) => scrollListeners.Add(listener);
 
 		public void ScrollToPosition(int position)
@@ -106,17 +96,6 @@ namespace AndroidX.RecyclerView.Widget
 				layout.ScrollToPosition(position);
 			else
 				Scrolled();
-		}
-
-		// As a user's drag: Dragging, OnScrolled(x, y), Idle. What is visible does not change.
-		public void ScrollBy(int x, int y)
-		{
-			foreach (var listener in scrollListeners.ToList())
-				listener.OnScrollStateChanged(this, ScrollStateDragging);
-			foreach (var listener in scrollListeners.ToList())
-				listener.OnScrolled(this, x, y);
-			foreach (var listener in scrollListeners.ToList())
-				listener.OnScrollStateChanged(this, ScrollStateIdle);
 		}
 
 		// The holder of the item at this position (null before the pass has made it).
@@ -151,27 +130,21 @@ namespace AndroidX.RecyclerView.Widget
 			layoutPosted = false;
 			var updates = pending.ToList();
 			pending.Clear();
-			var told = new Told();
+			var payloads = new Dictionary<ViewHolder, List<Java.Lang.Object>>();
 			if (adapter != null)
 			{
-				bool all = rebindAll || updates.Any(u => u.Kind == UpdateKind.DataSetChanged) || !Apply(updates, told);
+				bool all = rebindAll || updates.Any(u => u.Kind == UpdateKind.DataSetChanged) || !Apply(updates, payloads);
 				rebindAll = false;
 				if (all)
-				{
-					told = new Told();
 					RebindAll();
-				}
 				else
-					Bind(told);
+					Bind(payloads);
 				for (int position = 0; position < holders.Count; position++)
 				{
 					var view = holders[position].ItemView;
 					if (IndexOfChild(view) != position)
 						MoveChild(view, position);
-					foreach (var decoration in decorations.ToList())
-						decoration.GetItemOffsets(new Rect(), view, this, new State());
 				}
-				told.Tell(Animator);
 			}
 			if (scrolled)
 			{
@@ -181,35 +154,9 @@ namespace AndroidX.RecyclerView.Widget
 			}
 		}
 
-		sealed class Told
-		{
-			public readonly List<ViewHolder> Added = new List<ViewHolder>();
-			public readonly List<ViewHolder> Removed = new List<ViewHolder>();
-			public readonly List<ViewHolder> Moved = new List<ViewHolder>();
-			public readonly List<(ViewHolder Old, ViewHolder New)> Changed = new List<(ViewHolder, ViewHolder)>();
-			public readonly Dictionary<ViewHolder, List<Java.Lang.Object>> Payloads = new Dictionary<ViewHolder, List<Java.Lang.Object>>();
-
-			public void Tell(ItemAnimator animator)
-			{
-				if (animator == null)
-					return;
-				bool run = false;
-				foreach (var holder in Removed)
-					run |= animator.Disappeared(holder);
-				foreach (var holder in Moved)
-					run |= animator.Moved(holder);
-				foreach (var (old, now) in Changed)
-					run |= animator.Changed(old, now);
-				foreach (var holder in Added)
-					run |= animator.Appeared(holder);
-				if (run)
-					animator.RunPendingAnimations();
-			}
-		}
-
 		// The notified changes in order on the holders: inserted items get a null (made later), removed
 		// ones go, changed ones collect their payloads. False when a change does not fit the list.
-		bool Apply(List<Update> updates, Told told)
+		bool Apply(List<Update> updates, Dictionary<ViewHolder, List<Java.Lang.Object>> changed)
 		{
 			foreach (var update in updates)
 			{
@@ -228,8 +175,7 @@ namespace AndroidX.RecyclerView.Widget
 							if (holder != null)
 							{
 								Drop(holder);
-								told.Removed.Add(holder);
-								told.Payloads.Remove(holder);
+								changed.Remove(holder);
 							}
 						}
 						holders.RemoveRange(update.Start, update.Count);
@@ -240,8 +186,6 @@ namespace AndroidX.RecyclerView.Widget
 						var moving = holders[update.Start];
 						holders.RemoveAt(update.Start);
 						holders.Insert(update.To, moving);
-						if (moving != null)
-							told.Moved.Add(moving);
 						break;
 					case UpdateKind.Changed:
 						for (int position = Math.Max(0, update.Start); position < Math.Min(holders.Count, update.Start + update.Count); position++)
@@ -249,8 +193,8 @@ namespace AndroidX.RecyclerView.Widget
 							var holder = holders[position];
 							if (holder == null)
 								continue;
-							if (!told.Payloads.TryGetValue(holder, out var payloads))
-								told.Payloads[holder] = payloads = new List<Java.Lang.Object>();
+							if (!changed.TryGetValue(holder, out var payloads))
+								changed[holder] = payloads = new List<Java.Lang.Object>();
 							if (update.Payload == null || payloads.Contains(null))
 								payloads.Add(null);
 							else
@@ -263,29 +207,28 @@ namespace AndroidX.RecyclerView.Widget
 		}
 
 		// Makes the inserted items and rebinds the changed ones (a change without a payload rebinds fully;
-		// a new view type, or an animator that does not reuse the holder, gets a new holder).
-		void Bind(Told told)
+		// a new view type gets a new holder).
+		void Bind(Dictionary<ViewHolder, List<Java.Lang.Object>> changed)
 		{
 			for (int position = 0; position < holders.Count; position++)
 			{
 				var holder = holders[position];
 				if (holder == null)
 				{
-					told.Added.Add(Make(position));
+					Make(position);
 					continue;
 				}
-				if (!told.Payloads.TryGetValue(holder, out var payloads))
+				if (!changed.TryGetValue(holder, out var payloads))
 					continue;
 				var given = payloads.Contains(null) ? new List<Java.Lang.Object>() : payloads;
-				if (holder.ItemViewType != adapter.GetItemViewType(position) || (Animator != null && !Animator.CanReuseUpdatedViewHolder(holder)))
+				if (holder.ItemViewType != adapter.GetItemViewType(position))
 				{
 					Drop(holder);
 					holders[position] = null;
-					told.Changed.Add((holder, Make(position)));
+					Make(position);
 					continue;
 				}
 				adapter.OnBindViewHolder(holder, position, given);
-				told.Changed.Add((holder, holder));
 			}
 		}
 
@@ -412,8 +355,7 @@ namespace AndroidX.RecyclerView.Widget
 			public void NotifyItemRangeChanged(int positionStart, int itemCount, Java.Lang.Object payload) => Tell(new Update { Kind = UpdateKind.Changed, Start = positionStart, Count = itemCount, Payload = payload });
 			public void NotifyItemInserted(int position) => NotifyItemRangeInserted(position, 1);
 			public void NotifyItemRangeInserted(int positionStart, int itemCount) => Tell(new Update { Kind = UpdateKind.Inserted, Start = positionStart, Count = itemCount });
-			public void NotifyItemRemoved(int position) => NotifyItemRangeRemoved(position, 1);
-			public void NotifyItemRangeRemoved(int positionStart, int itemCount) => Tell(new Update { Kind = UpdateKind.Removed, Start = positionStart, Count = itemCount });
+			public void NotifyItemRemoved(int position) => Tell(new Update { Kind = UpdateKind.Removed, Start = position, Count = 1 });
 			public void NotifyItemMoved(int fromPosition, int toPosition) => Tell(new Update { Kind = UpdateKind.Moved, Start = fromPosition, Count = 1, To = toPosition });
 
 			void Tell(Update update)
@@ -438,7 +380,6 @@ namespace AndroidX.RecyclerView.Widget
 
 			// Where its item is now (NoPosition once it has left the list).
 			public int AdapterPosition => Owner?.PositionOf(this) ?? NoPosition;
-			public int LayoutPosition => AdapterPosition;
 		}
 
 		public abstract class LayoutManager : Java.Lang.Object
@@ -460,7 +401,6 @@ namespace AndroidX.RecyclerView.Widget
 
 		public class ItemDecoration : Java.Lang.Object
 		{
-			// Asked for every item in each pass; what it sets is not used.
 			public virtual void GetItemOffsets(Rect outRect, View view, RecyclerView parent, State state) => outRect.Set(0, 0, 0, 0);
 		}
 
@@ -483,14 +423,7 @@ namespace AndroidX.RecyclerView.Widget
 			public abstract void EndAnimation(ViewHolder item);
 			public abstract void EndAnimations();
 
-			// False: a changed item gets a new holder (and the change goes to the animator with both).
 			public virtual bool CanReuseUpdatedViewHolder(ViewHolder viewHolder) => true;
-
-			// What the layout pass tells it; true when an animation waits for RunPendingAnimations.
-			internal abstract bool Appeared(ViewHolder holder);
-			internal abstract bool Disappeared(ViewHolder holder);
-			internal abstract bool Moved(ViewHolder holder);
-			internal abstract bool Changed(ViewHolder oldHolder, ViewHolder newHolder);
 		}
 
 		public abstract class OnScrollListener : Java.Lang.Object
@@ -500,10 +433,6 @@ namespace AndroidX.RecyclerView.Widget
 			}
 
 			public virtual void OnScrolled(RecyclerView recyclerView, int dx, int dy)
-			{
-			}
-
-			public virtual void OnScrollStateChanged(RecyclerView recyclerView, int newState)
 			{
 			}
 		}
@@ -549,8 +478,7 @@ namespace AndroidX.RecyclerView.Widget
 		internal int SpanCount { get; }
 	}
 
-	// Adds, removes, moves and changes through the Animate* calls; the views are already in place when
-	// they come, so the Dispatch* calls have nothing left to do.
+	// The views are already in place, so the Dispatch* calls have nothing left to do.
 	public abstract class SimpleItemAnimator : RecyclerView.ItemAnimator
 	{
 		protected SimpleItemAnimator()
@@ -583,55 +511,6 @@ namespace AndroidX.RecyclerView.Widget
 		}
 
 		public void DispatchChangeFinished(RecyclerView.ViewHolder item, bool oldItem)
-		{
-		}
-
-		internal override bool Appeared(RecyclerView.ViewHolder holder) => AnimateAdd(holder);
-		internal override bool Disappeared(RecyclerView.ViewHolder holder) => AnimateRemove(holder);
-		internal override bool Moved(RecyclerView.ViewHolder holder) => AnimateMove(holder, 0, 0, 0, 0);
-		internal override bool Changed(RecyclerView.ViewHolder oldHolder, RecyclerView.ViewHolder newHolder) => AnimateChange(oldHolder, newHolder, 0, 0, 0, 0);
-	}
-
-	// The list's animator when none is set: everything finishes at once.
-	public class DefaultItemAnimator : SimpleItemAnimator
-	{
-		public override bool IsRunning => false;
-
-		public override bool AnimateAdd(RecyclerView.ViewHolder holder)
-		{
-			DispatchAddFinished(holder);
-			return false;
-		}
-
-		public override bool AnimateRemove(RecyclerView.ViewHolder holder)
-		{
-			DispatchRemoveFinished(holder);
-			return false;
-		}
-
-		public override bool AnimateMove(RecyclerView.ViewHolder holder, int fromX, int fromY, int toX, int toY)
-		{
-			DispatchMoveFinished(holder);
-			return false;
-		}
-
-		public override bool AnimateChange(RecyclerView.ViewHolder oldHolder, RecyclerView.ViewHolder newHolder, int fromLeft, int fromTop, int toLeft, int toTop)
-		{
-			DispatchChangeFinished(oldHolder, true);
-			if (newHolder != oldHolder)
-				DispatchChangeFinished(newHolder, false);
-			return false;
-		}
-
-		public override void RunPendingAnimations()
-		{
-		}
-
-		public override void EndAnimation(RecyclerView.ViewHolder item)
-		{
-		}
-
-		public override void EndAnimations()
 		{
 		}
 	}
