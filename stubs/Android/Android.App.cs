@@ -45,45 +45,24 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
 	public sealed class ApplicationAttribute : Attribute
 	{
-		public bool AllowBackup { get; set; }
 		public bool Debuggable { get; set; }
-		public bool HardwareAccelerated { get; set; }
-		public string Icon { get; set; }
-		public string Label { get; set; }
-		public bool LargeHeap { get; set; }
-		public string Name { get; set; }
-		public string RoundIcon { get; set; }
-		public bool SupportsRtl { get; set; }
-		public string Theme { get; set; }
-		public bool UsesCleartextTraffic { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class ActivityAttribute : Attribute
 	{
-		public ConfigChanges ConfigurationChanges { get; set; }
-		public bool Exported { get; set; }
-		public string Icon { get; set; }
 		public string Label { get; set; }
 		public LaunchMode LaunchMode { get; set; }
 		public bool MainLauncher { get; set; }
-		public string Name { get; set; }
-		public bool NoHistory { get; set; }
-		public Type ParentActivity { get; set; }
-		public ScreenOrientation ScreenOrientation { get; set; }
 		public string Theme { get; set; }
-		public SoftInput WindowSoftInputMode { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class ServiceAttribute : Attribute
 	{
-		public bool Enabled { get; set; }
 		public bool Exported { get; set; }
-		public string Label { get; set; }
 		public string Name { get; set; }
 		public string Permission { get; set; }
-		public string Process { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -94,19 +73,10 @@ namespace Android.App
 		public string[] Actions { get; }
 		public bool AutoVerify { get; set; }
 		public string[] Categories { get; set; }
-		public string DataHost { get; set; }
 		public string[] DataHosts { get; set; }
-		public string DataMimeType { get; set; }
-		public string DataPath { get; set; }
-		public string DataPathPattern { get; set; }
 		public string DataPathPrefix { get; set; }
-		public string[] DataPaths { get; set; }
-		public string DataPort { get; set; }
-		public string DataScheme { get; set; }
 		public string[] DataSchemes { get; set; }
-		public string Icon { get; set; }
 		public string Label { get; set; }
-		public int Priority { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true, Inherited = false)]
@@ -116,17 +86,11 @@ namespace Android.App
 
 		public string Name { get; }
 		public string Resource { get; set; }
-		public string Value { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class BroadcastReceiverAttribute : Attribute
 	{
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-		public string Label { get; set; }
-		public string Name { get; set; }
-		public string Permission { get; set; }
 	}
 
 	public class Application : Context

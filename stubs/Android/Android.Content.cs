@@ -651,43 +651,6 @@ namespace Android.Content.PM
 		public long LongVersionCode { get; }
 	}
 
-	[Flags]
-	public enum ConfigChanges
-	{
-		Mcc = 1,
-		Mnc = 2,
-		Locale = 4,
-		Touchscreen = 8,
-		Keyboard = 16,
-		KeyboardHidden = 32,
-		Navigation = 64,
-		Orientation = 128,
-		ScreenLayout = 256,
-		UiMode = 512,
-		ScreenSize = 1024,
-		SmallestScreenSize = 2048,
-		Density = 4096,
-		LayoutDirection = 8192,
-		FontScale = 1073741824,
-	}
-
-	public enum ScreenOrientation
-	{
-		Unspecified = -1,
-		Landscape = 0,
-		Portrait = 1,
-		User = 2,
-		Behind = 3,
-		Sensor = 4,
-		Nosensor = 5,
-		SensorLandscape = 6,
-		SensorPortrait = 7,
-		ReverseLandscape = 8,
-		ReversePortrait = 9,
-		FullSensor = 10,
-		Locked = 14,
-	}
-
 	public enum LaunchMode
 	{
 		Multiple = 0,

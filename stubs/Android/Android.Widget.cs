@@ -1,7 +1,7 @@
 // Stand-in for Android.Widget: the plain widgets and layouts. Values set are values read; setting Text fires
 // the text watchers and events (an EditText cuts it to its length filter first), setting Checked fires
 // CheckedChange, OnEditorAction tells the editor action listener; Toast.Show records its text on the host.
-// The adapter views (ListView, GridView, Spinner, ExpandableListView) make a row for every item of their
+// The adapter views (ListView, Spinner, ExpandableListView) make a row for every item of their
 // adapter when it is set or notified (from the looper, as Android lays out on the next frame) and hold the
 // rows as their children; PerformItemClick and SetSelection act on them as a user does.
 using System;
@@ -114,7 +114,6 @@ namespace Android.Widget
 		public void SetText(int resid) => Text = Context.GetString(resid);
 		public void SetText(string text, BufferType type) => Text = text;
 		public void SetText(Java.Lang.ICharSequence text, BufferType type) => Text = text?.ToString();
-		public void SetHint(int resid) => Hint = Context.GetString(resid);
 		public int Length() => text.Length;
 
 		// The style resource last applied.
@@ -124,7 +123,6 @@ namespace Android.Widget
 		public void SetTextAppearance(Context context, int resId) => TextAppearance = resId;
 
 		public void AddTextChangedListener(ITextWatcher watcher) => watchers.Add(watcher);
-		public void RemoveTextChangedListener(ITextWatcher watcher) => watchers.Remove(watcher);
 
 		internal override string DumpText()
 		{
@@ -288,7 +286,6 @@ namespace Android.Widget
 		public ProgressBar(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ProgressBar(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public bool Indeterminate { get; set; }
 		public int Max { get; set; } = 100;
 		public int Progress { get; set; }
 	}
@@ -432,8 +429,6 @@ namespace Android.Widget
 		public ScrollView(Context context) : base(context) { }
 		public ScrollView(Context context, IAttributeSet attrs) : base(context, attrs) { }
 		protected ScrollView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-
-		public void SmoothScrollTo(int x, int y) => ScrollTo(x, y);
 	}
 
 	public class RadioGroup : LinearLayout
@@ -469,8 +464,6 @@ namespace Android.Widget
 			listener?.OnCheckedChanged(this, id);
 			CheckedChange?.Invoke(this, new CheckedChangeEventArgs(id));
 		}
-
-		public void ClearCheck() => Check(NoId);
 
 		public void SetOnCheckedChangeListener(IOnCheckedChangeListener listener) => this.listener = listener;
 
@@ -775,13 +768,6 @@ namespace Android.Widget
 		}
 	}
 
-	public class GridView : AdapterView
-	{
-		public GridView(Context context) : base(context) { }
-		public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-		protected GridView(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
-	}
-
 	// Every item has a row (the stand-in shows the dropdown's rows too); the first item is selected as
 	// soon as there is one, and ItemSelected is told, as Android does.
 	public class Spinner : AdapterView
@@ -796,14 +782,12 @@ namespace Android.Widget
 	}
 
 	// Rows: each group, followed by its children while it is expanded (groups start collapsed). Positions
-	// count the rows shown: PerformItemClick on a group row expands or collapses it, on a child row it tells
-	// the child click listener.
+	// count the rows shown: PerformItemClick on a group row expands or collapses it (a child row does nothing).
 	public class ExpandableListView : ListView
 	{
 		readonly HashSet<int> expanded = new HashSet<int>();
 		readonly List<(int Group, int Child)> rows = new List<(int Group, int Child)>();
 		BaseExpandableListAdapter expandableAdapter;
-		IOnChildClickListener childClickListener;
 
 		public ExpandableListView(Context context) : base(context) { }
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -828,10 +812,6 @@ namespace Android.Widget
 
 		public BaseExpandableListAdapter ExpandableListAdapter => expandableAdapter;
 
-		public void SetOnChildClickListener(IOnChildClickListener onChildClickListener) => childClickListener = onChildClickListener;
-
-		public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
-
 		public bool ExpandGroup(int groupPosition)
 		{
 			bool changed = expanded.Add(groupPosition);
@@ -840,20 +820,15 @@ namespace Android.Widget
 			return changed;
 		}
 
-		public bool CollapseGroup(int groupPosition)
-		{
-			bool changed = expanded.Remove(groupPosition);
-			if (changed)
-				DataChanged();
-			return changed;
-		}
-
 		public override bool PerformItemClick(View view, int position, long id)
 		{
 			var (group, child) = Row(position);
-			if (child < 0)
-				return IsGroupExpanded(group) ? CollapseGroup(group) : ExpandGroup(group);
-			return childClickListener != null && childClickListener.OnChildClick(this, view, group, child, id);
+			if (child < 0 && !ExpandGroup(group))
+			{
+				expanded.Remove(group);
+				DataChanged();
+			}
+			return child < 0;
 		}
 
 		internal override int RowCount

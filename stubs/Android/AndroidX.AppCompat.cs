@@ -39,13 +39,6 @@ namespace AndroidX.AppCompat.App
 
 		public ActionBar SupportActionBar { get; private set; }
 
-		public void SetSupportActionBar(Toolbar toolbar)
-		{
-			SupportActionBar = toolbar == null ? null : new ActionBar(toolbar);
-			if (toolbar != null && Title != null)
-				toolbar.Title = Title;
-		}
-
 		internal override void OnTitleChanged(string value)
 		{
 			if (SupportActionBar != null)
@@ -79,21 +72,6 @@ namespace AndroidX.AppCompat.App
 		}
 
 		public bool IsShowing => toolbar.Visibility == ViewStates.Visible;
-		internal bool HomeAsUp { get; private set; }
-
-		public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp) => HomeAsUp = showHomeAsUp;
-
-		public void SetHomeButtonEnabled(bool enabled)
-		{
-		}
-
-		public void SetDisplayShowTitleEnabled(bool showTitle)
-		{
-		}
-
-		public void SetHomeAsUpIndicator(int resId)
-		{
-		}
 
 		public void SetTitle(int resId) => Title = toolbar.Context.GetString(resId);
 		public void Show() => toolbar.Visibility = ViewStates.Visible;
@@ -311,10 +289,6 @@ namespace AndroidX.AppCompat.App
 			public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Negative, new Choice(text, null, handler));
 			public Builder SetNegativeButton(int textId, IDialogInterfaceOnClickListener listener) => SetNegativeButton(Context.GetString(textId), listener);
 			public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNegativeButton(Context.GetString(textId), handler);
-			public Builder SetNeutralButton(string text, IDialogInterfaceOnClickListener listener) => Button(DialogButtonType.Neutral, new Choice(text, listener, null));
-			public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) => Button(DialogButtonType.Neutral, new Choice(text, null, handler));
-			public Builder SetNeutralButton(int textId, IDialogInterfaceOnClickListener listener) => SetNeutralButton(Context.GetString(textId), listener);
-			public Builder SetNeutralButton(int textId, EventHandler<DialogClickEventArgs> handler) => SetNeutralButton(Context.GetString(textId), handler);
 
 			public Builder SetCancelable(bool cancelable)
 			{

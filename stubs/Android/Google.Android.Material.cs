@@ -1,6 +1,6 @@
 // Stand-in for Google Material: NavigationView with its menu (app:menu) and header (app:headerLayout).
 // A menu item performed through Menu.PerformIdentifierAction goes to the item-selected listener and event.
-// TabLayout: tabs from <TabItem> children or from the titles of a ViewPager it is set up with; selecting
+// TabLayout: tabs added, or from the titles of a ViewPager it is set up with; selecting
 // a tab (Tab.Select, SelectTab) tells the listeners and handlers and moves the pager, and a page the
 // pager moves to selects its tab. The dump shows the tabs' texts, the selected one in brackets.
 // AppBarLayout: a vertical layout whose scrolling behavior is only kept.
@@ -49,7 +49,6 @@ namespace Google.Android.Material.Navigation
 		}
 
 		public IMenu Menu { get; }
-		public int HeaderCount => headers.ChildCount;
 
 		public event EventHandler<NavigationItemSelectedEventArgs> NavigationItemSelected;
 
@@ -57,8 +56,6 @@ namespace Google.Android.Material.Navigation
 		public void InflateMenu(int resId) => new MenuInflater(Context).Inflate(resId, Menu);
 		public View InflateHeaderView(int res) => LayoutInflater.From(Context).Inflate(res, headers, false) is View view ? AddHeader(view) : null;
 		public View GetHeaderView(int index) => headers.GetChildAt(index);
-
-		public void SetCheckedItem(int id) => Menu.FindItem(id)?.SetChecked(true);
 
 		View AddHeader(View view)
 		{
@@ -116,7 +113,6 @@ namespace Google.Android.Material.Tabs
 		public int SelectedTabPosition => selected?.Position ?? -1;
 
 		public event EventHandler<TabSelectedEventArgs> TabSelected;
-		public event EventHandler<TabUnselectedEventArgs> TabUnselected;
 
 		public Tab NewTab() => new Tab(this);
 
@@ -146,7 +142,6 @@ namespace Google.Android.Material.Tabs
 			{
 				foreach (var listener in listeners.ToList())
 					listener.OnTabUnselected(old);
-				TabUnselected?.Invoke(this, new TabUnselectedEventArgs(old));
 			}
 			selected = tab;
 			if (tab == null)
@@ -166,15 +161,6 @@ namespace Google.Android.Material.Tabs
 			if (pager != null)
 				pager.Tabs = this;
 			PopulateFromPager();
-		}
-
-		// A <TabItem> of the layout becomes a tab.
-		public override void AddView(View child, int index)
-		{
-			if (child is TabItem item)
-				AddTab(NewTab().SetText(item.Text));
-			else
-				base.AddView(child, index);
 		}
 
 		// One tab for each page, titled by the adapter; the pager's page is selected.
@@ -237,15 +223,6 @@ namespace Google.Android.Material.Tabs
 
 			public Tab Tab { get; }
 		}
-	}
-
-	// A tab written in a layout (android:text); the TabLayout it is in turns it into a tab.
-	public class TabItem : View
-	{
-		public TabItem(Context context) : base(context) { }
-		public TabItem(Context context, IAttributeSet attrs) : base(context, attrs) => Text = HostResources.Text(attrs?.GetAttributeValue(HostResources.AndroidNs, "text"));
-
-		internal string Text { get; }
 	}
 }
 

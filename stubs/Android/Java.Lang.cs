@@ -79,10 +79,7 @@ namespace Java.Lang
 		static string JavaName(Type type)
 		{
 			string given = type.GetCustomAttribute<RegisterAttribute>(false)?.Name
-				?? type.GetCustomAttribute<Android.App.ActivityAttribute>(false)?.Name
-				?? type.GetCustomAttribute<Android.App.ServiceAttribute>(false)?.Name
-				?? type.GetCustomAttribute<Android.App.BroadcastReceiverAttribute>(false)?.Name
-				?? type.GetCustomAttribute<Android.App.ApplicationAttribute>(false)?.Name;
+				?? type.GetCustomAttribute<Android.App.ServiceAttribute>(false)?.Name;
 			if (given != null)
 				return given.Replace('/', '.');
 			ulong hash = 14695981039346656037UL;
