@@ -109,10 +109,6 @@ namespace Android.App
 		public virtual void OnCreate()
 		{
 		}
-
-		public virtual void OnTerminate()
-		{
-		}
 	}
 
 	public class Activity : Context
@@ -161,7 +157,7 @@ namespace Android.App
 		public Application Application => Application.Context as Application;
 		public LayoutInflater LayoutInflater => inflater ??= new LayoutInflater(this, FragmentHost);
 		public MenuInflater MenuInflater => new MenuInflater(this);
-		public Window Window => window ??= new Window(this);
+		public Window Window => window ??= new Window();
 
 		// The fragment manager that <fragment> elements of this activity's layouts go to.
 		internal virtual AndroidX.Fragment.App.FragmentManager FragmentHost => null;
@@ -421,10 +417,6 @@ namespace Android.App
 
 		public override IBinder OnBind(Intent intent) => null;
 
-		public void SetIntentRedelivery(bool enabled)
-		{
-		}
-
 		public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
 		{
 			lock (work)
@@ -504,7 +496,7 @@ namespace Android.App
 
 		public Context Context { get; }
 		public bool IsShowing { get; private set; }
-		public Window Window => window ??= new Window(this);
+		public Window Window => window ??= new Window();
 
 		public bool RequestWindowFeature(int featureId) => true;
 		internal string TitleText { get; private set; }
@@ -522,10 +514,6 @@ namespace Android.App
 		public void SetTitle(string title) => TitleText = title;
 		public void SetTitle(int titleId) => TitleText = Context.GetString(titleId);
 		public void SetCancelable(bool flag) => Cancelable = flag;
-
-		public void SetCanceledOnTouchOutside(bool cancel)
-		{
-		}
 
 		// Told each time the dialog is shown, after its views are made.
 		public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;

@@ -104,7 +104,6 @@ namespace Android.Content
 
 		internal Type Type { get; }
 		public string PackageName { get; }
-		public string ClassName => Type?.FullName;
 	}
 
 	public class ActivityNotFoundException : Java.Lang.RuntimeException
@@ -147,7 +146,6 @@ namespace Android.Content
 
 		// The class this intent starts (Android keeps it as a ComponentName).
 		public Type ComponentType { get; private set; }
-		public ComponentName Component => ComponentType == null ? null : new ComponentName(null, ComponentType);
 		public string Action { get; set; }
 		public Android.Net.Uri Data { get; set; }
 
@@ -185,15 +183,6 @@ namespace Android.Content
 		// A copy, or null when the intent has no extras, as on Android.
 		public Bundle Extras => extras.IsEmpty ? null : new Bundle(extras);
 
-		public bool HasExtra(string name) => extras.ContainsKey(name);
-
-		public Intent PutExtras(Bundle bundle)
-		{
-			if (bundle != null)
-				extras.PutAll(bundle);
-			return this;
-		}
-
 		public Intent PutExtra(string name, string value) => Put(name, value);
 		public Intent PutExtra(string name, bool value) => Put(name, value);
 		public Intent PutExtra(string name, int value) => Put(name, value);
@@ -208,9 +197,7 @@ namespace Android.Content
 		public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
 		public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
 		public long GetLongExtra(string name, long defaultValue) => Get(name, defaultValue);
-		public double GetDoubleExtra(string name, double defaultValue) => Get(name, defaultValue);
 		public string[] GetStringArrayExtra(string name) => Get<string[]>(name, null);
-		public Bundle GetBundleExtra(string name) => Get<Bundle>(name, null);
 		public Java.Lang.Object GetParcelableExtra(string name) => Get<Java.Lang.Object>(name, null);
 		public ISerializable GetSerializableExtra(string name) => Get<ISerializable>(name, null);
 
@@ -275,7 +262,6 @@ namespace Android.Content
 	public class IntentFilter : Java.Lang.Object
 	{
 		readonly List<string> actions = new List<string>();
-		readonly List<string> categories = new List<string>();
 
 		public IntentFilter()
 		{
@@ -286,8 +272,6 @@ namespace Android.Content
 		public int Priority { get; set; }
 
 		public void AddAction(string action) => actions.Add(action);
-		public void AddCategory(string category) => categories.Add(category);
-		public bool HasAction(string action) => actions.Contains(action);
 		public bool MatchAction(string action) => action != null && actions.Contains(action);
 	}
 
@@ -560,10 +544,6 @@ namespace Android.Content.Res
 		{
 			int id = HostResources.Reference(values[index]);
 			return id != 0 ? id : defValue;
-		}
-
-		public void Recycle()
-		{
 		}
 
 		internal static int PixelSize(float pixels)

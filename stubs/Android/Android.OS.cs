@@ -99,10 +99,7 @@ namespace Android.OS
 		public void PutBoolean(string key, bool value) => values[key] = value;
 		public void PutDouble(string key, double value) => values[key] = value;
 		public void PutFloat(string key, float value) => values[key] = value;
-		public void PutStringArray(string key, string[] value) => values[key] = value;
 		public void PutParcelable(string key, IParcelable value) => values[key] = value;
-		public void PutSerializable(string key, Java.IO.ISerializable value) => values[key] = value;
-		public void PutBundle(string key, Bundle value) => values[key] = value;
 
 		public string GetString(string key) => Get<string>(key, null);
 		public string GetString(string key, string defaultValue) => Get(key, defaultValue);
@@ -111,10 +108,7 @@ namespace Android.OS
 		public bool GetBoolean(string key, bool defaultValue = false) => Get(key, defaultValue);
 		public double GetDouble(string key, double defaultValue = 0) => Get(key, defaultValue);
 		public float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-		public string[] GetStringArray(string key) => Get<string[]>(key, null);
 		public Java.Lang.Object GetParcelable(string key) => Get<Java.Lang.Object>(key, null);
-		public Java.IO.ISerializable GetSerializable(string key) => Get<Java.IO.ISerializable>(key, null);
-		public Bundle GetBundle(string key) => Get<Bundle>(key, null);
 
 		public object Get(string key) => key != null && values.TryGetValue(key, out var value) ? value : null;
 
@@ -185,12 +179,6 @@ namespace Android.OS
 				queue.Insert(at < 0 ? queue.Count : at, message);
 				Monitor.PulseAll(gate);
 			}
-		}
-
-		internal void Remove(Handler handler, Action action)
-		{
-			lock (gate)
-				queue.RemoveAll(m => m.Handler == handler && (action == null || m.Action == action));
 		}
 
 		internal void OperationStarted()
@@ -345,10 +333,5 @@ namespace Android.OS
 			Looper.Enqueue(this, action, delayMillis);
 			return true;
 		}
-
-		public void RemoveCallbacks(Action action) => Looper.Remove(this, action);
-
-		// A null token removes every message of this handler.
-		public void RemoveCallbacksAndMessages(Java.Lang.Object token) => Looper.Remove(this, null);
 	}
 }

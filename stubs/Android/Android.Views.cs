@@ -40,7 +40,6 @@ namespace Android.Views
 		static WeakReference<View> focused = new WeakReference<View>(null);
 		static int nextGeneratedId = 1;
 		IOnClickListener clickListener;
-		IOnLongClickListener longClickListener;
 		IOnTouchListener touchListener;
 		IOnKeyListener keyListener;
 		ViewPropertyAnimator animator;
@@ -150,7 +149,6 @@ namespace Android.Views
 		public event EventHandler<TouchEventArgs> Touch;
 
 		public void SetOnClickListener(IOnClickListener l) => clickListener = l;
-		public void SetOnLongClickListener(IOnLongClickListener l) => longClickListener = l;
 		public void SetOnTouchListener(IOnTouchListener l) => touchListener = l;
 		public void SetOnKeyListener(IOnKeyListener l) => keyListener = l;
 
@@ -209,7 +207,7 @@ namespace Android.Views
 
 		public bool PerformLongClick()
 		{
-			bool handled = longClickListener?.OnLongClick(this) ?? false;
+			bool handled = false;
 			if (LongClick != null)
 			{
 				var args = new LongClickEventArgs(true);
@@ -385,11 +383,6 @@ namespace Android.Views
 		public interface IOnClickListener : IJavaObject
 		{
 			void OnClick(View v);
-		}
-
-		public interface IOnLongClickListener : IJavaObject
-		{
-			bool OnLongClick(View v);
 		}
 
 		public interface IOnTouchListener : IJavaObject
@@ -573,8 +566,6 @@ namespace Android.Views
 				view.DispatchDetachedFromWindow();
 			}
 		}
-
-		public virtual void RemoveViewAt(int index) => RemoveView(children[index]);
 
 		public virtual void RemoveAllViews()
 		{
@@ -1208,20 +1199,17 @@ namespace Android.Views
 
 	public class Window : Java.Lang.Object
 	{
-		readonly Func<View> decorView;
-
-		internal Window(Activity activity) => decorView = () => activity.Content;
-		internal Window(Dialog dialog) => decorView = () => dialog.Content;
+		internal Window()
+		{
+		}
 
 		public WindowManagerFlags Flags { get; private set; }
 		public SoftInput SoftInputMode { get; private set; }
-		public View DecorView => decorView();
 		public Android.Graphics.Drawables.Drawable Background { get; private set; }
 
 		public void SetBackgroundDrawable(Android.Graphics.Drawables.Drawable drawable) => Background = drawable;
 
 		public void AddFlags(WindowManagerFlags flags) => Flags |= flags;
-		public void ClearFlags(WindowManagerFlags flags) => Flags &= ~flags;
 		public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) => Flags = (Flags & ~mask) | (flags & mask);
 		public void SetSoftInputMode(SoftInput mode) => SoftInputMode = mode;
 	}

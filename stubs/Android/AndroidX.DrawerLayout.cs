@@ -1,5 +1,5 @@
 // Stand-in for AndroidX DrawerLayout: the children with a layout_gravity of start/left or end/right are
-// drawers; opening and closing one records it and tells the drawer listeners.
+// drawers; opening and closing one records it.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,10 +15,7 @@ namespace AndroidX.DrawerLayout.Widget
 	{
 		public const int LockModeUnlocked = 0;
 		public const int LockModeLockedClosed = 1;
-		public const int LockModeLockedOpen = 2;
-		public const int LockModeUndefined = 3;
 
-		readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
 		readonly HashSet<View> open = new HashSet<View>();
 		readonly Dictionary<int, int> lockModes = new Dictionary<int, int>();
 
@@ -27,29 +24,14 @@ namespace AndroidX.DrawerLayout.Widget
 		public DrawerLayout(Context context, IAttributeSet attrs, int defStyleAttr) : base(context, attrs) { }
 		protected DrawerLayout(IntPtr javaReference, JniHandleOwnership transfer) : base(javaReference, transfer) { }
 
-		public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
-		public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
-
 		public void OpenDrawer(int gravity) => OpenDrawer(Drawer(gravity));
 		public void CloseDrawer(int gravity) => CloseDrawer(Drawer(gravity));
 		public bool IsDrawerOpen(int gravity) => FindDrawer(gravity) is View drawer && open.Contains(drawer);
 		public bool IsDrawerOpen(View drawer) => open.Contains(drawer);
 
-		public void OpenDrawer(View drawerView)
-		{
-			if (!open.Add(drawerView))
-				return;
-			foreach (var listener in listeners.ToList())
-				listener.OnDrawerOpened(drawerView);
-		}
+		public void OpenDrawer(View drawerView) => open.Add(drawerView);
 
-		public void CloseDrawer(View drawerView)
-		{
-			if (!open.Remove(drawerView))
-				return;
-			foreach (var listener in listeners.ToList())
-				listener.OnDrawerClosed(drawerView);
-		}
+		public void CloseDrawer(View drawerView) => open.Remove(drawerView);
 
 		public void CloseDrawers()
 		{
@@ -97,14 +79,6 @@ namespace AndroidX.DrawerLayout.Widget
 			if (open.Contains(child))
 				return "drawer open";
 			return child.Attributes?.GetAttributeValue(HostResources.AndroidNs, "layout_gravity") != null ? "drawer closed" : null;
-		}
-
-		public interface IDrawerListener : IJavaObject
-		{
-			void OnDrawerClosed(View drawerView);
-			void OnDrawerOpened(View drawerView);
-			void OnDrawerSlide(View drawerView, float slideOffset);
-			void OnDrawerStateChanged(int newState);
 		}
 	}
 }

@@ -63,7 +63,6 @@ namespace AndroidX.Fragment.App
 		public FragmentManager ChildFragmentManager => childManager ??= new FragmentManager(null, this);
 		internal FragmentManager ChildManagerIfAny => childManager;
 		public bool IsAdded => Manager != null && Added;
-		public bool IsResumed => State == 4;
 		public bool IsVisible => IsAdded && !IsHidden && View != null && View.Parent != null && View.Visibility == ViewStates.Visible;
 		public bool HasOptionsMenu
 		{
@@ -80,7 +79,6 @@ namespace AndroidX.Fragment.App
 
 		public FragmentActivity RequireActivity() => Activity ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to an activity.");
 		public Context RequireContext() => Context ?? throw new Java.Lang.IllegalStateException($"Fragment {this} not attached to a context.");
-		public View RequireView() => View ?? throw new Java.Lang.IllegalStateException($"Fragment {this} did not return a View from onCreateView() or this was called before onCreateView().");
 		public string GetString(int resId) => Resources.GetString(resId);
 
 		public virtual void StartActivity(Intent intent) => AndroidHost.StartActivity(RequireActivity(), intent, -1, null);
@@ -214,7 +212,6 @@ namespace AndroidX.Fragment.App
 		}
 
 		public void Show(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).Commit();
-		public void ShowNow(FragmentManager manager, string tag) => manager.BeginTransaction().Add(this, tag).CommitNow();
 
 		public virtual void Dismiss()
 		{
@@ -223,8 +220,6 @@ namespace AndroidX.Fragment.App
 			else if (IsAdded)
 				ParentFragmentManager.BeginTransaction().Remove(this).CommitAllowingStateLoss();
 		}
-
-		public void DismissAllowingStateLoss() => Dismiss();
 
 		internal override void PlaceView(ViewGroup container)
 		{
@@ -672,11 +667,6 @@ namespace AndroidX.Fragment.App
 
 	public class FragmentTransaction : Java.Lang.Object
 	{
-		public const int TransitNone = 0;
-		public const int TransitFragmentOpen = 4097;
-		public const int TransitFragmentFade = 4099;
-		public const int TransitFragmentClose = 8194;
-
 		internal enum OpKind
 		{
 			Add,
@@ -726,8 +716,6 @@ namespace AndroidX.Fragment.App
 
 		public FragmentTransaction SetCustomAnimations(int enter, int exit) => this;
 		public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) => this;
-		public FragmentTransaction SetTransition(int transit) => this;
-		public FragmentTransaction SetReorderingAllowed(bool reorderingAllowed) => this;
 
 		public int Commit() => Commit(false);
 		public int CommitAllowingStateLoss() => Commit(true);
