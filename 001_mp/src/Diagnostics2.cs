@@ -1,4 +1,3 @@
-using Android.Telephony;
 using Android.OS;
 using Android.Widget;
 

@@ -6,7 +6,6 @@ using RalmeMex;
 using System.IO;
 using System.Net.Http.Headers;
 using System.Threading;
-using Android.Locations;
 using Android.Content;
 using Android.Util;
 

@@ -2,7 +2,6 @@ using RalmeMex;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using static Android.Provider.DocumentsContract;
 using Object = System.Object;
 
 internal class ObjectFilters

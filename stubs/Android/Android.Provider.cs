@@ -1,5 +1,5 @@
-// Stand-in for Android.Provider: Settings.Secure answering the device's Android id, and DocumentsContract,
-// which the app imports with `using static` and calls nothing of, and MediaStore's camera action and output extra.
+// Stand-in for Android.Provider: Settings.Secure answering the device's Android id, and MediaStore's camera
+// action and output extra.
 using Android.Content;
 
 namespace Android.Provider
@@ -13,10 +13,6 @@ namespace Android.Provider
 			// The stand-in device's id (64 bits in hex, as Android gives it); other names have no value.
 			public static string GetString(ContentResolver resolver, string name) => name == AndroidId ? "5a17e3c4b2d8f601" : null;
 		}
-	}
-
-	public static class DocumentsContract
-	{
 	}
 }
 

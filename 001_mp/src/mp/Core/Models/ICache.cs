@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Android.Locations;
 using RalmeMex;
 using mp.Libs;
 
