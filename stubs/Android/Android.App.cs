@@ -45,45 +45,24 @@ namespace Android.App
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = false, Inherited = false)]
 	public sealed class ApplicationAttribute : Attribute
 	{
-		public bool AllowBackup { get; set; }
 		public bool Debuggable { get; set; }
-		public bool HardwareAccelerated { get; set; }
-		public string Icon { get; set; }
-		public string Label { get; set; }
-		public bool LargeHeap { get; set; }
-		public string Name { get; set; }
-		public string RoundIcon { get; set; }
-		public bool SupportsRtl { get; set; }
-		public string Theme { get; set; }
-		public bool UsesCleartextTraffic { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class ActivityAttribute : Attribute
 	{
-		public ConfigChanges ConfigurationChanges { get; set; }
-		public bool Exported { get; set; }
-		public string Icon { get; set; }
 		public string Label { get; set; }
 		public LaunchMode LaunchMode { get; set; }
 		public bool MainLauncher { get; set; }
-		public string Name { get; set; }
-		public bool NoHistory { get; set; }
-		public Type ParentActivity { get; set; }
-		public ScreenOrientation ScreenOrientation { get; set; }
 		public string Theme { get; set; }
-		public SoftInput WindowSoftInputMode { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class ServiceAttribute : Attribute
 	{
-		public bool Enabled { get; set; }
 		public bool Exported { get; set; }
-		public string Label { get; set; }
 		public string Name { get; set; }
 		public string Permission { get; set; }
-		public string Process { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = false)]
@@ -94,19 +73,10 @@ namespace Android.App
 		public string[] Actions { get; }
 		public bool AutoVerify { get; set; }
 		public string[] Categories { get; set; }
-		public string DataHost { get; set; }
 		public string[] DataHosts { get; set; }
-		public string DataMimeType { get; set; }
-		public string DataPath { get; set; }
-		public string DataPathPattern { get; set; }
 		public string DataPathPrefix { get; set; }
-		public string[] DataPaths { get; set; }
-		public string DataPort { get; set; }
-		public string DataScheme { get; set; }
 		public string[] DataSchemes { get; set; }
-		public string Icon { get; set; }
 		public string Label { get; set; }
-		public int Priority { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Assembly, AllowMultiple = true, Inherited = false)]
@@ -116,17 +86,11 @@ namespace Android.App
 
 		public string Name { get; }
 		public string Resource { get; set; }
-		public string Value { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = false, Inherited = false)]
 	public sealed class BroadcastReceiverAttribute : Attribute
 	{
-		public bool Enabled { get; set; }
-		public bool Exported { get; set; }
-		public string Label { get; set; }
-		public string Name { get; set; }
-		public string Permission { get; set; }
 	}
 
 	public class Application : Context
@@ -143,10 +107,6 @@ namespace Android.App
 		public static Context Context { get; internal set; }
 
 		public virtual void OnCreate()
-		{
-		}
-
-		public virtual void OnTerminate()
 		{
 		}
 	}
@@ -197,7 +157,7 @@ namespace Android.App
 		public Application Application => Application.Context as Application;
 		public LayoutInflater LayoutInflater => inflater ??= new LayoutInflater(this, FragmentHost);
 		public MenuInflater MenuInflater => new MenuInflater(this);
-		public Window Window => window ??= new Window(this);
+		public Window Window => window ??= new Window();
 
 		// The fragment manager that <fragment> elements of this activity's layouts go to.
 		internal virtual AndroidX.Fragment.App.FragmentManager FragmentHost => null;
@@ -457,10 +417,6 @@ namespace Android.App
 
 		public override IBinder OnBind(Intent intent) => null;
 
-		public void SetIntentRedelivery(bool enabled)
-		{
-		}
-
 		public override StartCommandResult OnStartCommand(Intent intent, [GeneratedEnum] StartCommandFlags flags, int startId)
 		{
 			lock (work)
@@ -540,7 +496,7 @@ namespace Android.App
 
 		public Context Context { get; }
 		public bool IsShowing { get; private set; }
-		public Window Window => window ??= new Window(this);
+		public Window Window => window ??= new Window();
 
 		public bool RequestWindowFeature(int featureId) => true;
 		internal string TitleText { get; private set; }
@@ -558,10 +514,6 @@ namespace Android.App
 		public void SetTitle(string title) => TitleText = title;
 		public void SetTitle(int titleId) => TitleText = Context.GetString(titleId);
 		public void SetCancelable(bool flag) => Cancelable = flag;
-
-		public void SetCanceledOnTouchOutside(bool cancel)
-		{
-		}
 
 		// Told each time the dialog is shown, after its views are made.
 		public void SetOnShowListener(IDialogInterfaceOnShowListener listener) => showListener = listener;
@@ -807,6 +759,14 @@ namespace Android.App
 				if (!channels.ContainsKey(channel.Id))
 					channels[channel.Id] = channel;
 			}
+		}
+
+		internal static void Reset()
+		{
+			lock (posted)
+				posted.Clear();
+			lock (channels)
+				channels.Clear();
 		}
 	}
 

@@ -104,7 +104,6 @@ namespace Android.Content
 
 		internal Type Type { get; }
 		public string PackageName { get; }
-		public string ClassName => Type?.FullName;
 	}
 
 	public class ActivityNotFoundException : Java.Lang.RuntimeException
@@ -147,7 +146,6 @@ namespace Android.Content
 
 		// The class this intent starts (Android keeps it as a ComponentName).
 		public Type ComponentType { get; private set; }
-		public ComponentName Component => ComponentType == null ? null : new ComponentName(null, ComponentType);
 		public string Action { get; set; }
 		public Android.Net.Uri Data { get; set; }
 
@@ -185,15 +183,6 @@ namespace Android.Content
 		// A copy, or null when the intent has no extras, as on Android.
 		public Bundle Extras => extras.IsEmpty ? null : new Bundle(extras);
 
-		public bool HasExtra(string name) => extras.ContainsKey(name);
-
-		public Intent PutExtras(Bundle bundle)
-		{
-			if (bundle != null)
-				extras.PutAll(bundle);
-			return this;
-		}
-
 		public Intent PutExtra(string name, string value) => Put(name, value);
 		public Intent PutExtra(string name, bool value) => Put(name, value);
 		public Intent PutExtra(string name, int value) => Put(name, value);
@@ -208,9 +197,7 @@ namespace Android.Content
 		public bool GetBooleanExtra(string name, bool defaultValue) => Get(name, defaultValue);
 		public int GetIntExtra(string name, int defaultValue) => Get(name, defaultValue);
 		public long GetLongExtra(string name, long defaultValue) => Get(name, defaultValue);
-		public double GetDoubleExtra(string name, double defaultValue) => Get(name, defaultValue);
 		public string[] GetStringArrayExtra(string name) => Get<string[]>(name, null);
-		public Bundle GetBundleExtra(string name) => Get<Bundle>(name, null);
 		public Java.Lang.Object GetParcelableExtra(string name) => Get<Java.Lang.Object>(name, null);
 		public ISerializable GetSerializableExtra(string name) => Get<ISerializable>(name, null);
 
@@ -275,7 +262,6 @@ namespace Android.Content
 	public class IntentFilter : Java.Lang.Object
 	{
 		readonly List<string> actions = new List<string>();
-		readonly List<string> categories = new List<string>();
 
 		public IntentFilter()
 		{
@@ -286,8 +272,6 @@ namespace Android.Content
 		public int Priority { get; set; }
 
 		public void AddAction(string action) => actions.Add(action);
-		public void AddCategory(string category) => categories.Add(category);
-		public bool HasAction(string action) => actions.Contains(action);
 		public bool MatchAction(string action) => action != null && actions.Contains(action);
 	}
 
@@ -562,10 +546,6 @@ namespace Android.Content.Res
 			return id != 0 ? id : defValue;
 		}
 
-		public void Recycle()
-		{
-		}
-
 		internal static int PixelSize(float pixels)
 		{
 			int size = (int)(pixels >= 0 ? pixels + 0.5f : pixels - 0.5f);
@@ -649,43 +629,6 @@ namespace Android.Content.PM
 		public string PackageName { get; }
 		public string VersionName { get; }
 		public long LongVersionCode { get; }
-	}
-
-	[Flags]
-	public enum ConfigChanges
-	{
-		Mcc = 1,
-		Mnc = 2,
-		Locale = 4,
-		Touchscreen = 8,
-		Keyboard = 16,
-		KeyboardHidden = 32,
-		Navigation = 64,
-		Orientation = 128,
-		ScreenLayout = 256,
-		UiMode = 512,
-		ScreenSize = 1024,
-		SmallestScreenSize = 2048,
-		Density = 4096,
-		LayoutDirection = 8192,
-		FontScale = 1073741824,
-	}
-
-	public enum ScreenOrientation
-	{
-		Unspecified = -1,
-		Landscape = 0,
-		Portrait = 1,
-		User = 2,
-		Behind = 3,
-		Sensor = 4,
-		Nosensor = 5,
-		SensorLandscape = 6,
-		SensorPortrait = 7,
-		ReverseLandscape = 8,
-		ReversePortrait = 9,
-		FullSensor = 10,
-		Locked = 14,
 	}
 
 	public enum LaunchMode
