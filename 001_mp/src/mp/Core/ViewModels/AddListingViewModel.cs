@@ -570,7 +570,7 @@ namespace mp.Core.ViewModels
         {
             //get the listing payment details. this step also gives us the story on the user's
             //balances which in turn might stop us from allowing them to post
-            var response = await lclient.GetListingPricing(PKID, 1, 0);
+            var response = await lclient.GetListingPricing(SectionId, PKID, 0);
 
             if (response.Item1 == System.Net.HttpStatusCode.OK && response.Item2 != null)
             {
