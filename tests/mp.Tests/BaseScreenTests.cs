@@ -49,14 +49,6 @@ namespace mp.Tests
 
     public class BaseScreenTests
     {
-        static MainActivity Main()
-        {
-            App.Start();
-            var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-            AndroidHost.Pump();
-            return activity;
-        }
-
         static void Put(MainActivity activity, BaseFragment fragment, bool replace = true, bool back = false) => AndroidHost.Act(() =>
         {
             var t = activity.SupportFragmentManager.BeginTransaction();
@@ -69,7 +61,7 @@ namespace mp.Tests
         [Fact]
         public void ScreenInFrameContainerGetsTheContainersClientsAndTheTokenOnce()
         {
-            var activity = Main();
+            var activity = App.Main();
             int started = AndroidHost.Exceptions.Count;
             var first = new ProbeFragment();
             Put(activity, first);
@@ -91,7 +83,7 @@ namespace mp.Tests
         [Fact]
         public void RecreatedScreenKeepsItsEditModeAndTheTokenFlag()
         {
-            var activity = Main();
+            var activity = App.Main();
             var old = new ProbeFragment();
             Put(activity, old);
             old.EnableEditMode(true, 3);
@@ -108,7 +100,7 @@ namespace mp.Tests
         [Fact]
         public void OnlyScreensMarkedWithADefaultMenuHaveAnOptionsMenu()
         {
-            var activity = Main();
+            var activity = App.Main();
             var plain = new ProbeFragment();
             var menu = new MenuProbeFragment();
             Put(activity, plain);
@@ -120,7 +112,7 @@ namespace mp.Tests
         [Fact]
         public void ASecondCopyOfAScreenInTheContainerDetachesTheOlderOne()
         {
-            var activity = Main();
+            var activity = App.Main();
             var older = new ProbeFragment();
             var newer = new ProbeFragment();
             Put(activity, older);
@@ -134,7 +126,7 @@ namespace mp.Tests
         [Fact]
         public void ShowSpinnerShowsAndHidesTheWaitingDialog()
         {
-            var activity = Main();
+            var activity = App.Main();
             AndroidHost.Act(() => activity.ShowSpinner(true));
             Assert.NotNull(AndroidHost.CurrentDialog);
             Assert.Contains("\"Loading\"", AndroidHost.DumpScreen());
@@ -145,7 +137,7 @@ namespace mp.Tests
         [Fact]
         public void PermissionIsPendingUntilTheUserHasReadWhyThenTheHandlerHearsGranted()
         {
-            var activity = Main();
+            var activity = App.Main();
             PermissionRequestEventArgs answer = null;
             var result = PermissionResult.Granted;
             AndroidHost.Act(() => result = activity.VerifyPermission(Manifest.Permission.ReadExternalStorage, 7, "Files", "To attach your CV", (o, e) => answer = e));
@@ -162,7 +154,7 @@ namespace mp.Tests
         [Fact]
         public void HidesDrawerKeepsTheDrawersClosedAndLockInterfaceShowsTheSpinner()
         {
-            var main = Main();
+            var main = App.Main();
             Assert.Equal(DrawerLayout.LockModeUnlocked, main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).GetDrawerLockMode(GravityCompat.Start));
 
             var net = AndroidHost.Launch<NetProbeActivity>();

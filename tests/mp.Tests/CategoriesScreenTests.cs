@@ -1,10 +1,8 @@
 using System.Linq;
 using Android.App;
-using Android.Views;
 using Android.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
-using Google.Android.Material.Navigation;
 using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;
@@ -18,19 +16,10 @@ namespace mp.Tests
         [Fact]
         public void TheCategoriesDrawerItemOpensTheChooserWhichStopsAtItsHiddenRememberedTab()
         {
-            App.Start();
-            var main = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-            var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
-            NavigationView nav = null;
-            AndroidHost.Act(() =>
-            {
-                nav = LayoutInflater.From(main).Inflate(Resource.Layout.nav_main_fragment, null).FindViewById<NavigationView>(Resource.Id.nav_view);
-                nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
-                drawer.OpenDrawer(GravityCompat.Start);
-            });
-            AndroidHost.Act(() => Assert.True(nav.Menu.PerformIdentifierAction(Resource.Id.nav_categories, 0)));
+            var main = App.Main();
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_categories));
             Assert.IsType<CategoriesFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
-            Assert.False(drawer.IsDrawerOpen(GravityCompat.Start));
+            Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.Start));
             var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("CategoriesFragment.OnViewCreated"));
             App.AssertHiddenString(e);
             Assert.Contains("LocalCache.GetDefaultCategoriesTab", e.ToString());

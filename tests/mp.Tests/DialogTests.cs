@@ -18,14 +18,6 @@ namespace mp.Tests
     {
         const int Ok = Android.Resource.Id.Button1, Cancel = Android.Resource.Id.Button2;
 
-        static MainActivity Started()
-        {
-            App.Start();
-            var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-            AndroidHost.Pump();
-            return activity;
-        }
-
         static AlertDialog Shown => (AlertDialog)AndroidHost.CurrentDialog;
 
         static void Click(View view) => AndroidHost.Act(() => view.PerformClick());
@@ -33,7 +25,7 @@ namespace mp.Tests
         [Fact]
         public void RadiosDialogOkGivesTheCheckedRadioOrNoneAndCancelTellsCancelled()
         {
-            var activity = Started();
+            var activity = App.Main();
             var radios = new RadiosDialog(activity);
             var chosen = new List<RadiosDialogEventArgs>();
             int cancelled = 0;
@@ -58,7 +50,7 @@ namespace mp.Tests
         [Fact]
         public void StringDialogOkAndEnterSubmitOnceEachAndKeepTheDialogForTheCaller()
         {
-            var activity = Started();
+            var activity = App.Main();
             var dialog = new StringDialog(activity);
             var texts = new List<string>();
             dialog.OnOK += (s, e) => { texts.Add(e.Text); s.SetError("Too short"); };
@@ -82,7 +74,7 @@ namespace mp.Tests
         [Fact]
         public void StringDialogCancelTellsCancelledAndCloses()
         {
-            var activity = Started();
+            var activity = App.Main();
             var dialog = new StringDialog(activity);
             int cancelled = 0;
             dialog.OnCancelled += (s, e) => cancelled++;
@@ -95,7 +87,7 @@ namespace mp.Tests
         [Fact]
         public void SelectUserDialogEnablesOkOnceAUserIsPickedAndHandsOnThatUser()
         {
-            var activity = Started();
+            var activity = App.Main();
             int ok = 0, cancelled = 0;
             var select = new SelectUserDialog(activity, (s, e) => ok++, (s, e) => cancelled++);
             var users = new List<SelectUserInfo>
@@ -132,7 +124,7 @@ namespace mp.Tests
         [Fact]
         public void SimpleMessageScreenShowsItsViewModelAndItsButtonsTellWhichWasPressed()
         {
-            var activity = Started();
+            var activity = App.Main();
             var screen = new SimpleMessageFragment
             {
                 ViewModel = new SimpleMessageViewModel { ViewTitle = "Posted", Comment = "Your listing is live", HasPrimaryButton = true, PrimaryButtonText = "Back", HasSecondaryButton = true, SecondaryButtonText = "View", Icon = SimpleMessageIconType.Tick }
@@ -157,7 +149,7 @@ namespace mp.Tests
         [Fact]
         public void SimpleMessageScreenHidesTheButtonsItsViewModelLeavesOut()
         {
-            var activity = Started();
+            var activity = App.Main();
             var screen = new SimpleMessageFragment { ViewModel = new SimpleMessageViewModel { HasPrimaryButton = true, PrimaryButtonText = "OK", Icon = SimpleMessageIconType.Cross } };
             AndroidHost.Act(() => activity.SupportFragmentManager.BeginTransaction().Replace(Resource.Id.frame_container, screen).Commit());
             Assert.Equal(ViewStates.Visible, screen.View.FindViewById(Resource.Id.btnprimaryActtion).Visibility);

@@ -8,21 +8,13 @@ namespace mp.Tests
 {
     public class HelperClassTests
     {
-        static MainActivity Started()
-        {
-            App.Start();
-            var activity = (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-            AndroidHost.Pump();
-            return activity;
-        }
-
         static void SetNetwork(Context context, bool connected) =>
             ((ConnectivityManager)context.GetSystemService(Context.ConnectivityService)).ActiveNetworkInfo.IsConnected = connected;
 
         [Fact]
         public void ImagesLoadOnlyIntoALiveActivityWhileTheNetworkIsUp()
         {
-            var activity = Started();
+            var activity = App.Main();
             Assert.True(ConnectivityChecker.CheckImageLoadOkay(activity));
             SetNetwork(activity, false);
             Assert.False(ConnectivityChecker.CheckImageLoadOkay(activity));
@@ -35,7 +27,7 @@ namespace mp.Tests
         [Fact]
         public void RequestsForAClosedHostAreCancelledFromTheStart()
         {
-            var activity = Started();
+            var activity = App.Main();
             Assert.False(ClientSettings.Get(activity).IsCancellationRequested);
             AndroidHost.Act(() => activity.Finish());
             Assert.True(ClientSettings.Get(activity).IsCancellationRequested);
@@ -45,7 +37,7 @@ namespace mp.Tests
         [Fact]
         public void TheSignedInUsersTokenIsLookedUpUnderTheHiddenUsernameKey()
         {
-            var activity = Started();
+            var activity = App.Main();
             var e = Assert.ThrowsAny<Exception>(() => AuthorizationProvider.Get(activity));
             App.AssertHiddenString(e);
             Assert.Contains("LocalCache.GetUsername", e.ToString());

@@ -1,10 +1,8 @@
 using System.Linq;
 using Android.App;
-using Android.Views;
 using AndroidX.AppCompat.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
-using Google.Android.Material.Navigation;
 using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;
@@ -14,30 +12,17 @@ namespace mp.Tests
 {
     public class ListingsScreenTests
     {
-        static MainActivity Main()
-        {
-            App.Start();
-            return (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-        }
-
         static SearchFragment OpenSearchFromDrawer(MainActivity main)
         {
-            var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
-            AndroidHost.Act(() =>
-            {
-                var nav = LayoutInflater.From(main).Inflate(Resource.Layout.nav_main_fragment, null).FindViewById<NavigationView>(Resource.Id.nav_view);
-                nav.SetNavigationItemSelectedListener(new OnNavigationItemSelectedListener(main, drawer));
-                drawer.OpenDrawer(GravityCompat.Start);
-                nav.Menu.PerformIdentifierAction(Resource.Id.nav_search, 0);
-            });
-            Assert.False(drawer.IsDrawerOpen(GravityCompat.Start));
+            App.TapDrawerItem(main, Resource.Id.nav_search);
+            Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.Start));
             return Assert.IsType<SearchFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
         }
 
         [Fact]
         public void TheSearchDrawerItemOpensTheSearchScreenWithItsBoxAndRecentAndSavedTabs()
         {
-            var main = Main();
+            var main = App.Main();
             var search = OpenSearchFromDrawer(main);
             Assert.NotNull(search.GetSearchView());
             var screen = AndroidHost.DumpScreen();
@@ -49,7 +34,7 @@ namespace mp.Tests
         [Fact]
         public void AKeywordSearchOpensTheResultsWhoseLoadGetsToSearchListings()
         {
-            var main = Main();
+            var main = App.Main();
             var search = OpenSearchFromDrawer(main);
             AndroidHost.Act(() => search.GetSearchView().SetQuery("bike", true));
             var listings = Assert.IsType<ListingsFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
@@ -64,7 +49,7 @@ namespace mp.Tests
         [Fact]
         public void TheSavedTabLoadsTheSavedSearchesThroughSavedSearchClient()
         {
-            var main = Main();
+            var main = App.Main();
             OpenSearchFromDrawer(main);
             var tabs = main.FindViewById<Google.Android.Material.Tabs.TabLayout>(Resource.Id.search_category_tabs);
             AndroidHost.Act(() => tabs.GetTabAt(1).Select());
@@ -77,7 +62,7 @@ namespace mp.Tests
         [Fact]
         public void ASortChoiceSetsTheSortAndReloadsThroughSearchListings()
         {
-            var main = Main();
+            var main = App.Main();
             var listings = ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true);
             AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, listings, null));
             int before = AndroidHost.Exceptions.Count;

@@ -16,16 +16,10 @@ namespace mp.Tests
 {
     public class MainScreenTests
     {
-        static MainActivity Main()
-        {
-            App.Start();
-            return (MainActivity)AndroidHost.LaunchMainLauncher(typeof(MainApp).Assembly);
-        }
-
         [Fact]
         public void DrawerItemsOfScreensInTheAppOpenThemAndCloseTheDrawerTheOthersOpenNothing()
         {
-            var main = Main();
+            var main = App.Main();
             var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
             NavigationView nav = null;
             AndroidHost.Act(() =>
@@ -60,7 +54,7 @@ namespace mp.Tests
         [Fact]
         public void TheSetupCardIsRecordedCollapsesAndTheSectionsThenShowAsConfigured()
         {
-            var main = Main();
+            var main = App.Main();
             var setup = main.FindViewById(Resource.Id.setupView);
             AndroidHost.Act(() => setup.PerformClick());
             Assert.Contains("home: setup card", FirebaseCrashlytics.Instance.Logged);
