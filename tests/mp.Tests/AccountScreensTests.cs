@@ -14,7 +14,7 @@ namespace mp.Tests
     {
         static ValidateMobileFragment OpenValidation(MainActivity main)
         {
-            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ValidateMobileFragment.NewInstance(), LBV.ValidateMobileFragmentTag));
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_validate_mobile));
             return Assert.IsType<ValidateMobileFragment>(main.SupportFragmentManager.FindFragmentByTag(LBV.ValidateMobileFragmentTag));
         }
 

@@ -108,24 +108,15 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void ChangePasswordChecksTheLinkThenSendsTheMatchingNewPassword()
+        public void ChangePasswordFromTheDrawerSendsTheRecoveryEmail()
         {
             var main = App.Main();
             Assert.True(App.TapDrawerItem(main, Resource.Id.nav_change_password));
-            Assert.IsType<ResetPasswordFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
-            Assert.Contains("ApiClient2.GetByQuery", AndroidHost.DumpScreen());
-
-            int before = AndroidHost.Exceptions.Count;
-            TypePassword(main, Resource.Id.password1, "secret");
-            TypePassword(main, Resource.Id.password2, "other");
-            Click(main, Resource.Id.buttonRequest);
-            Assert.Equal("Passwörter müssen übereinstimmen.", main.FindViewById<TextView>(Resource.Id.textError).Text);
-            Assert.Equal(before, AndroidHost.Exceptions.Count);
-
-            TypePassword(main, Resource.Id.password2, "secret");
-            Click(main, Resource.Id.buttonRequest);
+            Assert.IsType<ForgotPasswordFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Type(main, Resource.Id.edtEmailAddress, "anna@example.com");
+            Click(main, Resource.Id.btnResetPassword);
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
-            Assert.Contains("ApiClient2.ResetPassword", AndroidHost.DumpScreen());
+            Assert.Contains("ForgotPasswordFragment.BtnResetPassword_Click", AndroidHost.DumpScreen());
         }
 
         [Fact]

@@ -88,7 +88,10 @@ namespace mp.Fragments
 					_activity.StartActivity(typeof(LoginActivity));
 					break;
 				case Resource.Id.nav_change_password:
-					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(""), null);
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ForgotPasswordFragment.NewInstance(), null);
+					break;
+				case Resource.Id.nav_validate_mobile:
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ValidateMobileFragment.NewInstance(), LBV.ValidateMobileFragmentTag);
 					break;
 				default:
 					return false;
