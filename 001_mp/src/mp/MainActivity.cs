@@ -107,13 +107,18 @@ namespace mp
 
 		/// <summary>
 		/// A screen the user came to see makes the day count as a day the app was used; a screen that
-		/// has left its activity counts nothing.
+		/// has left its activity counts nothing. From the second day of use on, the rating dialog is
+		/// shown once.
 		/// </summary>
 		public static void AttemptRecordLastViewedDate(AndroidX.Fragment.App.Fragment fragment)
 		{
 			if (fragment.Activity.IsSafe())
 			{
-				LocalCache.IncrementUsageDays();
+				if (LocalCache.IncrementUsageDays() >= 2 && !LocalCache.IsRatingDialogShown())
+				{
+					new ReviewDialog(fragment.Activity).ShowDialog();
+					LocalCache.MarkRatingDialogShown();
+				}
 			}
 		}
 
