@@ -1,3 +1,6 @@
+using Android.Accounts;
+using Android.App;
+using mp.Libs;
 using RalmeMex;
 
 /// <summary>
@@ -16,13 +19,17 @@ static class AccountProvider
         }
 
         var info = LocalCache.GetUserInfo() ?? new LocalCache.UserInfo();
+        var username = LocalCache.GetUsername();
+        // The login keeps the account's owner with the user's account on the device.
+        var account = AccountHelper.GetAccount(Application.Context, username);
         return new UserDetailsBasic
         {
-            Username = LocalCache.GetUsername(),
+            Username = username,
             Name = (info.FirstName + " " + info.LastName).Trim(),
             Email = info.Email,
             ProfileImage = info.Avatar,
-            IsImpersonating = LocalCache.IsImpersonating()
+            IsImpersonating = LocalCache.IsImpersonating(),
+            OwnerUser = account == null ? null : AccountManager.Get(Application.Context).GetUserData(account, AccountHelper.KeyOwnerUser)
         };
     }
 }
