@@ -1,6 +1,6 @@
 // Stand-in for Google Material: NavigationView with its menu (app:menu) and header (app:headerLayout).
 // A menu item performed through Menu.PerformIdentifierAction goes to the item-selected listener and event.
-// TabLayout: tabs added, or from the titles of a ViewPager it is set up with; selecting
+// TabLayout: tabs added, from <TabItem> children, or from the titles of a ViewPager it is set up with; selecting
 // a tab (Tab.Select, SelectTab) tells the listeners and handlers and moves the pager, and a page the
 // pager moves to selects its tab. The dump shows the tabs' texts, the selected one in brackets.
 // AppBarLayout: a vertical layout whose scrolling behavior is only kept.
@@ -163,6 +163,15 @@ namespace Google.Android.Material.Tabs
 			PopulateFromPager();
 		}
 
+		// A <TabItem> of the layout becomes a tab.
+		public override void AddView(View child, int index)
+		{
+			if (child is TabItem item)
+				AddTab(NewTab().SetText(item.Text));
+			else
+				base.AddView(child, index);
+		}
+
 		// One tab for each page, titled by the adapter; the pager's page is selected.
 		internal void PopulateFromPager()
 		{
@@ -223,6 +232,15 @@ namespace Google.Android.Material.Tabs
 
 			public Tab Tab { get; }
 		}
+	}
+
+	// A tab written in a layout (android:text); the TabLayout it is in turns it into a tab.
+	public class TabItem : View
+	{
+		public TabItem(Context context) : base(context) { }
+		public TabItem(Context context, IAttributeSet attrs) : base(context, attrs) => Text = HostResources.Text(attrs?.GetAttributeValue(HostResources.AndroidNs, "text"));
+
+		internal string Text { get; }
 	}
 }
 
