@@ -436,12 +436,12 @@ namespace Android.App
 		}
 
 		// StartActivity/StartActivityForResult: the intent's class (or an app activity whose [IntentFilter]
-		// has the action) is launched from the looper; other actions are recorded as outside intents.
+		// takes the action and data) is launched from the looper; other intents are recorded as outside intents.
 		internal static void StartActivity(Context from, Intent intent, int requestCode, Fragment fragment)
 		{
 			if (intent == null)
 				throw new ArgumentNullException(nameof(intent));
-			var type = intent.ComponentType ?? ActivityFor(intent.Action);
+			var type = intent.ComponentType ?? ActivityFor(intent);
 			if (type == null)
 			{
 				if (intent.Action == null)
@@ -454,12 +454,27 @@ namespace Android.App
 			Post(() => LaunchNow(type, intent, caller, fragment, requestCode));
 		}
 
-		static Type ActivityFor(string action)
+		static Type ActivityFor(Intent intent)
 		{
-			if (action == null || AppAssembly == null)
+			if (intent.Action == null || AppAssembly == null)
 				return null;
 			return HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
-				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)));
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(intent.Action) && TakesData(f, intent.Data)));
+		}
+
+		// As Android matches a filter's data: a filter without schemes takes only an intent without data;
+		// else the scheme, then the host (a leading "*" takes any host ending in the rest), then the path
+		// prefix must match where the filter names them.
+		static bool TakesData(IntentFilterAttribute filter, Android.Net.Uri data)
+		{
+			if (filter.DataSchemes == null || filter.DataSchemes.Length == 0)
+				return data == null;
+			if (data == null || !System.Uri.TryCreate(data.ToString(), UriKind.Absolute, out var uri) || !filter.DataSchemes.Contains(uri.Scheme))
+				return false;
+			if (filter.DataHosts != null && filter.DataHosts.Length > 0
+				&& !filter.DataHosts.Any(h => h.StartsWith("*") ? uri.Host.EndsWith(h.Substring(1), StringComparison.OrdinalIgnoreCase) : string.Equals(uri.Host, h, StringComparison.OrdinalIgnoreCase)))
+				return false;
+			return filter.DataPathPrefix == null || uri.AbsolutePath.StartsWith(filter.DataPathPrefix, StringComparison.Ordinal);
 		}
 
 		static void LaunchNow(Type type, Intent intent, Activity caller, Fragment fragment, int requestCode, Action<Activity> made = null)

@@ -42,11 +42,16 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void AboutShowsTheAppVersionAndItsCloseButtonLeaves()
+        public void AboutShowsTheAppVersionItsLinksOpenOutsideAndItsCloseButtonLeaves()
         {
-            App.Start();
-            var about = AndroidHost.Launch<AboutActivity>();
+            App.TapDrawerItem(App.Main(), Resource.Id.nav_about);
+            var about = Assert.IsType<AboutActivity>(AndroidHost.CurrentActivity);
             Assert.Equal("Version: 1.0", about.FindViewById<TextView>(Resource.Id.txtVersionAndBuild).Text);
+            AndroidHost.Act(() => about.FindViewById<TextView>(Resource.Id.txtLink).PerformClick());
+            System.Threading.Thread.Sleep(1001); // a launch within a second of the last is dropped
+            AndroidHost.Act(() => about.FindViewById<TextView>(Resource.Id.txtFB).PerformClick());
+            Assert.Equal(new[] { "https://www.renrerix.com", "https://www.facebook.com/renrerix" }, AndroidHost.OutsideIntents.Select(i => i.Data.ToString()));
+            Assert.Same(about, AndroidHost.CurrentActivity);
             AndroidHost.Act(() => about.FindViewById<Button>(Resource.Id.btnCancelOutAbout).PerformClick());
             Assert.True(about.IsFinishing);
         }
