@@ -120,6 +120,34 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void AResetLinkOpensTheResetScreenWhichSendsTheMatchingPasswordAndCancelLeavesTheMainScreen()
+        {
+            var main = App.Main();
+            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://www.wellania.com/forgot/reset?token=t1"));
+            AndroidHost.Act(() => main.StartActivity(link));
+            var reset = Assert.IsType<ResetPasswordActivity>(AndroidHost.CurrentActivity);
+            var screen = Assert.IsType<ResetPasswordFragment>(reset.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal("t1", screen.Arguments.GetString(ResetPasswordFragment.ARG_RESETTOKEN));
+            Assert.Contains("ApiClient2.GetByQuery", AndroidHost.DumpScreen());
+
+            int before = AndroidHost.Exceptions.Count;
+            TypePassword(reset, Resource.Id.password1, "secret");
+            TypePassword(reset, Resource.Id.password2, "other");
+            Click(reset, Resource.Id.buttonRequest);
+            Assert.Equal("Passwörter müssen übereinstimmen.", reset.FindViewById<TextView>(Resource.Id.textError).Text);
+            Assert.Equal(before, AndroidHost.Exceptions.Count);
+
+            TypePassword(reset, Resource.Id.password2, "secret");
+            Click(reset, Resource.Id.buttonRequest);
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+            Assert.Contains("ApiClient2.ResetPassword", AndroidHost.DumpScreen());
+
+            Click(reset, Resource.Id.buttonCancel);
+            Assert.True(reset.IsFinishing);
+            Assert.False(main.IsFinishing);
+        }
+
+        [Fact]
         public void AnActivationLinkIsParsedAndSentToActivateAccount()
         {
             App.Start();

@@ -1,0 +1,40 @@
+using Android.App;
+using Android.Content;
+using Android.Net;
+using Android.OS;
+using mp.Fragments;
+
+namespace mp.Activities
+{
+	/// <summary>
+	/// Opened by http and https links on wellania.com subdomains whose path starts with
+	/// /forgot/reset: the e-mailed link's token goes to the reset-password screen.
+	/// </summary>
+	[Activity(Label = "Reset Password")]
+	[IntentFilter(new[] { Intent.ActionView },
+				 Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable },
+				 DataSchemes = new[] { "http", "https" },
+				 AutoVerify = true,
+				 Label = "Wellania",
+				 DataHosts = new[] { "*.wellania.com" },
+				 DataPathPrefix = "/forgot/reset")
+	]
+	public class ResetPasswordActivity : BaseActivity
+	{
+		protected override void OnCreate(Bundle savedInstanceState)
+		{
+			base.OnCreate(savedInstanceState);
+
+			SetContentView(Resource.Layout.activity_reset_password);
+
+			// After a recreation the fragment manager has the screen back already, with its token.
+			if (savedInstanceState == null)
+			{
+				var token = new UrlQuerySanitizer(Intent.Data.ToString()).GetValue("token") ?? "";
+				SupportFragmentManager.BeginTransaction()
+					.Add(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(token))
+					.Commit();
+			}
+		}
+	}
+}
