@@ -933,6 +933,7 @@ namespace mp
 			public const int menu_premium = 2131894288;
 			public const int featured_to_pay = 2131894289;
 			public const int checkout_title = 2131894290;
+			public const int chat_send = 2131947520;
 		}
 
 		public partial class Style

@@ -5,6 +5,7 @@ using Android.App;
 using Android.Content;
 using Android.Views;
 using Android.Widget;
+using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using Firebase.Messaging;
 using mp.Core.ViewModels;
@@ -28,8 +29,8 @@ namespace mp.Tests
             return Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
         }
 
-        [Fact]
-        public void TheDetailsMessageButtonOpensTheChatWithTheContactWhoseLoadStopsAtTheUsersToken()
+        // The chat as the Message button of listing 42's details opens it, for its one contact (user 5).
+        static ChatActivity ChatFromDetails()
         {
             var main = App.Main();
             var details = AndroidHost.Launch<ItemDetailsActivity>(ItemDetailsActivity.NewIntent(main, 42));
@@ -38,8 +39,26 @@ namespace mp.Tests
             model.ItemDetails = new ItemDetail { Contacts = new[] { new ContactDetails { User = new UserPublicProfile { UserId = 5 } } } };
 
             AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.btnMessage).PerformClick());
+            return Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
+        }
 
-            var chat = Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
+        // The user's token, which the chat keeps from its load (the load stops at it).
+        static void GiveToken(ChatActivity chat) =>
+            typeof(ChatActivity).GetField("token", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chat, "user-token");
+
+        static void Send(ChatActivity chat, string text) => AndroidHost.Act(() =>
+        {
+            chat.FindViewById<EditText>(Resource.Id.editTextMessage).Text = text;
+            chat.FindViewById<Button>(Resource.Id.buttonSend).PerformClick();
+        });
+
+        static RVMessagesAdapterViewHolder Row(ChatActivity chat, int position) =>
+            (RVMessagesAdapterViewHolder)chat.FindViewById<RecyclerView>(Resource.Id.messages_list).FindViewHolderForAdapterPosition(position);
+
+        [Fact]
+        public void TheDetailsMessageButtonOpensTheChatWithTheContactWhoseLoadStopsAtTheUsersToken()
+        {
+            var chat = ChatFromDetails();
             Assert.Equal((-1L, 42L, 5L, true), (chat.Intent.GetLongExtra("threadid", 0), chat.Intent.GetLongExtra("adid", 0), chat.Intent.GetLongExtra("userid", 0), chat.Intent.GetBooleanExtra("loadlastthread", false)));
             var load = Recorded("at mp.ChatActivity.LoadThreads");
             Assert.Contains("StringLookup", load);
@@ -76,6 +95,50 @@ namespace mp.Tests
             read.PutExtra(BroadcastIntents.PushTypeExtra, MessageEventTypes.MessageRead);
             AndroidHost.Act(() => chat.SendBroadcast(read));
             Assert.Equal(ViewStates.Visible, row.ReadIndicator.Visibility);
+        }
+
+        [Fact]
+        public void TwoMessagesInANewThreadShowPendingAndGoToTheServiceUpToWhereTheThreadIsCreated()
+        {
+            var chat = ChatFromDetails();
+            // The load would show the listing's row: a thread not yet on the server, with the contact.
+            GiveToken(chat);
+            AndroidHost.Act(() => chat.ShowThread(0, 5, 42, false, false));
+            int before = AndroidHost.Exceptions.Count;
+
+            Send(chat, "Hello");
+            Send(chat, "Is it still for sale?");
+
+            Assert.Equal(("Hello", ViewStates.Visible), (Row(chat, 0).tvMessage.Text, Row(chat, 0).Progress.Visibility));
+            Assert.Equal(("Is it still for sale?", ViewStates.Visible), (Row(chat, 1).tvMessage.Text, Row(chat, 1).Progress.Visibility));
+            Assert.Equal("", chat.FindViewById<EditText>(Resource.Id.editTextMessage).Text);
+            var sends = AndroidHost.Exceptions.Skip(before).ToList();
+            Assert.Equal(2, sends.Count);
+            Assert.All(sends, e => App.AssertHiddenString(e));
+            Assert.All(sends, e => Assert.Contains("ThreadsClient.CreateThread", e.ToString()));
+            Assert.All(sends, e => Assert.Contains("BackgroundService.createMessageThread", e.ToString()));
+
+            // The service's answer for the first: the message sent takes the pending one's place.
+            var uid = ((RVMessagesAdapter)chat.FindViewById<RecyclerView>(Resource.Id.messages_list).GetAdapter()).Messages[0].UID.Value;
+            var sent = new CommentData { ID = 31, Comment = "Hello", TimeStamp = "10:00", IsMyMessage = true, UID = uid };
+            AndroidHost.Act(() => LocalBroadcastManager.GetInstance(chat).SendBroadcast(BroadcastIntents.CreateCommentIntent(200, 42, uid, sent)));
+            Assert.Equal(("Hello", "10:00", ViewStates.Gone), (Row(chat, 0).tvMessage.Text, Row(chat, 0).tvTime.Text, Row(chat, 0).Progress.Visibility));
+            Assert.Equal(ViewStates.Visible, Row(chat, 1).Progress.Visibility);
+        }
+
+        [Fact]
+        public void AMessageInAnOpenThreadGoesToTheServiceUpToWhereItIsSent()
+        {
+            var chat = OpenChat(7);
+            GiveToken(chat);
+            int before = AndroidHost.Exceptions.Count;
+
+            Send(chat, "Hello");
+
+            var e = AndroidHost.Exceptions.Skip(before).Single();
+            App.AssertHiddenString(e);
+            Assert.Contains("ThreadsClient.SendMessage", e.ToString());
+            Assert.Contains("BackgroundService.sendMessage", e.ToString());
         }
     }
 }

@@ -7,7 +7,6 @@ using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using Firebase.Crashlytics;
 using Firebase.Messaging;
-using mp.Core.Models;
 using mp.Libs;
 using mp.Services;
 using ObbeRex.Models;
@@ -111,19 +110,6 @@ namespace mp.Tests
             Assert.Contains("MPFirebaseMessagingService.OnNewToken", screen);
             Assert.Contains("NotificationUtils.SavePushTokenInPrefs", screen);
             Assert.Contains("LocalCache.SetFirebaseId", screen);
-        }
-
-        [Fact]
-        public void SendMessageIntentReachesThreadsClient()
-        {
-            var main = App.Main();
-            int before = AndroidHost.Exceptions.Count;
-            var message = new SendMessageRequest { ThreadID = 7, ItemID = 70, Message = "Hello", UID = Guid.NewGuid() };
-            AndroidHost.Act(() => main.StartService(BackgroundService.NewIntent(main, BackgroundService.Actions.SendMessage, "user-token", message)));
-            App.AssertHiddenString(AndroidHost.Exceptions.Skip(before).Single());
-            var screen = AndroidHost.DumpScreen();
-            Assert.Contains("ThreadsClient.SendMessage", screen);
-            Assert.Contains("BackgroundService.sendMessage", screen);
         }
 
         [Fact]

@@ -6,10 +6,14 @@ using Android.App;
 using Android.Content;
 using Android.OS;
 using Android.Views;
+using Android.Widget;
+using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using mp.Activities;
+using mp.Core.Models;
 using mp.Core.ViewModels;
 using mp.Libs;
+using mp.Services;
 using ObbeRex.Models;
 using RalmeMex;
 
@@ -44,6 +48,9 @@ namespace mp
 		RecyclerView threadsList;
 		ThreadItemsAdapter threadsAdapter;
 		RVMessagesAdapter messagesAdapter;
+		EditText messageText;
+		SendingReceiver sendingReceiver;
+		string token;
 
 		protected override void OnCreate(Bundle savedInstanceState)
 		{
@@ -61,6 +68,12 @@ namespace mp
 			threadsList.SetAdapter(threadsAdapter);
 			messagesAdapter = new RVMessagesAdapter(thread.Comments);
 			FindViewById<RecyclerView>(Resource.Id.messages_list).SetAdapter(messagesAdapter);
+			messageText = FindViewById<EditText>(Resource.Id.editTextMessage);
+			FindViewById<Button>(Resource.Id.buttonSend).Click += Send_Click;
+
+			// The service tells how each message sent went.
+			sendingReceiver = new SendingReceiver(this);
+			LocalBroadcastManager.GetInstance(this).RegisterReceiver(sendingReceiver, new IntentFilter(BroadcastIntents.MessageSendingAction));
 
 			// A chat about a listing starts a thread: the listing's row goes on top of the threads.
 			thread.ThreadID = Intent.GetLongExtra(ExtraThreadId, -1);
@@ -83,13 +96,21 @@ namespace mp
 			base.OnPause();
 		}
 
+		protected override void OnDestroy()
+		{
+			LocalBroadcastManager.GetInstance(this).UnregisterReceiver(sendingReceiver);
+			base.OnDestroy();
+		}
+
 		/// <summary>
 		/// The first page of threads. Then the thread given is shown; with loadLastThread, the latest
-		/// one with the user about the listing; else the row the load selected.
+		/// one with the user about the listing; else the row the load selected. The user's token is
+		/// kept for the messages sent from here.
 		/// </summary>
 		async void LoadThreads(bool loadLastThread)
 		{
-			await threads.LoadThreads(AuthorizationProvider.Get(this), this, CancellationToken.None);
+			token = AuthorizationProvider.Get(this);
+			await threads.LoadThreads(token, this, CancellationToken.None);
 			var rows = threads.Threads;
 			int shown = thread.ThreadID > 0 ? rows.FindIndex(t => t.ID == thread.ThreadID) : threads.SelectedIndex;
 			int last = rows.FindIndex(t => t.ID > 0 && t.ItemID == threads.ItemID && RecipientOf(t) == threads.AgentID);
@@ -147,12 +168,56 @@ namespace mp
 				return;
 
 			thread.MiniItem = data.Item;
-			thread.Comments.AddRange(data.Comments.Select(c => new CommentModel { ID = c.ID, Username = c.Sender, Message = c.Comment, Time = c.TimeStamp, ImageUrl = c.AvatarUrl, IsMyMessage = c.IsMyMessage, IsRead = c.IsRead, UID = c.UID }));
+			thread.Comments.AddRange(data.Comments.Select(ToComment));
 			var lastRead = thread.Comments.LastOrDefault(c => c.IsMyMessage && c.IsRead);
 			if (lastRead != null)
 				lastRead.IsLastReadMsg = true;
 			thread.Ready = true;
 			messagesAdapter.NotifyDataSetChanged();
+		}
+
+		static CommentModel ToComment(CommentData c)
+		{
+			return new CommentModel { ID = c.ID, Username = c.Sender, Message = c.Comment, Time = c.TimeStamp, ImageUrl = c.AvatarUrl, IsMyMessage = c.IsMyMessage, IsRead = c.IsRead, UID = c.UID };
+		}
+
+		/// <summary>
+		/// The message shows at once as pending, and the service sends it: in the thread shown, or,
+		/// on the listing's row of a new thread, as the first message to its recipient.
+		/// </summary>
+		void Send_Click(object sender, EventArgs e)
+		{
+			if (string.IsNullOrWhiteSpace(messageText.Text))
+				return;
+
+			var request = new SendMessageRequest { ThreadID = thread.ThreadID, ItemID = thread.ItemID, RecipientID = thread.RecipientID, Message = messageText.Text, Submitted = DateTime.UtcNow, UID = Guid.NewGuid() };
+			thread.Comments.Add(new CommentModel { ID = Constants.PENDING, Message = request.Message, IsMyMessage = true, Pending = true, UID = request.UID });
+			messagesAdapter.NotifyItemInserted(thread.Comments.Count - 1);
+			messageText.Text = "";
+			var action = thread.ThreadID > 0 ? BackgroundService.Actions.SendMessage : BackgroundService.Actions.CreateListing;
+			StartService(BackgroundService.NewIntent(this, action, token, request));
+		}
+
+		/// <summary>
+		/// The message sent takes the place of its pending text; one that failed stays, marked.
+		/// </summary>
+		void MessageSent(Intent intent)
+		{
+			BroadcastIntents.ReadCommentExtras(intent, out int status, out long listingId, out Guid uid, out CommentData comment);
+			int p = thread.Comments.FindIndex(c => c.Pending && c.UID == uid);
+			if (p < 0)
+				return;
+
+			if (status == (int)HttpStatusCode.OK && comment != null)
+			{
+				thread.Comments[p] = ToComment(comment);
+			}
+			else
+			{
+				thread.Comments[p].Pending = false;
+				thread.Comments[p].Error = true;
+			}
+			messagesAdapter.NotifyItemChanged(p);
 		}
 
 		/// <summary>
@@ -190,6 +255,15 @@ namespace mp
 			foreach (var comment in thread.Comments)
 				comment.IsLastReadMsg = comment.ID == data.LastMsgReadID;
 			messagesAdapter.NotifyDataSetChanged();
+		}
+
+		class SendingReceiver : BroadcastReceiver
+		{
+			readonly ChatActivity owner;
+
+			public SendingReceiver(ChatActivity owner) => this.owner = owner;
+
+			public override void OnReceive(Context context, Intent intent) => owner.MessageSent(intent);
 		}
 	}
 }
