@@ -140,5 +140,21 @@ namespace mp.Tests
             Assert.Contains("ThreadsClient.SendMessage", e.ToString());
             Assert.Contains("BackgroundService.sendMessage", e.ToString());
         }
+
+        [Fact]
+        public void ATappedNotificationShowsItsThreadInTheChatAlreadyOpen()
+        {
+            var chat = OpenChat(7);
+            void Push(string text) => AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(new Dictionary<string, string>
+            {
+                ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = text, ["Message_Text"] = text, ["Message_ThreadID"] = "8",
+            })));
+
+            Push("Hello");
+            AndroidHost.Act(() => Application.Context.StartActivity(NotificationManager.Posted.Last().ContentIntent.Intent));
+            Assert.Same(chat, AndroidHost.CurrentActivity);
+            Push("Is it still for sale?");
+            Assert.Equal("Is it still for sale?", Row(chat, 0).tvMessage.Text);
+        }
     }
 }

@@ -82,16 +82,20 @@ namespace mp.Tests
                 var data = new Dictionary<string, string>
                 {
                     ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = "Is it still for sale?",
-                    ["TimeStamp"] = "2026-12-13 10:00:00", ["Message_ThreadID"] = "42",
+                    ["TimeStamp"] = "2026-12-13 10:00:00", ["Message_ThreadID"] = "42", ["ItemID"] = "70",
                 };
                 AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(data)));
 
                 var shown = NotificationManager.Posted.Single();
                 Assert.Equal("Anna", shown.Extras.GetString(Notification.ExtraTitle));
                 Assert.Equal("Is it still for sale?", shown.Extras.GetString(Notification.ExtraText));
-                Assert.Equal(typeof(MainActivity), shown.ContentIntent.Intent.ComponentType);
                 Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Local), DateTimeOffset.FromUnixTimeMilliseconds(shown.When).LocalDateTime);
                 Assert.Equal(42, Assert.Single(probe.Messages).Message_ThreadID);
+
+                // Tapped, it opens the chat on the push's thread.
+                AndroidHost.Act(() => Application.Context.StartActivity(shown.ContentIntent.Intent));
+                var chat = Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
+                Assert.Equal((42L, 70L, true), (chat.Intent.GetLongExtra("threadid", 0), chat.Intent.GetLongExtra("adid", 0), chat.Intent.GetBooleanExtra("fromnotification", false)));
             }
             finally
             {

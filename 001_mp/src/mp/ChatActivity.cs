@@ -32,9 +32,9 @@ namespace mp
 		const string ExtraLoadLastThread = "loadlastthread";
 		const string ExtraFromNotification = "fromnotification";
 
-		public static Intent NewInstance(Activity activity, long threadId, long adId, long userId, bool loadLastThread, bool fromNotification)
+		public static Intent NewInstance(Context context, long threadId, long adId, long userId, bool loadLastThread, bool fromNotification)
 		{
-			var intent = new Intent(activity, typeof(ChatActivity));
+			var intent = new Intent(context, typeof(ChatActivity));
 			intent.PutExtra(ExtraThreadId, threadId);
 			intent.PutExtra(ExtraAdId, adId);
 			intent.PutExtra(ExtraUserId, userId);
@@ -100,6 +100,15 @@ namespace mp
 		{
 			LocalBroadcastManager.GetInstance(this).UnregisterReceiver(sendingReceiver);
 			base.OnDestroy();
+		}
+
+		/// <summary>
+		/// A tapped notification finds the chat open: it shows the notification's thread.
+		/// </summary>
+		protected override void OnNewIntent(Intent intent)
+		{
+			base.OnNewIntent(intent);
+			ShowThread(intent.GetLongExtra(ExtraThreadId, -1), -1, intent.GetLongExtra(ExtraAdId, -1), false, false);
 		}
 
 		/// <summary>

@@ -92,13 +92,13 @@ namespace mp.Services
 
         /// <summary>
         /// The data payload carries the fields of the message push. It is shown as a notification
-        /// that opens the app, and told to the screens through PushMessageReceiver.
+        /// that opens the chat on its thread, and told to the screens through PushMessageReceiver.
         /// </summary>
         void showMessage(JSONObject json)
         {
             var data = JsonConvert.DeserializeObject<MessagePushData>(json.ToString());
 
-            new NotificationUtils(this).ShowNotificationMessage(data.Title, data.Body, data.TimeStamp, NotificationChannels2.NewMessageChannel, new Intent(this, typeof(MainActivity)), data.ImageUrl);
+            new NotificationUtils(this).ShowNotificationMessage(data.Title, data.Body, data.TimeStamp, NotificationChannels2.NewMessageChannel, ChatActivity.NewInstance(this, data.Message_ThreadID, data.ItemID, -1, false, true), data.ImageUrl);
 
             var intent = new Intent(this, typeof(PushMessageReceiver));
             intent.SetAction(BroadcastIntents.PushNotificationAction);
