@@ -936,6 +936,7 @@ namespace mp
 			public const int featured_to_pay = 2131894289;
 			public const int checkout_title = 2131894290;
 			public const int nav_validate_mobile = 2131943424;
+			public const int chat_send = 2131947520;
 		}
 
 		public partial class Style

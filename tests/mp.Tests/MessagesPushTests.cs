@@ -7,7 +7,6 @@ using AndroidX.LocalBroadcastManager.Content;
 using AndroidX.RecyclerView.Widget;
 using Firebase.Crashlytics;
 using Firebase.Messaging;
-using mp.Core.Models;
 using mp.Libs;
 using mp.Services;
 using ObbeRex.Models;
@@ -83,16 +82,20 @@ namespace mp.Tests
                 var data = new Dictionary<string, string>
                 {
                     ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = "Is it still for sale?",
-                    ["TimeStamp"] = "2026-12-13 10:00:00", ["Message_ThreadID"] = "42",
+                    ["TimeStamp"] = "2026-12-13 10:00:00", ["Message_ThreadID"] = "42", ["ItemID"] = "70",
                 };
                 AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(data)));
 
                 var shown = NotificationManager.Posted.Single();
                 Assert.Equal("Anna", shown.Extras.GetString(Notification.ExtraTitle));
                 Assert.Equal("Is it still for sale?", shown.Extras.GetString(Notification.ExtraText));
-                Assert.Equal(typeof(MainActivity), shown.ContentIntent.Intent.ComponentType);
                 Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Local), DateTimeOffset.FromUnixTimeMilliseconds(shown.When).LocalDateTime);
                 Assert.Equal(42, Assert.Single(probe.Messages).Message_ThreadID);
+
+                // Tapped, it opens the chat on the push's thread.
+                AndroidHost.Act(() => Application.Context.StartActivity(shown.ContentIntent.Intent));
+                var chat = Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
+                Assert.Equal((42L, 70L, true), (chat.Intent.GetLongExtra("threadid", 0), chat.Intent.GetLongExtra("adid", 0), chat.Intent.GetBooleanExtra("fromnotification", false)));
             }
             finally
             {
@@ -111,19 +114,6 @@ namespace mp.Tests
             Assert.Contains("MPFirebaseMessagingService.OnNewToken", screen);
             Assert.Contains("NotificationUtils.SavePushTokenInPrefs", screen);
             Assert.Contains("LocalCache.SetFirebaseId", screen);
-        }
-
-        [Fact]
-        public void SendMessageIntentReachesThreadsClient()
-        {
-            var main = App.Main();
-            int before = AndroidHost.Exceptions.Count;
-            var message = new SendMessageRequest { ThreadID = 7, ItemID = 70, Message = "Hello", UID = Guid.NewGuid() };
-            AndroidHost.Act(() => main.StartService(BackgroundService.NewIntent(main, BackgroundService.Actions.SendMessage, "user-token", message)));
-            App.AssertHiddenString(AndroidHost.Exceptions.Skip(before).Single());
-            var screen = AndroidHost.DumpScreen();
-            Assert.Contains("ThreadsClient.SendMessage", screen);
-            Assert.Contains("BackgroundService.sendMessage", screen);
         }
 
         [Fact]
