@@ -196,9 +196,6 @@ namespace mp
 		/// </summary>
 		void Send_Click(object sender, EventArgs e)
 		{
-			if (string.IsNullOrWhiteSpace(messageText.Text))
-				return;
-
 			var request = new SendMessageRequest { ThreadID = thread.ThreadID, ItemID = thread.ItemID, RecipientID = thread.RecipientID, Message = messageText.Text, Submitted = DateTime.UtcNow, UID = Guid.NewGuid() };
 			thread.Comments.Add(new CommentModel { ID = Constants.PENDING, Message = request.Message, IsMyMessage = true, Pending = true, UID = request.UID });
 			messagesAdapter.NotifyItemInserted(thread.Comments.Count - 1);
