@@ -159,5 +159,25 @@ namespace mp.Tests
             Assert.Contains("ShowGenericError", e.ToString());
             Assert.Equal(Android.Views.ViewStates.Visible, main.FindViewById<TextView>(Resource.Id.errorText).Visibility);
         }
-    }
+    
+        [Fact]
+        public void TheOwnersEditRunsTheWizardOnTheListingItLoads()
+        {
+            OpenDetailsFromResults(42);
+            AndroidHost.Act(() => AndroidHost.CurrentActivity.FindViewById<Button>(Resource.Id.btnEdit).PerformClick());
+            var edit = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            var wizard = Fragment<AddListingFragment>(edit);
+            // GetListing takes the user's token, a hidden string; the listing goes in as it would load.
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("AddListingFragment.LoadListing", e.ToString());
+            var load = typeof(AddListingFragment).GetMethod("EditListing", BindingFlags.NonPublic | BindingFlags.Instance);
+            AndroidHost.Act(() => load.Invoke(wizard, new object[] { new ListingDefinition { PKID = 42, SectionId = 2, CategoryId = 12, Title = "Red car" } }));
+            var details = Assert.IsType<AddListingGetDetailsFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            var model = (AddListingViewModel)details.GetModel();
+            Assert.True(model.IsEditing);
+            Assert.Equal((42L, "Red car"), (model.PKID, model.Title));
+            Assert.Contains("Red car", AndroidHost.DumpScreen());
+        }
+}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Gms.Common;
 using Android.OS;
@@ -198,7 +200,32 @@ namespace mp.Fragments
 
         public override async void OnTokenAcquired()
         {
+            // The owner's edit loads the listing before the wizard goes on with it.
+            if (Model.IsEditing)
+            {
+                await LoadListing();
+            }
+
             await Model.Init(ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity), ClientFact.FetchById(0, RealHostActivity));
+        }
+
+        /// <summary>
+        /// The listing being edited comes from the server into the model; the wizard opens on its
+        /// details, as an edit has no section or category to choose.
+        /// </summary>
+        async Task LoadListing()
+        {
+            var (status, listing) = await ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity).GetListing(Model.PKID);
+            if (status == HttpStatusCode.OK && listing != null)
+            {
+                EditListing(listing);
+            }
+        }
+
+        void EditListing(ListingDefinition listing)
+        {
+            Model.FromListingDefinition(listing);
+            ShowStep(AddListingStep.GetDetails, CreateStep(AddListingStep.GetDetails));
         }
 
         void OnCancel_Click(object sender, EventArgs e)
