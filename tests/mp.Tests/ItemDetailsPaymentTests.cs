@@ -179,5 +179,22 @@ namespace mp.Tests
             Assert.Equal((42L, "Red car"), (model.PKID, model.Title));
             Assert.Contains("Red car", AndroidHost.DumpScreen());
         }
+
+        // The loaded listing, as GetItemDetail would hand it to the details screen.
+        static ItemDetail Loaded(ItemDetailsActivity details) =>
+            ((ItemDetailsViewModel)typeof(ItemDetailsFragment).GetField("viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fragment<ItemDetailsFragment>(details))).ItemDetails;
+
+        [Fact]
+        public void TheSellerOpensTheSellersListingsWhoseSearchGetsToSearchListings()
+        {
+            var (_, details) = OpenDetailsFromResults(42);
+            Loaded(details).Seller = "bob";
+            AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.seller).PerformClick());
+            var seller = Assert.IsType<ButtonActionDetails>(AndroidHost.CurrentActivity);
+            Assert.Equal("bob", Fragment<ListingsFragment>(seller).ViewModel.PageFilters.Seller);
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("at MarketplaceClient.SearchListings", e.ToString());
+        }
 }
 }
