@@ -170,5 +170,25 @@ namespace mp.Tests
             AndroidHost.Act(() => clear.PerformClick());
             Assert.False(screen.Model.IsFilterExpanded);
         }
-    }
+    
+        [Fact]
+        public void AWatchedRowOpensItsDetails()
+        {
+            var (main, page) = OpenWatchedPage();
+            TapRow(page, Resource.Id.watched_page_list, 1);
+            var details = Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal("Car", details.FindViewById<TextView>(Resource.Id.name).Text);
+            Assert.Contains("at MarketplaceClient.GetItemDetail", AndroidHost.Exceptions.Last().ToString());
+        }
+
+        [Fact]
+        public void AMyListingsRowOpensItsDetails()
+        {
+            var (main, screen, page) = OpenMyListingsPage();
+            TapRow(page, Resource.Id.my_listings_page_list, 0);
+            var details = Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal("Bike", details.FindViewById<TextView>(Resource.Id.name).Text);
+            Assert.Contains("at MarketplaceClient.GetItemDetail", AndroidHost.Exceptions.Last().ToString());
+        }
+}
 }

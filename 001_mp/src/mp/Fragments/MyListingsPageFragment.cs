@@ -508,8 +508,20 @@ namespace mp.Fragments
         {
             _myListingsPageAdapter = new ListingSection(Context, false, Model.ShowChecks);
             _myListingsPageAdapter.ItemSelect += OnSelectionChanged;
+            _myListingsPageAdapter.ItemClick += OnListingClick;
             rv_ListingDetails.SetAdapter(_myListingsPageAdapter);
             RefreshPage();
+        }
+
+        /// <summary>
+        /// A row opens the listing's details, which show the row's title and image while they load.
+        /// </summary>
+        void OnListingClick(object sender, RVClickEventArgs e)
+        {
+            if (_myListingsPageAdapter.TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivityForResult(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image), REQ_ITEMDETAILS);
+            }
         }
 
         public void SelectAll()

@@ -526,9 +526,21 @@ namespace mp.Fragments
         {
             listAdapter = new ListingSection(Context, false, viewModel.ShowChecks);
             listAdapter.ItemSelect += ListAdapter_OnItemSelect;
+            listAdapter.ItemClick += OnListingClick;
             listItems.SetAdapter(listAdapter);
 
             RefreshPage();
+        }
+
+        /// <summary>
+        /// A row opens the listing's details, which show the row's title and image while they load.
+        /// </summary>
+        void OnListingClick(object sender, RVClickEventArgs e)
+        {
+            if (listAdapter.TryGetItem(e.Position, out ListItemModel item))
+            {
+                StartActivityForResult(ItemDetailsActivity.NewIntent(Context, item.PKID, true, item.Title, item.Image), REQ_ITEMDETAILS);
+            }
         }
 
         /// <summary>
