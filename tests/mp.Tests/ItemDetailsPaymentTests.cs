@@ -196,5 +196,29 @@ namespace mp.Tests
             App.AssertHiddenString(e);
             Assert.Contains("at MarketplaceClient.SearchListings", e.ToString());
         }
+
+        [Fact]
+        public void ATopUpLeftUnpaidLeavesTheOptionUnboughtAndAPaidOneBuysIt()
+        {
+            OpenDetailsFromResults(42);
+            AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.ExtraDetailsPremiumActivity));
+            var premium = Assert.IsType<ExtraDetailsPremiumActivity>(AndroidHost.CurrentActivity);
+            // The cost leaves 5 to top up, as GetPremiumCost would answer.
+            Fragment<FeaturedFragment>(premium).Model.ToPay = 5;
+            AndroidHost.Act(() => premium.FindViewById<Button>(Resource.Id.OkButton).PerformClick());
+            var pay = Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
+            StartDropIn(pay, Fragment<PaymentFragment>(pay));
+            Assert.Same(premium, AndroidHost.CurrentActivity);
+            Assert.DoesNotContain("FeaturedFragment.OnActivityResult", AndroidHost.DumpScreen());
+
+            // Paid: the payment screen answers Ok as it does once PayWithBraintree succeeds.
+            AndroidHost.Act(() => premium.FindViewById<Button>(Resource.Id.OkButton).PerformClick());
+            pay = Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
+            AndroidHost.Act(() => { pay.SetResult(Result.Ok); pay.Finish(); });
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("FeaturedFragment.OnActivityResult", e.ToString());
+            Assert.Contains("FeaturedFragment.UpgradeFeatured", e.ToString());
+        }
 }
 }

@@ -332,6 +332,22 @@ namespace mp.Fragments
         }
 
         /// <summary>
+        /// Once the top-up is paid the figures load again with the new credit, and the option is
+        /// bought as with enough credit. An unpaid top-up leaves it unbought.
+        /// </summary>
+        public override async void OnActivityResult(int requestCode, int resultCode, Intent data)
+        {
+            base.OnActivityResult(requestCode, resultCode, data);
+
+            if (requestCode == WEBVIEW_CODE && resultCode == (int)Result.Ok)
+            {
+                await UpgradeFeatured();
+                RefreshView(false);
+                OkClicked(Ok, EventArgs.Empty);
+            }
+        }
+
+        /// <summary>
         /// With enough credit the option is bought at once and the caller hears Ok; otherwise the
         /// user tops up the credit first.
         /// </summary>
@@ -339,7 +355,7 @@ namespace mp.Fragments
         {
             if (Model.ToPay > Math.Round(0.001M, 3))
             {
-                StartActivity(PaymentActivity.NewIntent(Activity, new PaymentViewModel { AmountExcl = Model.ToPay }));
+                StartActivityForResult(PaymentActivity.NewIntent(Activity, new PaymentViewModel { AmountExcl = Model.ToPay }), WEBVIEW_CODE);
                 return;
             }
 
