@@ -570,6 +570,7 @@ namespace mp
 			public const int seller = 2131304461;
 			public const int threads_list = 2131333120;
 			public const int messages_list = 2131333121;
+			public const int btnBuyNow = 2131345408;
 		}
 
 		public partial class Layout
@@ -933,6 +934,7 @@ namespace mp
 			public const int menu_premium = 2131894288;
 			public const int featured_to_pay = 2131894289;
 			public const int checkout_title = 2131894290;
+			public const int details_buy_now = 2131935232;
 		}
 
 		public partial class Style

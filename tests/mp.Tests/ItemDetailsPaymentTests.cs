@@ -220,5 +220,43 @@ namespace mp.Tests
             Assert.Contains("FeaturedFragment.OnActivityResult", e.ToString());
             Assert.Contains("FeaturedFragment.UpgradeFeatured", e.ToString());
         }
+
+        // A listing that can be bought, shown as its load would show it; Buy now opens its checkout.
+        static CheckoutActivity OpenCheckout()
+        {
+            var (_, details) = OpenDetailsFromResults(42);
+            var loaded = Loaded(details);
+            loaded.IsBuyNow = true;
+            loaded.Title = "Red car";
+            var refresh = typeof(ItemDetailsFragment).GetMethod("RefreshItem", BindingFlags.NonPublic | BindingFlags.Instance);
+            AndroidHost.Act(() => refresh.Invoke(Fragment<ItemDetailsFragment>(details), new object[] { false, false }));
+            var buy = details.FindViewById<Button>(Resource.Id.btnBuyNow);
+            Assert.Equal(Android.Views.ViewStates.Visible, buy.Visibility);
+            AndroidHost.Act(() => buy.PerformClick());
+            return Assert.IsType<CheckoutActivity>(AndroidHost.CurrentActivity);
+        }
+
+        [Fact]
+        public void BuyNowOpensTheCheckoutWhoseLoadAsksForTheUsersTokenAndCancelCloses()
+        {
+            var checkout = OpenCheckout();
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("CheckoutFragment.LoadModel", e.ToString());
+            AndroidHost.Act(() => checkout.FindViewById<Button>(Resource.Id.cancelButton).PerformClick());
+            Assert.True(checkout.IsFinishing);
+            Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+        }
+
+        [Fact]
+        public void CancellingThePaymentCheckOpensMyListingsOnItsTab()
+        {
+            var checkout = OpenCheckout();
+            AndroidHost.Act(() => checkout.FindViewById<Button>(Resource.Id.paypalCheckCancel).PerformClick());
+            Assert.True(checkout.IsFinishing);
+            var mine = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(MyListingsViewMode.ShowAll, Fragment<MyListingsFragment>(mine).Model.CurrentViewMode);
+            Assert.Contains("MyListingsFragment.RefreshPages", AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1].ToString());
+        }
 }
 }

@@ -46,6 +46,7 @@ namespace mp.Fragments
         private ImageView imageView1;
         private ImageView avatarView;
         private Button btnShare, seller, btnWatch, btnCall, btnMessage, btnEdit;
+        private Button btnBuyNow;
         private AndroidX.RecyclerView.Widget.RecyclerView _secondaryRecyclerView;
         private LinearLayout messageContainer;
         private TableLayout extendedContainer;
@@ -228,6 +229,14 @@ namespace mp.Fragments
         {
             Intent intent = mp.UserItemsActivity.NewInstance(this.Activity, viewModel.ItemID, -1L);
             StartActivityForResult(intent, MANAGE_LISTINGS);
+        }
+
+        /// <summary>
+        /// A listing that can be bought goes to its checkout.
+        /// </summary>
+        void btnBuyNow_Click(object sender, EventArgs e)
+        {
+            StartActivity(CheckoutActivity.NewIntent(this.Activity, viewModel.ItemID));
         }
 
         void btnCall_Click(object sender, EventArgs e)
@@ -579,6 +588,7 @@ namespace mp.Fragments
             btnCall = view.FindViewById<Button>(Resource.Id.btnCall);
             btnMessage = view.FindViewById<Button>(Resource.Id.btnMessage);
             btnEdit = view.FindViewById<Button>(Resource.Id.btnEdit);
+            btnBuyNow = view.FindViewById<Button>(Resource.Id.btnBuyNow);
             _secondaryRecyclerView = view.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.images);
             _secondaryRecyclerView.SetLayoutManager(new LinearLayoutManager(Context, LinearLayoutManager.Horizontal, false));
             _secondaryRecyclerView.AddOnScrollListener(new ImagesScrollListener(this));
@@ -589,6 +599,7 @@ namespace mp.Fragments
             btnCall.Click += btnCall_Click;
             btnMessage.Click += btnMessage_Click;
             btnEdit.Click += btnEdit_Click;
+            btnBuyNow.Click += btnBuyNow_Click;
 
             LoadPreLoadedValues(Arguments);
             ShowPreLoadedValues();
@@ -644,6 +655,7 @@ namespace mp.Fragments
             cat.Text = item.CategoryName;
             desc.Text = item.Description;
             price.Text = ServiceLocator.Formatter.FormatPriceValue(item.Price);
+            btnBuyNow.SetVisibleOrGone(item.IsBuyNow);
             if (firstPhoto)
             {
                 viewModel.PhotoIndex = 0;
