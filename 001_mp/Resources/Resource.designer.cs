@@ -571,6 +571,7 @@ namespace mp
 			public const int threads_list = 2131333120;
 			public const int messages_list = 2131333121;
 			public const int nav_validate_mobile = 2131353600;
+			public const int btnBuyNow = 2131345408;
 		}
 
 		public partial class Layout
@@ -937,6 +938,7 @@ namespace mp
 			public const int checkout_title = 2131894290;
 			public const int nav_validate_mobile = 2131943424;
 			public const int chat_send = 2131947520;
+			public const int details_buy_now = 2131935232;
 		}
 
 		public partial class Style

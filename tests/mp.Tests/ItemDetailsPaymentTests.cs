@@ -159,5 +159,104 @@ namespace mp.Tests
             Assert.Contains("ShowGenericError", e.ToString());
             Assert.Equal(Android.Views.ViewStates.Visible, main.FindViewById<TextView>(Resource.Id.errorText).Visibility);
         }
-    }
+    
+        [Fact]
+        public void TheOwnersEditRunsTheWizardOnTheListingItLoads()
+        {
+            OpenDetailsFromResults(42);
+            AndroidHost.Act(() => AndroidHost.CurrentActivity.FindViewById<Button>(Resource.Id.btnEdit).PerformClick());
+            var edit = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            var wizard = Fragment<AddListingFragment>(edit);
+            // GetListing takes the user's token, a hidden string; the listing goes in as it would load.
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("AddListingFragment.LoadListing", e.ToString());
+            var load = typeof(AddListingFragment).GetMethod("EditListing", BindingFlags.NonPublic | BindingFlags.Instance);
+            AndroidHost.Act(() => load.Invoke(wizard, new object[] { new ListingDefinition { PKID = 42, SectionId = 2, CategoryId = 12, Title = "Red car" } }));
+            var details = Assert.IsType<AddListingGetDetailsFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            var model = (AddListingViewModel)details.GetModel();
+            Assert.True(model.IsEditing);
+            Assert.Equal((42L, "Red car"), (model.PKID, model.Title));
+            Assert.Contains("Red car", AndroidHost.DumpScreen());
+        }
+
+        // The loaded listing, as GetItemDetail would hand it to the details screen.
+        static ItemDetail Loaded(ItemDetailsActivity details) =>
+            ((ItemDetailsViewModel)typeof(ItemDetailsFragment).GetField("viewModel", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Fragment<ItemDetailsFragment>(details))).ItemDetails;
+
+        [Fact]
+        public void TheSellerOpensTheSellersListingsWhoseSearchGetsToSearchListings()
+        {
+            var (_, details) = OpenDetailsFromResults(42);
+            Loaded(details).Seller = "bob";
+            AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.seller).PerformClick());
+            var seller = Assert.IsType<ButtonActionDetails>(AndroidHost.CurrentActivity);
+            Assert.Equal("bob", Fragment<ListingsFragment>(seller).ViewModel.PageFilters.Seller);
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("at MarketplaceClient.SearchListings", e.ToString());
+        }
+
+        [Fact]
+        public void ATopUpLeftUnpaidLeavesTheOptionUnboughtAndAPaidOneBuysIt()
+        {
+            OpenDetailsFromResults(42);
+            AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.ExtraDetailsPremiumActivity));
+            var premium = Assert.IsType<ExtraDetailsPremiumActivity>(AndroidHost.CurrentActivity);
+            // The cost leaves 5 to top up, as GetPremiumCost would answer.
+            Fragment<FeaturedFragment>(premium).Model.ToPay = 5;
+            AndroidHost.Act(() => premium.FindViewById<Button>(Resource.Id.OkButton).PerformClick());
+            var pay = Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
+            StartDropIn(pay, Fragment<PaymentFragment>(pay));
+            Assert.Same(premium, AndroidHost.CurrentActivity);
+            Assert.DoesNotContain("FeaturedFragment.OnActivityResult", AndroidHost.DumpScreen());
+
+            // Paid: the payment screen answers Ok as it does once PayWithBraintree succeeds.
+            AndroidHost.Act(() => premium.FindViewById<Button>(Resource.Id.OkButton).PerformClick());
+            pay = Assert.IsType<PaymentActivity>(AndroidHost.CurrentActivity);
+            AndroidHost.Act(() => { pay.SetResult(Result.Ok); pay.Finish(); });
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("FeaturedFragment.OnActivityResult", e.ToString());
+            Assert.Contains("FeaturedFragment.UpgradeFeatured", e.ToString());
+        }
+
+        // A listing that can be bought, shown as its load would show it; Buy now opens its checkout.
+        static CheckoutActivity OpenCheckout()
+        {
+            var (_, details) = OpenDetailsFromResults(42);
+            var loaded = Loaded(details);
+            loaded.IsBuyNow = true;
+            loaded.Title = "Red car";
+            var refresh = typeof(ItemDetailsFragment).GetMethod("RefreshItem", BindingFlags.NonPublic | BindingFlags.Instance);
+            AndroidHost.Act(() => refresh.Invoke(Fragment<ItemDetailsFragment>(details), new object[] { false, false }));
+            var buy = details.FindViewById<Button>(Resource.Id.btnBuyNow);
+            Assert.Equal(Android.Views.ViewStates.Visible, buy.Visibility);
+            AndroidHost.Act(() => buy.PerformClick());
+            return Assert.IsType<CheckoutActivity>(AndroidHost.CurrentActivity);
+        }
+
+        [Fact]
+        public void BuyNowOpensTheCheckoutWhoseLoadAsksForTheUsersTokenAndCancelCloses()
+        {
+            var checkout = OpenCheckout();
+            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            App.AssertHiddenString(e);
+            Assert.Contains("CheckoutFragment.LoadModel", e.ToString());
+            AndroidHost.Act(() => checkout.FindViewById<Button>(Resource.Id.cancelButton).PerformClick());
+            Assert.True(checkout.IsFinishing);
+            Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
+        }
+
+        [Fact]
+        public void CancellingThePaymentCheckOpensMyListingsOnItsTab()
+        {
+            var checkout = OpenCheckout();
+            AndroidHost.Act(() => checkout.FindViewById<Button>(Resource.Id.paypalCheckCancel).PerformClick());
+            Assert.True(checkout.IsFinishing);
+            var mine = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            Assert.Equal(MyListingsViewMode.ShowAll, Fragment<MyListingsFragment>(mine).Model.CurrentViewMode);
+            Assert.Contains("MyListingsFragment.RefreshPages", AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1].ToString());
+        }
+}
 }
