@@ -15,15 +15,20 @@ namespace mp.Tests
         static AddListingFragment OpenWizard()
         {
             var main = App.Main();
+            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, Saved())));
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
+            return Assert.IsType<AddListingFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+        }
+
+        static string Saved()
+        {
             var saved = new Cache(null);
             saved.m_SectionMap.Add(2, new Section { Id = 2, Name = "Vehicles" });
             saved.m_SectionList.Add(2);
             saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, Name = "Cars" });
             saved.m_CategoryList.Add(12);
             saved.m_SectionToCategoriesMap.Add(2, new System.Collections.Generic.List<long> { 12 });
-            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
-            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
-            return Assert.IsType<AddListingFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            return saved.Serialize();
         }
 
         static T Step<T>(AddListingFragment wizard) => Assert.IsType<T>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
@@ -43,6 +48,30 @@ namespace mp.Tests
             // Its token load asks for the user's token, a hidden string.
             var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("AddListingFragment.OnTokenAcquired"));
             App.AssertHiddenString(e);
+        }
+
+        // The first load restores the app's cache as a real load leaves it: a new cache in place.
+        class FirstLoad : PageLoader, IRemoteClient
+        {
+            public FirstLoad() : base(null) { }
+            System.Threading.Tasks.Task<int> IRemoteClient.ExecuteAsync(ApiOptions options, string request) => ExecuteAsync(options, Saved());
+        }
+
+        [Fact]
+        public void OnAFirstLoadTheSectionStepListsTheSectionsTheLoadBrought()
+        {
+            var main = App.Main();
+            var api = ServiceLocator.Api;
+            ServiceLocator.Api = new FirstLoad();
+            try
+            {
+                Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
+                Assert.Contains("Vehicles", AndroidHost.DumpScreen());
+            }
+            finally
+            {
+                ServiceLocator.Api = api;
+            }
         }
 
         [Fact]

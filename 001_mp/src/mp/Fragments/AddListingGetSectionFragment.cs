@@ -52,11 +52,13 @@ namespace mp.Fragments
 			var list = view.FindViewById<ListView>(Resource.Id.sectionsListView);
 			list.ItemClick += OnListItemClick;
 
-			var cache = ((PageLoader)ServiceLocator.Api).Cache;
-			if (cache.GetSectionCount() == 0)
+			if (((PageLoader)ServiceLocator.Api).Cache.GetSectionCount() == 0)
 			{
 				await ServiceLocator.Api.ExecuteAsync(RealHostActivity, "");
 			}
+
+			// The load puts a new cache in place, so the sections are read from the one it left.
+			var cache = ((PageLoader)ServiceLocator.Api).Cache;
 
 			var sections = new List<StringId>();
 			for (int i = 0; i < cache.GetSectionCount(); i++)
