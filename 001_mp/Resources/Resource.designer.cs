@@ -664,6 +664,7 @@ namespace mp
 			public const int spinner_item = 2131521538;
 			public const int checkout_locality_item = 2131501056;
 			public const int activity_chat = 2131529728;
+			public const int activity_select_list = 2131546112;
 		}
 
 		public partial class Menu

@@ -28,6 +28,7 @@ namespace mp.Tests
             saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, Name = "Cars" });
             saved.m_CategoryList.Add(12);
             saved.m_SectionToCategoriesMap.Add(2, new System.Collections.Generic.List<long> { 12 });
+            saved.m_Fuel.Add(new StringId("Diesel", 2));
             return saved.Serialize();
         }
 
@@ -104,6 +105,20 @@ namespace mp.Tests
             Assert.Contains("AuthorizationProvider.Get", screen);
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
+        }
+
+        [Fact]
+        public void AnOptionBarOpensThePickerOfItsCacheListWhoseChoiceGoesBackUpToTheHiddenKey()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fuelBar).PerformClick());
+            var picker = Assert.IsType<SelectListActivity>(AndroidHost.CurrentActivity);
+            var list = picker.FindViewById<ListView>(Resource.Id.listvwpropvalues);
+            Assert.Contains("\"Diesel\"", AndroidHost.DumpScreen());
+            AndroidHost.Act(() => list.PerformItemClick(list.GetChildAt(0), 0, 2));
+            Assert.Contains("SelectListActivity.OnSelected", AndroidHost.Exceptions.Last().ToString());
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
         }
 
         [Fact]

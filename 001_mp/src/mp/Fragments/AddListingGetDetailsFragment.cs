@@ -10,6 +10,7 @@ using Android.Widget;
 using AndroidX.LocalBroadcastManager.Content;
 using RalmeMex;
 using mp.Controls;
+using mp.Core.Models;
 using ObbeRex;
 
 namespace mp.Fragments
@@ -268,6 +269,77 @@ namespace mp.Fragments
 
             StartActivityForResult(intent, INPUT_REQUEST_SIZE);
 
+        }
+
+        /// <summary>
+        /// The lists the option bars pick from: each bar opens its list with its request code, and
+        /// the pick comes back to OnActivityResult.
+        /// </summary>
+        ICache Cache => ((PageLoader)ServiceLocator.Api).Cache;
+
+        private void Condition_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, new[] { ItemCondition.Used, ItemCondition.New }.Select(c => new StringId(ServiceLocator.Formatter.ItemConditionLabel(c), (long)c)).ToList()), INPUT_REQUEST_CONDITION);
+        }
+
+        private void Make_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetCarMakes().Select((m, i) => new StringId(m, i)).ToList()), INPUT_REQUEST_MAKE);
+        }
+
+        private void Model_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetCarModels(Model.VehicleMake).Select((m, i) => new StringId(m, i)).ToList()), INPUT_REQUEST_MODEL);
+        }
+
+        private void Fuel_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetFuelList()), INPUT_REQUEST_FUEL);
+        }
+
+        private void Transmission_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetTransmissionList()), INPUT_REQUEST_TRANSMISSION);
+        }
+
+        private void Doors_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetDoorsList()), INPUT_REQUEST_DOORS);
+        }
+
+        private void Imported_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetImportedList()), INPUT_REQUEST_IMPORTED);
+        }
+
+        private void PropertyType_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetPropertyTypes()), INPUT_REQUEST_PROPERTY_TYPE);
+        }
+
+        private void Bedrooms_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetPropertyBedroomsList()), INPUT_REQUEST_BEDROOM);
+        }
+
+        private void FinishLevel_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetPropertyFinishList()), INPUT_REQUEST_CONDITIONL);
+        }
+
+        private void Garden_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetPropertyGardenList()), INPUT_REQUEST_FEATURES);
+        }
+
+        private void Pool_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetPropertyPoolList()), INPUT_REQUEST_POOL);
+        }
+
+        private void Locality_Clicked(object sender, EventArgs e)
+        {
+            StartActivityForResult(SelectListActivity.intent(Context, Cache.GetLocalities(0).Select(l => new StringId(l.Name, l.Id)).ToList()), INPUT_REQUEST_LOCALITY);
         }
 
         /// <summary>
@@ -727,6 +799,19 @@ namespace mp.Fragments
             dateRegBar.Click += DateRegistered_Clicked;
             mileageBar.Click += Mileage_Clicked;
             engineSizeBar.Click += EngineSize_Clicked;
+            conditionBar.Click += Condition_Clicked;
+            makeBar.Click += Make_Clicked;
+            modelBar.Click += Model_Clicked;
+            fuelBar.Click += Fuel_Clicked;
+            transmissionBar.Click += Transmission_Clicked;
+            doorsBar.Click += Doors_Clicked;
+            importBar.Click += Imported_Clicked;
+            propertyTypeBar.Click += PropertyType_Clicked;
+            bedroomsBar.Click += Bedrooms_Clicked;
+            finishLevelBar.Click += FinishLevel_Clicked;
+            gardenBar.Click += Garden_Clicked;
+            poolBar.Click += Pool_Clicked;
+            localityBar.Click += Locality_Clicked;
 
             updateText();
         }
