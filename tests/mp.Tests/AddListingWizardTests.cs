@@ -122,6 +122,21 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheServersErrorsOnTheFormShowAboveIt()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            var details = Step<AddListingGetDetailsFragment>(wizard);
+            // ValidateListing answers after the user's token, a hidden string; its answer is handed on as the check does.
+            var rejected = new ValidateResults();
+            rejected.Add(new ValidateResult { Error = "Choose a locality" });
+            var show = typeof(AddListingGetDetailsFragment).GetMethod("ShowValidateResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.False((bool)show.Invoke(details, new object[] { rejected }));
+            Assert.Equal("* Choose a locality", wizard.View.FindViewById<TextView>(Resource.Id.tvMessages).Text);
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.tvMessages).Visibility);
+        }
+
+        [Fact]
         public void ThePricingStepFollowsTheCategoryAndLoadsThePricingUpToTheHiddenToken()
         {
             var wizard = OpenWizard();

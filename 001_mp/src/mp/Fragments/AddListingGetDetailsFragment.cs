@@ -11,6 +11,7 @@ using AndroidX.LocalBroadcastManager.Content;
 using RalmeMex;
 using mp.Controls;
 using mp.Core.Models;
+using mp.Libs;
 using ObbeRex;
 
 namespace mp.Fragments
@@ -47,6 +48,7 @@ namespace mp.Fragments
         LinearLayout parent;
         View nextBar;
         TextView nextBarText;
+        TextView messages;
         public AddListingGetDetailsFragment() : base()
         {
             // Required empty public constructor
@@ -791,6 +793,7 @@ namespace mp.Fragments
             agentsBar = view.FindViewById<SubTextControl>(Resource.Id.agentsBar);
             nextBar = view.FindViewById(Resource.Id.nextBar);
             nextBarText = view.FindViewById<TextView>(Resource.Id.nextBarText);
+            messages = view.FindViewById<TextView>(Resource.Id.tvMessages);
 
             titleBar.Click += Title_Clicked;
             descriptionBar.Click += Description_Clicked;
@@ -824,7 +827,24 @@ namespace mp.Fragments
         {
             var definition = Model.ToListingDefinition(true);
             var (status, result) = await ClientFact.FetchPage(AuthorizationProvider.Get(Activity), 0, RealHostActivity).ValidateListing(definition);
-            return status == HttpStatusCode.OK && result != null && result.CanProceed;
+            // A failed request leaves a fresh ValidateResults, so only the generic error shows.
+            return ShowValidateResults(status == HttpStatusCode.OK && result != null ? result : new ValidateResults());
+        }
+
+        /// <summary>
+        /// The server's errors show above the form, as the sign-up shows them; they go when it lets
+        /// the listing proceed.
+        /// </summary>
+        bool ShowValidateResults(ValidateResults results)
+        {
+            if (results.CanProceed)
+            {
+                Helpers.ClearErrors(messages);
+                return true;
+            }
+
+            Helpers.ShowErrors(messages, false, results.Results.Select(val => val.Error).ToArray());
+            return false;
         }
     }
 }
