@@ -178,6 +178,7 @@ namespace mp.Tests
             step.Arguments = new Android.OS.Bundle();
             step.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
             AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, step).Commit());
+            typeof(AddListingFragment).GetField("currentWizardFragment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(wizard, step);
         }
 
         [Fact]
@@ -281,6 +282,21 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnDone).PerformClick());
             Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
             Assert.Equal(55, AndroidHost.CurrentActivity.Intent.GetLongExtra("itemid", -1));
+        }
+
+        [Fact]
+        public void TheCreateStepsBackReturnsToThePhotosAndItsCancelClosesTheWizard()
+        {
+            var wizard = OpenWizard();
+            var model = new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.Create };
+            PutStep(wizard, new AddListingCreateFragment(), model);
+            AndroidHost.Act(() => Step<AddListingCreateFragment>(wizard).View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
+            Step<AddListingGetPhotosFragment>(wizard);
+
+            PutStep(wizard, new AddListingCreateFragment(), model);
+            var host = wizard.Activity;
+            AndroidHost.Act(() => Step<AddListingCreateFragment>(wizard).View.FindViewById<Button>(Resource.Id.btnCancel).PerformClick());
+            Assert.True(host.IsFinishing);
         }
 
         class Probe : Android.Content.BroadcastReceiver

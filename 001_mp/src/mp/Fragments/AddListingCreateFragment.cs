@@ -287,6 +287,25 @@ namespace mp.Fragments
 
             btnDone.Click += OnDone_Click;
             btnNext.Click += OnRetry_Click;
+            btnBack.Click += OnBack_Click;
+            btnCancel.Click += OnCancel_Click;
+        }
+
+        /// <summary>
+        /// As the wizard's Back: the step before comes back.
+        /// </summary>
+        void OnBack_Click(object sender, EventArgs e)
+        {
+            container?.PrevClicked();
+        }
+
+        /// <summary>
+        /// As the wizard's Cancel: the caller is told that nothing was saved, and the wizard closes.
+        /// </summary>
+        void OnCancel_Click(object sender, EventArgs e)
+        {
+            Activity.SetResult(Android.App.Result.Canceled);
+            Activity.Finish();
         }
 
         /// <summary>
