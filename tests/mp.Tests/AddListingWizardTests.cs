@@ -17,7 +17,8 @@ namespace mp.Tests
             var main = App.Main();
             Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, Saved())));
             Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
-            return Assert.IsType<AddListingFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            var host = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            return Assert.IsType<AddListingFragment>(host.SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content));
         }
 
         static string Saved()
@@ -213,8 +214,7 @@ namespace mp.Tests
             Assert.Contains("To take photos for your listing the app needs the camera", AndroidHost.DumpScreen());
 
             // The system answers the request with a refusal: the menu closes and no camera opens.
-            var main = (MainActivity)wizard.Activity;
-            AndroidHost.Act(() => main.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
+            AndroidHost.Act(() => wizard.Activity.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
             Assert.Equal(Android.Views.ViewStates.Gone, camera.Visibility);
             Assert.Empty(AndroidHost.OutsideIntents);
         }
@@ -228,13 +228,24 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
             Step<AddListingGetSectionFragment>(wizard);
 
-            // The system Back does the same; on the first step the app takes it.
+            // The system Back does the same; on the first step it closes the wizard.
             TapRow(wizard, Resource.Id.sectionsListView, 0);
             AndroidHost.PressBack();
             Step<AddListingGetSectionFragment>(wizard);
-            var main = (MainActivity)wizard.Activity;
+            var host = wizard.Activity;
             AndroidHost.PressBack();
-            Assert.True(main.IsFinishing);
+            Assert.True(host.IsFinishing);
+        }
+
+        [Fact]
+        public void TheWizardRunsInItsOwnActivityWhoseCancelReturnsToTheMainScreen()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.GetDetails });
+            var host = wizard.Activity;
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnCancel).PerformClick());
+            Assert.True(host.IsFinishing);
+            Assert.False(Assert.IsType<MainActivity>(AndroidHost.CurrentActivity).IsFinishing);
         }
 
         [Fact]

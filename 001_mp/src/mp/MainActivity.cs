@@ -94,8 +94,8 @@ namespace mp
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
 
 		/// <summary>
-		/// The screen in frame_container may take Back for itself (the add-listing wizard steps
-		/// back); otherwise Back goes on as usual.
+		/// The screen in frame_container may take Back for itself (the categories go up a level);
+		/// otherwise Back goes on as usual.
 		/// </summary>
 		public override void OnBackPressed()
 		{

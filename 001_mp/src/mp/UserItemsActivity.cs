@@ -42,5 +42,16 @@ namespace mp
 				SupportFragmentManager.BeginTransaction().Add(Android.Resource.Id.Content, fragment).Commit();
 			}
 		}
+
+		/// <summary>
+		/// The screen may take Back for itself (the wizard steps back); otherwise Back goes on as usual.
+		/// </summary>
+		public override void OnBackPressed()
+		{
+			if (!(SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content) is BaseFragment fragment && fragment.OnBackPressed()))
+			{
+				base.OnBackPressed();
+			}
+		}
 	}
 }

@@ -61,7 +61,7 @@ namespace mp.Fragments
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new SearchFragment(), null);
 					break;
 				case Resource.Id.nav_add_listing:
-					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, new AddListingFragment(), null);
+					_activity.StartActivity(UserItemsActivity.NewInstance(_activity, -1L, -1L));
 					break;
 				case Resource.Id.nav_jobs:
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, JobsFragment.NewInstance(""), null);
