@@ -249,6 +249,19 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void WhereTheModelRequiresItTheSellerTypeStepFollowsThePricingAndItsChoiceGoesIntoTheModel()
+        {
+            var wizard = OpenWizard();
+            // The requirement comes with the pricing step's load, after the user's token (a hidden string).
+            PutStep(wizard, new AddListingGetPricingFragment(), new AddListingViewModel { SectionId = 3, WizardStep = AddListingStep.GetPricing, PropertySellerTypeRequired = true });
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            var sellerType = Assert.IsType<PropertySellerTypeFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            AndroidHost.Act(() => sellerType.View.FindViewById<RadioButton>(Resource.Id.propertysellertype_radiobuttonowner).Checked = true);
+            AndroidHost.Act(() => sellerType.View.FindViewById<Button>(Resource.Id.propertysellertype_buttoncontinue).PerformClick());
+            Assert.Equal(EPropertySellerType.Owner, ((AddListingViewModel)Step<AddListingGetDetailsFragment>(wizard).GetModel()).PropertySellerType);
+        }
+
+        [Fact]
         public void TheSellerTypeOfAListingBeingEditedIsReadAndSavedUpToTheHiddenToken()
         {
             App.Start();

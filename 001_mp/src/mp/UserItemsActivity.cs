@@ -12,7 +12,7 @@ namespace mp
 	/// tab it runs the add-listing wizard: on the listing to manage, or for a new listing.
 	/// </summary>
 	[Activity(Label = "@string/app_name")]
-	public class UserItemsActivity : BaseActivity
+	public class UserItemsActivity : PropertyPostingBaseActivity
 	{
 		const string ExtraItemId = "itemid";
 		const string ExtraTab = "tab";
@@ -52,6 +52,14 @@ namespace mp
 			{
 				base.OnBackPressed();
 			}
+		}
+
+		/// <summary>
+		/// After the wizard's seller-type step: the type chosen goes into its listing and it moves on.
+		/// </summary>
+		public override void GoToNextActivity()
+		{
+			((AddListingFragment)SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content)).SellerTypeChosen(m_PropertySellerType);
 		}
 	}
 }

@@ -505,8 +505,27 @@ namespace mp.Fragments
             Model = currentWizardFragment?.GetModel() as AddListingViewModel ?? Model;
 
             var step = Model.WizardStep + direction;
+
+            // Where the seller type is required, the seller says which kind they are before the
+            // details; the step is not the wizard's own, so it draws its own button.
+            if (direction > 0 && step == AddListingStep.GetDetails && Model.PropertySellerTypeRequired)
+            {
+                SwitchChildFragment(Resource.Id.wizardLayout, PropertySellerTypeFragment.NewInstance(), null, 0, 0);
+                ShowButtonBar(false);
+                return;
+            }
+
             if (step >= AddListingStep.GetSection && step <= AddListingStep.LastStep)
                 ShowStep(step, CreateStep(step));
+        }
+
+        /// <summary>
+        /// The seller type chosen on its step goes into the listing, and the details come next.
+        /// </summary>
+        public void SellerTypeChosen(EPropertySellerType sellerType)
+        {
+            Model.PropertySellerType = sellerType;
+            ShowStep(AddListingStep.GetDetails, CreateStep(AddListingStep.GetDetails));
         }
 
         /// <summary>
