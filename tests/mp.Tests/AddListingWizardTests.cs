@@ -15,15 +15,22 @@ namespace mp.Tests
         static AddListingFragment OpenWizard()
         {
             var main = App.Main();
+            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, Saved())));
+            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
+            var host = Assert.IsType<UserItemsActivity>(AndroidHost.CurrentActivity);
+            return Assert.IsType<AddListingFragment>(host.SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content));
+        }
+
+        static string Saved()
+        {
             var saved = new Cache(null);
             saved.m_SectionMap.Add(2, new Section { Id = 2, Name = "Vehicles" });
             saved.m_SectionList.Add(2);
             saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, Name = "Cars" });
             saved.m_CategoryList.Add(12);
             saved.m_SectionToCategoriesMap.Add(2, new System.Collections.Generic.List<long> { 12 });
-            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
-            Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
-            return Assert.IsType<AddListingFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            saved.m_Fuel.Add(new StringId("Diesel", 2));
+            return saved.Serialize();
         }
 
         static T Step<T>(AddListingFragment wizard) => Assert.IsType<T>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
@@ -43,6 +50,30 @@ namespace mp.Tests
             // Its token load asks for the user's token, a hidden string.
             var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("AddListingFragment.OnTokenAcquired"));
             App.AssertHiddenString(e);
+        }
+
+        // The first load restores the app's cache as a real load leaves it: a new cache in place.
+        class FirstLoad : PageLoader, IRemoteClient
+        {
+            public FirstLoad() : base(null) { }
+            System.Threading.Tasks.Task<int> IRemoteClient.ExecuteAsync(ApiOptions options, string request) => ExecuteAsync(options, Saved());
+        }
+
+        [Fact]
+        public void OnAFirstLoadTheSectionStepListsTheSectionsTheLoadBrought()
+        {
+            var main = App.Main();
+            var api = ServiceLocator.Api;
+            ServiceLocator.Api = new FirstLoad();
+            try
+            {
+                Assert.True(App.TapDrawerItem(main, Resource.Id.nav_add_listing));
+                Assert.Contains("Vehicles", AndroidHost.DumpScreen());
+            }
+            finally
+            {
+                ServiceLocator.Api = api;
+            }
         }
 
         [Fact]
@@ -75,6 +106,35 @@ namespace mp.Tests
             Assert.Contains("AuthorizationProvider.Get", screen);
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             Assert.Same(details, Step<AddListingGetDetailsFragment>(wizard));
+        }
+
+        [Fact]
+        public void AnOptionBarOpensThePickerOfItsCacheListWhoseChoiceGoesBackUpToTheHiddenKey()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fuelBar).PerformClick());
+            var picker = Assert.IsType<SelectListActivity>(AndroidHost.CurrentActivity);
+            var list = picker.FindViewById<ListView>(Resource.Id.listvwpropvalues);
+            Assert.Contains("\"Diesel\"", AndroidHost.DumpScreen());
+            AndroidHost.Act(() => list.PerformItemClick(list.GetChildAt(0), 0, 2));
+            Assert.Contains("SelectListActivity.OnSelected", AndroidHost.Exceptions.Last().ToString());
+            App.AssertHiddenString(AndroidHost.Exceptions.Last());
+        }
+
+        [Fact]
+        public void TheServersErrorsOnTheFormShowAboveIt()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
+            var details = Step<AddListingGetDetailsFragment>(wizard);
+            // ValidateListing answers after the user's token, a hidden string; its answer is handed on as the check does.
+            var rejected = new ValidateResults();
+            rejected.Add(new ValidateResult { Error = "Choose a locality" });
+            var show = typeof(AddListingGetDetailsFragment).GetMethod("ShowValidateResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.False((bool)show.Invoke(details, new object[] { rejected }));
+            Assert.Equal("* Choose a locality", wizard.View.FindViewById<TextView>(Resource.Id.tvMessages).Text);
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.tvMessages).Visibility);
         }
 
         [Fact]
@@ -119,6 +179,7 @@ namespace mp.Tests
             step.Arguments = new Android.OS.Bundle();
             step.Arguments.PutString("model", Newtonsoft.Json.JsonConvert.SerializeObject(model));
             AndroidHost.Act(() => wizard.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.wizardLayout, step).Commit());
+            typeof(AddListingFragment).GetField("currentWizardFragment", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(wizard, step);
         }
 
         [Fact]
@@ -153,8 +214,7 @@ namespace mp.Tests
             Assert.Contains("To take photos for your listing the app needs the camera", AndroidHost.DumpScreen());
 
             // The system answers the request with a refusal: the menu closes and no camera opens.
-            var main = (MainActivity)wizard.Activity;
-            AndroidHost.Act(() => main.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
+            AndroidHost.Act(() => wizard.Activity.OnRequestPermissionsResult(1, new[] { Android.Manifest.Permission.Camera }, new[] { Android.Content.PM.Permission.Denied }));
             Assert.Equal(Android.Views.ViewStates.Gone, camera.Visibility);
             Assert.Empty(AndroidHost.OutsideIntents);
         }
@@ -168,13 +228,37 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
             Step<AddListingGetSectionFragment>(wizard);
 
-            // The system Back does the same; on the first step the app takes it.
+            // The system Back does the same; on the first step it closes the wizard.
             TapRow(wizard, Resource.Id.sectionsListView, 0);
             AndroidHost.PressBack();
             Step<AddListingGetSectionFragment>(wizard);
-            var main = (MainActivity)wizard.Activity;
+            var host = wizard.Activity;
             AndroidHost.PressBack();
-            Assert.True(main.IsFinishing);
+            Assert.True(host.IsFinishing);
+        }
+
+        [Fact]
+        public void TheWizardRunsInItsOwnActivityWhoseCancelReturnsToTheMainScreen()
+        {
+            var wizard = OpenWizard();
+            PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.GetDetails });
+            var host = wizard.Activity;
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnCancel).PerformClick());
+            Assert.True(host.IsFinishing);
+            Assert.False(Assert.IsType<MainActivity>(AndroidHost.CurrentActivity).IsFinishing);
+        }
+
+        [Fact]
+        public void WhereTheModelRequiresItTheSellerTypeStepFollowsThePricingAndItsChoiceGoesIntoTheModel()
+        {
+            var wizard = OpenWizard();
+            // The requirement comes with the pricing step's load, after the user's token (a hidden string).
+            PutStep(wizard, new AddListingGetPricingFragment(), new AddListingViewModel { SectionId = 3, WizardStep = AddListingStep.GetPricing, PropertySellerTypeRequired = true });
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            var sellerType = Assert.IsType<PropertySellerTypeFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            AndroidHost.Act(() => sellerType.View.FindViewById<RadioButton>(Resource.Id.propertysellertype_radiobuttonowner).Checked = true);
+            AndroidHost.Act(() => sellerType.View.FindViewById<Button>(Resource.Id.propertysellertype_buttoncontinue).PerformClick());
+            Assert.Equal(EPropertySellerType.Owner, ((AddListingViewModel)Step<AddListingGetDetailsFragment>(wizard).GetModel()).PropertySellerType);
         }
 
         [Fact]
@@ -222,6 +306,21 @@ namespace mp.Tests
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnDone).PerformClick());
             Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
             Assert.Equal(55, AndroidHost.CurrentActivity.Intent.GetLongExtra("itemid", -1));
+        }
+
+        [Fact]
+        public void TheCreateStepsBackReturnsToThePhotosAndItsCancelClosesTheWizard()
+        {
+            var wizard = OpenWizard();
+            var model = new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.Create };
+            PutStep(wizard, new AddListingCreateFragment(), model);
+            AndroidHost.Act(() => Step<AddListingCreateFragment>(wizard).View.FindViewById<Button>(Resource.Id.btnBack).PerformClick());
+            Step<AddListingGetPhotosFragment>(wizard);
+
+            PutStep(wizard, new AddListingCreateFragment(), model);
+            var host = wizard.Activity;
+            AndroidHost.Act(() => Step<AddListingCreateFragment>(wizard).View.FindViewById<Button>(Resource.Id.btnCancel).PerformClick());
+            Assert.True(host.IsFinishing);
         }
 
         class Probe : Android.Content.BroadcastReceiver

@@ -12,7 +12,7 @@ namespace mp
 	/// tab it runs the add-listing wizard: on the listing to manage, or for a new listing.
 	/// </summary>
 	[Activity(Label = "@string/app_name")]
-	public class UserItemsActivity : BaseActivity
+	public class UserItemsActivity : PropertyPostingBaseActivity
 	{
 		const string ExtraItemId = "itemid";
 		const string ExtraTab = "tab";
@@ -41,6 +41,25 @@ namespace mp
 					: AddListingFragment.NewInstance(itemId > 0 ? itemId : 0);
 				SupportFragmentManager.BeginTransaction().Add(Android.Resource.Id.Content, fragment).Commit();
 			}
+		}
+
+		/// <summary>
+		/// The screen may take Back for itself (the wizard steps back); otherwise Back goes on as usual.
+		/// </summary>
+		public override void OnBackPressed()
+		{
+			if (!(SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content) is BaseFragment fragment && fragment.OnBackPressed()))
+			{
+				base.OnBackPressed();
+			}
+		}
+
+		/// <summary>
+		/// After the wizard's seller-type step: the type chosen goes into its listing and it moves on.
+		/// </summary>
+		public override void GoToNextActivity()
+		{
+			((AddListingFragment)SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content)).SellerTypeChosen(m_PropertySellerType);
 		}
 	}
 }
