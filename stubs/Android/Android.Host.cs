@@ -33,6 +33,7 @@ namespace Android.App
 		static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
 		static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
 		static readonly Dictionary<string, SharedPreferences> preferences = new Dictionary<string, SharedPreferences>();
+		static readonly HashSet<string> grantedPermissions = new HashSet<string>();
 		static int startId;
 
 		// The app's assembly (its Resource class and activities); set by Start/Launch when not set here.
@@ -201,7 +202,8 @@ namespace Android.App
 		}
 
 		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences,
-		// notifications, what Crashlytics kept, the Firebase token; the network is up again.
+		// granted permissions, notifications, what Crashlytics kept, the Firebase token, the file picked next;
+		// the network is up again.
 		public static void Reset()
 		{
 			Looper.MainLooper.Reset();
@@ -216,6 +218,7 @@ namespace Android.App
 				services.Clear();
 				receivers.Clear();
 				preferences.Clear();
+				grantedPermissions.Clear();
 			}
 			Application.Context = null;
 			CurrentPopupMenu = null;
@@ -232,6 +235,7 @@ namespace Android.App
 			Firebase.Messaging.FirebaseMessaging.Token = null;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
+			Xamarin.Essentials.FilePicker.NextPick = null;
 		}
 
 		// The resumed activity's view tree (type, #id name, "text", state; fragment roots marked), its options
@@ -403,6 +407,19 @@ namespace Android.App
 			}
 			if (old != null && Directory.Exists(old))
 				Directory.Delete(old, true);
+		}
+
+		// The runtime permissions the user granted, remembered as Android does.
+		internal static void GrantPermissions(string[] permissions)
+		{
+			lock (gate)
+				grantedPermissions.UnionWith(permissions);
+		}
+
+		internal static bool PermissionGranted(string permission)
+		{
+			lock (gate)
+				return grantedPermissions.Contains(permission);
 		}
 
 		internal static ISharedPreferences Preferences(string name)

@@ -1,6 +1,6 @@
 // Stand-in for AndroidX Core: the gravity constants drawers are opened with, ContextCompat (drawables
-// and colors from the app's resources; no runtime permission is held), ActivityCompat (the user grants
-// what is asked), PackageInfoCompat, DrawableCompat (a drawable is its own wrapper, as on API 23 and
+// and colors from the app's resources; a runtime permission is held once the user granted it), ActivityCompat
+// (the user grants what is asked), PackageInfoCompat, DrawableCompat (a drawable is its own wrapper, as on API 23 and
 // later), ImageViewCompat and NotificationCompat (a builder of the stand-in Notification).
 using Android.Content;
 using Android.Content.PM;
@@ -24,7 +24,7 @@ namespace AndroidX.Core.Content
 
 		public static int GetColor(Context context, int id) => context.Resources.GetColor(id);
 
-		public static Permission CheckSelfPermission(Context context, string permission) => Permission.Denied;
+		public static Permission CheckSelfPermission(Context context, string permission) => Android.App.AndroidHost.PermissionGranted(permission) ? Permission.Granted : Permission.Denied;
 	}
 }
 
@@ -32,10 +32,12 @@ namespace AndroidX.Core.App
 {
 	public static class ActivityCompat
 	{
-		// The answer reaches the activity's OnRequestPermissionsResult through the main looper: all granted.
+		// The answer reaches the activity's OnRequestPermissionsResult through the main looper: all granted,
+		// and remembered.
 		public static void RequestPermissions(Android.App.Activity activity, string[] permissions, int requestCode)
 		{
 			var results = new Permission[permissions.Length];
+			Android.App.AndroidHost.GrantPermissions(permissions);
 			new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() => activity.OnRequestPermissionsResult(requestCode, permissions, results));
 		}
 	}

@@ -104,5 +104,24 @@ namespace mp.Tests
             // However the post ends, the form can be sent again.
             Assert.True(form.FindViewById<Button>(Resource.Id.btn_apply).Enabled);
         }
+
+        [Fact]
+        public void TheCVButtonAsksForThePermissionOnceAndAPickedFileBecomesTheCVToUpload()
+        {
+            var form = OpenApplyForm().View;
+            var cv = System.IO.Path.Combine(Application.Context.GetExternalFilesDir(null).AbsolutePath, "Ann CV.pdf");
+            System.IO.File.WriteAllText(cv, "cv");
+            AndroidHost.Act(() => form.FindViewById<ImageButton>(Resource.Id.open_files).PerformClick());
+            Xamarin.Essentials.FilePicker.NextPick = new Xamarin.Essentials.FileResult(cv);
+            AndroidHost.Act(() => AndroidHost.CurrentDialog.FindViewById(Android.Resource.Id.Button1).PerformClick());
+            var options = form.FindViewById<Spinner>(Resource.Id.cv_options);
+            Assert.Equal((long)ECVOption.NewUpload, options.SelectedItemId);
+            Assert.Equal("Ann CV.pdf", (string)options.SelectedItem);
+
+            // Asked again, the permission is held: no question comes over the details' loading dialog.
+            var loading = AndroidHost.CurrentDialog;
+            AndroidHost.Act(() => form.FindViewById<ImageButton>(Resource.Id.open_files).PerformClick());
+            Assert.Same(loading, AndroidHost.CurrentDialog);
+        }
     }
 }
