@@ -1,6 +1,7 @@
 // Stand-in for Android.Accounts: the AccountManager that AccountHelper reads the app's accounts from. It
 // holds the accounts added to it, and auth tokens and user data set on an account are read back (in
-// memory). Also the callback contract of its asynchronous requests, and the authenticator base class.
+// memory). Also the callback contract of its asynchronous requests, and the authenticator base class, whose
+// binder holds it for the system (AndroidHost.AddAccount, AndroidHost.GetAuthToken).
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Content;
@@ -103,14 +104,19 @@ namespace Android.Accounts
 	// The app's authenticator; the system reaches it through IBinder.
 	public abstract class AbstractAccountAuthenticator : Java.Lang.Object
 	{
-		protected AbstractAccountAuthenticator(Context context)
-		{
-		}
+		protected AbstractAccountAuthenticator(Context context) => IBinder = new AuthenticatorBinder(this);
 
-		public Android.OS.IBinder IBinder { get; } = null;
+		public Android.OS.IBinder IBinder { get; }
 
 		public abstract Android.OS.Bundle AddAccount(AccountAuthenticatorResponse response, string accountType, string authTokenType, string[] requiredFeatures, Android.OS.Bundle options);
 
 		public abstract Android.OS.Bundle GetAuthToken(AccountAuthenticatorResponse response, Account account, string authTokenType, Android.OS.Bundle options);
+	}
+
+	internal class AuthenticatorBinder : Android.OS.Binder
+	{
+		internal AuthenticatorBinder(AbstractAccountAuthenticator authenticator) => Authenticator = authenticator;
+
+		internal AbstractAccountAuthenticator Authenticator { get; }
 	}
 }

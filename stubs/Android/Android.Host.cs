@@ -634,6 +634,47 @@ namespace Android.App
 			return new ComponentName(Application.Context, type);
 		}
 
+		// The system's "Settings, Add account": the app's authenticator is asked to add an account of the
+		// type, and the intent it answers with is started.
+		public static void AddAccount(string accountType, string authTokenType = null) =>
+			Act(() => StartAnswer(Authenticator().AddAccount(new Android.Accounts.AccountAuthenticatorResponse(), accountType, authTokenType, null, null)));
+
+		// An app asking the account's token: the authenticator's answer, whose intent (when it has one) is started.
+		public static Bundle GetAuthToken(Android.Accounts.Account account, string authTokenType)
+		{
+			Bundle answer = null;
+			Act(() => StartAnswer(answer = Authenticator().GetAuthToken(new Android.Accounts.AccountAuthenticatorResponse(), account, authTokenType, null)));
+			return answer;
+		}
+
+		static void StartAnswer(Bundle answer)
+		{
+			if (answer?.GetParcelable(Android.Accounts.AccountManager.KeyIntent) is Intent intent)
+				StartActivity(Application.Context, intent, -1, null);
+		}
+
+		// Binds the app's service that carries the authenticator action (created first when not running).
+		static Android.Accounts.AbstractAccountAuthenticator Authenticator()
+		{
+			const string action = "android.accounts.AccountAuthenticator";
+			var type = HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)))
+				?? throw new InvalidOperationException($"No service with the {action} action in {AppAssembly?.GetName().Name}.");
+			Service service;
+			bool created = false;
+			lock (gate)
+			{
+				if (!services.TryGetValue(type, out service))
+				{
+					services[type] = service = Create<Service>(type);
+					created = true;
+				}
+			}
+			if (created)
+				service.OnCreate();
+			return ((Android.Accounts.AuthenticatorBinder)service.OnBind(new Intent(action).SetClass(Application.Context, type))).Authenticator;
+		}
+
 		internal static bool StopService(Intent intent)
 		{
 			var type = intent?.ComponentType;

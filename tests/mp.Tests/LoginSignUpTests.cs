@@ -142,23 +142,23 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheAuthenticatorAddsAccountsThroughTheLoginAndAnswersAStoredToken()
+        public void SettingsAddAccountOpensTheLoginThroughTheAuthenticatorServiceWhichThenAnswersAStoredToken()
         {
             App.Start();
             var context = AndroidHost.Application;
-            var authenticator = new mp.Services.MPAuthenticator(context);
-            var add = (Intent)authenticator.AddAccount(null, "type", "full", null, null).GetParcelable(Android.Accounts.AccountManager.KeyIntent);
-            Assert.Equal(typeof(LoginActivity), add.ComponentType);
-            Assert.True(add.GetBooleanExtra(LoginActivity.ARG_IS_ADDING_NEW_ACCOUNT, false));
+            var type = mp.Libs.AccountHelper.GetAccountType(context);
+            AndroidHost.AddAccount(type, "full");
+            var add = Assert.IsType<LoginActivity>(AndroidHost.CurrentActivity);
+            Assert.True(add.Intent.GetBooleanExtra(LoginActivity.ARG_IS_ADDING_NEW_ACCOUNT, false));
 
-            var account = new Android.Accounts.Account("anna", mp.Libs.AccountHelper.GetAccountType(context));
-            var relogin = (Intent)authenticator.GetAuthToken(null, account, "full", null).GetParcelable(Android.Accounts.AccountManager.KeyIntent);
-            Assert.Equal("anna", relogin.GetStringExtra(LoginActivity.ARG_USERNAME));
+            var account = new Android.Accounts.Account("anna", type);
+            Assert.Null(AndroidHost.GetAuthToken(account, "full").GetString(Android.Accounts.AccountManager.KeyAuthtoken));
+            Assert.Equal("anna", Assert.IsType<LoginActivity>(AndroidHost.CurrentActivity).Intent.GetStringExtra(LoginActivity.ARG_USERNAME));
 
             var am = Android.Accounts.AccountManager.Get(context);
             am.AddAccountExplicitly(account, "pw", null);
             am.SetAuthToken(account, mp.Libs.AccountHelper.GetAuthTokenType(context), "t1");
-            var answer = authenticator.GetAuthToken(null, account, "full", null);
+            var answer = AndroidHost.GetAuthToken(account, "full");
             Assert.Equal("t1", answer.GetString(Android.Accounts.AccountManager.KeyAuthtoken));
             Assert.Null(answer.GetParcelable(Android.Accounts.AccountManager.KeyIntent));
         }
