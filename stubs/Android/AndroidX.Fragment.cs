@@ -546,7 +546,15 @@ namespace AndroidX.Fragment.App
 		void Move(Fragment f, int target)
 		{
 			if (f.Failed)
+			{
+				// It goes no further, but taken out of view (removed, replaced, detached) its view goes.
+				if (target < 2 && f.View != null)
+				{
+					(f.View.Parent as ViewGroup)?.RemoveView(f.View);
+					f.View = null;
+				}
 				return;
+			}
 			try
 			{
 				Step(f, target);

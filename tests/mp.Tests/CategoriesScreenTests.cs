@@ -23,6 +23,11 @@ namespace mp.Tests
             var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("CategoriesFragment.OnViewCreated"));
             App.AssertHiddenString(e);
             Assert.Contains("LocalCache.GetDefaultCategoriesTab", e.ToString());
+
+            // Another screen in its place takes its view out too.
+            App.TapDrawerItem(main, Resource.Id.nav_current_activity);
+            Assert.IsType<MyAccountFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Null(main.FindViewById(Resource.Id.categories_tablayout));
         }
 
         [Fact]
