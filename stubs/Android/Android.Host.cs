@@ -249,6 +249,8 @@ namespace Android.App
 			else
 			{
 				text.AppendLine($"{activity.GetType().FullName} ({activity.LifecycleState})");
+				if (activity is AndroidX.AppCompat.App.AppCompatActivity compat && compat.SupportActionBar != null)
+					text.AppendLine($"  action bar \"{compat.SupportActionBar.Title}\"");
 				var fragments = new Dictionary<View, Fragment>();
 				CollectFragments(activity.FragmentHost, fragments);
 				DumpView(text, activity.Content, 1, fragments);
@@ -764,6 +766,7 @@ namespace Android.App
 		static bool manifestRead;
 		static Dictionary<string, string> colors;
 		static Dictionary<string, string> dimens;
+		static Dictionary<string, XElement> styles;
 
 		static readonly Dictionary<string, string> nestedClasses = new Dictionary<string, string>
 		{
@@ -781,6 +784,7 @@ namespace Android.App
 				strings = null;
 				colors = null;
 				dimens = null;
+				styles = null;
 			}
 		}
 
@@ -975,6 +979,7 @@ namespace Android.App
 				strings = new Dictionary<string, string>();
 				colors = new Dictionary<string, string>();
 				dimens = new Dictionary<string, string>();
+				styles = new Dictionary<string, XElement>();
 				string folder = Path.Combine(Folder, "values");
 				if (!Directory.Exists(folder))
 					return;
@@ -987,8 +992,30 @@ namespace Android.App
 						colors[(string)element.Attribute("name")] = element.Value.Trim();
 					foreach (var element in root.Elements("dimen"))
 						dimens[(string)element.Attribute("name")] = element.Value.Trim();
+					foreach (var element in root.Elements("style"))
+						styles[(string)element.Attribute("name")] = element;
 				}
 			}
+		}
+
+		// Whether the activity's theme ([Activity(Theme)], else the manifest's application theme) gives the
+		// window an action bar: a style of values/ says so by its windowActionBar item, else its parent (named,
+		// or the name before its last dot) does; of the platform's themes, those named NoActionBar have none.
+		internal static bool ThemeHasActionBar(Type activity)
+		{
+			string theme = activity.GetCustomAttribute<ActivityAttribute>()?.Theme ?? ManifestRoot?.Element("application")?.Attribute(XName.Get("theme", AndroidNs))?.Value;
+			LoadValues();
+			for (string name = theme?.Substring(theme.IndexOf('/') + 1); name != null;)
+			{
+				if (!styles.TryGetValue(name, out var style))
+					return !name.Contains("NoActionBar");
+				var item = style.Elements("item").FirstOrDefault(i => ((string)i.Attribute("name"))?.EndsWith("windowActionBar") == true);
+				if (item != null)
+					return item.Value.Trim() == "true";
+				string parent = (string)style.Attribute("parent");
+				name = parent != null ? parent.Substring(parent.IndexOf('/') + 1) : name.Contains('.') ? name.Substring(0, name.LastIndexOf('.')) : null;
+			}
+			return false;
 		}
 
 		// A <color> of values/: "#RGB", "#ARGB", "#RRGGBB" or "#AARRGGBB" (or "@color/x") as ARGB.

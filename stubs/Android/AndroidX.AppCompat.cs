@@ -37,7 +37,23 @@ namespace AndroidX.AppCompat.App
 		{
 		}
 
-		public ActionBar SupportActionBar { get; private set; }
+		ActionBar supportActionBar;
+		bool supportActionBarMade;
+
+		// The window's action bar, when the activity's theme has one; it shows the activity's title.
+		public ActionBar SupportActionBar
+		{
+			get
+			{
+				if (!supportActionBarMade)
+				{
+					supportActionBarMade = true;
+					if (HostResources.ThemeHasActionBar(GetType()))
+						supportActionBar = new ActionBar(new Toolbar(this) { Title = Title });
+				}
+				return supportActionBar;
+			}
+		}
 
 		internal override void OnTitleChanged(string value)
 		{

@@ -114,6 +114,7 @@ namespace mp.Tests
             AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.action_edit));
             TapRow(page, Resource.Id.watched_page_list, 1);
             Assert.Equal(new long[] { 9 }, page.viewModel.SelectedItems);
+            Assert.Equal("1 selected", main.SupportActionBar.Title);
             AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.action_save));
             AssertStoppedIn("WatchedListingsPageFragment.UnwatchSelected");
         }
