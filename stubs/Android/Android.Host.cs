@@ -33,6 +33,7 @@ namespace Android.App
 		static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
 		static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
 		static readonly Dictionary<string, SharedPreferences> preferences = new Dictionary<string, SharedPreferences>();
+		static readonly HashSet<string> grantedPermissions = new HashSet<string>();
 		static int startId;
 
 		// The app's assembly (its Resource class and activities); set by Start/Launch when not set here.
@@ -201,7 +202,8 @@ namespace Android.App
 		}
 
 		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences,
-		// notifications, what Crashlytics kept, the Firebase token; the network is up again.
+		// granted permissions, notifications, what Crashlytics kept, the Firebase token, the file picked next;
+		// the network is up again.
 		public static void Reset()
 		{
 			Looper.MainLooper.Reset();
@@ -216,6 +218,7 @@ namespace Android.App
 				services.Clear();
 				receivers.Clear();
 				preferences.Clear();
+				grantedPermissions.Clear();
 			}
 			Application.Context = null;
 			CurrentPopupMenu = null;
@@ -232,6 +235,7 @@ namespace Android.App
 			Firebase.Messaging.FirebaseMessaging.Token = null;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
+			Xamarin.Essentials.FilePicker.NextPick = null;
 		}
 
 		// The resumed activity's view tree (type, #id name, "text", state; fragment roots marked), its options
@@ -245,6 +249,8 @@ namespace Android.App
 			else
 			{
 				text.AppendLine($"{activity.GetType().FullName} ({activity.LifecycleState})");
+				if (activity is AndroidX.AppCompat.App.AppCompatActivity compat && compat.SupportActionBar != null)
+					text.AppendLine($"  action bar \"{compat.SupportActionBar.Title}\"");
 				var fragments = new Dictionary<View, Fragment>();
 				CollectFragments(activity.FragmentHost, fragments);
 				DumpView(text, activity.Content, 1, fragments);
@@ -403,6 +409,19 @@ namespace Android.App
 			}
 			if (old != null && Directory.Exists(old))
 				Directory.Delete(old, true);
+		}
+
+		// The runtime permissions the user granted, remembered as Android does.
+		internal static void GrantPermissions(string[] permissions)
+		{
+			lock (gate)
+				grantedPermissions.UnionWith(permissions);
+		}
+
+		internal static bool PermissionGranted(string permission)
+		{
+			lock (gate)
+				return grantedPermissions.Contains(permission);
 		}
 
 		internal static ISharedPreferences Preferences(string name)
@@ -617,6 +636,47 @@ namespace Android.App
 			return new ComponentName(Application.Context, type);
 		}
 
+		// The system's "Settings, Add account": the app's authenticator is asked to add an account of the
+		// type, and the intent it answers with is started.
+		public static void AddAccount(string accountType, string authTokenType = null) =>
+			Act(() => StartAnswer(Authenticator().AddAccount(new Android.Accounts.AccountAuthenticatorResponse(), accountType, authTokenType, null, null)));
+
+		// An app asking the account's token: the authenticator's answer, whose intent (when it has one) is started.
+		public static Bundle GetAuthToken(Android.Accounts.Account account, string authTokenType)
+		{
+			Bundle answer = null;
+			Act(() => StartAnswer(answer = Authenticator().GetAuthToken(new Android.Accounts.AccountAuthenticatorResponse(), account, authTokenType, null)));
+			return answer;
+		}
+
+		static void StartAnswer(Bundle answer)
+		{
+			if (answer?.GetParcelable(Android.Accounts.AccountManager.KeyIntent) is Intent intent)
+				StartActivity(Application.Context, intent, -1, null);
+		}
+
+		// Binds the app's service that carries the authenticator action (created first when not running).
+		static Android.Accounts.AbstractAccountAuthenticator Authenticator()
+		{
+			const string action = "android.accounts.AccountAuthenticator";
+			var type = HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)))
+				?? throw new InvalidOperationException($"No service with the {action} action in {AppAssembly?.GetName().Name}.");
+			Service service;
+			bool created = false;
+			lock (gate)
+			{
+				if (!services.TryGetValue(type, out service))
+				{
+					services[type] = service = Create<Service>(type);
+					created = true;
+				}
+			}
+			if (created)
+				service.OnCreate();
+			return ((Android.Accounts.AuthenticatorBinder)service.OnBind(new Intent(action).SetClass(Application.Context, type))).Authenticator;
+		}
+
 		internal static bool StopService(Intent intent)
 		{
 			var type = intent?.ComponentType;
@@ -706,6 +766,7 @@ namespace Android.App
 		static bool manifestRead;
 		static Dictionary<string, string> colors;
 		static Dictionary<string, string> dimens;
+		static Dictionary<string, XElement> styles;
 
 		static readonly Dictionary<string, string> nestedClasses = new Dictionary<string, string>
 		{
@@ -723,6 +784,7 @@ namespace Android.App
 				strings = null;
 				colors = null;
 				dimens = null;
+				styles = null;
 			}
 		}
 
@@ -917,6 +979,7 @@ namespace Android.App
 				strings = new Dictionary<string, string>();
 				colors = new Dictionary<string, string>();
 				dimens = new Dictionary<string, string>();
+				styles = new Dictionary<string, XElement>();
 				string folder = Path.Combine(Folder, "values");
 				if (!Directory.Exists(folder))
 					return;
@@ -929,8 +992,30 @@ namespace Android.App
 						colors[(string)element.Attribute("name")] = element.Value.Trim();
 					foreach (var element in root.Elements("dimen"))
 						dimens[(string)element.Attribute("name")] = element.Value.Trim();
+					foreach (var element in root.Elements("style"))
+						styles[(string)element.Attribute("name")] = element;
 				}
 			}
+		}
+
+		// Whether the activity's theme ([Activity(Theme)], else the manifest's application theme) gives the
+		// window an action bar: a style of values/ says so by its windowActionBar item, else its parent (named,
+		// or the name before its last dot) does; of the platform's themes, those named NoActionBar have none.
+		internal static bool ThemeHasActionBar(Type activity)
+		{
+			string theme = activity.GetCustomAttribute<ActivityAttribute>()?.Theme ?? ManifestRoot?.Element("application")?.Attribute(XName.Get("theme", AndroidNs))?.Value;
+			LoadValues();
+			for (string name = theme?.Substring(theme.IndexOf('/') + 1); name != null;)
+			{
+				if (!styles.TryGetValue(name, out var style))
+					return !name.Contains("NoActionBar");
+				var item = style.Elements("item").FirstOrDefault(i => ((string)i.Attribute("name"))?.EndsWith("windowActionBar") == true);
+				if (item != null)
+					return item.Value.Trim() == "true";
+				string parent = (string)style.Attribute("parent");
+				name = parent != null ? parent.Substring(parent.IndexOf('/') + 1) : name.Contains('.') ? name.Substring(0, name.LastIndexOf('.')) : null;
+			}
+			return false;
 		}
 
 		// A <color> of values/: "#RGB", "#ARGB", "#RRGGBB" or "#AARRGGBB" (or "@color/x") as ARGB.
