@@ -150,14 +150,13 @@ namespace mp.Tests
         [Fact]
         public void AFailedCheckoutShowsTheGenericErrorInsteadOfReadingANullResult()
         {
-            var main = App.Main();
-            var checkout = CheckoutFragment.NewInstance(42);
-            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, checkout, null));
+            var host = OpenCheckout();
+            var checkout = Fragment<CheckoutFragment>(host);
             var show = typeof(CheckoutFragment).GetMethod("ShowCheckoutResult", BindingFlags.NonPublic | BindingFlags.Instance);
             var e = Assert.ThrowsAny<Exception>(() => show.Invoke(checkout, new object[] { null })).InnerException;
             App.AssertHiddenString(e);
             Assert.Contains("ShowGenericError", e.ToString());
-            Assert.Equal(Android.Views.ViewStates.Visible, main.FindViewById<TextView>(Resource.Id.errorText).Visibility);
+            Assert.Equal(Android.Views.ViewStates.Visible, host.FindViewById<TextView>(Resource.Id.errorText).Visibility);
         }
     
         [Fact]
