@@ -617,22 +617,7 @@ namespace Android.App
 		internal static ComponentName StartService(Intent intent)
 		{
 			var type = intent?.ComponentType ?? throw new Java.Lang.IllegalArgumentException($"Service Intent must be explicit: {intent?.Action}");
-			Post(() =>
-			{
-				Service service;
-				bool created = false;
-				lock (gate)
-				{
-					if (!services.TryGetValue(type, out service))
-					{
-						services[type] = service = Create<Service>(type);
-						created = true;
-					}
-				}
-				if (created)
-					service.OnCreate();
-				service.OnStartCommand(intent, 0, ++startId);
-			});
+			Post(() => Running(type).OnStartCommand(intent, 0, ++startId));
 			return new ComponentName(Application.Context, type);
 		}
 
@@ -662,6 +647,12 @@ namespace Android.App
 			var type = HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
 				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)))
 				?? throw new InvalidOperationException($"No service with the {action} action in {AppAssembly?.GetName().Name}.");
+			return ((Android.Accounts.AuthenticatorBinder)Running(type).OnBind(new Intent(action).SetClass(Application.Context, type))).Authenticator;
+		}
+
+		// The service of the type, created (OnCreate) when it is not running yet.
+		static Service Running(Type type)
+		{
 			Service service;
 			bool created = false;
 			lock (gate)
@@ -674,7 +665,7 @@ namespace Android.App
 			}
 			if (created)
 				service.OnCreate();
-			return ((Android.Accounts.AuthenticatorBinder)service.OnBind(new Intent(action).SetClass(Application.Context, type))).Authenticator;
+			return service;
 		}
 
 		internal static bool StopService(Intent intent)
