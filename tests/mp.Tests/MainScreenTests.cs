@@ -3,6 +3,7 @@ using System.Linq;
 using Android.App;
 using Android.Views;
 using Android.Widget;
+using AndroidX.RecyclerView.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using Firebase.Crashlytics;
@@ -91,5 +92,19 @@ namespace mp.Tests
             Assert.Single(opened);
         }
 
+        [Fact]
+        public void AHomeCategoryIconOpensThatCategorysListings()
+        {
+            var main = App.Main();
+            var home = Assert.IsType<HomeFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            // The popular categories as home's load reads them (from a hidden key), then shown.
+            var model = (HomeViewModel)typeof(HomeFragment).GetField("_savedDataModels", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(home);
+            model.Categories.Add(new CategoryInfo { ID = 181, SectionID = 2, Name = "Cars" });
+            AndroidHost.Act(() => home.ShowSections(new RalmeMex.Config()));
+            var icons = main.FindViewById<RecyclerView>(Resource.Id.categoryIcons);
+            AndroidHost.Act(() => icons.FindViewHolderForAdapterPosition(0).ItemView.PerformClick());
+            var listings = Assert.IsType<ListingsFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal((2L, 181L), (listings.ViewModel.PageFilters.SectionId, listings.ViewModel.PageFilters.CategoryId));
+        }
     }
 }

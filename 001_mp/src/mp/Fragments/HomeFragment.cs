@@ -115,6 +115,15 @@ namespace mp.Fragments
             }
         }
 
+        /// <summary>
+        /// A category icon opens that category's listings on the main screen.
+        /// </summary>
+        void Handle_CategoryOnItemClick(object sender, RVClickEventArgs e)
+        {
+            var category = _savedDataModels.Categories[e.Position];
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(new mp.Core.Models.PageFilters { SectionId = category.SectionID, CategoryId = category.ID }, false), null);
+        }
+
        void Handle_SetupOnClick(object sender, EventArgs e)
         {
             Analytics.TrackSetupClick();
@@ -199,6 +208,7 @@ namespace mp.Fragments
             Show(_searchResultsRecyclerViewAdapter, _savedDataModels.Featured.Take(config.HomeFeaturedListings).ToList());
             Show(_savedJobsRecyclerViewAdapter, _savedDataModels.Recent.Take(config.HomeRecent).ToList());
             _categoryIconAdapter = new CategoryIconAdapter(_savedDataModels.Categories.Take(config.HomeQuickLinks).ToList());
+            _categoryIconAdapter.ItemClick += Handle_CategoryOnItemClick;
             _categoryIconsRecyclerView.SetAdapter(_categoryIconAdapter);
             mostSavedTxt.SetVisibleOrGone(_savedDataModels.Recent.Count > 0);
             emptyView.SetVisibleOrGone(_savedDataModels.Jobs.Count + _savedDataModels.Featured.Count + _savedDataModels.Recent.Count == 0);
