@@ -109,6 +109,18 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void TheConditionRowsAreLabelledByTheFormatterWhoseLabelsAreHidden()
+        {
+            var main = App.Main();
+            OpenFilters(main);
+            Tap(main, Resource.Id.filter_condition);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("ListingFormatter.ItemConditionLabel", e.ToString());
+            Assert.Contains("ListingFiltersFragment.SelectCondition", e.ToString());
+        }
+
+        [Fact]
         public void TheCategoryPageGoesFromTheSectionsToOnesCategoriesAndTheChosenCategoryIsFiltered()
         {
             var main = App.Main();

@@ -534,7 +534,7 @@ namespace mp.Fragments
         private void SelectCondition()
         {
             var conditions = new[] { RalmeMex.ItemCondition.Any, RalmeMex.ItemCondition.Used, RalmeMex.ItemCondition.New };
-            ShowListPage(conditions.Select(c => new StringId(c.ToString(), (long)c)).ToList(), Resource.String.filter_condition, FILTER_CONDITION, c => filters.Condition = (RalmeMex.ItemCondition)c.Id);
+            ShowListPage(conditions.Select(c => new StringId(ServiceLocator.Formatter.ItemConditionLabel(c), (long)c)).ToList(), Resource.String.filter_condition, FILTER_CONDITION, c => filters.Condition = (RalmeMex.ItemCondition)c.Id);
         }
 
         /// <summary>
