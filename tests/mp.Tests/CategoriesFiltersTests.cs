@@ -30,6 +30,10 @@ namespace mp.Tests
             Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
         }
 
+        // The recorded exception whose stack passed through the given frame, as it was then.
+        static string Recorded(string frame) =>
+            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
+
         static Fragment Screen(MainActivity main) => main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container);
 
         static void Show(MainActivity main, Fragment f, int container = Resource.Id.frame_container) =>
@@ -87,6 +91,18 @@ namespace mp.Tests
             TapRow(main, 0);
             var listings = Assert.IsType<ListingsFragment>(Screen(main));
             Assert.Equal((2L, 181L), (listings.ViewModel.PageFilters.SectionId, listings.ViewModel.PageFilters.CategoryId));
+        }
+
+        [Fact]
+        public void ACategoryChosenInATabIsKeptAsARecentCategoryUpToItsHiddenKey()
+        {
+            var main = App.Main();
+            SeedCache();
+            Show(main, CategoriesGenericFragment.NewInstance<CategoriesPopularFragment>(CategoriesViewMode.All));
+            TapRow(main, 0);
+            var e = Recorded("at LocalCache.AddRecentItem");
+            Assert.Contains("StringLookup", e);
+            Assert.Contains("at mp.Fragments.CategoriesGenericFragment.OnItemSelected", e);
         }
 
         [Fact]

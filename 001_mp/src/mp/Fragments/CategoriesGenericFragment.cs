@@ -165,12 +165,14 @@ namespace mp.Fragments
         }
 
         /// <summary>
-        /// A tapped category opens its listings on the main screen.
+        /// A tapped category opens its listings on the main screen and becomes a recent category
+        /// (the section id goes in Timestamp).
         /// </summary>
         private void OnItemSelected(SelectListFragment sender, SelectListEventArgs args)
         {
             SectionCategory selected = Model.SectionCategories[args.selectedIndex];
             Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(new PageFilters { SectionId = selected.SectionId, CategoryId = selected.CategoryId }, false), null);
+            LocalCache.AddRecentItem(selected.CategoryId, selected.SectionId);
         }
     }
 }

@@ -122,10 +122,9 @@ namespace mp.Core.ViewModels
             var sectionCategories = new List<SectionCategory>();
 
             var recentStore = LocalCache.LoadRecentItems();
-            // Recent items keep a timestamp in Timestamp, so the section comes from the app's
-            // cache of categories.
-            var cache = ((PageLoader)ServiceLocator.Api).Cache;
-            sectionCategories = recentStore.Items.Select(x => (new SectionCategory(cache.GetCategory(x.ItemId).SectionId, x.ItemId))).ToList();
+            // Recent items store the section id in Timestamp too, so both modes build
+            // SectionCategory the same way.
+            sectionCategories = recentStore.Items.Select(x => (new SectionCategory(x.Timestamp, x.ItemId))).ToList();
 
             return sectionCategories;
         }
