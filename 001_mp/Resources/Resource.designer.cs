@@ -933,6 +933,10 @@ namespace mp
 			public const int menu_premium = 2131894288;
 			public const int featured_to_pay = 2131894289;
 			public const int checkout_title = 2131894290;
+			public const int sort_newest = 2131931136;
+			public const int sort_relevance = 2131931137;
+			public const int sort_price_low = 2131931138;
+			public const int sort_price_high = 2131931139;
 		}
 
 		public partial class Style

@@ -158,7 +158,7 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheResultsSortFlyoutsDoneSortsTheResultsAgainAndClosesTheDrawer()
+        public void TheResultsSortFlyoutsChosenSortIsAppliedByDoneWhichClosesTheDrawer()
         {
             var main = App.Main();
             Show(main, ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true));
@@ -166,7 +166,10 @@ namespace mp.Tests
             Assert.IsType<ListingSortContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
             var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
             Assert.True(drawer.IsDrawerOpen(GravityCompat.End));
+            Assert.Equal(new[] { "Newest first", "Most relevant", "Price: low to high", "Price: high to low" }, Rows(main));
+            TapRow(main, 2);
             Tap(main, Resource.Id.doneButton);
+            Assert.Equal(PageParams.SortMode.ByPriceLowToHigh, MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy);
             Assert.False(drawer.IsDrawerOpen(GravityCompat.End));
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             var screen = AndroidHost.DumpScreen();

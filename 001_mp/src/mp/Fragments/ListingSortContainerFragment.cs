@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.OS;
 using Android.Text;
 using Android.Views;
@@ -12,6 +13,7 @@ using Android.Net;
 using RalmeMex;
 using Newtonsoft.Json;
 using mp.Activities;
+using mp.Core.Models;
 
 namespace mp.Fragments
 {
@@ -62,6 +64,7 @@ namespace mp.Fragments
 
             done = view.FindViewById<TextView>(Resource.Id.doneButton);
             done.Click += Done_Click;
+            ShowSortModes();
         }
 
         private void SaveState(Bundle b)
@@ -94,6 +97,22 @@ namespace mp.Fragments
             var host = (IFilterActivity)Activity;
             host.SortChanged(selValue);
             host.CloseAndApplySort();
+        }
+
+        /// <summary>
+        /// The sort modes the results take, one row each; a tapped row is the sort Done hands on.
+        /// </summary>
+        private void ShowSortModes()
+        {
+            var modes = new List<StringId>
+            {
+                new StringId(GetString(Resource.String.sort_newest), (long)PageParams.SortMode.ByDate),
+                new StringId(GetString(Resource.String.sort_relevance), (long)PageParams.SortMode.ByRelevance),
+                new StringId(GetString(Resource.String.sort_price_low), (long)PageParams.SortMode.ByPriceLowToHigh),
+                new StringId(GetString(Resource.String.sort_price_high), (long)PageParams.SortMode.ByPriceHighToLow),
+            };
+            var items = new List<Tuple<int, List<StringId>>> { Tuple.Create(0, modes) };
+            SwitchChildFragment(Resource.Id.innerFragment, SelectListFragment.NewInstance(items, false, (page, e) => selValue = modes[e.selectedIndex].Id), "", 0, 0);
         }
     }
 }
