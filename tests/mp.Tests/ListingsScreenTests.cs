@@ -12,6 +12,10 @@ namespace mp.Tests
 {
     public class ListingsScreenTests
     {
+        // The recorded exception whose stack passed through the given frame, as it was then.
+        static string Recorded(string frame) =>
+            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
+
         static SearchFragment OpenSearchFromDrawer(MainActivity main)
         {
             App.TapDrawerItem(main, Resource.Id.nav_search);
@@ -72,6 +76,17 @@ namespace mp.Tests
             App.AssertHiddenString(e);
             Assert.Contains("ListingsFragment.SortChanged", e.ToString());
             Assert.Contains("MarketplaceClient.SearchListings", e.ToString());
+        }
+
+        [Fact]
+        public void ASearchThatRunsIsKeptAsTheNewestRecentSearchUpToItsHiddenKey()
+        {
+            var main = App.Main();
+            var search = OpenSearchFromDrawer(main);
+            AndroidHost.Act(() => search.GetSearchView().SetQuery("bike", true));
+            var e = Recorded("at LocalCache.SaveSavedSearch");
+            Assert.Contains("StringLookup", e);
+            Assert.Contains("at mp.Fragments.SearchFragment.Search", e);
         }
     }
 }

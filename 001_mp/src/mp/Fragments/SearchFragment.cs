@@ -417,7 +417,7 @@ namespace mp.Fragments
 
         /// <summary>
         /// Opens the results of the query; inCategory narrows them to the current section and
-        /// category.
+        /// category. The search is kept as the newest of the recent searches.
         /// </summary>
         void Search(string query, bool inCategory)
         {
@@ -428,6 +428,7 @@ namespace mp.Fragments
                 filters.CategoryId = searchViewModel.CurrCat;
             }
             Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(filters, true), null);
+            LocalCache.SaveSavedSearch(filters.ToSavedSearch());
         }
 
         /// <summary>
