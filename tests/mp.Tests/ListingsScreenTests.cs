@@ -1,10 +1,12 @@
 using System.Linq;
 using Android.App;
 using AndroidX.AppCompat.Widget;
+using AndroidX.RecyclerView.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using mp.Activities;
 using mp.Core.Models;
+using mp.Core.ViewModels;
 using mp.Fragments;
 using Xunit;
 
@@ -87,6 +89,36 @@ namespace mp.Tests
             var e = Recorded("at LocalCache.SaveSavedSearch");
             Assert.Contains("StringLookup", e);
             Assert.Contains("at mp.Fragments.SearchFragment.Search", e);
+        }
+
+        // The results screen with one row, as the server's answer would fill it.
+        static (ListingsFragment, RecyclerView) ResultsWithOneRow(MainActivity main)
+        {
+            var listings = ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true);
+            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, listings, null));
+            var list = listings.View.FindViewById<RecyclerView>(Resource.Id.listings_list);
+            listings.ViewModel.Listings.Add(new ListItemModel { PKID = 42, Title = "Red car", Image = "" });
+            var section = (ListingSection)list.GetAdapter();
+            AndroidHost.Act(() =>
+            {
+                section.SetItems(main, listings.ViewModel.Listings);
+                section.NotifyDataSetChanged();
+            });
+            return (listings, list);
+        }
+
+        [Fact]
+        public void ScrollingToTheResultsEndAsksForTheNextBatchThroughSearchListings()
+        {
+            var main = App.Main();
+            var (listings, list) = ResultsWithOneRow(main);
+            int before = AndroidHost.Exceptions.Count;
+            AndroidHost.Act(() => list.ScrollToPosition(0));
+            var e = Assert.Single(AndroidHost.Exceptions.Skip(before));
+            App.AssertHiddenString(e);
+            Assert.Contains("ListingsFragment.OnEndOfListReached", e.ToString());
+            Assert.Contains("MarketplaceClient.SearchListings", e.ToString());
+            Assert.Single(listings.ViewModel.Listings);
         }
     }
 }

@@ -363,6 +363,7 @@ namespace mp.Fragments
             adapter.ItemClick += OnListingClick;
             recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
             recyclerView.SetAdapter(adapter);
+            recyclerView.AddOnScrollListener(new EndOfListListener(this));
         }
 
         private void ShowLoading()
@@ -472,6 +473,50 @@ namespace mp.Fragments
         {
             MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy = (PageParams.SortMode)lSortValue;
             await RefreshDataAsync();
+        }
+
+        /// <summary>
+        /// The next batch, once the end of the list shows; none while a batch loads, after the
+        /// last one, or offline.
+        /// </summary>
+        async void OnEndOfListReached()
+        {
+            if (ViewModel.IsLoading || ViewModel.EndOfListReached || !IsOnline)
+            {
+                return;
+            }
+
+            ViewModel.IsLoading = true;
+            try
+            {
+                await ViewModel.GetListings(ClientFact.FetchPage("", 0, RealHostActivity));
+                refreshData();
+                UpdateCounts();
+            }
+            finally
+            {
+                ViewModel.IsLoading = false;
+            }
+        }
+
+        /// <summary>
+        /// A scroll that shows the last row asks for the next batch.
+        /// </summary>
+        class EndOfListListener : RecyclerView.OnScrollListener
+        {
+            readonly ListingsFragment fragment;
+
+            public EndOfListListener(ListingsFragment fragment)
+            {
+                this.fragment = fragment;
+            }
+
+            public override void OnScrolled(RecyclerView recyclerView, int dx, int dy)
+            {
+                var layout = (LinearLayoutManager)recyclerView.GetLayoutManager();
+                if (layout.FindLastVisibleItemPosition() == recyclerView.GetAdapter().ItemCount - 1)
+                    fragment.OnEndOfListReached();
+            }
         }
         #endregion
     }
