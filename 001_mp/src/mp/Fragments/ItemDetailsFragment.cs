@@ -620,6 +620,8 @@ namespace mp.Fragments
             try
             {
                 await viewModel.LoadItem(viewModel.ItemID, host, ClientSettings.Get(host));
+                // The home screen's recently viewed listings, the latest first.
+                LocalCache.AddRecentListing(1, viewModel.ItemID, true);
                 return true;
             }
             catch (ApiException e)
