@@ -8,8 +8,8 @@ using mp.Core.ViewModels;
 /// <summary>
 /// A section of listing rows: title, description, price and image, with the watch icon and the
 /// selection box when the section shows them. A tap on a row goes to ItemClick or, while the box
-/// shows, selects or unselects the listing's id (GetIds); a tap on the watch icon sets the
-/// listing's watched flag.
+/// shows, selects or unselects the listing's id (GetIds); a tap on the watch icon watches or
+/// unwatches the listing as the details' watch button does.
 /// </summary>
 class ListingSection : PagedAdapter<ListItemModel>
 {
@@ -69,6 +69,9 @@ class ListingSection : PagedAdapter<ListItemModel>
     {
         ListItemModel item;
         if ( TryGetItem (e.Position, out item) )
+        {
             item.IsWatched = e.Selected;
+            mp.Fragments.ItemDetailsFragment.SetWatch (context, item.PKID, e.Selected);
+        }
     }
 }

@@ -120,5 +120,18 @@ namespace mp.Tests
             Assert.Contains("MarketplaceClient.SearchListings", e.ToString());
             Assert.Single(listings.ViewModel.Listings);
         }
+
+        [Fact]
+        public void AResultRowsWatchIconWatchesTheListingAsTheDetailsDoUpToTheWatchStoresHiddenKey()
+        {
+            var main = App.Main();
+            var (listings, list) = ResultsWithOneRow(main);
+            AndroidHost.Act(() => ((RVItemsAdapterViewHolder)list.FindViewHolderForAdapterPosition(0)).WatchIcon.PerformClick());
+            Assert.Contains(42L, listings.ViewModel.WatchList);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("LocalCache.AddWatch", e.ToString());
+            Assert.Contains("ListingSection.OnWatch", e.ToString());
+        }
     }
 }

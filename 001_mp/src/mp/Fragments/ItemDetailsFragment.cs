@@ -698,23 +698,31 @@ namespace mp.Fragments
         async Task ToggleWatch()
         {
             viewModel.IsWatching = !viewModel.IsWatching;
-            LocalBroadcastManager.GetInstance(Context).SendBroadcast(BroadcastIntents.CreateIdFlagsIntent(viewModel.ItemID, viewModel.IsWatching, false));
+            SetWatch(Context, viewModel.ItemID, viewModel.IsWatching);
             UpdateWatchButton();
-
-            if (viewModel.IsWatching)
-            {
-                LocalCache.AddWatch(1, viewModel.ItemID);
-            }
-            else
-            {
-                LocalCache.RemoveWatch(1, viewModel.ItemID);
-            }
 
             if (IsOnline && IsUserLoggedIn)
             {
                 var host = GetBaseActivity();
                 var watches = LocalCache.LoadWatches().Watches.Select(w => new WatchItem(w.WatchType, w.WatchId)).ToList();
                 await ClientFact.FetchPage(AuthorizationProvider.Get(host), 0, host, ClientSettings.Get(host)).UpdateWatchItems(watches);
+            }
+        }
+
+        /// <summary>
+        /// A listing watched or not, from the details or a result row: the watched screen, the
+        /// drawer and the result lists hear of it at once, and the device's watch list keeps it.
+        /// </summary>
+        internal static void SetWatch(Context context, long listingId, bool watching)
+        {
+            LocalBroadcastManager.GetInstance(context).SendBroadcast(BroadcastIntents.CreateIdFlagsIntent(listingId, watching, false));
+            if (watching)
+            {
+                LocalCache.AddWatch(1, listingId);
+            }
+            else
+            {
+                LocalCache.RemoveWatch(1, listingId);
             }
         }
 
