@@ -33,6 +33,7 @@ namespace Android.App
 		static readonly Dictionary<Type, Service> services = new Dictionary<Type, Service>();
 		static readonly List<(Context Context, BroadcastReceiver Receiver, IntentFilter Filter)> receivers = new List<(Context, BroadcastReceiver, IntentFilter)>();
 		static readonly Dictionary<string, SharedPreferences> preferences = new Dictionary<string, SharedPreferences>();
+		static readonly HashSet<string> grantedPermissions = new HashSet<string>();
 		static int startId;
 
 		// The app's assembly (its Resource class and activities); set by Start/Launch when not set here.
@@ -201,7 +202,8 @@ namespace Android.App
 		}
 
 		// Forgets everything: activities, queue, exceptions, toasts, dialogs, services, receivers, preferences,
-		// notifications, what Crashlytics kept, the Firebase token; the network is up again.
+		// granted permissions, notifications, what Crashlytics kept, the Firebase token, the file picked next;
+		// the network is up again.
 		public static void Reset()
 		{
 			Looper.MainLooper.Reset();
@@ -216,6 +218,7 @@ namespace Android.App
 				services.Clear();
 				receivers.Clear();
 				preferences.Clear();
+				grantedPermissions.Clear();
 			}
 			Application.Context = null;
 			CurrentPopupMenu = null;
@@ -232,6 +235,7 @@ namespace Android.App
 			Firebase.Messaging.FirebaseMessaging.Token = null;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextResult = Result.Canceled;
 			Com.Braintreepayments.Api.Dropin.DropInActivity.NextData = null;
+			Xamarin.Essentials.FilePicker.NextPick = null;
 		}
 
 		// The resumed activity's view tree (type, #id name, "text", state; fragment roots marked), its options
@@ -405,6 +409,19 @@ namespace Android.App
 				Directory.Delete(old, true);
 		}
 
+		// The runtime permissions the user granted, remembered as Android does.
+		internal static void GrantPermissions(string[] permissions)
+		{
+			lock (gate)
+				grantedPermissions.UnionWith(permissions);
+		}
+
+		internal static bool PermissionGranted(string permission)
+		{
+			lock (gate)
+				return grantedPermissions.Contains(permission);
+		}
+
 		internal static ISharedPreferences Preferences(string name)
 		{
 			lock (gate)
@@ -436,12 +453,12 @@ namespace Android.App
 		}
 
 		// StartActivity/StartActivityForResult: the intent's class (or an app activity whose [IntentFilter]
-		// has the action) is launched from the looper; other actions are recorded as outside intents.
+		// takes the action and data) is launched from the looper; other intents are recorded as outside intents.
 		internal static void StartActivity(Context from, Intent intent, int requestCode, Fragment fragment)
 		{
 			if (intent == null)
 				throw new ArgumentNullException(nameof(intent));
-			var type = intent.ComponentType ?? ActivityFor(intent.Action);
+			var type = intent.ComponentType ?? ActivityFor(intent);
 			if (type == null)
 			{
 				if (intent.Action == null)
@@ -454,12 +471,27 @@ namespace Android.App
 			Post(() => LaunchNow(type, intent, caller, fragment, requestCode));
 		}
 
-		static Type ActivityFor(string action)
+		static Type ActivityFor(Intent intent)
 		{
-			if (action == null || AppAssembly == null)
+			if (intent.Action == null || AppAssembly == null)
 				return null;
 			return HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t)
-				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)));
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(intent.Action) && TakesData(f, intent.Data)));
+		}
+
+		// As Android matches a filter's data: a filter without schemes takes only an intent without data;
+		// else the scheme, then the host (a leading "*" takes any host ending in the rest), then the path
+		// prefix must match where the filter names them.
+		static bool TakesData(IntentFilterAttribute filter, Android.Net.Uri data)
+		{
+			if (filter.DataSchemes == null || filter.DataSchemes.Length == 0)
+				return data == null;
+			if (data == null || !System.Uri.TryCreate(data.ToString(), UriKind.Absolute, out var uri) || !filter.DataSchemes.Contains(uri.Scheme))
+				return false;
+			if (filter.DataHosts != null && filter.DataHosts.Length > 0
+				&& !filter.DataHosts.Any(h => h.StartsWith("*") ? uri.Host.EndsWith(h.Substring(1), StringComparison.OrdinalIgnoreCase) : string.Equals(uri.Host, h, StringComparison.OrdinalIgnoreCase)))
+				return false;
+			return filter.DataPathPrefix == null || uri.AbsolutePath.StartsWith(filter.DataPathPrefix, StringComparison.Ordinal);
 		}
 
 		static void LaunchNow(Type type, Intent intent, Activity caller, Fragment fragment, int requestCode, Action<Activity> made = null)
@@ -600,6 +632,47 @@ namespace Android.App
 				service.OnStartCommand(intent, 0, ++startId);
 			});
 			return new ComponentName(Application.Context, type);
+		}
+
+		// The system's "Settings, Add account": the app's authenticator is asked to add an account of the
+		// type, and the intent it answers with is started.
+		public static void AddAccount(string accountType, string authTokenType = null) =>
+			Act(() => StartAnswer(Authenticator().AddAccount(new Android.Accounts.AccountAuthenticatorResponse(), accountType, authTokenType, null, null)));
+
+		// An app asking the account's token: the authenticator's answer, whose intent (when it has one) is started.
+		public static Bundle GetAuthToken(Android.Accounts.Account account, string authTokenType)
+		{
+			Bundle answer = null;
+			Act(() => StartAnswer(answer = Authenticator().GetAuthToken(new Android.Accounts.AccountAuthenticatorResponse(), account, authTokenType, null)));
+			return answer;
+		}
+
+		static void StartAnswer(Bundle answer)
+		{
+			if (answer?.GetParcelable(Android.Accounts.AccountManager.KeyIntent) is Intent intent)
+				StartActivity(Application.Context, intent, -1, null);
+		}
+
+		// Binds the app's service that carries the authenticator action (created first when not running).
+		static Android.Accounts.AbstractAccountAuthenticator Authenticator()
+		{
+			const string action = "android.accounts.AccountAuthenticator";
+			var type = HostResources.Types(AppAssembly).FirstOrDefault(t => typeof(Service).IsAssignableFrom(t)
+				&& t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions != null && f.Actions.Contains(action)))
+				?? throw new InvalidOperationException($"No service with the {action} action in {AppAssembly?.GetName().Name}.");
+			Service service;
+			bool created = false;
+			lock (gate)
+			{
+				if (!services.TryGetValue(type, out service))
+				{
+					services[type] = service = Create<Service>(type);
+					created = true;
+				}
+			}
+			if (created)
+				service.OnCreate();
+			return ((Android.Accounts.AuthenticatorBinder)service.OnBind(new Intent(action).SetClass(Application.Context, type))).Authenticator;
 		}
 
 		internal static bool StopService(Intent intent)
