@@ -937,6 +937,9 @@ namespace mp
 			public const int sort_relevance = 2131931137;
 			public const int sort_price_low = 2131931138;
 			public const int sort_price_high = 2131931139;
+			public const int categories_recent = 2131931140;
+			public const int categories_popular = 2131931141;
+			public const int categories_browse = 2131931142;
 		}
 
 		public partial class Style

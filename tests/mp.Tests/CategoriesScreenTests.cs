@@ -3,6 +3,8 @@ using Android.App;
 using Android.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
+using AndroidX.ViewPager2.Widget;
+using Google.Android.Material.Tabs;
 using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;
@@ -48,6 +50,20 @@ namespace mp.Tests
             var e = AndroidHost.Exceptions.Last();
             App.AssertHiddenString(e);
             Assert.Contains("SectionListAdapter.GetView", e.ToString());
+        }
+
+        [Fact]
+        public void TheChoosersTabsAreRecentPopularAndBrowseAndASwipeSelectsItsTabUpToTheRememberedTabsHiddenKey()
+        {
+            var main = App.Main();
+            App.TapDrawerItem(main, Resource.Id.nav_categories);
+            var tabs = main.FindViewById<TabLayout>(Resource.Id.categories_tablayout);
+            Assert.Equal(new[] { "Recent", "Popular", "Browse", null }, Enumerable.Range(0, 4).Select(i => tabs.GetTabAt(i)?.Text));
+            AndroidHost.Act(() => main.FindViewById<ViewPager2>(Resource.Id.categories_viewpager).SetCurrentItem(2, true));
+            Assert.Equal(2, tabs.SelectedTabPosition);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("CategoriesFragment.RecordCurrentTab", e.ToString());
         }
     }
 }
