@@ -65,5 +65,27 @@ namespace mp.Tests
             App.AssertHiddenString(e);
             Assert.Contains("CategoriesFragment.RecordCurrentTab", e.ToString());
         }
+
+        [Fact]
+        public void ABrowseCategoryUnderASectionOpensItsListingsAndIsKeptAsARecentCategory()
+        {
+            var main = App.Main();
+            var saved = new Cache(null);
+            saved.m_SectionMap.Add(2, new Section { Id = 2, Name = "Vehicles" });
+            saved.m_SectionList.Add(2);
+            saved.m_CategoryMap.Add(12, new Category { Id = 12, SectionId = 2, Name = "Cars" });
+            saved.m_CategoryList.Add(12);
+            saved.m_SectionToCategoriesMap.Add(2, new System.Collections.Generic.List<long> { 12 });
+            Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
+            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, CategoriesBrowseFragment.NewInstance(), null));
+            var list = main.FindViewById<ExpandableListView>(Resource.Id.sectionList);
+            AndroidHost.Act(() => list.PerformItemClick(null, 0, 2));
+            AndroidHost.Act(() => list.PerformItemClick(null, 1, list.ExpandableListAdapter.GetChildId(0, 0)));
+            var listings = Assert.IsType<ListingsFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal((2L, 12L), (listings.ViewModel.PageFilters.SectionId, listings.ViewModel.PageFilters.CategoryId));
+            var screen = AndroidHost.DumpScreen();
+            Assert.Contains("at LocalCache.AddRecentItem", screen);
+            Assert.Contains("at mp.Fragments.CategoriesBrowseFragment.SectionList_ChildClick", screen);
+        }
     }
 }

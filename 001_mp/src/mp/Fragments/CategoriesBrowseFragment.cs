@@ -5,6 +5,7 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
+using mp.Core.Models;
 using mp.Core.ViewModels;
 using Newtonsoft.Json;
 using mp.Activities;
@@ -169,6 +170,18 @@ namespace mp.Fragments
         {
             sectionList = view.FindViewById<ExpandableListView>(Resource.Id.sectionList);
             errorText = view.FindViewById<TextView>(Resource.Id.errorText);
+            sectionList.ChildClick += SectionList_ChildClick;
+        }
+
+        /// <summary>
+        /// A category under a section opens its listings on the main screen and becomes a recent
+        /// category (the section id goes in Timestamp).
+        /// </summary>
+        void SectionList_ChildClick(object sender, ExpandableListView.ChildClickEventArgs e)
+        {
+            long sectionId = ((PageLoader)ServiceLocator.Api).Cache.GetSectionIdAt(e.GroupPosition);
+            Activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ListingsFragment.NewInstance(new PageFilters { SectionId = sectionId, CategoryId = e.Id }, false), null);
+            LocalCache.AddRecentItem(e.Id, sectionId);
         }
 
         void RestoreViewData(Bundle b)
