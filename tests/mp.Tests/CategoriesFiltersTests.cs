@@ -30,6 +30,10 @@ namespace mp.Tests
             Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
         }
 
+        // The recorded exception whose stack passed through the given frame, as it was then.
+        static string Recorded(string frame) =>
+            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
+
         static Fragment Screen(MainActivity main) => main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container);
 
         static void Show(MainActivity main, Fragment f, int container = Resource.Id.frame_container) =>
@@ -90,6 +94,18 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void ACategoryChosenInATabIsKeptAsARecentCategoryUpToItsHiddenKey()
+        {
+            var main = App.Main();
+            SeedCache();
+            Show(main, CategoriesGenericFragment.NewInstance<CategoriesPopularFragment>(CategoriesViewMode.All));
+            TapRow(main, 0);
+            var e = Recorded("at LocalCache.AddRecentItem");
+            Assert.Contains("StringLookup", e);
+            Assert.Contains("at mp.Fragments.CategoriesGenericFragment.OnItemSelected", e);
+        }
+
+        [Fact]
         public void AFilterChangedInTheFlyoutReachesTheResultsFiltersAndCountAndReloadsThem()
         {
             var main = App.Main();
@@ -106,6 +122,18 @@ namespace mp.Tests
 
             Tap(main, Resource.Id.doneButton);
             Assert.False(main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(GravityCompat.End));
+        }
+
+        [Fact]
+        public void TheConditionRowsAreLabelledByTheFormatterWhoseLabelsAreHidden()
+        {
+            var main = App.Main();
+            OpenFilters(main);
+            Tap(main, Resource.Id.filter_condition);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("ListingFormatter.ItemConditionLabel", e.ToString());
+            Assert.Contains("ListingFiltersFragment.SelectCondition", e.ToString());
         }
 
         [Fact]
@@ -130,7 +158,7 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheResultsSortFlyoutsDoneSortsTheResultsAgainAndClosesTheDrawer()
+        public void TheResultsSortFlyoutsChosenSortIsAppliedByDoneWhichClosesTheDrawer()
         {
             var main = App.Main();
             Show(main, ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true));
@@ -138,7 +166,10 @@ namespace mp.Tests
             Assert.IsType<ListingSortContainerFragment>(main.SupportFragmentManager.FindFragmentById(Resource.Id.filter_drawer));
             var drawer = main.FindViewById<DrawerLayout>(Resource.Id.drawer_layout);
             Assert.True(drawer.IsDrawerOpen(GravityCompat.End));
+            Assert.Equal(new[] { "Newest first", "Most relevant", "Price: low to high", "Price: high to low" }, Rows(main));
+            TapRow(main, 2);
             Tap(main, Resource.Id.doneButton);
+            Assert.Equal(PageParams.SortMode.ByPriceLowToHigh, MPApplication.Sections.Section<AppSectionListings>().ListingPage.SortBy);
             Assert.False(drawer.IsDrawerOpen(GravityCompat.End));
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             var screen = AndroidHost.DumpScreen();

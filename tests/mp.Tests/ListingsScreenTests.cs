@@ -1,10 +1,12 @@
 using System.Linq;
 using Android.App;
 using AndroidX.AppCompat.Widget;
+using AndroidX.RecyclerView.Widget;
 using AndroidX.Core.View;
 using AndroidX.DrawerLayout.Widget;
 using mp.Activities;
 using mp.Core.Models;
+using mp.Core.ViewModels;
 using mp.Fragments;
 using Xunit;
 
@@ -12,6 +14,10 @@ namespace mp.Tests
 {
     public class ListingsScreenTests
     {
+        // The recorded exception whose stack passed through the given frame, as it was then.
+        static string Recorded(string frame) =>
+            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
+
         static SearchFragment OpenSearchFromDrawer(MainActivity main)
         {
             App.TapDrawerItem(main, Resource.Id.nav_search);
@@ -72,6 +78,60 @@ namespace mp.Tests
             App.AssertHiddenString(e);
             Assert.Contains("ListingsFragment.SortChanged", e.ToString());
             Assert.Contains("MarketplaceClient.SearchListings", e.ToString());
+        }
+
+        [Fact]
+        public void ASearchThatRunsIsKeptAsTheNewestRecentSearchUpToItsHiddenKey()
+        {
+            var main = App.Main();
+            var search = OpenSearchFromDrawer(main);
+            AndroidHost.Act(() => search.GetSearchView().SetQuery("bike", true));
+            var e = Recorded("at LocalCache.SaveSavedSearch");
+            Assert.Contains("StringLookup", e);
+            Assert.Contains("at mp.Fragments.SearchFragment.Search", e);
+        }
+
+        // The results screen with one row, as the server's answer would fill it.
+        static (ListingsFragment, RecyclerView) ResultsWithOneRow(MainActivity main)
+        {
+            var listings = ListingsFragment.NewInstance(new PageFilters { Query = "car" }, true);
+            AndroidHost.Act(() => main.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, listings, null));
+            var list = listings.View.FindViewById<RecyclerView>(Resource.Id.listings_list);
+            listings.ViewModel.Listings.Add(new ListItemModel { PKID = 42, Title = "Red car", Image = "" });
+            var section = (ListingSection)list.GetAdapter();
+            AndroidHost.Act(() =>
+            {
+                section.SetItems(main, listings.ViewModel.Listings);
+                section.NotifyDataSetChanged();
+            });
+            return (listings, list);
+        }
+
+        [Fact]
+        public void ScrollingToTheResultsEndAsksForTheNextBatchThroughSearchListings()
+        {
+            var main = App.Main();
+            var (listings, list) = ResultsWithOneRow(main);
+            int before = AndroidHost.Exceptions.Count;
+            AndroidHost.Act(() => list.ScrollToPosition(0));
+            var e = Assert.Single(AndroidHost.Exceptions.Skip(before));
+            App.AssertHiddenString(e);
+            Assert.Contains("ListingsFragment.OnEndOfListReached", e.ToString());
+            Assert.Contains("MarketplaceClient.SearchListings", e.ToString());
+            Assert.Single(listings.ViewModel.Listings);
+        }
+
+        [Fact]
+        public void AResultRowsWatchIconWatchesTheListingAsTheDetailsDoUpToTheWatchStoresHiddenKey()
+        {
+            var main = App.Main();
+            var (listings, list) = ResultsWithOneRow(main);
+            AndroidHost.Act(() => ((RVItemsAdapterViewHolder)list.FindViewHolderForAdapterPosition(0)).WatchIcon.PerformClick());
+            Assert.Contains(42L, listings.ViewModel.WatchList);
+            var e = AndroidHost.Exceptions.Last();
+            App.AssertHiddenString(e);
+            Assert.Contains("LocalCache.AddWatch", e.ToString());
+            Assert.Contains("ListingSection.OnWatch", e.ToString());
         }
     }
 }
