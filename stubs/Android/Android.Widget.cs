@@ -782,16 +782,13 @@ namespace Android.Widget
 	}
 
 	// Rows: each group, followed by its children while it is expanded (groups start collapsed). Positions
-	// count the rows shown: PerformItemClick on a group row tells the group click listener or handlers and,
-	// unless they handle it, expands or collapses the group; on a child row it tells the child click
-	// listener or handlers.
+	// count the rows shown: PerformItemClick on a group row expands or collapses it; on a child row it
+	// tells the child click handlers.
 	public class ExpandableListView : ListView
 	{
 		readonly HashSet<int> expanded = new HashSet<int>();
 		readonly List<(int Group, int Child)> rows = new List<(int Group, int Child)>();
 		BaseExpandableListAdapter expandableAdapter;
-		IOnGroupClickListener groupClickListener;
-		IOnChildClickListener childClickListener;
 
 		public ExpandableListView(Context context) : base(context) { }
 		public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
@@ -816,13 +813,7 @@ namespace Android.Widget
 
 		public BaseExpandableListAdapter ExpandableListAdapter => expandableAdapter;
 
-		public event EventHandler<GroupClickEventArgs> GroupClick;
 		public event EventHandler<ChildClickEventArgs> ChildClick;
-
-		public void SetOnGroupClickListener(IOnGroupClickListener onGroupClickListener) => groupClickListener = onGroupClickListener;
-		public void SetOnChildClickListener(IOnChildClickListener onChildClickListener) => childClickListener = onChildClickListener;
-
-		public bool IsGroupExpanded(int groupPosition) => expanded.Contains(groupPosition);
 
 		public bool ExpandGroup(int groupPosition)
 		{
@@ -832,46 +823,20 @@ namespace Android.Widget
 			return changed;
 		}
 
-		public bool CollapseGroup(int groupPosition)
-		{
-			bool changed = expanded.Remove(groupPosition);
-			if (changed)
-				DataChanged();
-			return changed;
-		}
-
 		public override bool PerformItemClick(View view, int position, long id)
 		{
 			var (group, child) = Row(position);
 			if (child >= 0)
-				return ChildClicked(view, group, child, id);
-			if (GroupClicked(view, group, id))
-				return true;
-			return IsGroupExpanded(group) ? CollapseGroup(group) : ExpandGroup(group);
-		}
-
-		bool GroupClicked(View view, int group, long id)
-		{
-			bool handled = groupClickListener != null && groupClickListener.OnGroupClick(this, view, group, id);
-			if (GroupClick != null)
 			{
-				var args = new GroupClickEventArgs(true, this, view, group, id);
-				GroupClick(this, args);
-				handled |= args.Handled;
+				ChildClick?.Invoke(this, new ChildClickEventArgs(group, id));
+				return ChildClick != null;
 			}
-			return handled;
-		}
-
-		bool ChildClicked(View view, int group, int child, long id)
-		{
-			bool handled = childClickListener != null && childClickListener.OnChildClick(this, view, group, child, id);
-			if (ChildClick != null)
+			if (!ExpandGroup(group))
 			{
-				var args = new ChildClickEventArgs(true, this, view, group, child, id);
-				ChildClick(this, args);
-				handled |= args.Handled;
+				expanded.Remove(group);
+				DataChanged();
 			}
-			return handled;
+			return true;
 		}
 
 		internal override int RowCount
@@ -915,51 +880,20 @@ namespace Android.Widget
 
 		(int Group, int Child) Row(int position) => position >= 0 && position < rows.Count ? rows[position] : throw new Java.Lang.IndexOutOfBoundsException($"Invalid position {position}, the list shows {rows.Count} rows");
 
-		public interface IOnGroupClickListener : IJavaObject
-		{
-			bool OnGroupClick(ExpandableListView parent, View clickedView, int groupPosition, long id);
-		}
-
 		public interface IOnChildClickListener : IJavaObject
 		{
 			bool OnChildClick(ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id);
 		}
 
-		public class GroupClickEventArgs : EventArgs
-		{
-			public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id)
-			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
-				GroupPosition = groupPosition;
-				Id = id;
-			}
-
-			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
-			public int GroupPosition { get; }
-			public long Id { get; }
-		}
-
 		public class ChildClickEventArgs : EventArgs
 		{
-			public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id)
+			public ChildClickEventArgs(int groupPosition, long id)
 			{
-				Handled = handled;
-				Parent = parent;
-				ClickedView = clickedView;
 				GroupPosition = groupPosition;
-				ChildPosition = childPosition;
 				Id = id;
 			}
 
-			public bool Handled { get; set; }
-			public ExpandableListView Parent { get; }
-			public View ClickedView { get; }
 			public int GroupPosition { get; }
-			public int ChildPosition { get; }
 			public long Id { get; }
 		}
 	}
