@@ -990,21 +990,16 @@ namespace Android.App
 		}
 
 		// Whether the activity's theme ([Activity(Theme)], else the manifest's application theme) gives the
-		// window an action bar: a style of values/ says so by its windowActionBar item, else its parent (named,
-		// or the name before its last dot) does; of the platform's themes, those named NoActionBar have none.
+		// window an action bar: a style of values/ goes by its parent; of the platform's themes, those named
+		// NoActionBar have none.
 		internal static bool ThemeHasActionBar(Type activity)
 		{
 			string theme = activity.GetCustomAttribute<ActivityAttribute>()?.Theme ?? ManifestRoot?.Element("application")?.Attribute(XName.Get("theme", AndroidNs))?.Value;
 			LoadValues();
-			for (string name = theme?.Substring(theme.IndexOf('/') + 1); name != null;)
+			for (string name = theme?.Substring(theme.IndexOf('/') + 1); name != null; name = (string)styles[name].Attribute("parent"))
 			{
-				if (!styles.TryGetValue(name, out var style))
+				if (!styles.ContainsKey(name))
 					return !name.Contains("NoActionBar");
-				var item = style.Elements("item").FirstOrDefault(i => ((string)i.Attribute("name"))?.EndsWith("windowActionBar") == true);
-				if (item != null)
-					return item.Value.Trim() == "true";
-				string parent = (string)style.Attribute("parent");
-				name = parent != null ? parent.Substring(parent.IndexOf('/') + 1) : name.Contains('.') ? name.Substring(0, name.LastIndexOf('.')) : null;
 			}
 			return false;
 		}
