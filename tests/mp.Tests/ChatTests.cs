@@ -22,10 +22,19 @@ namespace mp.Tests
         static string Recorded(string frame) =>
             AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
 
+        static void Push(long threadId, string text) => AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(new Dictionary<string, string>
+        {
+            ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = text, ["Message_Text"] = text, ["Message_ThreadID"] = threadId.ToString(),
+        })));
+
+        static void TapNotification() => AndroidHost.Act(() => Application.Context.StartActivity(NotificationManager.Posted.Last().ContentIntent.Intent));
+
+        // The chat as a tapped new-message notification opens it, on the push's thread.
         static ChatActivity OpenChat(long threadId)
         {
-            var main = App.Main();
-            AndroidHost.Act(() => main.ShowThread(threadId, 3, 70, false, false));
+            App.Main();
+            Push(threadId, "Hello");
+            TapNotification();
             return Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
         }
 
@@ -41,10 +50,6 @@ namespace mp.Tests
             AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.btnMessage).PerformClick());
             return Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);
         }
-
-        // The user's token, which the chat keeps from its load (the load stops at it).
-        static void GiveToken(ChatActivity chat) =>
-            typeof(ChatActivity).GetField("token", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(chat, "user-token");
 
         static void Send(ChatActivity chat, string text) => AndroidHost.Act(() =>
         {
@@ -63,17 +68,6 @@ namespace mp.Tests
             var load = Recorded("at mp.ChatActivity.LoadThreads");
             Assert.Contains("StringLookup", load);
             Assert.Contains("at mp.AuthorizationProvider.Get", load);
-        }
-
-        [Fact]
-        public void MainShowsAThreadInTheChatButNotOneAskedForOnlyInASplitView()
-        {
-            var main = App.Main();
-            AndroidHost.Act(() => main.ShowThread(7, 3, 70, true, true));
-            Assert.Same(main, AndroidHost.CurrentActivity);
-
-            var chat = OpenChat(7);
-            Assert.Equal((7L, 70L, 3L), (chat.Intent.GetLongExtra("threadid", 0), chat.Intent.GetLongExtra("adid", 0), chat.Intent.GetLongExtra("userid", 0)));
         }
 
         [Fact]
@@ -102,7 +96,6 @@ namespace mp.Tests
         {
             var chat = ChatFromDetails();
             // The load would show the listing's row: a thread not yet on the server, with the contact.
-            GiveToken(chat);
             AndroidHost.Act(() => chat.ShowThread(0, 5, 42, false, false));
             int before = AndroidHost.Exceptions.Count;
 
@@ -130,7 +123,6 @@ namespace mp.Tests
         public void AMessageInAnOpenThreadGoesToTheServiceUpToWhereItIsSent()
         {
             var chat = OpenChat(7);
-            GiveToken(chat);
             int before = AndroidHost.Exceptions.Count;
 
             Send(chat, "Hello");
@@ -145,15 +137,10 @@ namespace mp.Tests
         public void ATappedNotificationShowsItsThreadInTheChatAlreadyOpen()
         {
             var chat = OpenChat(7);
-            void Push(string text) => AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(new Dictionary<string, string>
-            {
-                ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = text, ["Message_Text"] = text, ["Message_ThreadID"] = "8",
-            })));
-
-            Push("Hello");
-            AndroidHost.Act(() => Application.Context.StartActivity(NotificationManager.Posted.Last().ContentIntent.Intent));
+            Push(8, "Hello");
+            TapNotification();
             Assert.Same(chat, AndroidHost.CurrentActivity);
-            Push("Is it still for sale?");
+            Push(8, "Is it still for sale?");
             Assert.Equal("Is it still for sale?", Row(chat, 0).tvMessage.Text);
         }
     }

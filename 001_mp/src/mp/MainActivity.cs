@@ -17,7 +17,7 @@ namespace mp
 	/// and the filter drawer on the right. The clients it is handed to ask it about failed requests.
 	/// </summary>
 	[Activity(Label = "@string/app_name", MainLauncher = true, Theme = "@style/MyTheme")]
-	public class MainActivity : BaseActivity, IFilterActivity, IThreadListCallbacks
+	public class MainActivity : BaseActivity, IFilterActivity
 	{
 		DrawerLayout drawer;
 
@@ -120,17 +120,6 @@ namespace mp
 					LocalCache.MarkRatingDialogShown();
 				}
 			}
-		}
-
-		/// <summary>
-		/// A thread opens in the chat screen, never beside a list here: one asked for only in a split
-		/// view stays shut, and there is no thread list here to close.
-		/// </summary>
-		public void ShowThread(long ThreadID, long recipientID, long itemID, bool closeThreads, bool ifSplitOnly)
-		{
-			if (ifSplitOnly)
-				return;
-			StartActivity(ChatActivity.NewInstance(this, ThreadID, itemID, recipientID, false, false));
 		}
 
 		BackgroundReceiver backgroundReceiver;
