@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -190,10 +191,14 @@ namespace mp.Tests
             Loaded(details).Seller = "bob";
             AndroidHost.Act(() => details.FindViewById<Button>(Resource.Id.seller).PerformClick());
             var seller = Assert.IsType<ButtonActionDetails>(AndroidHost.CurrentActivity);
-            Assert.Equal("bob", Fragment<ListingsFragment>(seller).ViewModel.PageFilters.Seller);
-            var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
+            var listings = Assert.IsType<ListingsFragment>(seller.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            Assert.Equal("bob", listings.ViewModel.PageFilters.Seller);
+            var e = AndroidHost.Exceptions.Last(x => x.ToString().Contains("at MarketplaceClient.SearchListings"));
             App.AssertHiddenString(e);
-            Assert.Contains("at MarketplaceClient.SearchListings", e.ToString());
+            // Its Filters open the filter drawer on the seller's search.
+            AndroidHost.Act(() => seller.FindViewById<Button>(Resource.Id.listings_filter_button).PerformClick());
+            Assert.Same(listings.ViewModel.PageFilters, seller.Filters);
+            Assert.True(seller.FindViewById<AndroidX.DrawerLayout.Widget.DrawerLayout>(Resource.Id.drawer_layout).IsDrawerOpen(AndroidX.Core.View.GravityCompat.End));
         }
 
         [Fact]

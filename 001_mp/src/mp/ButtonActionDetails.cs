@@ -1,17 +1,16 @@
 using Android.App;
 using Android.Content;
-using Android.OS;
-using mp.Activities;
 using mp.Core.Models;
 using mp.Fragments;
 
 namespace mp
 {
 	/// <summary>
-	/// The public side of a listing's seller: the seller's listings, found by a search by seller.
+	/// The public side of a listing's seller: the seller's listings, found by a search by seller, on a
+	/// main screen of their own, whose filter drawer the list's Filters and Sort use.
 	/// </summary>
 	[Activity(Label = "@string/app_name")]
-	public class ButtonActionDetails : BaseActivity
+	public class ButtonActionDetails : MainActivity
 	{
 		const string ExtraSeller = "seller";
 
@@ -22,16 +21,6 @@ namespace mp
 			return intent;
 		}
 
-		protected override void OnCreate(Bundle savedInstanceState)
-		{
-			base.OnCreate(savedInstanceState);
-
-			// After recreation the fragment manager has the fragment back already.
-			if (savedInstanceState == null)
-			{
-				var fragment = ListingsFragment.NewInstance(new PageFilters { Seller = Intent.GetStringExtra(ExtraSeller) }, false);
-				SupportFragmentManager.BeginTransaction().Add(Android.Resource.Id.Content, fragment).Commit();
-			}
-		}
+		protected override AndroidX.Fragment.App.Fragment StartScreen() => ListingsFragment.NewInstance(new PageFilters { Seller = Intent.GetStringExtra(ExtraSeller) }, false);
 	}
 }

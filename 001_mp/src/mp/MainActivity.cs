@@ -38,7 +38,7 @@ namespace mp
 			if (savedInstanceState == null)
 			{
 				SupportFragmentManager.BeginTransaction()
-					.Add(Resource.Id.frame_container, new HomeFragment())
+					.Add(Resource.Id.frame_container, StartScreen())
 					.Commit();
 				SupportFragmentManager.BeginTransaction()
 					.Add(Resource.Id.nav_drawer, new NavMainFragment())
@@ -92,6 +92,11 @@ namespace mp
 		public bool IsQuerySearch() => Filters != null && Filters.IsQuerySearch();
 
 		public void HomeFilter(bool animate = true) => Flyout?.HomeFilter(animate);
+
+		/// <summary>
+		/// The screen the activity opens on: home.
+		/// </summary>
+		protected virtual AndroidX.Fragment.App.Fragment StartScreen() => new HomeFragment();
 
 		/// <summary>
 		/// The screen in frame_container may take Back for itself (the categories go up a level);
