@@ -255,6 +255,11 @@ namespace mp.Tests
             // The requirement comes with the pricing step's load, after the user's token (a hidden string).
             PutStep(wizard, new AddListingGetPricingFragment(), new AddListingViewModel { SectionId = 3, WizardStep = AddListingStep.GetPricing, PropertySellerTypeRequired = true });
             AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            Assert.IsType<PropertySellerTypeFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            // Back goes to the pricing it followed, and Next to the seller type again.
+            AndroidHost.Act(() => AndroidHost.CurrentActivity.OnBackPressed());
+            Assert.IsType<AddListingGetPricingFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
             var sellerType = Assert.IsType<PropertySellerTypeFragment>(wizard.ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout));
             AndroidHost.Act(() => sellerType.View.FindViewById<RadioButton>(Resource.Id.propertysellertype_radiobuttonowner).Checked = true);
             AndroidHost.Act(() => sellerType.View.FindViewById<Button>(Resource.Id.propertysellertype_buttoncontinue).PerformClick());

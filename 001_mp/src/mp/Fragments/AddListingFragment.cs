@@ -515,6 +515,13 @@ namespace mp.Fragments
                 return;
             }
 
+            // Back from the seller-type step shows the step it followed again.
+            if (direction < 0 && ChildFragmentManager.FindFragmentById(Resource.Id.wizardLayout) is PropertySellerTypeFragment)
+            {
+                ShowStep(Model.WizardStep, CreateStep(Model.WizardStep));
+                return;
+            }
+
             if (step >= AddListingStep.GetSection && step <= AddListingStep.LastStep)
                 ShowStep(step, CreateStep(step));
         }
