@@ -123,7 +123,7 @@ namespace mp.Tests
         }
 
         [Fact]
-        public void TheServersErrorsOnTheFormShowAboveIt()
+        public void TheServersErrorsOnTheFormShowAboveItOnceItWasSubmitted()
         {
             var wizard = OpenWizard();
             PutStep(wizard, new AddListingGetDetailsFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12 });
@@ -132,6 +132,10 @@ namespace mp.Tests
             var rejected = new ValidateResults();
             rejected.Add(new ValidateResult { Error = "Choose a locality" });
             var show = typeof(AddListingGetDetailsFragment).GetMethod("ShowValidateResults", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.False((bool)show.Invoke(details, new object[] { rejected }));
+            Assert.Equal(Android.Views.ViewStates.Gone, wizard.View.FindViewById(Resource.Id.tvMessages).Visibility);
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            Assert.Contains("AddListingGetDetailsFragment.finalNextClicked", AndroidHost.Exceptions.Last().ToString());
             Assert.False((bool)show.Invoke(details, new object[] { rejected }));
             Assert.Equal("* Choose a locality", wizard.View.FindViewById<TextView>(Resource.Id.tvMessages).Text);
             Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.tvMessages).Visibility);

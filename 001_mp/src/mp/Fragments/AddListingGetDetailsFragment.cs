@@ -843,7 +843,11 @@ namespace mp.Fragments
                 return true;
             }
 
-            Helpers.ShowErrors(messages, false, results.Results.Select(val => val.Error).ToArray());
+            // Once the form was submitted (Next, Done), a check after a field's change shows them too.
+            if (Model.PreviouslyValidated)
+            {
+                Helpers.ShowErrors(messages, false, results.Results.Select(val => val.Error).ToArray());
+            }
             return false;
         }
     }
