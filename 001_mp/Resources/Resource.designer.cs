@@ -666,8 +666,6 @@ namespace mp
 			public const int spinner_item = 2131521538;
 			public const int checkout_locality_item = 2131501056;
 			public const int activity_chat = 2131529728;
-			public const int activity_reset_password = 2131550208;
-			public const int activity_select_list = 2131546112;
 		}
 
 		public partial class Menu

@@ -126,7 +126,7 @@ namespace mp.Tests
             var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://www.wellania.com/forgot/reset?token=t1"));
             AndroidHost.Act(() => main.StartActivity(link));
             var reset = Assert.IsType<ResetPasswordActivity>(AndroidHost.CurrentActivity);
-            var screen = Assert.IsType<ResetPasswordFragment>(reset.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container));
+            var screen = Assert.IsType<ResetPasswordFragment>(reset.SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content));
             Assert.Equal("t1", screen.Arguments.GetString(ResetPasswordFragment.ARG_RESETTOKEN));
             Assert.Contains("ApiClient2.GetByQuery", AndroidHost.DumpScreen());
 

@@ -32,15 +32,14 @@ namespace mp
 		{
 			base.OnCreate(savedInstanceState);
 
-			SetContentView(Resource.Layout.activity_select_list);
 			items = JsonConvert.DeserializeObject<List<StringId>>(Intent.GetStringExtra(ItemsExtra));
 
 			// After recreation the fragment manager has the list back already.
-			var list = SupportFragmentManager.FindFragmentById(Resource.Id.frame_container) as SelectListFragment;
+			var list = SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content) as SelectListFragment;
 			if (list == null)
 			{
 				list = SelectListFragment.NewInstance(new List<Tuple<int, List<StringId>>> { Tuple.Create(0, items) }, false, null);
-				SupportFragmentManager.BeginTransaction().Add(Resource.Id.frame_container, list).Commit();
+				SupportFragmentManager.BeginTransaction().Add(Android.Resource.Id.Content, list).Commit();
 			}
 			list.SelectionChanged += OnSelected;
 		}

@@ -25,14 +25,12 @@ namespace mp.Activities
 		{
 			base.OnCreate(savedInstanceState);
 
-			SetContentView(Resource.Layout.activity_reset_password);
-
 			// After a recreation the fragment manager has the screen back already, with its token.
 			if (savedInstanceState == null)
 			{
 				var token = new UrlQuerySanitizer(Intent.Data.ToString()).GetValue("token") ?? "";
 				SupportFragmentManager.BeginTransaction()
-					.Add(Resource.Id.frame_container, ResetPasswordFragment.NewInstance(token))
+					.Add(Android.Resource.Id.Content, ResetPasswordFragment.NewInstance(token))
 					.Commit();
 			}
 		}
