@@ -59,6 +59,11 @@ namespace mp.Tests
             return handled;
         }
 
+        // The recorded exception whose stack passed through the given frame, as it was then (the runtime
+        // reuses one exception object for the StringLookup failure, so an earlier one is read from the dump).
+        public static string Recorded(string frame) =>
+            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
+
         // A job that ends at a hidden string: the exception comes from StringLookup.
         public static void AssertHiddenString(Exception e)
         {

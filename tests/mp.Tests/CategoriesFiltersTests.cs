@@ -30,10 +30,6 @@ namespace mp.Tests
             Assert.Equal(1, App.Await(((PageLoader)ServiceLocator.Api).ExecuteAsync(null, saved.Serialize())));
         }
 
-        // The recorded exception whose stack passed through the given frame, as it was then.
-        static string Recorded(string frame) =>
-            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
-
         static Fragment Screen(MainActivity main) => main.SupportFragmentManager.FindFragmentById(Resource.Id.frame_container);
 
         static void Show(MainActivity main, Fragment f, int container = Resource.Id.frame_container) =>
@@ -100,7 +96,7 @@ namespace mp.Tests
             SeedCache();
             Show(main, CategoriesGenericFragment.NewInstance<CategoriesPopularFragment>(CategoriesViewMode.All));
             TapRow(main, 0);
-            var e = Recorded("at LocalCache.AddRecentItem");
+            var e = App.Recorded("at LocalCache.AddRecentItem");
             Assert.Contains("StringLookup", e);
             Assert.Contains("at mp.Fragments.CategoriesGenericFragment.OnItemSelected", e);
         }

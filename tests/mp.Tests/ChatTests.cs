@@ -18,10 +18,6 @@ namespace mp.Tests
 {
     public class ChatTests
     {
-        // The recorded exception whose stack passes through the given frame.
-        static string Recorded(string frame) =>
-            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
-
         static void Push(long threadId, string text) => AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(new Dictionary<string, string>
         {
             ["messageType"] = "2", ["Title"] = "Anna", ["Body"] = text, ["Message_Text"] = text, ["Message_ThreadID"] = threadId.ToString(),
@@ -65,7 +61,7 @@ namespace mp.Tests
         {
             var chat = ChatFromDetails();
             Assert.Equal((-1L, 42L, 5L, true), (chat.Intent.GetLongExtra("threadid", 0), chat.Intent.GetLongExtra("adid", 0), chat.Intent.GetLongExtra("userid", 0), chat.Intent.GetBooleanExtra("loadlastthread", false)));
-            var load = Recorded("at mp.ChatActivity.LoadThreads");
+            var load = App.Recorded("at mp.ChatActivity.LoadThreads");
             Assert.Contains("StringLookup", load);
             Assert.Contains("at mp.AuthorizationProvider.Get", load);
         }

@@ -14,10 +14,6 @@ namespace mp.Tests
 {
     public class ListingsScreenTests
     {
-        // The recorded exception whose stack passed through the given frame, as it was then.
-        static string Recorded(string frame) =>
-            AndroidHost.DumpScreen().Split("\n  System.").Single(e => e.Contains(frame));
-
         static SearchFragment OpenSearchFromDrawer(MainActivity main)
         {
             App.TapDrawerItem(main, Resource.Id.nav_search);
@@ -86,7 +82,7 @@ namespace mp.Tests
             var main = App.Main();
             var search = OpenSearchFromDrawer(main);
             AndroidHost.Act(() => search.GetSearchView().SetQuery("bike", true));
-            var e = Recorded("at LocalCache.SaveSavedSearch");
+            var e = App.Recorded("at LocalCache.SaveSavedSearch");
             Assert.Contains("StringLookup", e);
             Assert.Contains("at mp.Fragments.SearchFragment.Search", e);
         }
