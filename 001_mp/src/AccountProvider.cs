@@ -20,16 +20,17 @@ static class AccountProvider
 
         var info = LocalCache.GetUserInfo() ?? new LocalCache.UserInfo();
         var username = LocalCache.GetUsername();
-        // The login keeps the account's owner with the user's account on the device.
+        // The login keeps the account's owner and picture with the user's account on the device.
         var account = AccountHelper.GetAccount(Application.Context, username);
+        var accounts = AccountManager.Get(Application.Context);
         return new UserDetailsBasic
         {
             Username = username,
             Name = (info.FirstName + " " + info.LastName).Trim(),
             Email = info.Email,
-            ProfileImage = info.Avatar,
+            ProfileImage = account == null ? info.Avatar : accounts.GetUserData(account, AccountHelper.KeyProfilePic),
             IsImpersonating = LocalCache.IsImpersonating(),
-            OwnerUser = account == null ? null : AccountManager.Get(Application.Context).GetUserData(account, AccountHelper.KeyOwnerUser)
+            OwnerUser = account == null ? null : accounts.GetUserData(account, AccountHelper.KeyOwnerUser)
         };
     }
 }
