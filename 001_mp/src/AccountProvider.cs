@@ -20,7 +20,8 @@ static class AccountProvider
 
         var info = LocalCache.GetUserInfo() ?? new LocalCache.UserInfo();
         var username = LocalCache.GetUsername();
-        // The login keeps the account's owner and picture with the user's account on the device.
+        // The login keeps the account's owner, picture and what the server tells of the account with
+        // the user's account on the device.
         var account = AccountHelper.GetAccount(Application.Context, username);
         var accounts = AccountManager.Get(Application.Context);
         return new UserDetailsBasic
@@ -30,7 +31,10 @@ static class AccountProvider
             Email = info.Email,
             ProfileImage = account == null ? info.Avatar : accounts.GetUserData(account, AccountHelper.KeyProfilePic),
             IsImpersonating = LocalCache.IsImpersonating(),
-            OwnerUser = account == null ? null : accounts.GetUserData(account, AccountHelper.KeyOwnerUser)
+            OwnerUser = account == null ? null : accounts.GetUserData(account, AccountHelper.KeyOwnerUser),
+            ShowAccountLink = account != null && accounts.GetUserData(account, AccountHelper.KeyShowAccountLink) == bool.TrueString,
+            HasShares = account != null && accounts.GetUserData(account, AccountHelper.KeyHasShares) == bool.TrueString,
+            Company = account == null ? null : accounts.GetUserData(account, AccountHelper.KeyCompany)
         };
     }
 }

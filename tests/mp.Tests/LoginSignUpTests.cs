@@ -181,5 +181,21 @@ namespace mp.Tests
             Assert.Equal("t1", answer.GetString(Android.Accounts.AccountManager.KeyAuthtoken));
             Assert.Null(answer.GetParcelable(Android.Accounts.AccountManager.KeyIntent));
         }
+
+        // The header's account fields come from the server's account summary, asked for once the
+        // sign-in is saved; the login's token answer comes from a hidden address, so the test goes
+        // on from the login's own redirect.
+        [Fact]
+        public void AfterASignInTheRedirectAsksTheServerForTheAccountTheDrawerShows()
+        {
+            var login = Login();
+            var redirect = typeof(LoginActivity).GetMethod("RedirectAsync", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            System.Threading.Tasks.Task task = null;
+            AndroidHost.Act(() => task = (System.Threading.Tasks.Task)redirect.Invoke(login, null));
+            var e = Assert.ThrowsAny<System.Exception>(() => task.GetAwaiter().GetResult());
+            App.AssertHiddenString(e);
+            Assert.Contains("MPHelpers.RunPostLoginTasks", e.ToString());
+            Assert.Same(login, AndroidHost.CurrentActivity);
+        }
     }
 }

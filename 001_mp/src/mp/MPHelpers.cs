@@ -1,8 +1,13 @@
+using System;
+using System.Net;
+using System.Threading;
 using System.Threading.Tasks;
+using Android.Accounts;
 using Android.App;
 using Android.Content;
 using Android.Views.InputMethods;
 using AndroidX.LocalBroadcastManager.Content;
+using Autofac;
 using mp.Libs;
 using RalmeMex;
 
@@ -40,12 +45,21 @@ namespace mp
 		}
 
 		/// <summary>
-		/// After a sign-in: the screens that show the user are told that the user changed.
+		/// After a sign-in: what the server tells of the account for the drawer's header is kept with
+		/// the account, then the screens that show the user are told that the user changed.
 		/// </summary>
-		public static Task RunPostLoginTasks(Activity activity)
+		public static async Task RunPostLoginTasks(Activity activity)
 		{
+			var (status, user) = await BootStrap.Container().Resolve<IApiClient>().FetchByCode(AuthorizationProvider.Get(activity), 0, activity as ApiOptions, CancellationToken.None).GetUserDetailsBasic();
+			var account = AccountHelper.GetAccount(activity, LocalCache.GetUsername());
+			if (status == HttpStatusCode.OK && user != null && account != null)
+			{
+				var am = AccountManager.Get(activity);
+				am.SetUserData(account, AccountHelper.KeyShowAccountLink, user.ShowAccountLink.ToString());
+				am.SetUserData(account, AccountHelper.KeyHasShares, user.HasShares.ToString());
+				am.SetUserData(account, AccountHelper.KeyCompany, user.Company);
+			}
 			LocalBroadcastManager.GetInstance(activity).SendBroadcast(new Intent(BroadcastIntents.UserInfoAction));
-			return Task.CompletedTask;
 		}
 	}
 }

@@ -26,6 +26,9 @@ namespace mp.Libs
 
         public static string KeyOwnerId = "AccountOwnerId";
         public static string KeyOwnerUser = "AccountOwnerUsername";
+        public static string KeyShowAccountLink = "AccountShowAccountLink";
+        public static string KeyHasShares = "AccountHasShares";
+        public static string KeyCompany = "AccountCompany";
 
         /// <summary>
         /// Fills the caller's list in place, clearing it first, and returns true only when at least
