@@ -945,6 +945,29 @@ namespace mp
 			public const int categories_recent = 2131931140;
 			public const int categories_popular = 2131931141;
 			public const int categories_browse = 2131931142;
+			public const int addlisting_details_category = 2131931143;
+			public const int addlisting_details_title = 2131931144;
+			public const int addlisting_details_description = 2131931145;
+			public const int addlisting_details_condition = 2131931146;
+			public const int addlisting_details_price = 2131931147;
+			public const int addlisting_details_telephone = 2131931148;
+			public const int addlisting_details_make = 2131931149;
+			public const int addlisting_details_model = 2131931150;
+			public const int addlisting_details_fuel = 2131931151;
+			public const int addlisting_details_transmission = 2131931152;
+			public const int addlisting_details_doors = 2131931153;
+			public const int addlisting_details_imported = 2131931154;
+			public const int addlisting_details_regyear = 2131931155;
+			public const int addlisting_details_enginesize = 2131931156;
+			public const int addlisting_details_mileage = 2131931157;
+			public const int addlisting_details_propertytype = 2131931158;
+			public const int addlisting_details_bedrooms = 2131931159;
+			public const int addlisting_details_finish = 2131931160;
+			public const int addlisting_details_garden = 2131931161;
+			public const int addlisting_details_pool = 2131931162;
+			public const int addlisting_details_locality = 2131931163;
+			public const int addlisting_details_companies = 2131931164;
+			public const int addlisting_details_agents = 2131931165;
 		}
 
 		public partial class Style

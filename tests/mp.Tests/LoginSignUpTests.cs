@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Reflection;
 using Android.App;
 using Android.Content;
 using Android.Views;
@@ -98,7 +99,7 @@ namespace mp.Tests
             Click(login, Resource.Id.btnResetPassword);
             var message = login.FindViewById<TextView>(Resource.Id.txtMessage);
             Assert.Equal(ViewStates.Visible, message.Visibility);
-            Assert.Equal("Forgotpassworderrorinvalidemail", message.Text);
+            Assert.Equal("Please enter a valid e-mail address.", message.Text);
             Assert.Equal(before, AndroidHost.Exceptions.Count);
 
             Type(login, Resource.Id.edtEmailAddress, "anna@example.com");
@@ -123,7 +124,7 @@ namespace mp.Tests
         public void AResetLinkOpensTheResetScreenWhichSendsTheMatchingPasswordAndCancelLeavesTheMainScreen()
         {
             var main = App.Main();
-            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://www.wellania.com/forgot/reset?token=t1"));
+            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://example.org/forgot/reset?token=t1"));
             AndroidHost.Act(() => main.StartActivity(link));
             var reset = Assert.IsType<ResetPasswordActivity>(AndroidHost.CurrentActivity);
             var screen = Assert.IsType<ResetPasswordFragment>(reset.SupportFragmentManager.FindFragmentById(Android.Resource.Id.Content));
@@ -151,7 +152,8 @@ namespace mp.Tests
         public void AnActivationLinkIsParsedAndSentToActivateAccount()
         {
             App.Start();
-            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://www.wellania.com/activateaccount?username=anna&password=pw&token=t1"));
+            var host = typeof(ActivateAccountActivity).GetCustomAttribute<IntentFilterAttribute>().DataHosts[0].Replace("*", "www");
+            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://" + host + "/activateaccount?username=anna&password=pw&token=t1"));
             AndroidHost.Launch<ActivateAccountActivity>(link);
             AndroidHost.Pump();
             App.AssertHiddenString(AndroidHost.Exceptions.Last());

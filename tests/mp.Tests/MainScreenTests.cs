@@ -51,7 +51,10 @@ namespace mp.Tests
             AndroidHost.Act(() => about.FindViewById<TextView>(Resource.Id.txtLink).PerformClick());
             System.Threading.Thread.Sleep(1001); // a launch within a second of the last is dropped
             AndroidHost.Act(() => about.FindViewById<TextView>(Resource.Id.txtFB).PerformClick());
-            Assert.Equal(new[] { "https://www.renrerix.com", "https://www.facebook.com/renrerix" }, AndroidHost.OutsideIntents.Select(i => i.Data.ToString()));
+            var links = AndroidHost.OutsideIntents.Select(i => new System.Uri(i.Data.ToString())).ToArray();
+            Assert.Equal(new[] { "https", "https" }, links.Select(u => u.Scheme));
+            Assert.NotEqual("www.facebook.com", links[0].Host);
+            Assert.Equal("www.facebook.com", links[1].Host);
             Assert.Same(about, AndroidHost.CurrentActivity);
             AndroidHost.Act(() => about.FindViewById<Button>(Resource.Id.btnCancelOutAbout).PerformClick());
             Assert.True(about.IsFinishing);

@@ -7,16 +7,15 @@ using mp.Fragments;
 namespace mp.Activities
 {
 	/// <summary>
-	/// Opened by http and https links on wellania.com subdomains whose path starts with
-	/// /forgot/reset: the e-mailed link's token goes to the reset-password screen.
+	/// Opened by http and https links on any host whose path starts with /forgot/reset:
+	/// the e-mailed link's token goes to the reset-password screen.
 	/// </summary>
 	[Activity(Label = "Reset Password")]
 	[IntentFilter(new[] { Intent.ActionView },
 				 Categories = new[] { Intent.CategoryDefault, Intent.CategoryBrowsable },
 				 DataSchemes = new[] { "http", "https" },
 				 AutoVerify = true,
-				 Label = "Wellania",
-				 DataHosts = new[] { "*.wellania.com" },
+				 DataHosts = new[] { "*" },
 				 DataPathPrefix = "/forgot/reset")
 	]
 	public class ResetPasswordActivity : BaseActivity
