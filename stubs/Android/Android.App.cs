@@ -343,11 +343,8 @@ namespace Android.App
 			content?.DispatchDetachedFromWindow();
 		}
 
-		internal void PerformNewIntent(Intent intent)
-		{
-			Intent = intent;
-			OnNewIntent(intent);
-		}
+		// As on Android, the activity's Intent stays the one that started it.
+		internal void PerformNewIntent(Intent intent) => OnNewIntent(intent);
 
 		internal void PerformActivityResult(int requestCode, Result resultCode, Intent data) => OnActivityResult(requestCode, resultCode, data);
 

@@ -1,6 +1,9 @@
 // Stand-in for Android.Graphics: Color as a packed ARGB value, Rect, the PorterDuff mode a tint is set
-// with, Bitmap as its size only (scaled and rotated through a Matrix as Android sizes them), and Drawable,
-// which knows only the resource it was made from and the tint set on it. Nothing is drawn.
+// with, Bitmap with its pixels held by SkiaSharp (decoded by BitmapFactory, scaled, turned through a
+// Matrix, written as JPEG), and Drawable, which knows only the resource it was made from and the tint
+// set on it. Nothing is drawn on screen.
+using SkiaSharp;
+
 namespace Android.Graphics
 {
 	public struct Color
@@ -64,37 +67,46 @@ namespace Android.Graphics
 		}
 	}
 
-	// Only its size; no pixels are kept.
+	// Its pixels, held by SkiaSharp.
 	public class Bitmap : Java.Lang.Object
 	{
-		Bitmap(int width, int height)
-		{
-			Width = width;
-			Height = height;
-		}
+		internal Bitmap(SKBitmap pixels) => Pixels = pixels;
 
-		public int Width { get; }
-		public int Height { get; }
+		internal SKBitmap Pixels { get; }
 
-		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(width, height);
+		public int Width => Pixels.Width;
+		public int Height => Pixels.Height;
 
-		// The part of source given, turned by the matrix: its size is the bounds of the turned part.
+		// Transparent.
+		public static Bitmap CreateBitmap(int width, int height, Config config) => new Bitmap(new SKBitmap(width, height));
+
+		// The part of source given, turned by the matrix's degrees about its centre: its size is the bounds of the turned part.
 		public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
 		{
-			double rad = (m?.Degrees ?? 0) * System.Math.PI / 180;
+			float degrees = m?.Degrees ?? 0;
+			double rad = degrees * System.Math.PI / 180;
 			double cos = System.Math.Abs(System.Math.Round(System.Math.Cos(rad), 9)), sin = System.Math.Abs(System.Math.Round(System.Math.Sin(rad), 9));
-			return new Bitmap((int)System.Math.Round(width * cos + height * sin), (int)System.Math.Round(width * sin + height * cos));
+			var turned = new SKBitmap((int)System.Math.Round(width * cos + height * sin), (int)System.Math.Round(width * sin + height * cos));
+			using (var canvas = new SKCanvas(turned))
+			{
+				canvas.Translate(turned.Width / 2f, turned.Height / 2f);
+				canvas.RotateDegrees(degrees);
+				canvas.DrawBitmap(source.Pixels, new SKRect(x, y, x + width, y + height), new SKRect(-width / 2f, -height / 2f, width / 2f, height / 2f), Sampling(filter), null);
+			}
+			return new Bitmap(turned);
 		}
 
-		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(dstWidth, dstHeight);
+		public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter) => new Bitmap(src.Pixels.Resize(new SKSizeI(dstWidth, dstHeight), Sampling(filter)));
+
+		static SKSamplingOptions Sampling(bool filter) => new SKSamplingOptions(filter ? SKFilterMode.Linear : SKFilterMode.Nearest);
 
 		public enum Config
 		{
 			Argb8888 = 5,
 		}
 
-		// No pixels are kept, so nothing is written.
-		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream) => true;
+		// Writes the pixels as a JPEG (the one format the app asks for) at that quality.
+		public bool Compress(CompressFormat format, int quality, System.IO.Stream stream) => Pixels.Encode(stream, SKEncodedImageFormat.Jpeg, quality);
 
 		public enum CompressFormat
 		{
@@ -144,9 +156,13 @@ namespace Android.Graphics.Drawables
 
 namespace Android.Graphics
 {
-	// Nothing is decoded: a stream gives no bitmap.
+	// A stream that holds no image gives no bitmap.
 	public static class BitmapFactory
 	{
-		public static Bitmap DecodeStream(System.IO.Stream stream) => null;
+		public static Bitmap DecodeStream(System.IO.Stream stream)
+		{
+			var pixels = SKBitmap.Decode(stream);
+			return pixels == null ? null : new Bitmap(pixels);
+		}
 	}
 }

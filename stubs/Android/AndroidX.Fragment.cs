@@ -616,6 +616,9 @@ namespace AndroidX.Fragment.App
 						f.OnDestroyView();
 						(f.View?.Parent as ViewGroup)?.RemoveView(f.View);
 						f.View = null;
+						// And one that leaves it (removed, replaced, detached) rebuilds it without its items.
+						if (f.HasOptionsMenu && !f.IsHidden)
+							HostActivity?.InvalidateOptionsMenu();
 						break;
 					case 0:
 						f.OnDestroy();

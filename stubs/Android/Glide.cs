@@ -1,8 +1,10 @@
 // Stand-in for Glide (Bumptech.Glide): a load into an ImageView completes without an image. Into shows
 // the placeholder at once; the main looper then completes the load: the request listener hears that it
 // failed and, unless it answers that it handled that, the error image shows when one is set. Preload
-// does nothing. Nothing is fetched. Also the request listener contract and the types its calls name
-// (GlideException, ITarget, DataSource) and the disk cache strategies.
+// does nothing. Nothing is fetched. A load submitted as a bitmap decodes a file on the device (SkiaSharp,
+// through Android.Graphics.Bitmap), fitted within the override size under FitCenter. Also the request
+// listener contract and the types its calls name (GlideException, ITarget, DataSource) and the disk
+// cache strategies.
 using Android.App;
 using Android.Content;
 using Android.OS;
@@ -79,7 +81,7 @@ namespace Bumptech.Glide
 			});
 		}
 
-		public FutureTarget Submit() => new FutureTarget();
+		public FutureTarget Submit() => new FutureTarget(Url, options);
 	}
 }
 
@@ -95,6 +97,8 @@ namespace Bumptech.Glide.Request
 		internal bool CenterCrop { get; private set; }
 		internal bool CircleCrop { get; private set; }
 		internal Bumptech.Glide.Load.Engine.DiskCacheStrategy DiskCache { get; private set; }
+		internal int Width { get; private set; }
+		internal int Height { get; private set; }
 
 		public static RequestOptions PlaceholderOf(int resourceId) => new RequestOptions { Placeholder = resourceId };
 		public static RequestOptions ErrorOf(int resourceId) => new RequestOptions { Error = resourceId };
@@ -113,15 +117,40 @@ namespace Bumptech.Glide.Request
 			CenterCrop = CenterCrop || other.CenterCrop,
 			CircleCrop = CircleCrop || other.CircleCrop,
 			DiskCache = other.DiskCache ?? DiskCache,
+			Width = other.Width > 0 ? other.Width : Width,
+			Height = other.Height > 0 ? other.Height : Height,
 		};
 
-		public static RequestOptions OverrideOf(int width, int height) => new RequestOptions();
+		public static RequestOptions OverrideOf(int width, int height) => new RequestOptions { Width = width, Height = height };
 	}
 
-	// A load run off the view: it completes without an image.
+	// A load run off the view, on a worker thread: a file on the device (its path or file:// address) is
+	// decoded into a Bitmap, fitted within the override size under FitCenter, its aspect kept. A server's
+	// address stays unloaded (nothing is fetched) and a file that is not an image gives no bitmap.
 	public class FutureTarget : Java.Lang.Object
 	{
-		public System.Threading.Tasks.Task<Java.Lang.Object> GetAsync() => System.Threading.Tasks.Task.FromResult<Java.Lang.Object>(null);
+		readonly string url;
+		readonly RequestOptions options;
+
+		internal FutureTarget(string url, RequestOptions options)
+		{
+			this.url = url;
+			this.options = options;
+		}
+
+		public System.Threading.Tasks.Task<Java.Lang.Object> GetAsync() => System.Threading.Tasks.Task.Run<Java.Lang.Object>(() =>
+		{
+			string path = url != null && url.StartsWith("file://") ? new System.Uri(url).LocalPath : url;
+			if (path == null || !System.IO.Path.IsPathRooted(path) || !System.IO.File.Exists(path))
+				return null;
+			Android.Graphics.Bitmap bitmap;
+			using (var file = System.IO.File.OpenRead(path))
+				bitmap = Android.Graphics.BitmapFactory.DecodeStream(file);
+			if (bitmap == null || !options.FitCenter || options.Width <= 0 || options.Height <= 0)
+				return bitmap;
+			double scale = System.Math.Min((double)options.Width / bitmap.Width, (double)options.Height / bitmap.Height);
+			return Android.Graphics.Bitmap.CreateScaledBitmap(bitmap, (int)System.Math.Round(bitmap.Width * scale), (int)System.Math.Round(bitmap.Height * scale), true);
+		});
 	}
 }
 

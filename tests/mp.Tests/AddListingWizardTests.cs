@@ -224,6 +224,55 @@ namespace mp.Tests
         }
 
         [Fact]
+        public void APickedPhotoIsFittedToTheListingsSizeAddedAndTurnedAndLeavesNoItemsOnTheCreateStepsMenu()
+        {
+            var wizard = OpenWizard();
+            var folder = Application.Context.GetExternalFilesDir(null);
+            using (var image = new SkiaSharp.SKBitmap(1600, 1200))
+            using (var file = System.IO.File.Create(System.IO.Path.Combine(folder.AbsolutePath, "car.jpg")))
+                image.Encode(file, SkiaSharp.SKEncodedImageFormat.Jpeg, 90);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(folder.AbsolutePath, "notes.jpg"), "not a photo");
+            PutStep(wizard, new AddListingGetPhotosFragment(), new AddListingViewModel { SectionId = 2, CategoryId = 12, WizardStep = AddListingStep.GetPhotos });
+            var step = Step<AddListingGetPhotosFragment>(wizard);
+            var model = (AddListingViewModel)step.GetModel();
+            Assert.Equal((800, 800), (model.MaxWidth, model.MaxHeight));
+
+            // + then Add file (the files permission explained and granted once); the system's picker answers with the file.
+            void Pick(string name)
+            {
+                AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabViewPhoto).PerformClick());
+                AndroidHost.Act(() => wizard.View.FindViewById(Resource.Id.fabAddFile).PerformClick());
+                if (AndroidHost.CurrentDialog != null)
+                    AndroidHost.Act(() => AndroidHost.CurrentDialog.FindViewById(Android.Resource.Id.Button1).PerformClick());
+                Assert.Equal(Android.Content.Intent.ActionGetContent, AndroidHost.OutsideIntents.Last().Action);
+                AndroidHost.Act(() => step.OnActivityResult(1, (int)Result.Ok, new Android.Content.Intent().SetData(Android.Net.Uri.FromFile(new Java.IO.File(folder, name)))));
+            }
+            static (SkiaSharp.SKEncodedImageFormat, int, int) Written(string path)
+            {
+                using var codec = SkiaSharp.SKCodec.Create(path);
+                return (codec.EncodedFormat, codec.Info.Width, codec.Info.Height);
+            }
+            Pick("notes.jpg");
+            Assert.Equal("The photo could not be added", AndroidHost.Toasts.Last());
+            Assert.Empty(model.Images);
+
+            Pick("car.jpg");
+            var photo = Assert.Single(model.Images);
+            var list = wizard.View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photoslistview);
+            Assert.Equal(1, list.ChildCount);
+            Assert.Equal((SkiaSharp.SKEncodedImageFormat.Jpeg, 800, 600), Written(photo.path));
+
+            AndroidHost.Act(() => list.GetChildAt(0).PerformClick());
+            AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.action_rotateticon));
+            Assert.Equal((SkiaSharp.SKEncodedImageFormat.Jpeg, 600, 800), Written(photo.path));
+
+            // Next leaves the photo step: the create step's menu holds none of its items.
+            AndroidHost.Act(() => wizard.View.FindViewById<Button>(Resource.Id.btnNext).PerformClick());
+            Step<AddListingCreateFragment>(wizard);
+            Assert.Null(AndroidHost.OptionsMenu.FindItem(Resource.Id.action_rotateticon));
+        }
+
+        [Fact]
         public void BackReturnsToTheStepBefore()
         {
             var wizard = OpenWizard();

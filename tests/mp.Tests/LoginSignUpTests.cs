@@ -171,8 +171,11 @@ namespace mp.Tests
             Assert.True(add.Intent.GetBooleanExtra(LoginActivity.ARG_IS_ADDING_NEW_ACCOUNT, false));
 
             var account = new Android.Accounts.Account("anna", type);
-            Assert.Null(AndroidHost.GetAuthToken(account, "full").GetString(Android.Accounts.AccountManager.KeyAuthtoken));
-            Assert.Equal("anna", Assert.IsType<LoginActivity>(AndroidHost.CurrentActivity).Intent.GetStringExtra(LoginActivity.ARG_USERNAME));
+            var asked = AndroidHost.GetAuthToken(account, "full");
+            Assert.Null(asked.GetString(Android.Accounts.AccountManager.KeyAuthtoken));
+            // Its login intent names the account and goes to the open login (single task), whose Intent stays the one that started it.
+            Assert.Equal("anna", ((Intent)asked.GetParcelable(Android.Accounts.AccountManager.KeyIntent)).GetStringExtra(LoginActivity.ARG_USERNAME));
+            Assert.Same(add, AndroidHost.CurrentActivity);
 
             var am = Android.Accounts.AccountManager.Get(context);
             am.AddAccountExplicitly(account, "pw", null);
