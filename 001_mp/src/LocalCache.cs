@@ -91,12 +91,12 @@ static partial class LocalCache
     }
 
     /// <summary>
-    /// The stored version is set to the store's entry count, and only ever increases. If nothing is
+    /// The stored version is set to the current cache version, and only ever increases. If nothing is
     /// stored or the value will not parse, GetCacheVersion gives 0.
     /// </summary>
     public static void UpdateCacheVersion()
     {
-        var prefsVersion = store.Count();
+        var prefsVersion = 10005;
 
         if (GetCacheVersion() < prefsVersion)
         {
