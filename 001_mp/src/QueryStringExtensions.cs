@@ -32,10 +32,12 @@ static class QueryStringExtensions
             var valueType = properties[collection].GetType();
 
             // Generic collections use their first type argument and arrays their element type; a
-            // non-generic, non-array collection yields null here.
+            // non-generic, non-array collection yields null here and is written as it is.
             var elemType = valueType.IsGenericType
                 ? valueType.GetGenericArguments()[0]
                 : valueType.GetElementType();
+            if (elemType == null)
+                continue;
 
             // Primitive and string elements are joined with the delimiter, so int[] {1,2,3}
             // becomes "1,2,3" before escaping, giving "1%2C2%2C3" with the default delimiter.
