@@ -18,12 +18,15 @@ internal class TimedGate
   {
     try
     {
-      if (gate.WaitOne(timeout))
+      lock (gate)
       {
-        gate.Reset();
-        // Reopens releaseDelay milliseconds later, even if Block was called in the meantime.
-        Task.Delay(releaseDelay).ContinueWith(new Action<Task>(this.Release));
-        return true;
+        if (gate.WaitOne(timeout))
+        {
+          gate.Reset();
+          // Reopens releaseDelay milliseconds later, even if Block was called in the meantime.
+          Task.Delay(releaseDelay).ContinueWith(new Action<Task>(this.Release));
+          return true;
+        }
       }
       return false;
     }
