@@ -11,7 +11,7 @@ internal static class ValueConverter
 
             if (ret is Enum)
             {
-                ret = ParseEnum<T>(var.ToString());
+                ret = ParseEnum<T>(var.ToString(), defaultVal);
             }
             else
             {
