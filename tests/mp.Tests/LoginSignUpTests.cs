@@ -153,13 +153,14 @@ namespace mp.Tests
         {
             App.Start();
             var host = typeof(ActivateAccountActivity).GetCustomAttribute<IntentFilterAttribute>().DataHosts[0].Replace("*", "www");
-            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://" + host + "/activateaccount?username=anna&password=pw&token=t1"));
-            AndroidHost.Launch<ActivateAccountActivity>(link);
+            var link = new Intent(Intent.ActionView, Android.Net.Uri.Parse("https://" + host + "/activateaccount?username=anna&password=p%26w+1%25&token=t1"));
+            var activity = AndroidHost.Launch<ActivateAccountActivity>(link);
             AndroidHost.Pump();
             App.AssertHiddenString(AndroidHost.Exceptions.Last());
             var screen = AndroidHost.DumpScreen();
             Assert.Contains("MarketplaceApiClient.ActivateAccount", screen);
             Assert.Contains("ActivateAccountActivity.ActivateAsync", screen);
+            Assert.Equal("p&w 1%", typeof(ActivateAccountActivity).GetField("_Password", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(activity));
         }
 
         [Fact]

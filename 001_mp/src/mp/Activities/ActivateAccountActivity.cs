@@ -78,7 +78,10 @@ namespace mp.Activities
 			if (intentUri.IsHierarchical)
 			{
 				_HasData = true;
-				UrlQuerySanitizer q = new UrlQuerySanitizer(intentUri.ToString());
+				UrlQuerySanitizer q = new UrlQuerySanitizer();
+				q.AllowUnregisteredParamaters = true;
+				q.UnregisteredParameterValueSanitizer = UrlQuerySanitizer.AllButNulLegal;
+				q.ParseUrl(intentUri.ToString());
 				// Parameters missing from the query become empty strings, never null.
 				this._Username = q.GetValue("username") ?? "";
 				this._Password = q.GetValue("password") ?? "";

@@ -27,7 +27,11 @@ namespace mp.Activities
 			// After a recreation the fragment manager has the screen back already, with its token.
 			if (savedInstanceState == null)
 			{
-				var token = new UrlQuerySanitizer(Intent.Data.ToString()).GetValue("token") ?? "";
+				UrlQuerySanitizer q = new UrlQuerySanitizer();
+				q.AllowUnregisteredParamaters = true;
+				q.UnregisteredParameterValueSanitizer = UrlQuerySanitizer.AllButNulLegal;
+				q.ParseUrl(Intent.Data.ToString());
+				var token = q.GetValue("token") ?? "";
 				SupportFragmentManager.BeginTransaction()
 					.Add(Android.Resource.Id.Content, ResetPasswordFragment.NewInstance(token))
 					.Commit();
