@@ -31,18 +31,18 @@ namespace mp.Adapters
 		}
 
 		/// <summary>
-		/// A fragment already built for a position is returned again instead of building a new one.
+		/// A fragment already built for a position and still added is returned again instead of building a new one.
 		/// </summary>
 		public override Fragment CreateFragment(int p0)
 		{
 			// Override to dynamically create fragments but first check if already instantiated
 			Fragment fragment = GetFragment(p0);
-			if (null == fragment)
+			if (null == fragment || !fragment.IsAdded)
 			{
 				fragment = InstantiateItem(p0);	   // <- this performs the actual factory work
-				// Add throws on a duplicate key, but it is only reached when the position has no
-				// entry yet. Entries are never removed.
-				_registeredFragments.Add(p0, fragment);
+				// The indexer replaces any entry left by a fragment that is no longer added.
+				// Entries are replaced, never removed.
+				_registeredFragments[p0] = fragment;
 			}
 
 			return fragment;
