@@ -32,6 +32,9 @@ namespace mp.Controls
         {
             Init();
             SetWidgetValues(null);
+            // Built in code, so OnFinishInflate is not called; bind the child views here.
+            SetMembersFromXml();
+            UpdateViews();
         }
 
         public ExpandingTextView(Context context, IAttributeSet attrs) : base(context, attrs)
