@@ -149,8 +149,8 @@ namespace mp.Controls
         }
 
         /// <summary>
-        /// Cancels every tracked animation and clears it from its view. The maps are emptied only
-        /// after the loops, because removing entries during foreach would throw.
+        /// Cancels every tracked animation and clears it from its view. A cancelled cross-fade's end
+        /// callback removes its holder, so the change and add maps are walked as copies.
         /// </summary>
         public override void EndAnimations()
         {
@@ -161,14 +161,14 @@ namespace mp.Controls
                 item.Key.ItemView.Animation = null;
             }
 
-            foreach (var item in _changeAnimations)
+            foreach (var item in new List<KeyValuePair<RecyclerView.ViewHolder, Animation>>(_changeAnimations))
             {
                 item.Value.Cancel();
                 item.Key.ItemView.ClearAnimation();
                 item.Key.ItemView.Animation = null;
             }
 
-            foreach (var item in _addAnimations)
+            foreach (var item in new List<KeyValuePair<RecyclerView.ViewHolder, Animation>>(_addAnimations))
             {
                 item.Value.Cancel();
                 item.Key.ItemView.ClearAnimation();
