@@ -82,7 +82,7 @@ namespace mp.Controls
             Image = FindViewById<ImageView>(Resource.Id.image);
             _textView = FindViewById<TextView>(Resource.Id.image_text);
             _checkedView = FindViewById<ImageView>(Resource.Id.checked_mark);
-            RequestLayout();
+            UpdateView();
         }
 
         private void UpdateView()
