@@ -82,6 +82,7 @@ namespace mp.Controls
 			: base(context)
 		{
 			initializeControl(null);
+			OnFinishInflate();
 		}
 
 		public ToggleControl(Context context, IAttributeSet attrs)
