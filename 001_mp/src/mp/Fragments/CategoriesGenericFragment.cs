@@ -121,9 +121,9 @@ namespace mp.Fragments
             //update ViewModel
             await UpdateViewModel();
 
-            // Looks up the current child in the container; the cast assumes it is a
-            // SelectListFragment, and if nothing is there the update is skipped.
-            SelectListFragment fragment = (SelectListFragment)SupportUI.SafeGetSupportFragmentManager(this).FindFragmentById(Resource.Id.container);
+            // Looks up the current child in the container; if it is not a
+            // SelectListFragment, or nothing is there, the update is skipped.
+            SelectListFragment fragment = SupportUI.SafeGetSupportFragmentManager(this).FindFragmentById(Resource.Id.container) as SelectListFragment;
 
             fragment?.UpdateData(ResponseDataWrapper.GetPrimaryCategoryList(Model));
         }
