@@ -340,8 +340,12 @@ namespace mp.Fragments
             {
                 ShowLoadError(e.ErrorMessage);
             }
+            finally
+            {
+                progress.ShowSpinner(false);
+            }
 
-            // Connectivity is checked again after loading, and the spinner is turned off only when
+            // Connectivity is checked again after loading, and the spinner is turned off again when
             // still connected.
             if (!IsOnline)
             {
