@@ -89,6 +89,11 @@ namespace mp.Tests
             AndroidHost.Act(() => min.Drag(0));
             Assert.Equal("min €0", minText.Text);
             Assert.Equal(4, changes);
+
+            // Opened with no maximum, the max thumb sits at the open end.
+            page = InDrawer(main, PriceRangeFragment.NewInstance(0, 10000000000m));
+            Assert.Equal(100, page.View.FindViewById<SeekBar>(Resource.Id.seekBarMaxPrice).Progress);
+            Assert.Equal("max €10000000000+", page.View.FindViewById<TextView>(Resource.Id.textMaxPrice).Text);
         }
 
         static List<Tuple<int, List<StringId>>> Items() => new List<Tuple<int, List<StringId>>>

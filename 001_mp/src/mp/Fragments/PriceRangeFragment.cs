@@ -216,7 +216,7 @@ namespace mp.Fragments {
         /// Returns the first index i from 1 to 99 where priceValues[i-1] &lt; p ≤ priceValues[i].
         /// For example, p = 150 falls between 140 and 150 and gives 14. allowZero chooses the
         /// slider: true gives 0 for the empty min and 100 past the table, false gives 100 for the
-        /// max and 99 past the table.
+        /// max at or above maxPriceSentinel and 99 otherwise past the table.
         /// </summary>
         int MapPriceToProgress(decimal p, bool allowZero)
         {
@@ -230,7 +230,7 @@ namespace mp.Fragments {
                     return i;
                 }
             }
-            return allowZero ? 100 : 99;
+            return (allowZero || p >= maxPriceSentinel) ? 100 : 99;
         }
 
         void MinPriceChanged()
