@@ -48,6 +48,7 @@ namespace mp.Fragments {
             // State is loaded before show_SelectListFragment, so the child list is built with the
             // restored items.
             LoadState(savedInstanceState ?? Arguments);
+            View.FindViewById<TextView>(Resource.Id.paneHeading).Text = heading;
             show_SelectListFragment();
         }
         #endregion
@@ -94,8 +95,8 @@ namespace mp.Fragments {
 
             // set the heading
             var pane = view.FindViewById<TextView>(Resource.Id.paneHeading);
-            // heading is set from saved state or arguments before the view is created. If neither
-            // has set it, the heading stays empty.
+            // heading is loaded from saved state or arguments in OnViewStateRestored, which sets the
+            // text again. If neither has set it, the heading stays empty.
             pane.Text = heading;
         }
 
