@@ -73,9 +73,8 @@ namespace mp.Libs
 
         private void _btnOK_Clicked(object sender, EventArgs e)
         {
-            // Hide keeps the dialog object, so a later ShowDialog builds a new one and this one is
-            // never dismissed.
-            _alertDialog.Hide();
+            // Dismiss releases this dialog's window; a later ShowDialog builds a new one.
+            _alertDialog.Dismiss();
             this.Dismissed?.Invoke(this, null);
         }
 

@@ -197,21 +197,21 @@ namespace mp.Libs
 
         private void _feedbackPromptNo_Clicked()
         {
-            _alertDialog.Hide();
+            _alertDialog.Dismiss();
             SaveReview();
             return;
         }
 
         private void _feedbackPromptLater_Clicked()
         {
-            _alertDialog.Hide();
+            _alertDialog.Dismiss();
         }
 
         private void _billboardPromptYes_Clicked()
         {
             // Set before SaveReview because the request reads WillReview.
             WillReview = true;
-            _alertDialog.Hide();
+            _alertDialog.Dismiss();
             ForwardToGooglePlayReview();
             SaveReview();
             return;
@@ -219,7 +219,7 @@ namespace mp.Libs
 
         private void _billboardPromptNo_Clicked()
         {
-            _alertDialog.Hide();
+            _alertDialog.Dismiss();
             SaveReview();
             return;
         }
@@ -232,7 +232,7 @@ namespace mp.Libs
             ClearAllStars(context);
             SelectStar(context, star, true);
 
-            _alertDialog.Hide();
+            _alertDialog.Dismiss();
             // Only the right star, the top score, leads to the store prompt; the others ask for
             // feedback.
             if (Score == ReviewScore.High)
@@ -287,7 +287,7 @@ namespace mp.Libs
             using (ILifetimeScope scope = BootStrap.Container().BeginLifetimeScope())
             {
                 IApiClient apiClient = scope.Resolve<IApiClient>();
-                // Runs after the dialog has been hidden, so it finishes after the UI moves on.
+                // Runs after the dialog has been dismissed, so it finishes after the UI moves on.
                 ApiClient2 client = apiClient.FetchById(0, null, default(CancellationToken));
                 System.Net.HttpStatusCode code = await client.SubmitAppRating(new RalmeMex.AppRatingRequest()
                 {
