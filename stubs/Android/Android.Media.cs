@@ -74,14 +74,16 @@ namespace Android.Media
 		}
 	}
 
-	// Prepare needs a source and Start a prepared player, as on Android; no sound is made.
+	// Prepare needs a source and Start a prepared player, as on Android; no sound is made, so playback
+	// completes as soon as it starts, and Release leaves the player unprepared.
 	public class MediaPlayer : Java.Lang.Object
 	{
 		bool prepared;
 
+		public event System.EventHandler Completion;
+
 		internal Net.Uri DataSource { get; private set; }
 		internal AudioAttributes AudioAttributes { get; private set; }
-		internal bool IsPlaying { get; private set; }
 
 		public void SetDataSource(Context context, Net.Uri uri) => DataSource = uri;
 
@@ -98,7 +100,9 @@ namespace Android.Media
 		{
 			if (!prepared)
 				throw new Java.Lang.IllegalStateException("MediaPlayer.start() called in the wrong state");
-			IsPlaying = true;
+			Completion?.Invoke(this, System.EventArgs.Empty);
 		}
+
+		public void Release() => prepared = false;
 	}
 }

@@ -450,6 +450,7 @@ namespace mp.Libs
 			mediaPlayer.SetDataSource(context, uri);
 			mediaPlayer.SetAudioAttributes(new AudioAttributes.Builder().SetLegacyStreamType(streamType).SetContentType(audioContentType).Build());
 			mediaPlayer.Prepare();
+			mediaPlayer.Completion += (sender, e) => mediaPlayer.Release();
 			mediaPlayer.Start();
 		}
 
