@@ -92,6 +92,12 @@ namespace mp.Tests
                 Assert.Equal(new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Local), DateTimeOffset.FromUnixTimeMilliseconds(shown.When).LocalDateTime);
                 Assert.Equal(42, Assert.Single(probe.Messages).Message_ThreadID);
 
+                // An image address that is not a web address still shows the text.
+                data["ImageUrl"] = "n/a";
+                data["Body"] = "Sold?";
+                AndroidHost.Act(() => new MPFirebaseMessagingService().OnMessageReceived(new RemoteMessage(data)));
+                Assert.Equal("Sold?", NotificationManager.Posted.Single().Extras.GetString(Notification.ExtraText));
+
                 // Tapped, it opens the chat on the push's thread.
                 AndroidHost.Act(() => Application.Context.StartActivity(shown.ContentIntent.Intent));
                 var chat = Assert.IsType<ChatActivity>(AndroidHost.CurrentActivity);

@@ -101,7 +101,7 @@ namespace mp.Libs
             if (!string.IsNullOrEmpty(imageUrl))
             {
                 // A non-empty imageUrl that is 4 characters or shorter, or that fails the web URL
-                // pattern, reaches neither branch below, so no notification is shown for it.
+                // pattern, is shown as a text-only notification.
                 if (imageUrl != null && imageUrl.Length > 4 && Patterns.WebUrl.Matcher(imageUrl).Matches())
                 {
                     // Downloads synchronously, so this call blocks the calling thread for the
@@ -117,6 +117,10 @@ namespace mp.Libs
                         // A failed download still shows the text-only notification.
                         Show(null, mBuilder, id, title, message, timeStamp, contentIntent);
                     }
+                }
+                else
+                {
+                    Show(null, mBuilder, id, title, message, timeStamp, contentIntent);
                 }
             }
             else
