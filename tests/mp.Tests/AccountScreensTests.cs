@@ -15,7 +15,7 @@ namespace mp.Tests
         static ValidateMobileFragment OpenValidation(MainActivity main)
         {
             Assert.True(App.TapDrawerItem(main, Resource.Id.nav_validate_mobile));
-            return Assert.IsType<ValidateMobileFragment>(main.SupportFragmentManager.FindFragmentByTag(LBV.ValidateMobileFragmentTag));
+            return Assert.IsType<ValidateMobileFragment>(main.SupportFragmentManager.FindFragmentByTag(FragmentTags.ValidateMobileFragmentTag));
         }
 
         [Fact]

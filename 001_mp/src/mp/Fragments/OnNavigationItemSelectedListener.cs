@@ -91,7 +91,7 @@ namespace mp.Fragments
 					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ForgotPasswordFragment.NewInstance(), null);
 					break;
 				case Resource.Id.nav_validate_mobile:
-					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ValidateMobileFragment.NewInstance(), LBV.ValidateMobileFragmentTag);
+					_activity.SupportFragmentManager.AddOrReplaceFragment(Resource.Id.frame_container, ValidateMobileFragment.NewInstance(), FragmentTags.ValidateMobileFragmentTag);
 					break;
 				default:
 					return false;

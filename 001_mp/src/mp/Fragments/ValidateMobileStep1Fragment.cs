@@ -68,7 +68,7 @@ namespace mp.Fragments
             if (!validationPassed) return;
             // Step 2 is reached only through the parent fragment found by tag. If no fragment with
             // that tag is attached, the screen stays on step 1.
-            var viewModelFrag = Activity.SupportFragmentManager.FindFragmentByTag(LBV.ValidateMobileFragmentTag) as ValidateMobileFragment;
+            var viewModelFrag = Activity.SupportFragmentManager.FindFragmentByTag(FragmentTags.ValidateMobileFragmentTag) as ValidateMobileFragment;
             if (viewModelFrag == null) return;
             viewModelFrag.UpdateModel(Model);
             viewModelFrag.NextStep();
