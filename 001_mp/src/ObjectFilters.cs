@@ -24,7 +24,7 @@ internal class ObjectFilters
             string.Join(delimiter, list);
 
     // 직업
-    public static IEnumerable<long> K(IEnumerable<EJobType> eJobTypes)
+    public static IEnumerable<long> JobTypeIds(IEnumerable<EJobType> eJobTypes)
     {
         // The cast goes through int to the enum's numeric value. The query is lazy and runs again
         // on every enumeration.
@@ -33,7 +33,7 @@ internal class ObjectFilters
     }
 
     // 학력
-    public static IEnumerable<long> M(IEnumerable<EEducationLevel> eEducationLevels)
+    public static IEnumerable<long> EducationLevelIds(IEnumerable<EEducationLevel> eEducationLevels)
     {
         return from level in eEducationLevels
                select (long)(int)level;

@@ -8,7 +8,7 @@ internal class SerializedData : Object
     public static Int64 GetLong(Int32 index) { return DataTables.Instance.Longs[index]; }
     public static Single GetFloat(Int32 index) { return DataTables.Instance.Floats[index]; }
     public static Double GetDouble(Int32 index) { return DataTables.Instance.Doubles[index]; }
-    public static Array Deserialize(Byte[] data) { using (MemoryStream stream = StreamUtilities.j(new MemoryStream(data))) { return DataTables.ReadValues(stream); } }
+    public static Array Deserialize(Byte[] data) { using (MemoryStream stream = StreamUtilities.CopyToMemoryStream(new MemoryStream(data))) { return DataTables.ReadValues(stream); } }
     public static String GetResourceKey() { Char[] chars = ",. \u001E".ToCharArray(); for (Int32 i = chars.Length; i-- > 0;) chars[i] = (Char)(chars[i] ^ 122); return new String(chars); }
 
     private sealed class DataTables : Object
@@ -20,7 +20,7 @@ internal class SerializedData : Object
 
         private DataTables()
         {
-            MemoryStream stream = StreamUtilities.j(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName()));
+            MemoryStream stream = StreamUtilities.CopyToMemoryStream(Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName()));
             Load(stream);
         }
 

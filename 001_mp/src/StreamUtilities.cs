@@ -6,7 +6,7 @@ internal static class StreamUtilities
     /// <summary>
     /// Copies a resource stream into a seekable MemoryStream, positioned at its start.
     /// </summary>
-    public static MemoryStream j(Stream source)
+    public static MemoryStream CopyToMemoryStream(Stream source)
     {
         MemoryStream stream = new MemoryStream();
         source.CopyTo(stream);

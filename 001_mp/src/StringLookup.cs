@@ -22,7 +22,7 @@ internal sealed class StringLookup
 
         private StringTableLoader()
         {
-            MemoryStream stream = StreamUtilities.j(Assembly.GetExecutingAssembly().GetManifestResourceStream(nameSelector(0)));
+            MemoryStream stream = StreamUtilities.CopyToMemoryStream(Assembly.GetExecutingAssembly().GetManifestResourceStream(nameSelector(0)));
             this.strings = new Dictionary<Int32, String>();
             Int64 length = stream.Length;
             BinaryReader reader = new BinaryReader(stream);
