@@ -17,7 +17,7 @@ namespace mp.Fragments
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Android.OS.Bundle savedInstanceState)
 		{
-			View view = inflater.Inflate(2131492980, container, false);
+			View view = inflater.Inflate(Resource.Layout.add_listing_get_section, container, false);
 
 			return view;
 		}

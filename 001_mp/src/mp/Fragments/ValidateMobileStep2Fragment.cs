@@ -23,19 +23,19 @@ namespace mp.Fragments
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			return inflater.Inflate(2131493013, container, false);
+			return inflater.Inflate(Resource.Layout.validate_mobile_step2, container, false);
 		}
 
 		public override void OnViewCreated(View view, Bundle savedInstanceState)
 		{
 			base.OnViewCreated(view, savedInstanceState);
 
-			_btnContinue = view.FindViewById<Button>(2131297268);
-			_etCode = view.FindViewById<EditText>(2131297269);
-			_tvPhoneNumber = view.FindViewById<TextView>(2131296979);
-			_tvResend = view.FindViewById<TextView>(2131297270);
-			_tvError = view.FindViewById<TextView>(2131296638);
-			_llAttemptsLeft = view.FindViewById<LinearLayout>(2131296816);
+			_btnContinue = view.FindViewById<Button>(Resource.Id.btn_code_continue);
+			_etCode = view.FindViewById<EditText>(Resource.Id.et_code);
+			_tvPhoneNumber = view.FindViewById<TextView>(Resource.Id.tv_phone_number);
+			_tvResend = view.FindViewById<TextView>(Resource.Id.tv_resend);
+			_tvError = view.FindViewById<TextView>(Resource.Id.tv_error);
+			_llAttemptsLeft = view.FindViewById<LinearLayout>(Resource.Id.ll_attempts_left);
 
 			_btnContinue.Click += BtnContinueOnClick;
 			_tvResend.Click += TvResendOnClick;

@@ -22,7 +22,7 @@ namespace mp.Fragments
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			View view = inflater.Inflate(2131493014, container, false);
+			View view = inflater.Inflate(Resource.Layout.validate_mobile_step3, container, false);
 
 			return view;
 		}
@@ -31,11 +31,11 @@ namespace mp.Fragments
 		{
 			base.OnViewCreated(view, savedInstanceState);
 
-			_ivLock = view.FindViewById<ImageView>(2131296722);
-			_ivUnlock = view.FindViewById<ImageView>(2131296721);
-			_tvValidationStatus = view.FindViewById<TextView>(2131297187);
-			_tvValidationMessage = view.FindViewById<TextView>(2131297150);
-			_btnContinue = view.FindViewById<Button>(2131296537);
+			_ivLock = view.FindViewById<ImageView>(Resource.Id.iv_lock);
+			_ivUnlock = view.FindViewById<ImageView>(Resource.Id.iv_unlock);
+			_tvValidationStatus = view.FindViewById<TextView>(Resource.Id.tv_validation_status);
+			_tvValidationMessage = view.FindViewById<TextView>(Resource.Id.tv_validation_message);
+			_btnContinue = view.FindViewById<Button>(Resource.Id.btn_continue);
 
 			_btnContinue.Click += BtnContinueOnClick;
 		}

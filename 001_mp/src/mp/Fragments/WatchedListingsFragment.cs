@@ -31,24 +31,24 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            return inflater.Inflate(2131493015, container, false);
+            return inflater.Inflate(Resource.Layout.watched_listings, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
             base.OnViewCreated(view, savedInstanceState);
 
-            _pager = view.FindViewById<ViewPager>(2131296963);
+            _pager = view.FindViewById<ViewPager>(Resource.Id.watched_pager);
             // The pager's own saved state is skipped; pages are rebuilt from the cached watch list
             // instead.
             _pager.SaveFromParentEnabled = false;
 
-            _tbMyListings = View.FindViewById<TabLayout>(2131297157);
+            _tbMyListings = View.FindViewById<TabLayout>(Resource.Id.tb_watched_listings);
             _tbMyListings.SetupWithViewPager(_pager);
 
             _tbMyListings.TabSelected += _tbMyListings_TabSelected;
 
-            _llNoResults = view.FindViewById<LinearLayout>(2131296843);
+            _llNoResults = view.FindViewById<LinearLayout>(Resource.Id.ll_no_results);
         }
 
 
@@ -59,12 +59,12 @@ namespace mp.Fragments
             // the base menu first.
             if(IsEditMode)
             {
-                inflater.Inflate(2131558416, menu);
+                inflater.Inflate(Resource.Menu.menu_watched_listings_edit, menu);
             }
             else
             {
                 base.OnCreateOptionsMenu(menu, inflater);
-                inflater.Inflate(2131558415, menu);
+                inflater.Inflate(Resource.Menu.menu_watched_listings, menu);
             }
         }
 
@@ -144,13 +144,13 @@ namespace mp.Fragments
         {
             switch (item.ItemId)
             {
-                case 2131296329:
+                case Resource.Id.action_edit:
 
                     EditClicked();
 
                     return true;
 
-                case 2131296326:
+                case Resource.Id.action_save:
 
                     SaveClicked();
 
