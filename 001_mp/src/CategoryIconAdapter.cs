@@ -17,19 +17,19 @@ class CategoryIconAdapter : RecyclerView.Adapter
     {
         if (Color == StringLookup.GetString(12627)) 
         {
-            return 2131230821;
+            return Resource.Drawable.category_icon_bg_1;
         } 
         else if (Color == StringLookup.GetString(12639)) 
         {
-            return 2131230817;
+            return Resource.Drawable.category_icon_bg_2;
         } 
         else if (Color == StringLookup.GetString(12635)) 
         {
-            return 2131230820;
+            return Resource.Drawable.category_icon_bg_3;
         }
         else
         {
-            return 2131230818;
+            return Resource.Drawable.category_icon_bg_default;
         }
     }
 

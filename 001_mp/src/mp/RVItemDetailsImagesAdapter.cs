@@ -71,7 +71,7 @@ internal class RVItemDetailsImagesAdapter : RecyclerView.Adapter
 	/// <summary>
 	/// The default layout id is a fixed resource value and must match the generated resource table.
 	/// </summary>
-	public RVItemDetailsImagesAdapter(int imageLayoutId = 2131493050, bool centerCrop = false, Action<ImageView> onImageLoad = null)
+	public RVItemDetailsImagesAdapter(int imageLayoutId = Resource.Layout.ItemDetailsImageLayout, bool centerCrop = false, Action<ImageView> onImageLoad = null)
 	{
 		items = new List<string>();
 		ReverseSort = false;

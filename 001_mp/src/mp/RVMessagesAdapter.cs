@@ -25,12 +25,12 @@ namespace mp
 
         public RVMessagesAdapterViewHolder(View itemView) : base(itemView)
 		{
-            tvMessage = itemView.FindViewById<TextView>(2131296750);
-            tvTime = itemView.FindViewById<TextView>(2131296754);
-            tvName = itemView.FindViewById<TextView>(2131296751);
-            ivImage = itemView.FindViewById<ImageView>(2131296749);
-            Progress = itemView.FindViewById<ProgressBar>(2131296752);
-            ReadIndicator = itemView.FindViewById<ImageView>(2131296753);
+            tvMessage = itemView.FindViewById<TextView>(Resource.Id.tvMessage);
+            tvTime = itemView.FindViewById<TextView>(Resource.Id.tvTime);
+            tvName = itemView.FindViewById<TextView>(Resource.Id.tvName);
+            ivImage = itemView.FindViewById<ImageView>(Resource.Id.ivImage);
+            Progress = itemView.FindViewById<ProgressBar>(Resource.Id.Progress);
+            ReadIndicator = itemView.FindViewById<ImageView>(Resource.Id.ReadIndicator);
         }
 	}
 	#endregion
