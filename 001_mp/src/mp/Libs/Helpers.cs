@@ -64,15 +64,15 @@ namespace mp.Libs
 			}
 		}
 
-		public const int ErrorImage = 2131231095;
+		public const int ErrorImage = Resource.Drawable.no_image;
 
-		public const int NoImage = 2131231095;
-		public const int NoImageBg = 2131231097;
-		public const int NoImageCirc = 2131231096;
-		public const int PlaceholderImage = 2131231112;
+		public const int NoImage = Resource.Drawable.no_image;
+		public const int NoImageBg = Resource.Drawable.no_image_bg;
+		public const int NoImageCirc = Resource.Drawable.no_image_circ;
+		public const int PlaceholderImage = Resource.Drawable.placeholder_image;
 
-		public const int NoProfileImage = 2131230945;
-		public const int NoProfileImageBg = 2131230946;
+		public const int NoProfileImage = Resource.Drawable.no_profile_image;
+		public const int NoProfileImageBg = Resource.Drawable.no_profile_image_bg;
 
 		/// <summary>
 		/// Joins with a carriage return and prefixes each entry with "* "; {"a","b"} becomes "*
@@ -138,7 +138,7 @@ namespace mp.Libs
 			if (centerButtons) {
 				// A themed wrapper is used only when buttons are centered; the button centering
 				// itself is attached after Show.
-				var ctw = new ContextThemeWrapper(context, 2131886323);
+				var ctw = new ContextThemeWrapper(context, Resource.Style.DialogTheme);
 				adb = new AlertDialog.Builder(ctw);
 			}
 			else {
@@ -167,7 +167,7 @@ namespace mp.Libs
 			if (dlgResId > 0) {
 				var v = LayoutInflater.FromContext(context).Inflate(dlgResId, null);
 				if (v != null) {
-					var imageView = v.FindViewById<ImageView>(2131296713);
+					var imageView = v.FindViewById<ImageView>(Resource.Id.dialog_image);
 					if (imageView != null) {
 						// A URL is loaded only when no icon resource is given; an icon resource
 						// takes priority over the URL.
@@ -179,12 +179,12 @@ namespace mp.Libs
 						}
 					}
 
-					var tv1 = v.FindViewById<TextView>(2131297219);
+					var tv1 = v.FindViewById<TextView>(Resource.Id.dialog_title);
 					if (tv1 != null) {
 						tv1.Text = title;
 					}
 
-					var tv2 = v.FindViewById<TextView>(2131296866);
+					var tv2 = v.FindViewById<TextView>(Resource.Id.dialog_message);
 					if (tv2 != null) {
 						tv2.Text = msg;
 					}
@@ -218,15 +218,15 @@ namespace mp.Libs
 		{
 			switch (section) {
 				case 1:
-					return 2131231064;
+					return Resource.Drawable.section_icon_1;
 				case 2:
-					return 2131231063;
+					return Resource.Drawable.section_icon_2;
 				case 3:
-					return 2131231066;
+					return Resource.Drawable.section_icon_3;
 				case 4:
-					return 2131231065;
+					return Resource.Drawable.section_icon_4;
 				default:
-					return 2131231064;
+					return Resource.Drawable.section_icon_1;
 			}
 		}
 
@@ -288,7 +288,7 @@ namespace mp.Libs
 				activity.RunOnUiThread(() => {
 					AlertDialog.Builder adb;
 					if (centerButtons) {
-						var ctw = new ContextThemeWrapper(activity, 2131886323);
+						var ctw = new ContextThemeWrapper(activity, Resource.Style.DialogTheme);
 						adb = new AlertDialog.Builder(ctw);
 					}
 					else {
@@ -326,17 +326,17 @@ namespace mp.Libs
 						if (dlgResId > 0) {
 							var v = LayoutInflater.FromContext(activity).Inflate(dlgResId, null);
 							if (v != null) {
-								var imageView = v.FindViewById<ImageView>(2131296713);
+								var imageView = v.FindViewById<ImageView>(Resource.Id.dialog_image);
 								if (imageView != null && iconResId > 0) {
 									imageView.SetImageDrawable(AppCompatResources.GetDrawable(activity, iconResId));
 								}
 
-								var tv1 = v.FindViewById<TextView>(2131297219);
+								var tv1 = v.FindViewById<TextView>(Resource.Id.dialog_title);
 								if (tv1 != null) {
 									tv1.Text = title;
 								}
 
-								var tv2 = v.FindViewById<TextView>(2131296866);
+								var tv2 = v.FindViewById<TextView>(Resource.Id.dialog_message);
 								if (tv2 != null) {
 									tv2.Text = msg;
 								}
