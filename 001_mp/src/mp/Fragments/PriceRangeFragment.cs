@@ -146,7 +146,7 @@ namespace mp.Fragments {
                 minPrice = (decimal)b.GetDouble(ARG_MINPRICE, 0);
                 // If the key is missing, the default equals maxPriceSentinel, so a missing max
                 // reads as "no upper limit".
-                maxPrice = (decimal)b.GetDouble(ARG_MAXPRICE, 10000000000);
+                maxPrice = (decimal)b.GetDouble(ARG_MAXPRICE, (double)maxPriceSentinel);
             }
         }
         #endregion
