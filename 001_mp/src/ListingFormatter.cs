@@ -401,7 +401,7 @@ partial class ListingFormatter : ILabelFormatter
     {
         var text = defaultValue;
         // Prices at or above one billion give defaultValue; negatives still format.
-        if (price < 1000000000)
+        if (price < PriceCeiling)
         {
             // British culture gives comma grouping and two decimals, e.g. 1234.5 gives "1,234.50".
             text = price.ToString("#,##0.00", System.Globalization.CultureInfo.GetCultureInfo("en-GB"));
@@ -579,7 +579,7 @@ partial class ListingFormatter : ILabelFormatter
                 // Prices under 100 with a fractional part use one format and all others use the
                 // second, e.g. 12.5 versus 12 or 150.25.
                 long whole = (long)price;
-                if (price < 0.01)
+                if (price < (double)PriceFloor)
                 {
                     return "";
                 }
