@@ -79,7 +79,7 @@ static class ConversionExtensions
         System.IFormatProvider provider;
         // The culture is rebuilt on every call, so output does not follow the device locale.
         culture = System.Globalization.CultureInfo.CreateSpecificCulture(StringLookup.GetString(25249));
-        provider = ((System.IFormatProvider)(culture));
+        provider = culture;
         return date.ToString(format, provider);
     }
 }
