@@ -319,9 +319,7 @@ public class ApiClient
     {
         var requestMessage = new HttpRequestMessage(httpMethod, uri);
 
-        var resultResponseCode = await loadSendDataAsync(requestMessage, forbiddenResponseCodes).ConfigureAwait(false);
-
-        return resultResponseCode;
+        return await loadSendDataAsync(requestMessage, forbiddenResponseCodes).ConfigureAwait(false);
     }
 
 
@@ -469,9 +467,7 @@ public class ApiClient
 
         // The reason text from ApiResponse goes in as the second argument of RawResponse.
         // SendJsonAsync reads the response body from RawResponse.Content.
-        var resultResponseCode = new RawResponse(resultResponse.StatusCode, resultResponse.Reason);
-
-        return resultResponseCode;
+        return new RawResponse(resultResponse.StatusCode, resultResponse.Reason);
     }
 
     /**

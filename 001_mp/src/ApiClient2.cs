@@ -38,8 +38,7 @@ public class ApiClient2 : ApiClient
         var collection = HttpUtility.ParseQueryString(string.Empty);
         collection.Add("token", token);
         var url = BaseUrl + "forgot/verify?" + collection;
-        var result = await Get(url, null);
-        return result;
+        return await Get(url, null);
     }        
 
     public async Task<Tuple<HttpStatusCode, ResetPasswordResult>> ResetPassword(string token, string password)
@@ -54,9 +53,7 @@ public class ApiClient2 : ApiClient
         // This endpoint takes a pre-serialized JSON string through PostFormJsonAsync, unlike
         // "forgot", which hands the object to PostJsonAsync.
         var jsonStr = JsonConvert.SerializeObject(request);
-        var result = await PostFormJsonAsync<ResetPasswordResult>(url, jsonStr, RequestDefaults.DefaultOptions, null);
-
-        return result;
+        return await PostFormJsonAsync<ResetPasswordResult>(url, jsonStr, RequestDefaults.DefaultOptions, null);
     }
 
     /// <summary>
@@ -65,8 +62,7 @@ public class ApiClient2 : ApiClient
     public async Task<Tuple<HttpStatusCode, GetConstantsResult>> IsCancelled()
     {
         var url = BaseUrl + "constants";
-        var result = await GetJsonAsync<GetConstantsResult>(url);
-        return result;
+        return await GetJsonAsync<GetConstantsResult>(url);
     }
 
     /// <summary>
@@ -76,16 +72,14 @@ public class ApiClient2 : ApiClient
     public async Task<Tuple<HttpStatusCode, int>> GetCount()
     {
         var url = BaseUrl + "minversion";
-        var result = await GetJsonAsync<int>(url);
-        return result;
+        return await GetJsonAsync<int>(url);
     }
 
     public async Task<Tuple<HttpStatusCode, VersionResult>> GetVersion(VersionRequest request)
     {
         var url = BaseUrl + "gameVersion";
         var jsonStr = JsonConvert.SerializeObject(request);
-        var result = await PostFormJsonAsync<VersionResult>(url, jsonStr, RequestDefaults.DefaultOptions, null);
-        return result;
+        return await PostFormJsonAsync<VersionResult>(url, jsonStr, RequestDefaults.DefaultOptions, null);
     }
 
     public async Task<HttpStatusCode> SubmitFeedback(FeedbackRequest request)
@@ -102,8 +96,7 @@ public class ApiClient2 : ApiClient
         // changes which configuration the server returns.
         collection.Add("platformType", ((int)ptype).ToString());
         var url = BaseUrl + "config?" + collection;
-        var result = await GetJsonAsync<Config>(url);
-        return result;
+        return await GetJsonAsync<Config>(url);
     }
 
     public async Task<HttpStatusCode> SubmitAppRating(AppRatingRequest request)

@@ -68,8 +68,7 @@ public class JobsApiClient : ApiClient
         {
             try
             {
-                JobDetail jobDetail = JsonConvert.DeserializeObject<JobDetail>(response.Content);
-                return jobDetail;
+                return JsonConvert.DeserializeObject<JobDetail>(response.Content);
             }
             catch (Exception)
             {
@@ -89,8 +88,7 @@ public class JobsApiClient : ApiClient
 
         var url = String.Format(StringLookup.GetString(27379), BaseUrl, queryString.ToString());
 
-        var result = await GetJsonAsync<JobListingResults>(url);
-        return result;
+        return await GetJsonAsync<JobListingResults>(url);
     }
 
     /// <summary>
@@ -99,8 +97,7 @@ public class JobsApiClient : ApiClient
     public async System.Threading.Tasks.Task<Tuple<HttpStatusCode, UserApplicationsForJob>> GetApplicationsForJob(long jobId, bool includeWithdrawn)
     {
         var url = String.Format(StringLookup.GetString(27340), BaseUrl, jobId, includeWithdrawn);
-        var result = await GetJsonAsync<UserApplicationsForJob>(url);
-        return result;
+        return await GetJsonAsync<UserApplicationsForJob>(url);
     }
 
     /// <summary>
@@ -115,8 +112,7 @@ public class JobsApiClient : ApiClient
         var response = await SendContentAsync(path, "", RequestDefaults.Post, null, query, null, null);
         if ((int)response.StatusCode == (int)HttpStatusCode.OK)
         {
-            var applyJobResult = JsonConvert.DeserializeObject<ApplyJobResult>(response.Content);
-            return applyJobResult;
+            return JsonConvert.DeserializeObject<ApplyJobResult>(response.Content);
         }
 
         return null;
@@ -144,8 +140,7 @@ public class JobsApiClient : ApiClient
         var response = await SendContentAsync(path, "", RequestDefaults.Post, null, query, fileParameterList, null);
         if ((int)response.StatusCode == (int)HttpStatusCode.OK)
         {
-            var applyJobResult = JsonConvert.DeserializeObject<ApplyJobResult>(response.Content);
-            return applyJobResult;
+            return JsonConvert.DeserializeObject<ApplyJobResult>(response.Content);
         }
 
         return null;

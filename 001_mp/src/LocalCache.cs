@@ -912,8 +912,7 @@ static partial class LocalCache
 
     static string getrawstring(string key)
     {
-        var value = store.Get(key, "");
-        return value;
+        return store.Get(key, "");
     }
 
     static void putrawstring(string key, string value)
@@ -929,8 +928,7 @@ static partial class LocalCache
     {
         var preparedKey = AesCipher.Encrypt(key);
         var value = store.Get(preparedKey, "");
-        var result = string.IsNullOrEmpty(value) ? "" : AesCipher.Decrypt(value);
-        return result;
+        return string.IsNullOrEmpty(value) ? "" : AesCipher.Decrypt(value);
     }
 
     static void putstring(string key, string value)

@@ -93,9 +93,7 @@ public class MarketplaceClient : ApiClient
         var url = string.Format(StringLookup.GetString(28111), BaseUrl, listingId);
         // GetJsonAsync already returns the status paired with the parsed value, so it is passed on
         // as is.
-        var result = await GetJsonAsync<ListingDefinition>(url);
-
-        return result;
+        return await GetJsonAsync<ListingDefinition>(url);
     }
 
     public async Task<Tuple<HttpStatusCode, ListingPricing>> GetListingPricing(long listingId, long amount, int duration)
@@ -108,9 +106,7 @@ public class MarketplaceClient : ApiClient
         // The query string is placed into the format string as one argument. Its parameter order
         // there is base URL, then query.
         var url = string.Format(StringLookup.GetString(27654), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<ListingPricing>(url);
-
-        return result;
+        return await GetJsonAsync<ListingPricing>(url);
     }
 
     public async Task<Tuple<HttpStatusCode, BillingResult>> GetBilling(long accountId, long chargeId, int quantity)
@@ -121,9 +117,7 @@ public class MarketplaceClient : ApiClient
         query.Add(StringLookup.GetString(27765), quantity.ToString());
 
         var url = string.Format(StringLookup.GetString(27772), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<BillingResult>(url);
-
-        return result;
+        return await GetJsonAsync<BillingResult>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, ValidateResults>> ValidateListing(ListingDefinition definition)
@@ -136,9 +130,7 @@ public class MarketplaceClient : ApiClient
         // Validation and save serialize the definition the same way, so a listing that validates
         // is sent in the same shape when saved.
         var json = JsonConvert.SerializeObject(definition, settings);
-        var result = await PostFormJsonAsync<ValidateResults>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<ValidateResults>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<Tuple<HttpStatusCode, PhotoSpecs>> GetPhotoSpecs(long listingId, long photoId)
@@ -148,9 +140,7 @@ public class MarketplaceClient : ApiClient
         query.Add(StringLookup.GetString(27827), photoId.ToString());
 
         var url = string.Format(StringLookup.GetString(27832), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<PhotoSpecs>(url);
-
-        return result;
+        return await GetJsonAsync<PhotoSpecs>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, CreateOrUpdateResult>> SaveListing(ListingDefinition definition)
@@ -159,9 +149,7 @@ public class MarketplaceClient : ApiClient
         // Keep these settings identical to ValidateListing so both endpoints see the same JSON.
         var settings = new JsonSerializerSettings {ContractResolver = new Newtonsoft.Json.Serialization.DefaultContractResolver()};
         var json = JsonConvert.SerializeObject(definition, settings);
-        var result = await PostFormJsonAsync<CreateOrUpdateResult>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<CreateOrUpdateResult>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<Tuple<HttpStatusCode, UploadPhotoResult>> UploadPhoto(long listingId, string fileName, string contentType, System.Net.UploadProgressChangedEventHandler progressHandler, System.Net.UploadFileCompletedEventHandler completedHandler)
@@ -170,9 +158,7 @@ public class MarketplaceClient : ApiClient
         // The upload helper receives the client context from this instance rather than the
         // HttpClient. The progress and completion handlers are called by the upload helper, not by
         // this class.
-        var result = await FileUploader.UploadFileAsync<UploadPhotoResult>(url, GetBearerToken(), fileName, contentType, progressHandler, completedHandler);
-        
-        return result;
+        return await FileUploader.UploadFileAsync<UploadPhotoResult>(url, GetBearerToken(), fileName, contentType, progressHandler, completedHandler);
     }
     
     public async Task<Tuple<HttpStatusCode, UploadPhotoResult>> UploadPhotoData(long listingId, byte[] data, string fileName, System.Net.UploadProgressChangedEventHandler progressHandler, System.Net.UploadFileCompletedEventHandler completedHandler)
@@ -180,9 +166,7 @@ public class MarketplaceClient : ApiClient
         var url = string.Format(StringLookup.GetString(27897), BaseUrl, listingId);
         // Same as UploadPhoto, but it sends an in-memory buffer. The file name is only the name
         // sent with the data.
-        var result = await FileUploader.UploadBytesAsync<UploadPhotoResult>(url, GetBearerToken(), data, fileName, progressHandler, completedHandler);
-        
-        return result;
+        return await FileUploader.UploadBytesAsync<UploadPhotoResult>(url, GetBearerToken(), data, fileName, progressHandler, completedHandler);
     }
     
     public async Task<HttpStatusCode> UpdateListingStatus(long listingId, int status, int reason)
@@ -199,9 +183,7 @@ public class MarketplaceClient : ApiClient
     public async Task<Tuple<HttpStatusCode, ListingPhotoDeleteResult>> DeletePhoto(long listingId, int photoIndex)
     {
         var url = string.Format(StringLookup.GetString(28472), BaseUrl, listingId, photoIndex);
-        var result = await DeleteJsonAsync<ListingPhotoDeleteResult>(url);
-        
-        return result;
+        return await DeleteJsonAsync<ListingPhotoDeleteResult>(url);
     }
     
     public async Task<HttpStatusCode> CancelListing(long listingId, int reason)
@@ -216,9 +198,7 @@ public class MarketplaceClient : ApiClient
     public async Task<Tuple<HttpStatusCode, Rights>> GetRights(long listingId)
     {
         var url = string.Format(StringLookup.GetString(28487), BaseUrl, listingId);
-        var result = await GetJsonAsync<Rights>(url);
-        
-        return result;
+        return await GetJsonAsync<Rights>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, ListingResults>> GetListingsByIds(List<long> ids)
@@ -227,9 +207,7 @@ public class MarketplaceClient : ApiClient
         // The ids are sent as a bare JSON array. The result uses the same ListingResults shape as
         // a search.
         var json = JsonConvert.SerializeObject(ids);
-        var result = await PostFormJsonAsync<ListingResults>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<ListingResults>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<HttpStatusCode> EndListing(long listingId)
@@ -286,9 +264,7 @@ public class MarketplaceClient : ApiClient
         // A null list throws here, before any request is sent.
         var request = new MultiListingRequest {Items = ids.ToArray()};
         var json = JsonConvert.SerializeObject(request);
-        var result = await PostFormJsonAsync<MultiListingActionResult>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<MultiListingActionResult>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<HttpStatusCode> ResetWatchList()
@@ -307,9 +283,7 @@ public class MarketplaceClient : ApiClient
         // authorization as supported.
         var request = new MultiListingRequest {Items = ids.ToArray(), PaymentAuth = EPaymentAuth.Supported};
         var json = JsonConvert.SerializeObject(request);
-        var result = await PostFormJsonAsync<MultiListingActionResult>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<MultiListingActionResult>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<Tuple<HttpStatusCode, ApiResult>> RelistAllListings()
@@ -318,33 +292,25 @@ public class MarketplaceClient : ApiClient
         // The only payload is the payment authorization flag. The relist applies to all listings.
         var request = new RelistAllRequest {PaymentAuth = EPaymentAuth.Supported};
         var json = JsonConvert.SerializeObject(request);
-        var result = await PostFormJsonAsync<ApiResult>(url, json, RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<ApiResult>(url, json, RequestDefaults.DefaultOptions);
     }
     
     public async Task<Tuple<HttpStatusCode, ListingUserInfo>> GetListingUserInfo(long userId)
     {
         var url = string.Format(StringLookup.GetString(28271), BaseUrl, userId);
-        var result = await GetJsonAsync<ListingUserInfo>(url);
-        
-        return result;
+        return await GetJsonAsync<ListingUserInfo>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, ItemMiniData>> GetItemMiniData(long itemId, long version)
     {
         var url = string.Format(StringLookup.GetString(28230), BaseUrl, itemId, version);
-        var result = await GetJsonAsync<ItemMiniData>(url);
-        
-        return result;
+        return await GetJsonAsync<ItemMiniData>(url);
     }
 
     public async Task<Tuple<HttpStatusCode, PremiumOptionsStatusResult>> GetPremiumOptionsStatus(long listingId)
     {
         var url = string.Format(StringLookup.GetString(28325), BaseUrl, listingId);
-        var result = await GetJsonAsync<PremiumOptionsStatusResult>(url);
-        
-        return result;
+        return await GetJsonAsync<PremiumOptionsStatusResult>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, PremiumOptionsStatusResult>> SetPremiumOptions(long listingId, EPremiumOption[] options)
@@ -353,9 +319,7 @@ public class MarketplaceClient : ApiClient
         // value, not as an empty list.
         var request = new PremiumOptionsRequest {Options = options};
         var url = string.Format(StringLookup.GetString(28294), BaseUrl, listingId);
-        var result = await PostFormJsonAsync<PremiumOptionsStatusResult>(url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions);
-        
-        return result;
+        return await PostFormJsonAsync<PremiumOptionsStatusResult>(url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions);
     }
     
     /// <summary>
@@ -373,9 +337,7 @@ public class MarketplaceClient : ApiClient
         query.Add(StringLookup.GetString(28400), maxId.ToString());
 
         var url = string.Format(StringLookup.GetString(28357), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<SearchSuggestionsResult>(url);
-
-        return result;
+        return await GetJsonAsync<SearchSuggestionsResult>(url);
     }
     
     public async Task<Tuple<HttpStatusCode, ListingResults>> GetRecentListings(int count = 4)
@@ -384,9 +346,7 @@ public class MarketplaceClient : ApiClient
         // By default this asks for 4 recent listings.
         query.Add(StringLookup.GetString(20771), count.ToString());
         var url = string.Format(StringLookup.GetString(20781), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<ListingResults>(url);
-
-        return result;
+        return await GetJsonAsync<ListingResults>(url);
     }
 
     /// <summary>
@@ -403,8 +363,6 @@ public class MarketplaceClient : ApiClient
         query.Add(StringLookup.GetString(20842), pageIndex.ToString());
         query.Add(StringLookup.GetString(20849), pageSize.ToString());
         var url = string.Format(StringLookup.GetString(20856), BaseUrl, query.ToString());
-        var result = await GetJsonAsync<ListingResults>(url);
-
-        return result;
+        return await GetJsonAsync<ListingResults>(url);
     }
 }
