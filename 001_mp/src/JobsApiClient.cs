@@ -41,8 +41,8 @@ public class JobsApiClient : ApiClient
         var response = await this.Get(url, null);
         if ((int)response.StatusCode == (int)HttpStatusCode.OK)
         {
-            // A malformed body is swallowed here and reported as OK status with null results is
-            // never produced; the caller sees the original status with null.
+            // A malformed body is swallowed here; the caller sees the original status with null
+            // results.
             try
             {
                 JobListingResults jobListingResults = JsonConvert.DeserializeObject<JobListingResults>(response.Content);
