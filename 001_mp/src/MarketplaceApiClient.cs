@@ -98,8 +98,7 @@ public class MarketplaceApiClient : ApiClient
 	public new async Task<Tuple<HttpStatusCode, UserSectionsResponse>> ResumeRequests()
 	{
 		String url = apiPrefix + StringLookup.GetString(21659);
-		var result = await GetJsonAsync<UserSectionsResponse>(url);
-		return result;
+		return await GetJsonAsync<UserSectionsResponse>(url);
 	}
 
 	/// <summary>
@@ -131,32 +130,28 @@ public class MarketplaceApiClient : ApiClient
 	public new async Task<Tuple<HttpStatusCode, JobApplicantProfile>> GetBearerToken()
 	{
 		String url = apiPrefix + StringLookup.GetString(22305);
-		var result = await this.GetJsonAsync<JobApplicantProfile>(url);
-		return result;
+		return await this.GetJsonAsync<JobApplicantProfile>(url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ValidateResults>> ValidateSignUp(SignUpData data )
 	{
 		String url = apiPrefix + StringLookup.GetString(22328);
 		var requestJson = JsonConvert.SerializeObject (data);
-		var result = await this.PostFormJsonAsync<ValidateResults>(url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<ValidateResults>(url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	public async Task<Tuple<HttpStatusCode, SignUpResult>> SignUp(SignUpData data)
 	{
 		String url = apiPrefix + StringLookup.GetString(22292);
 		var requestJson = JsonConvert.SerializeObject (data);
-		var result = await this.PostFormJsonAsync<SignUpResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<SignUpResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ActivateAccountResult>> ActivateAccount( ActivateAccountRequest request)
 	{
 		String url = apiPrefix + StringLookup.GetString(22296);
 		var requestJson = JsonConvert.SerializeObject (request);
-		var result = await this.PostFormJsonAsync<ActivateAccountResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<ActivateAccountResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	public async Task<Tuple<HttpStatusCode, SimpleBooleanResult>> ValidateEmail(ValidateEmailRequest request)
@@ -164,8 +159,7 @@ public class MarketplaceApiClient : ApiClient
 		String url = apiPrefix + StringLookup.GetString(22387);
 
 		var requestJson = JsonConvert.SerializeObject (request);
-		var result = await this.PostFormJsonAsync<SimpleBooleanResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<SimpleBooleanResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ListingResults>> GetListings( int page, int pageSize )
@@ -218,16 +212,14 @@ public class MarketplaceApiClient : ApiClient
 	{
 		var request = new ValidateMobileRequest{ MPGuid = mpguid, Number = number};
 		String url = apiPrefix + StringLookup.GetString(22486);
-		var result = await this.PostFormJsonAsync<ValidateMobileResult> (url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions, null); 
-		return result;
+		return await this.PostFormJsonAsync<ValidateMobileResult> (url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions, null);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ValidateMobileResult>> CompleteMobileValidation( String mpguid, String code )
 	{
 		var request = new ValidateMobileCompleteRequest{ MPGuid = mpguid, Code = code};
 		String url = apiPrefix + StringLookup.GetString(22050);
-		var result = await this.PostFormJsonAsync<ValidateMobileResult> (url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<ValidateMobileResult> (url, JsonConvert.SerializeObject(request), RequestDefaults.DefaultOptions, null);
 	}
 
 	/// <summary>
@@ -244,16 +236,14 @@ public class MarketplaceApiClient : ApiClient
 		}
 
 		String url = apiPrefix + StringLookup.GetString(22030) + query.ToString ();
-		var result = await this.GetJsonAsync<PremiumCostResult> (url);
-		return result;
+		return await this.GetJsonAsync<PremiumCostResult> (url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, StartTransactionResult>> StartTransaction( StartTransactionRequest request )
 	{
 		String url = apiPrefix + StringLookup.GetString(22117);
 		var requestJson = JsonConvert.SerializeObject (request);
-		var result = await this.PostFormJsonAsync<StartTransactionResult> (url, requestJson, RequestDefaults.DefaultOptions, null); 
-		return result;
+		return await this.PostFormJsonAsync<StartTransactionResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	/// <summary>
@@ -265,8 +255,7 @@ public class MarketplaceApiClient : ApiClient
 		var request = new BTPaymentRequest { Nonce = nonce, Amount = amount, OrderUID = orderUID };
 		String url = apiPrefix + StringLookup.GetString(22143);
 		var requestJson = JsonConvert.SerializeObject ( request );
-		var result = await this.PostFormJsonAsync<SimpleBooleanResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<SimpleBooleanResult> (url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 
 	/// <summary>
@@ -279,8 +268,7 @@ public class MarketplaceApiClient : ApiClient
 		query.Add (StringLookup.GetString(22099), pageSize.ToString ());
 
 		String url = apiPrefix + StringLookup.GetString(22109) + query.ToString ();
-		var result = await this.GetJsonAsync<AccountResult>(url);
-		return result;
+		return await this.GetJsonAsync<AccountResult>(url);
 	}
 	
 	public async Task<Tuple<HttpStatusCode, OrdersResult>> GetOrders( int page = 0, int pageSize = 10, OrderType orderType = OrderType.Purchases )
@@ -293,8 +281,7 @@ public class MarketplaceApiClient : ApiClient
 		query.Add (StringLookup.GetString(22195), orderType.ToString());
 
 		String url = apiPrefix + StringLookup.GetString(22206) + query.ToString ();
-		var result = await this.GetJsonAsync<OrdersResult> (url);
-		return result;
+		return await this.GetJsonAsync<OrdersResult> (url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ValidationRequiredResult>> GetValidationRequirement( EValidationReason reason )
@@ -304,15 +291,13 @@ public class MarketplaceApiClient : ApiClient
 		query.Add (StringLookup.GetString(22145), ((int)reason).ToString());
 
 		String url = apiPrefix + StringLookup.GetString(22154) + query.ToString ();
-		var result = await this.GetJsonAsync<ValidationRequiredResult> (url);
-		return result;
+		return await this.GetJsonAsync<ValidationRequiredResult> (url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, UserPublicProfiles>> GetUserPublicProfiles()
 	{
 		String url = apiPrefix + StringLookup.GetString(22241);
-		var result = await this.GetJsonAsync<UserPublicProfiles> (url);
-		return result;
+		return await this.GetJsonAsync<UserPublicProfiles> (url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, ListingExtraFieldInfo>> GetListingExtraFields(long itemId, long subCatId, long globalCatId)
@@ -323,14 +308,12 @@ public class MarketplaceApiClient : ApiClient
 		query.Add (StringLookup.GetString(22209), globalCatId.ToString ());
 
 		String url = apiPrefix + StringLookup.GetString(22216) + query.ToString ();
-		var result = await this.GetJsonAsync<ListingExtraFieldInfo> (url);
-		return result;
+		return await this.GetJsonAsync<ListingExtraFieldInfo> (url);
 	}
 	public async Task<Tuple<HttpStatusCode, UserBillingInfo>> GetUserBillingInfo()
 	{
 		String url = apiPrefix + StringLookup.GetString(22828);
-		var result = await this.GetJsonAsync<UserBillingInfo> (url);
-		return result;
+		return await this.GetJsonAsync<UserBillingInfo> (url);
 	}
 
 	/// <summary>
@@ -351,15 +334,13 @@ public class MarketplaceApiClient : ApiClient
 	public async Task<Tuple<HttpStatusCode, UserMessagingInfo>> GetUserMessagingInfo()
 	{
 		String url = apiPrefix + StringLookup.GetString(22795);
-		var result = await this.GetJsonAsync<UserMessagingInfo> (url);
-		return result;
+		return await this.GetJsonAsync<UserMessagingInfo> (url);
 	}
 
 	public async Task<Tuple<HttpStatusCode, List<CheckoutDetails>>> GetCheckoutDetails()
 	{
 		String url = apiPrefix + StringLookup.GetString(22808);
-		var result = await this.GetJsonAsync<List<CheckoutDetails>> (url);
-		return result;
+		return await this.GetJsonAsync<List<CheckoutDetails>> (url);
 	}
 
 	/// <summary>
@@ -371,7 +352,6 @@ public class MarketplaceApiClient : ApiClient
 		var requestData = new StartCheckoutRequest { ItemId = itemId, Details = details, SuccessUrl = successUrl, CancelUrl = cancelUrl };
 		String url = apiPrefix + StringLookup.GetString(22899);
 		var requestJson = JsonConvert.SerializeObject (requestData);
-		var result = await this.PostFormJsonAsync<StartCheckoutResult>(url, requestJson, RequestDefaults.DefaultOptions, null);
-		return result;
+		return await this.PostFormJsonAsync<StartCheckoutResult>(url, requestJson, RequestDefaults.DefaultOptions, null);
 	}
 }
