@@ -125,11 +125,11 @@ namespace mp.Controls
 							break;
 
 						case Resource.Styleable.ToggleControl_tgc_padding_hor:
-							this.PaddingHor = (int)a.GetDimensionPixelSize(attr, 0);
+							this.PaddingHor = a.GetDimensionPixelSize(attr, 0);
 							break;
 
 						case Resource.Styleable.ToggleControl_tgc_padding_vert:
-							this.PaddingVert = (int)a.GetDimensionPixelSize(attr, 0);
+							this.PaddingVert = a.GetDimensionPixelSize(attr, 0);
 							break;
 					}
 				}
