@@ -42,9 +42,9 @@ namespace mp.Fragments
             mp.Libs.Helpers.GetVersionInfo(Context, out app_ver, out app_build);
             this.txtVersionAndBuild = view.FindViewById<TextView>(Resource.Id.txtVersionAndBuild);
             txtVersionAndBuild.Text = "Version: " + app_ver;
-            txtLink = (TextView)view.FindViewById<TextView>(Resource.Id.txtLink);
+            txtLink = view.FindViewById<TextView>(Resource.Id.txtLink);
             txtLink.Click += TxtLink_Click;
-            txtFB = (TextView)view.FindViewById<TextView>(Resource.Id.txtFB);
+            txtFB = view.FindViewById<TextView>(Resource.Id.txtFB);
             txtFB.Click += TxtFB_Click;
 
             return view;

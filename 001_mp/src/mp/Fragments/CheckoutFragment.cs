@@ -62,7 +62,7 @@ namespace mp.Fragments
         /// </summary>
         public static CheckoutFragment NewInstance(long itemId, long orderId = -1)
         {
-            var f = new CheckoutFragment() as CheckoutFragment;
+            var f = new CheckoutFragment();
             f.Init(itemId, orderId);
 
             return f;

@@ -73,7 +73,7 @@ namespace mp.Fragments {
         void buttonCancel_Click(object sender, EventArgs e) {
             var intent = LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania);
             StartActivity(intent);
-            ((Activity)Activity).Finish();
+            Activity.Finish();
         }
 
         async void buttonRequest_Click(object sender, EventArgs e) {
