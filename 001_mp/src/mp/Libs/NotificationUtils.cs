@@ -348,7 +348,7 @@ namespace mp.Libs
             {
                 // A child lifetime scope so the resolved client and its dependencies are disposed
                 // when the block ends.
-                using var loggingContext = ((ILifetimeScope)MainApp.Container)
+                using var loggingContext = MainApp.Container
                     .BeginLifetimeScope(); // result of this needs to be disposable.
 
                 var dataClient = Autofac.ResolutionExtensions.Resolve<IApiClient>(loggingContext);
@@ -390,7 +390,7 @@ namespace mp.Libs
             String deviceToken = LocalCache.GetFirebaseId();
             if (!string.IsNullOrEmpty(deviceToken))
             {
-                using var loggingContext = ((ILifetimeScope)MainApp.Container)
+                using var loggingContext = MainApp.Container
                     .BeginLifetimeScope(); // result of this needs to be disposable.
 
                 var dataClient = Autofac.ResolutionExtensions.Resolve<IApiClient>(loggingContext);
