@@ -165,7 +165,7 @@ namespace mp.Services
 
                 if (currentVersionNumber > 0)
                 {
-                    using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+                    using (var lifeScope = MainApp.Container.BeginLifetimeScope())
                     {
                         var service = lifeScope.Resolve<IApiClient>();
                         var client = service.FetchById(0, this, default(CancellationToken));
@@ -241,7 +241,7 @@ namespace mp.Services
 
             try
             {
-                using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+                using (var lifeScope = MainApp.Container.BeginLifetimeScope())
                 {
                     var service = lifeScope.Resolve<IApiClient>();
                     var remoteClient = lifeScope.Resolve<IRemoteClient>();
@@ -379,7 +379,7 @@ namespace mp.Services
             if (model == null)
                 return;
 
-            using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+            using (var lifeScope = MainApp.Container.BeginLifetimeScope())
             {
                 var client = lifeScope.Resolve<IApiClient>().FetchByName(getToken(intent), 0, this, default(CancellationToken));
                 var result = await ItemClient.CreateThreadAsync(client, model.ThreadID, model.RecipientID, model.ItemID, model.Message, model.UID);
@@ -395,7 +395,7 @@ namespace mp.Services
             if (model == null)
                 return;
 
-            using (var lifeScope = ((ILifetimeScope)MainApp.Container).BeginLifetimeScope())
+            using (var lifeScope = MainApp.Container.BeginLifetimeScope())
             {
                 var client = lifeScope.Resolve<IApiClient>().FetchByName(getToken(intent), 0, this, default(CancellationToken));
                 var result = await client.SendMessage(model.ThreadID, model.Message, model.UID);
