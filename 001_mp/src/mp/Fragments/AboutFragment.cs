@@ -21,8 +21,7 @@ namespace mp.Fragments
 
         public static AboutFragment NewInstance()
         {
-            AboutFragment frag = new AboutFragment();
-            return frag;
+            return new AboutFragment();
         }
 
         public override void OnCreate(Bundle savedInstanceState)

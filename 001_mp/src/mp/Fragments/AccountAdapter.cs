@@ -96,8 +96,7 @@ namespace mp.Fragments
 		public override RecyclerView.ViewHolder OnCreateViewHolder (ViewGroup parent, int viewType)
 		{
 			View view = LayoutInflater.From (parent.Context).Inflate (Resource.Layout.listitem_account, parent, false);
-			AccountViewHolder vh = new AccountViewHolder (view, OnClickEvent);
-			return vh;
+			return new AccountViewHolder (view, OnClickEvent);
 		}
 
 		/// <summary>

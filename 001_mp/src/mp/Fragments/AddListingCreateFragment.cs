@@ -133,8 +133,7 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var v = inflater.Inflate(Resource.Layout.AddListingCreateLayout, container, false);
-            return v;
+            return inflater.Inflate(Resource.Layout.AddListingCreateLayout, container, false);
         }
 
         /// <summary>

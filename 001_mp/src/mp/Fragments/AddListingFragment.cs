@@ -77,8 +77,7 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var v = inflater.Inflate(Resource.Layout.AddListingLayout, container, false);
-            return v;
+            return inflater.Inflate(Resource.Layout.AddListingLayout, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -56,9 +56,7 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var activity = inflater.Inflate(Resource.Layout.pageaddlistinggetdetails, container, false);
-
-            return activity;
+            return inflater.Inflate(Resource.Layout.pageaddlistinggetdetails, container, false);
         }
 
         public override void BackClicked()

@@ -146,9 +146,7 @@ namespace mp.Fragments
         }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            View v = inflater.Inflate(Resource.Layout.fragment_addlisting_getphotos_v3, container, false);
-
-            return v;
+            return inflater.Inflate(Resource.Layout.fragment_addlisting_getphotos_v3, container, false);
 
         }
         public async override void OnViewCreated(View view, Bundle savedInstanceState)

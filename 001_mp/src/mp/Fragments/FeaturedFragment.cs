@@ -56,8 +56,7 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var fv = inflater.Inflate(Resource.Layout.FeaturedLinksDialog, container, false);
-            return fv;
+            return inflater.Inflate(Resource.Layout.FeaturedLinksDialog, container, false);
         }
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -70,8 +70,7 @@ namespace mp.Fragments
         /// <returns>Fragment.</returns>
         public static ForgotPasswordFragment NewInstance()
         {
-            ForgotPasswordFragment llF = new ForgotPasswordFragment();
-            return llF;
+            return new ForgotPasswordFragment();
         }
 
         /// <inheritdoc/>

@@ -32,14 +32,12 @@ namespace mp.Fragments
 
 		public static MyAccountFragment NewInstance()
 		{
-			MyAccountFragment frag = new MyAccountFragment();
-			return frag;
+			return new MyAccountFragment();
 		}
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			View v = inflater.Inflate(Resource.Layout.fragment_myaccount, container, false);
-			return v;
+			return inflater.Inflate(Resource.Layout.fragment_myaccount, container, false);
 		}
 		public override void OnPause()
 		{

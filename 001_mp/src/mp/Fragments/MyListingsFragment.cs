@@ -25,8 +25,7 @@ namespace mp.Fragments
     {
         public static MyListingsFragment NewInstance()
         {
-	        var fragment = new MyListingsFragment();
-	        return fragment;
+	        return new MyListingsFragment();
         }
 
         public static MyListingsFragment NewInstance(bool StartInExpiredMode)

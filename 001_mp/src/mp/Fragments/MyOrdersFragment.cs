@@ -29,8 +29,7 @@ namespace mp.Fragments
 
         public static MyOrdersFragment NewInstance()
         {
-            MyOrdersFragment fragment = new MyOrdersFragment();
-            return fragment;
+            return new MyOrdersFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

@@ -48,8 +48,7 @@ namespace mp.Fragments
         {
             //return a new view holder
             View v = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.OrdersFragmentOrderRow, parent, false);
-            OrderViewHolder vh = new OrderViewHolder(v, OnClick);
-            return vh;
+            return new OrderViewHolder(v, OnClick);
         }
 
         private void OnClick(RVClickEventArgs args) => ItemClick?.Invoke(this, args);

@@ -44,9 +44,7 @@ namespace mp.Fragments
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var v = inflater.Inflate(Resource.Layout.FragmentPhotos, container, false);
-
-			return v;
+			return inflater.Inflate(Resource.Layout.FragmentPhotos, container, false);
 		}
 
 		void OnEventAction(object sender, RVItemDetailsImagesAdapterClickEventArgs e)
@@ -148,8 +146,7 @@ namespace mp.Fragments
 		int GetIndex()
 		{
 			var layout = (AndroidX.RecyclerView.Widget.LinearLayoutManager)m_RecyclerView.GetLayoutManager();
-			var res = layout.FindFirstVisibleItemPosition();
-			return res;
+			return layout.FindFirstVisibleItemPosition();
 		}
 
 		class ScrollListener : AndroidX.RecyclerView.Widget.RecyclerView.OnScrollListener

@@ -159,8 +159,7 @@ namespace mp.Fragments {
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var result = inflater.Inflate(Resource.Layout.fragment_price_range, container, false);
-            return result;
+            return inflater.Inflate(Resource.Layout.fragment_price_range, container, false);
         }
 
         public override void OnDestroy()

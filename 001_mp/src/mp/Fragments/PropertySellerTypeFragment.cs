@@ -13,8 +13,7 @@ namespace mp.Fragments
 
 		public static PropertySellerTypeFragment NewInstance()
 		{
-			PropertySellerTypeFragment f = new PropertySellerTypeFragment();
-			return f;
+			return new PropertySellerTypeFragment();
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
@@ -24,8 +23,7 @@ namespace mp.Fragments
 
 		public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
-			var v = inflater.Inflate(Resource.Layout.FragmentPropertySellerType, container, false);
-			return v;
+			return inflater.Inflate(Resource.Layout.FragmentPropertySellerType, container, false);
 		}
 
 		public override void OnViewCreated(View view, Bundle savedInstanceState)

@@ -61,8 +61,7 @@ namespace mp.Fragments {
             // it. Saved state takes priority over the NewInstance arguments.
             LoadState(savedInstanceState ?? Arguments);
             init_UI();
-            var r = inflater.Inflate(Resource.Layout.fragment_reset_password, container, false);
-            return r;
+            return inflater.Inflate(Resource.Layout.fragment_reset_password, container, false);
         }
 
         public override void OnSaveInstanceState(Bundle outState) {

@@ -277,8 +277,7 @@ namespace mp.Fragments
             {
                 View itemView = LayoutInflater.From(parent.Context).Inflate(Resource.Layout.search_suggestion_list_item, parent, false);
 
-                RecyclerView.ViewHolder vh = new SearchSuggestionViewHolder(itemView, OnClick, OnDelete);
-                return vh;
+                return new SearchSuggestionViewHolder(itemView, OnClick, OnDelete);
             }
 
             void OnClick(RVClickEventArgs args)
@@ -321,8 +320,7 @@ namespace mp.Fragments
 
                 // Suggestion rows pass no delete callback, so unlike saved searches they cannot be
                 // removed from the list.
-                RecyclerView.ViewHolder vh = new SearchSuggestionViewHolder(itemView, OnClick, null);
-                return vh;
+                return new SearchSuggestionViewHolder(itemView, OnClick, null);
             }
 
             void OnClick(RVClickEventArgs args)

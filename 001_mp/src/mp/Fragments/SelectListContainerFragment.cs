@@ -34,8 +34,7 @@ namespace mp.Fragments {
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) {
-            var r = inflater.Inflate(Resource.Layout.fragment_select_list_container, container, false);
-            return r;
+            return inflater.Inflate(Resource.Layout.fragment_select_list_container, container, false);
         }
 
         public override void OnSaveInstanceState(Bundle outState) {

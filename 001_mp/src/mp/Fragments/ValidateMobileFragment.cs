@@ -8,8 +8,7 @@ using mp.Core.ViewModels;
 namespace mp.Fragments {
     public partial class ValidateMobileFragment : BaseValidateMobileFragment {
         public static ValidateMobileFragment NewInstance() {
-            var frag = new ValidateMobileFragment();
-            return frag;
+            return new ValidateMobileFragment();
         }
 
         public override void OnCreate(Android.OS.Bundle savedInstanceState) {
@@ -17,8 +16,7 @@ namespace mp.Fragments {
         }
 
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState) {
-            var r = inflater.Inflate(Resource.Layout.fragment_validate_mobile, container, false);
-            return r;
+            return inflater.Inflate(Resource.Layout.fragment_validate_mobile, container, false);
         }
 
         ViewPager2 viewPager;

@@ -25,8 +25,7 @@ namespace mp.Fragments
 
         public static WatchedListingsFragment NewInstance()
         {
-            var fragment = new WatchedListingsFragment();
-            return fragment;
+            return new WatchedListingsFragment();
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

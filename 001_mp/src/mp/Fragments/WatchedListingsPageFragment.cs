@@ -58,9 +58,7 @@ namespace mp.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            var v = inflater.Inflate(Resource.Layout.frag_watchedlistings_page, container, false);
-
-            return v;
+            return inflater.Inflate(Resource.Layout.frag_watchedlistings_page, container, false);
         }
 
         public override void OnAttach(Context context)
