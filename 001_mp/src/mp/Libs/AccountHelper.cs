@@ -91,14 +91,12 @@ namespace mp.Libs
 
         public static String GetAuthTokenType(Context context)
         {
-            var authTokenType = context.Resources.GetString(Resource.String.authTokenType);
-            return authTokenType;
+            return context.Resources.GetString(Resource.String.authTokenType);
         }
 
         public static String GetAccountType(Context context)
         {
-            var accountType = context.Resources.GetString(Resource.String.accountType);
-            return accountType;
+            return context.Resources.GetString(Resource.String.accountType);
         }
 
         /// <summary>
