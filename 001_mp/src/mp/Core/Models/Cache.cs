@@ -90,8 +90,7 @@ namespace mp.Core.Models {
 
 		public string Serialize()
 		{
-			string CacheString = JsonConvert.SerializeObject(this);
-			return CacheString;
+			return JsonConvert.SerializeObject(this);
 		}
 
 		public static Cache Deserialize(string s, IApiClient clientFactory)
