@@ -138,7 +138,7 @@ namespace mp.Fragments
         }
 
 #if SEARCH_INTENT
-        // Until the search screen's ActivityTransition.CreateSearchIntent is in the build.
+        // Nothing calls these, and ActivityTransition.CreateSearchIntent exists nowhere.
         private void ShowSearch()
         {
             Intent intent = ActivityTransition.CreateSearchIntent(Activity, _model.ParentSectionID, _model.CurrentSection);

@@ -107,7 +107,7 @@ namespace mp.Fragments
         }
 
 #if MULTI_PICKER
-        // Until the multi-picker activity is in the build.
+        // Nothing calls it, and MultiPickerActivity exists nowhere.
         private void OnListViewItemClicked()
         {
             //open multi-picker activity

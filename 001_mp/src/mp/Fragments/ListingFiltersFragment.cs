@@ -233,7 +233,7 @@ namespace mp.Fragments
         }
 
 #if USER_PROFILES
-        // Until a client that looks up a user's public profiles by name is in the build.
+        // Nothing calls it, and no client looks up a user's public profiles by name.
         /// <summary>
         /// The name is kept as a username only if a vendor profile exists. If only an email profile
         /// is found, the text moves into keywords. Otherwise, or on any non-OK response, the
