@@ -61,8 +61,7 @@ namespace mp.Fragments {
             // it. Saved state takes priority over the NewInstance arguments.
             LoadState(savedInstanceState ?? Arguments);
             init_UI();
-            var r = inflater.Inflate(Resource.Layout.fragment_reset_password, container, false);
-            return r;
+            return inflater.Inflate(Resource.Layout.fragment_reset_password, container, false);
         }
 
         public override void OnSaveInstanceState(Bundle outState) {
@@ -73,7 +72,7 @@ namespace mp.Fragments {
         void buttonCancel_Click(object sender, EventArgs e) {
             var intent = LoginActivity.NewIntent(Activity, LoginActivity.LoginProvider.Wellania);
             StartActivity(intent);
-            ((Activity)Activity).Finish();
+            Activity.Finish();
         }
 
         async void buttonRequest_Click(object sender, EventArgs e) {
