@@ -50,15 +50,15 @@ static class QueryStringExtensions
             else if (elemType.IsEnum)
             {
                 var enumerable = properties[collection] as IEnumerable;
-                var test = new List<long>();
+                var values = new List<long>();
                 foreach (var item in enumerable)
                 {
                     // Enum elements are written as their numeric values, so a list of enum members
                     // gives e.g. "0,2".
-                    test.Add(Convert.ToInt32(item));
+                    values.Add(Convert.ToInt32(item));
                 }
                 properties[collection] =
-                   string.Join(arrayParameterDelimiter, test);
+                   string.Join(arrayParameterDelimiter, values);
             }
         }
 

@@ -447,8 +447,7 @@ namespace mp.Fragments
                             var listingId = intent.GetLongExtra(BroadcastIntents.ListingIdExtra, 0);
                             if (listingId > 0)
                             {
-                                var tmp = new List<long>() { listingId };
-                                _fragment.RemoveDeletedItems(tmp);
+                                _fragment.RemoveDeletedItems(new List<long>() { listingId });
                             }
                         }
                         break;
