@@ -57,7 +57,7 @@ internal partial class ListingPagerAdapter : FragmentPagerAdapter
 			// The position indexes PageIds, so Count and PageIds must stay the same length.
 			long pageId = GlobalCache.WatchList.PageIds[position];
 
-			frag = _svcData.GetPageFragment(pageId);
+			frag = _watchedListings.GetPageFragment(pageId);
 		}
 
 		return frag;
@@ -66,10 +66,10 @@ internal partial class ListingPagerAdapter : FragmentPagerAdapter
 	/// <summary>
 	/// The watched-listings screen whose pages this adapter shows; it makes each page.
 	/// </summary>
-	private WatchedListingsFragment _svcData;
+	private WatchedListingsFragment _watchedListings;
 
-	public ListingPagerAdapter(FragmentManager fm, WatchedListingsFragment svcData) : base(fm)
+	public ListingPagerAdapter(FragmentManager fm, WatchedListingsFragment watchedListings) : base(fm)
 	{
-		_svcData = svcData;
+		_watchedListings = watchedListings;
 	}
 }

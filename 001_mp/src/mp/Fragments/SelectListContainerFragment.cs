@@ -77,7 +77,7 @@ namespace mp.Fragments {
             // on top of the first.
             if(!(ChildFragmentManager.FindFragmentById(Resource.Id.fragment_select_list_container) is SelectListFragment frag)) {
                 frag = SelectListFragment.NewInstance(items, false, 
-                    frag_PriceRange_Changed, 
+                    frag_SelectList_Changed, 
                     SelectListFragment.SelectionMode.GroupedSingleSelection, 
                     Resource.Drawable.listselectorsectionbackground, 
                     Resource.Layout.adapter_item_select_list_container_item);
@@ -123,7 +123,7 @@ namespace mp.Fragments {
         /// <summary>
         /// A choice in the list closes the picker.
         /// </summary>
-        void frag_PriceRange_Changed(SelectListFragment sender, SelectListEventArgs args) {
+        void frag_SelectList_Changed(SelectListFragment sender, SelectListEventArgs args) {
             Dismiss();
         }
 
