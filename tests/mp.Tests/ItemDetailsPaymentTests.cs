@@ -247,6 +247,7 @@ namespace mp.Tests
             var e = AndroidHost.Exceptions[AndroidHost.Exceptions.Count - 1];
             App.AssertHiddenString(e);
             Assert.Contains("CheckoutFragment.LoadModel", e.ToString());
+            Assert.Null(AndroidHost.CurrentDialog);    // the failed load leaves no spinner
             AndroidHost.Act(() => checkout.FindViewById<Button>(Resource.Id.cancelButton).PerformClick());
             Assert.True(checkout.IsFinishing);
             Assert.IsType<ItemDetailsActivity>(AndroidHost.CurrentActivity);
