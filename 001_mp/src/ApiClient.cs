@@ -65,7 +65,7 @@ public class ApiClient
     // время ожидания
     private IAsyncPolicy<ApiResponse> iAsyncPolicy;
 
-    private string tokencwv = "";
+    private string bearerToken = "";
     private CancellationTokenSource cancellationSource = new CancellationTokenSource();
     protected bool autoAuthenticate = true;
 
@@ -86,7 +86,7 @@ public class ApiClient
         baseCancellation = basicCancellationToken;
         // A null token is stored as empty so that setHeaders can test Length without a null check;
         // empty means the shared token is used.
-        tokencwv = token ?? "";
+        bearerToken = token ?? "";
         this.setPollyPolicy();
     }
 
@@ -257,11 +257,11 @@ public class ApiClient
 
     public string GetBearerToken()
     {
-        return tokencwv;
+        return bearerToken;
     }
     public void SetBearerToken(string token)
     {
-        tokencwv = token;
+        bearerToken = token;
     }
 
     private async Task<bool> checkConnectionAsync(CancellationToken basicCancellationToken)
@@ -477,7 +477,7 @@ public class ApiClient
     private async Task<AuthMode> setHeaders(HttpRequestMessage requestMessage)
     {
         AuthMode resultAccessToken = AuthMode.a;
-        string token = tokencwv;
+        string token = bearerToken;
 
         // A token set on this instance takes priority, and the shared token is never refreshed for
         // it.
