@@ -37,7 +37,7 @@ public class ApiClient
     static private ManualResetEvent manualReset = new ManualResetEvent(false);
 
     // Ручная блокировка 2 - ожидание потоков, пока диалог ошибки не закрыт
-    static private ManualResetEvent manualReset2 = new ManualResetEvent(false);
+    static private ManualResetEvent errorDialogClosed = new ManualResetEvent(false);
 
     // Блокировка потоков в одной критической секции
     static private object thisLock = new Object();
@@ -165,7 +165,7 @@ public class ApiClient
 
         // Reset before TryEnter so that threads losing the race block until the owner calls Set in
         // its finally block.
-        manualReset2.Reset();
+        errorDialogClosed.Reset();
 
         // Вопрос пользователю задаёт только поток, захвативший Monitor,
         // остальные ждут, пока он закончит.
@@ -223,13 +223,13 @@ public class ApiClient
                 System.Threading.Monitor.Exit(thisLock);
 
                 // Сбрасываем блокировку - чтобы продолжить исполнение операций
-                manualReset2.Set();
+                errorDialogClosed.Set();
             }
         }
         else
         {
             // Не удалось захватить Монитор - ждёт
-            manualReset2.WaitOne();
+            errorDialogClosed.WaitOne();
         }
     }
 
