@@ -85,7 +85,7 @@ internal interface IKeyValueStore {
     int Count();
     void Set(string key, string value);
     string Get(string key, string defaultValue);
-    void Remove3(string key);
+    void Remove(string key);
 }
 
 /// <summary>

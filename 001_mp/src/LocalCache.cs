@@ -943,7 +943,7 @@ static partial class LocalCache
     static void removekey(string key)
     {
         var preparedKey = AesCipher.Encrypt(key);
-        store.Remove3(preparedKey);
+        store.Remove(preparedKey);
     }
 
     /// <summary>

@@ -32,7 +32,7 @@ class PreferenceStore : IKeyValueStore
         PreferenceManager.GetDefaultSharedPreferences(Application.Context).Edit().PutString(name, value).Apply();
     }
 
-    public void Remove3(string name)
+    public void Remove(string name)
     {
         PreferenceManager.GetDefaultSharedPreferences(Application.Context)
     .Edit()
