@@ -33,22 +33,22 @@ namespace mp.Adapters
 		/// <summary>
 		/// A fragment already built for a position and still added is returned again instead of building a new one.
 		/// </summary>
-		public override Fragment CreateFragment(int p0)
+		public override Fragment CreateFragment(int position)
 		{
 			// Override to dynamically create fragments but first check if already instantiated
-			Fragment fragment = GetFragment(p0);
+			Fragment fragment = GetFragment(position);
 			if (null == fragment || !fragment.IsAdded)
 			{
-				fragment = InstantiateItem(p0);	   // <- this performs the actual factory work
+				fragment = InstantiateItem(position);	   // <- this performs the actual factory work
 				// The indexer replaces any entry left by a fragment that is no longer added.
 				// Entries are replaced, never removed.
-				_registeredFragments[p0] = fragment;
+				_registeredFragments[position] = fragment;
 			}
 
 			return fragment;
 		}
 
-		public abstract Fragment InstantiateItem(int p0);
+		public abstract Fragment InstantiateItem(int position);
 
 		// Facilitate referencing of a fragment from its position
 		public Fragment GetFragment(int position) {

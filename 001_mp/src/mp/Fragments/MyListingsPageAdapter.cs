@@ -20,9 +20,9 @@ namespace mp.Fragments
 
 		public override int ItemCount => m_Model.PageIds.Count;
 
-		public override Fragment InstantiateItem(int p0)
+		public override Fragment InstantiateItem(int position)
 		{
-			return MyListingsPageFragment.NewInstance(m_Model.PageIds[p0], m_Model);
+			return MyListingsPageFragment.NewInstance(m_Model.PageIds[position], m_Model);
 		}
 	}
 }

@@ -92,11 +92,11 @@ namespace mp.Fragments {
 
             public override int ItemCount => 3;
 
-            public override Fragment InstantiateItem(int p0) {
+            public override Fragment InstantiateItem(int position) {
                 BaseValidateMobileFragment step;
-                if (p0 == 0)
+                if (position == 0)
                     step = new ValidateMobileStep1Fragment();
-                else if (p0 == 1)
+                else if (position == 1)
                     step = new ValidateMobileStep2Fragment();
                 else
                     step = new ValidateMobileStep3Fragment();
