@@ -84,15 +84,15 @@ namespace mp.Fragments
             st?.PutString(ModelKey, JsonConvert.SerializeObject(_model));
         }
 
-        private async void ContainerView_OnItemSelected(SelectListFragment arg1, SelectListEventArgs arg2)
+        private async void ContainerView_OnItemSelected(SelectListFragment sender, SelectListEventArgs args)
         {
             try
             {
                 // Only selections made by the user load an item; programmatic selection changes
                 // are ignored.
-                if (arg2.selected)
+                if (args.selected)
                 {
-                    await LoadContainerItemAsync(arg2.selectedIndex);
+                    await LoadContainerItemAsync(args.selectedIndex);
                 }
             }
             catch
