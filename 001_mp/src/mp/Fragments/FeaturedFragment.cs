@@ -78,14 +78,14 @@ namespace mp.Fragments
             ActiveUntil = view.FindViewById<TextView>(Resource.Id.TextActiveUntil);
             Ok.Click += OkClicked;
             Close.Click += CloseClicked;
-            Option3DaysRadio.Touch += Option_Clicked;
+            Option3DaysRadio.Touch += Option3DaysRadio_Touched;
             Option3Days.Click += Options3Days_Clicked;
-            Option7daysRadio.Touch += Option7Days_Clicked;
+            Option7daysRadio.Touch += Option7DaysRadio_Touched;
             Option7Days.Click += Options7Days_Clicked;
 
         }
 
-        private async void Option7Days_Clicked(object? sender, View.TouchEventArgs e)
+        private async void Option7DaysRadio_Touched(object? sender, View.TouchEventArgs e)
         {
             // Marking the touch handled keeps the RadioButton from toggling itself, so the code
             // alone decides both check states and the two buttons stay exclusive.
@@ -155,7 +155,7 @@ namespace mp.Fragments
         /// Touch handler for the 3-day radio button; each touch event (down, move, up) starts
         /// another load.
         /// </summary>
-        private async void Option_Clicked(object? sender, View.TouchEventArgs e)
+        private async void Option3DaysRadio_Touched(object? sender, View.TouchEventArgs e)
         {
             e.Handled = true;
             Option7daysRadio.Checked = false;
