@@ -92,20 +92,20 @@ namespace mp.Fragments {
             }
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
+            var client = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
             // The token restored in LoadState is sent together with the new password.
-            var response = await abc.ResetPassword(resetToken, password1.Text);
+            var response = await client.ResetPassword(resetToken, password1.Text);
 
             spinner.ShowSpinner(false);
             // Success needs both an HTTP 200 and a non-null body. After that, the result's Success
             // decides whether it is valid or is an error to show.
             if(response.Item1 == HttpStatusCode.OK && response.Item2 != null) {
-                var data2 = response.Item2;
-                if(data2.Success) {
+                var result = response.Item2;
+                if(result.Success) {
                     show_pane(ResetState.Success);
                 }
                 else {
-                    show_error(data2.Error);
+                    show_error(result.Error);
                 }
             }
             else {
@@ -140,8 +140,8 @@ namespace mp.Fragments {
 
             spinner.ShowSpinner(true);
 
-            var abc = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
-            var response = await abc.GetByQuery(resetToken);
+            var client = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
+            var response = await client.GetByQuery(resetToken);
 
             spinner.ShowSpinner(false);
             if(response.StatusCode == HttpStatusCode.NotFound) {
