@@ -166,7 +166,7 @@ namespace mp.Fragments
         /// </summary>
         public async Task DoCheckout()
         {
-            var progress = GetBaseActivity();
+            var activity = GetBaseActivity();
             if (!IsOnline)
             {
                 return;
@@ -183,9 +183,9 @@ namespace mp.Fragments
                     // The details are read from the form before the spinner appears, so they match
                     // what the user saw.
                     ReadDetails();
-                    progress.ShowSpinner(true);
+                    activity.ShowSpinner(true);
 
-                    var client = ClientFact.FetchByCode(AuthorizationProvider.Get(progress), 0, progress, ClientSettings.Get(progress));
+                    var client = ClientFact.FetchByCode(AuthorizationProvider.Get(activity), 0, activity, ClientSettings.Get(activity));
                     var baseUrl = ApiClient.baseUrl;
                     // The success and cancel return addresses are both built from the API base URL
                     // and the item id.
@@ -228,7 +228,7 @@ namespace mp.Fragments
             }
             finally
             {
-                progress.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
 
             // Re-enabled after the finally block, so the button comes back once the request has
@@ -324,17 +324,17 @@ namespace mp.Fragments
         /// </summary>
         async Task LoadModel()
         {
-            var progress = GetBaseActivity();
+            var activity = GetBaseActivity();
             if (!IsOnline)
             {
                 return;
             }
 
-            progress.ShowSpinner(true);
+            activity.ShowSpinner(true);
 
             try
             {
-                await _model.Load(AuthorizationProvider.Get(progress), progress, ClientSettings.Get(progress));
+                await _model.Load(AuthorizationProvider.Get(activity), activity, ClientSettings.Get(activity));
             }
             catch (ApiException e)
             {
@@ -342,7 +342,7 @@ namespace mp.Fragments
             }
             finally
             {
-                progress.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
 
             // Connectivity is checked again after loading, and the spinner is turned off again when
@@ -352,7 +352,7 @@ namespace mp.Fragments
                 return;
             }
 
-            progress.ShowSpinner(false);
+            activity.ShowSpinner(false);
         }
 
 		public void Refresh()

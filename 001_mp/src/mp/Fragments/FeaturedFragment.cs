@@ -179,14 +179,14 @@ namespace mp.Fragments
 
         private async Task LoadData()
         {
-            var pro = GetBaseActivity();
+            var activity = GetBaseActivity();
             // Work runs only when online; if not, nothing is loaded and the view shows the model's
             // present values.
             if (IsOnline)
             {
-                pro.ShowSpinner(true);
+                activity.ShowSpinner(true);
                 Tuple<HttpStatusCode, PremiumOptionsStatusResult> premiumResult =
-                 await ClientFact.FetchPage("",0,pro,ClientSettings.Get(pro)).GetPremiumOptionsStatus(Model.ItemId);
+                 await ClientFact.FetchPage("",0,activity,ClientSettings.Get(activity)).GetPremiumOptionsStatus(Model.ItemId);
                 if (premiumResult.Item1 == System.Net.HttpStatusCode.OK)
                 {
                     PremiumOptionsStatusResult psr = premiumResult.Item2;
@@ -196,7 +196,7 @@ namespace mp.Fragments
                 // option was already chosen, for example one restored from saved state.
                 if (!Model.FeaturedActive && Model.SelectedOption != EPremiumOption.None)
                     await UpgradeFeatured();
-                pro.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
         }
 

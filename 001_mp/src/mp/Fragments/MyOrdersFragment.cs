@@ -41,11 +41,11 @@ namespace mp.Fragments
         public async override void OnTokenAcquired()
         {
             //send mode back to server
-            BaseActivity container = GetBaseActivity();
+            BaseActivity activity = GetBaseActivity();
 
-            if (container.IsSafe())
+            if (activity.IsSafe())
             {
-                container.ShowSpinner(true);
+                activity.ShowSpinner(true);
 
                 // Only reloads while the token flag is still set; either way the spinner is hidden
                 // afterwards.
@@ -55,7 +55,7 @@ namespace mp.Fragments
                     UpdateAdapter();
                 }
 
-                container.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
         }
 
@@ -141,13 +141,13 @@ namespace mp.Fragments
 
         private async void DoInitialLoad()
         {
-            BaseActivity container = GetBaseActivity();
-            if (container.IsSafe())
+            BaseActivity activity = GetBaseActivity();
+            if (activity.IsSafe())
             {
-                container.ShowSpinner(true);
+                activity.ShowSpinner(true);
                 await UpdateViewModel();
                 UpdateAdapter();
-                container.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
         }
 

@@ -150,7 +150,7 @@ namespace mp.Fragments
 
 		public async override void OnActivityResult(int requestCode, int resultCode, Intent data)
 		{
-			var spinner = GetBaseActivity ();
+			var activity = GetBaseActivity ();
 			if (!IsOnline)
 			{
 				return;
@@ -167,9 +167,9 @@ namespace mp.Fragments
 					string nonce = result.PaymentMethodNonce.Nonce;
 					if (nonce != null && !string.IsNullOrEmpty(paymentModel.OrderUID))
 					{
-						spinner.ShowSpinner (true);
+						activity.ShowSpinner (true);
 
-						var client = ClientFact.FetchByCode (AuthorizationProvider.Get (spinner), 0, spinner, ClientSettings.Get (spinner));
+						var client = ClientFact.FetchByCode (AuthorizationProvider.Get (activity), 0, activity, ClientSettings.Get (activity));
 						var (status, response) = await client.PayWithBraintree(nonce, paymentModel.AmountIncl, paymentModel.OrderUID);
 						// Any status other than 200 leaves activityResult at FirstUser, so the
 						// screen stays open without a message.
@@ -187,7 +187,7 @@ namespace mp.Fragments
 							}
 						}
 
-						spinner.ShowSpinner (false);
+						activity.ShowSpinner (false);
 					}
 				}
 				else if (resultCode == (int)Result.Canceled)

@@ -76,7 +76,7 @@ namespace mp.Fragments {
         }
 
         async void buttonRequest_Click(object sender, EventArgs e) {
-            var spinner = GetBaseActivity(); if(!IsOnline) return;
+            var activity = GetBaseActivity(); if(!IsOnline) return;
 
             hide_error();
             // The two entries are compared as typed. A blank entry is treated as "no password
@@ -90,13 +90,13 @@ namespace mp.Fragments {
                 show_error("Passwörter müssen übereinstimmen.");
                 return;
             }
-            spinner.ShowSpinner(true);
+            activity.ShowSpinner(true);
 
-            var client = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
+            var client = ClientFact.FetchById(0, activity, ClientSettings.Get(activity));
             // The token restored in LoadState is sent together with the new password.
             var response = await client.ResetPassword(resetToken, password1.Text);
 
-            spinner.ShowSpinner(false);
+            activity.ShowSpinner(false);
             // Success needs both an HTTP 200 and a non-null body. After that, the result's Success
             // decides whether it is valid or is an error to show.
             if(response.Item1 == HttpStatusCode.OK && response.Item2 != null) {
@@ -136,14 +136,14 @@ namespace mp.Fragments {
         /// pane; other responses leave the form as it is.
         /// </summary>
         async void init_UI() {
-            var spinner = GetBaseActivity(); if(!IsOnline) return;
+            var activity = GetBaseActivity(); if(!IsOnline) return;
 
-            spinner.ShowSpinner(true);
+            activity.ShowSpinner(true);
 
-            var client = ClientFact.FetchById(0, spinner, ClientSettings.Get(spinner));
+            var client = ClientFact.FetchById(0, activity, ClientSettings.Get(activity));
             var response = await client.GetByQuery(resetToken);
 
-            spinner.ShowSpinner(false);
+            activity.ShowSpinner(false);
             if(response.StatusCode == HttpStatusCode.NotFound) {
                 show_pane(ResetState.InvalidToken);
             }
