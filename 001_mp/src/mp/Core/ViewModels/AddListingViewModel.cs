@@ -605,23 +605,23 @@ namespace mp.Core.ViewModels
 
                 //in this step we check whether the user must agree to the definition of ownership
                 //for the private seller type
-                var cv = await miscelClient.GetConfig(PlatformType.Android);
+                var configResponse = await miscelClient.GetConfig(PlatformType.Android);
 
-                if (cv.Item1 != HttpStatusCode.OK || cv.Item2 == null)
+                if (configResponse.Item1 != HttpStatusCode.OK || configResponse.Item2 == null)
                 {
-                    throw new HttpStatusException2(cv.Item1);
+                    throw new HttpStatusException2(configResponse.Item1);
                 }
                 
-                var miscelConfig = cv.Item2;
+                var miscelConfig = configResponse.Item2;
 
-                var gRud = await userClient.GetUserDetails();
+                var userDetailsResponse = await userClient.GetUserDetails();
 
-                if (gRud.Item1 != HttpStatusCode.OK || gRud.Item2 == null)
+                if (userDetailsResponse.Item1 != HttpStatusCode.OK || userDetailsResponse.Item2 == null)
                 {
-                    throw new HttpStatusException2(gRud.Item1);
+                    throw new HttpStatusException2(userDetailsResponse.Item1);
                 }
                 
-                var userDetails = gRud.Item2;
+                var userDetails = userDetailsResponse.Item2;
                 PropertySellerType = userDetails.PropertySellerType;
                 PropertySellerTypeRequired = miscelConfig.PropertySellerTypeRequired;
 
