@@ -63,26 +63,26 @@ namespace mp.Fragments
 		/// </summary>
 		async void OnContinue(object sender, System.EventArgs e)
 		{
-			var ppt = Activity as PropertyPostingBaseActivity;
+			var postingActivity = Activity as PropertyPostingBaseActivity;
 
-			if (ppt != null)
+			if (postingActivity != null)
 			{
-				ppt.m_PropertySellerType = GetPropertySellerType();
-				ppt.GoToNextActivity();
+				postingActivity.m_PropertySellerType = GetPropertySellerType();
+				postingActivity.GoToNextActivity();
 				return;
 			}
 			else
 			{
-				var ssa = Activity as PropertyEdit.MainActivity;
+				var editActivity = Activity as PropertyEdit.MainActivity;
 
-				if (ssa != null)
+				if (editActivity != null)
 				{
 					if (PropertyEdit.MainActivity.m_PropertyFromMyListings != null)
 					{
 						await ClientFact.FetchByCode(AuthorizationProvider.Get(Activity), 0, RealHostActivity).SetPropertySellerInfo(new SetPropertySellerInfoRequest { PropertySellerType = GetPropertySellerType() });
 					}
 
-					ssa.GoToNextActivity();
+					editActivity.GoToNextActivity();
 				}
 			}
 		}
