@@ -23,8 +23,8 @@ class ItemClient
 	public static async Task<ItemMiniData> GetItemMiniDataAsync(long firstId, long secondId, string key, ApiOptions request, CancellationToken cancellationToken) {
 
 		ItemMiniData result = null;
-		var cst = ServiceLocator.Store.FetchPage(key, 0, request, cancellationToken);
-		var (statusCode, content) = await cst.GetItemMiniData(firstId, secondId);
+		var client = ServiceLocator.Store.FetchPage(key, 0, request, cancellationToken);
+		var (statusCode, content) = await client.GetItemMiniData(firstId, secondId);
 		if (statusCode == HttpStatusCode.OK) {
 			result = content;
 		}
@@ -39,9 +39,9 @@ class ItemClient
 
 	    ListingDefinition la = ServiceLocator.Formatter.PrepareListing(listing, false);
 
-		var cst = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
+		var client = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
 
-	    var (status, result) = await cst.SaveListing(la);
+	    var (status, result) = await client.SaveListing(la);
 	    if ((status == HttpStatusCode.OK) && (result != null)) {
 
 			if (assignPkid)

@@ -13,7 +13,7 @@ static class ListingUploader
 {
     public static async Task<Tuple<HttpStatusCode, CreateOrUpdateResult>> UploadPhotos(string token, ListingDefinition listing, UploadProgressChangedEventHandler progressHandler, UploadFileCompletedEventHandler completedHandler)
     {
-        var cst = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
+        var client = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
         foreach (var images in listing.Images ?? new Image[0][])
         {
             foreach (var image in images)
@@ -22,7 +22,7 @@ static class ListingUploader
                 {
                     continue;
                 }
-                var (status, uploaded) = await cst.UploadPhoto(listing.PKID, image.Url, "image/jpeg", progressHandler, completedHandler);
+                var (status, uploaded) = await client.UploadPhoto(listing.PKID, image.Url, "image/jpeg", progressHandler, completedHandler);
                 if ((status != HttpStatusCode.OK) || (uploaded == null))
                 {
                     return Tuple.Create(status, (CreateOrUpdateResult)null);
