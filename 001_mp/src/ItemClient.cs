@@ -37,11 +37,11 @@ class ItemClient
     /// </summary>
     public static async Task<Tuple<HttpStatusCode, RalmeMex.CreateOrUpdateResult>> UploadListingAsync(string token, RalmeMex.ListingDefinition listing, UploadProgressChangedEventHandler progressHandler, UploadFileCompletedEventHandler completedHandler, bool assignPkid) {
 
-	    ListingDefinition la = ServiceLocator.Formatter.PrepareListing(listing, false);
+	    ListingDefinition preparedListing = ServiceLocator.Formatter.PrepareListing(listing, false);
 
 		var client = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
 
-	    var (status, result) = await client.SaveListing(la);
+	    var (status, result) = await client.SaveListing(preparedListing);
 	    if ((status == HttpStatusCode.OK) && (result != null)) {
 
 			if (assignPkid)
