@@ -39,8 +39,8 @@ namespace mp.Libs
 
         private View _feedbackPrompt;
         private View _thanksPrompt;
-        private Button _billPromptYes;
-        private Button _billPromptLater;
+        private Button _feedbackSendButton;
+        private Button _feedbackLaterButton;
         private Button _billPromptNo;
         private Button _thanksPromptOk;
 
@@ -112,8 +112,8 @@ namespace mp.Libs
                 _billPromptNo = view.FindViewById<Button>(Resource.Id.billboardNo);
                 _billPromptNo.Click += _billPromptNo_Clicked;
                 
-                View vce = view.FindViewById(Resource.Id.billboardLater);
-                vce.Click += _billPromptLater_Clicked;
+                View billboardLater = view.FindViewById(Resource.Id.billboardLater);
+                billboardLater.Click += _billPromptLater_Clicked;
 
                 ImageView billboardX = view.FindViewById<ImageView>(Resource.Id.billboardCancelX);
                 billboardX.Click += _billPromptCancelX_Clicked;
@@ -151,10 +151,10 @@ namespace mp.Libs
                 _thanksPrompt = view.FindViewById(Resource.Id.thanksPrompt);
                 _thanksPromptOk = view.FindViewById<Button>(Resource.Id.thanksOK);
                 _thanksPromptOk.Click += _thanksPromptOk_Clicked;
-                _billPromptYes = view.FindViewById<Button>(Resource.Id.feedbackSend);
-                _billPromptYes.Click += _feedbackSend_Clicked;
-                _billPromptLater = view.FindViewById<Button>(Resource.Id.feedbackLater);
-                _billPromptLater.Click += _feedbackLater_Clicked;
+                _feedbackSendButton = view.FindViewById<Button>(Resource.Id.feedbackSend);
+                _feedbackSendButton.Click += _feedbackSend_Clicked;
+                _feedbackLaterButton = view.FindViewById<Button>(Resource.Id.feedbackLater);
+                _feedbackLaterButton.Click += _feedbackLater_Clicked;
                 AlertDialog.Builder builder = new AlertDialog.Builder(_parentContext);
                 builder.SetView(view);
                 _alertDialog = builder.Create();
