@@ -109,21 +109,21 @@ partial class ThreadItemsAdapter : RecyclerView.Adapter
 
 	public void AppendItems(List<ThreadItemInfo> items)
 	{
-		int o = threads.Count;
+		int firstNewPosition = threads.Count;
 
 		threads.AddRange(items);
 
 		if (hasFooter)
 		{
-			// With a footer, position o held the footer and now holds the first new item, so it is
+			// With a footer, firstNewPosition held the footer and now holds the first new item, so it is
 			// changed rather than inserted; the footer moves to the end. For example, with 5 items
 			// and a footer, adding 3 changes 5 and inserts 6 to 8.
-			NotifyItemChanged(o);
-			NotifyItemRangeInserted(o + 1, items.Count);
+			NotifyItemChanged(firstNewPosition);
+			NotifyItemRangeInserted(firstNewPosition + 1, items.Count);
 		}
 		else
 		{
-			NotifyItemRangeInserted(o, items.Count());
+			NotifyItemRangeInserted(firstNewPosition, items.Count());
 		}
 	}
 
