@@ -39,9 +39,9 @@ namespace mp.Fragments
         private RecoveryPanel currentUIState;
 
         /// <summary>
-        /// The contento.
+        /// The content.
         /// </summary>
-        private LinearLayout contentO;
+        private LinearLayout content;
 
         /// <summary>
         /// The footer.
@@ -93,7 +93,7 @@ namespace mp.Fragments
             this.edtEmailAddress = view.FindViewById<EditText>(Resource.Id.edtEmailAddress);
             this.btnResetPassword = view.FindViewById<Button>(Resource.Id.btnResetPassword);
             this.txtMessage = view.FindViewById<TextView>(Resource.Id.txtMessage);
-            this.contentO = view.FindViewById<LinearLayout>(Resource.Id.layoutContent);
+            this.content = view.FindViewById<LinearLayout>(Resource.Id.layoutContent);
             this.footer = view.FindViewById<LinearLayout>(Resource.Id.layoutFooter);
 
             // Subscribe to clicks.
@@ -175,7 +175,7 @@ namespace mp.Fragments
                     break;
             }
 
-            this.contentO.SetVisibleOrGone(formState);
+            this.content.SetVisibleOrGone(formState);
             this.footer.SetVisibleOrGone(errorState);
         }
     }
