@@ -161,22 +161,21 @@ namespace mp.Fragments
             // Exactly one flag is set for each known state, so the content and footer panels are
             // never visible together. An unlisted enum value would hide both.
             bool formState = false;
-            bool errorState = false;
+            bool confirmationState = false;
 
             switch (llState)
             {
                 case RecoveryPanel.Form:
                     formState = true;
                     break;
-                // The confirmation state shows the footer panel and hides the form content. The
-                // flag name does not match what it controls here.
+                // The confirmation state shows the footer panel and hides the form content.
                 case RecoveryPanel.Confirmation:
-                    errorState = true;
+                    confirmationState = true;
                     break;
             }
 
             this.content.SetVisibleOrGone(formState);
-            this.footer.SetVisibleOrGone(errorState);
+            this.footer.SetVisibleOrGone(confirmationState);
         }
     }
 }
