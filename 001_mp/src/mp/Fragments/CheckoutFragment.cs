@@ -36,7 +36,7 @@ namespace mp.Fragments
 
         EditText _postcodeEditText;
 
-        Button _cancelText;
+        Button _cancelButton;
 
         Button _confirmButton;
 
@@ -106,7 +106,7 @@ namespace mp.Fragments
             _postcodeEditText = view.FindViewById<EditText>(Resource.Id.postcode);
             _telEditText = view.FindViewById<EditText>(Resource.Id.tel);
             _confirmButton = view.FindViewById<Button>(Resource.Id.confirmButton);
-            _cancelText = view.FindViewById<Button>(Resource.Id.cancelButton);
+            _cancelButton = view.FindViewById<Button>(Resource.Id.cancelButton);
             _payPalCheckButton = view.FindViewById<Button>(Resource.Id.paypalCheckConfirm);
             _payPalCheckCancelButton = view.FindViewById<Button>(Resource.Id.paypalCheckCancel);
             _errorText = view.FindViewById<TextView>(Resource.Id.errorText);
@@ -119,7 +119,7 @@ namespace mp.Fragments
             _confirmButton.Click += OnConfirmClick;
             _payPalCheckButton.Click += OnPayPalConfirmClick;
             _payPalCheckCancelButton.Click += OnPayPalCancelClick;
-            _cancelText.Click += OnCancelClick;
+            _cancelButton.Click += OnCancelClick;
 
             // On first creation the state comes from the arguments. On recreation it comes from
             // the saved bundle, and only then are the views refreshed here.
