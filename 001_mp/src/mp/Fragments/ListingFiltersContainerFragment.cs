@@ -19,7 +19,7 @@ namespace mp.Fragments
     {
         TextView done;
         ImageView back;
-        TextView top;
+        TextView titleText;
 
         const string argModel = "model";
 
@@ -60,8 +60,8 @@ namespace mp.Fragments
             back = view.FindViewById<ImageView>(Resource.Id.back);
             back.Click += Back_Click;
 
-            top = view.FindViewById<TextView>(Resource.Id.resetButton);
-            top.Click += Top_Click;
+            titleText = view.FindViewById<TextView>(Resource.Id.resetButton);
+            titleText.Click += TitleText_Click;
 
             // The first page is shown without animation. HomeFilter also replaces any inner page
             // restored by the child manager.
@@ -144,7 +144,7 @@ namespace mp.Fragments
         {
             // This can be called before OnViewCreated has found the views, for example from
             // ShowFilterPage. Until then it returns.
-            if (top == null)
+            if (titleText == null)
                 return;
 
             if (model.IsHomeFilter)
@@ -154,7 +154,7 @@ namespace mp.Fragments
                 back.Visibility = ViewStates.Visible;
             }
  
-            top.Text = model.Title;
+            titleText.Text = model.Title;
         }
 
         private void Done_Click(object sender, EventArgs e)
@@ -165,7 +165,7 @@ namespace mp.Fragments
         /// <summary>
         /// The title acts as a back button only on sub-pages. On the home page a tap does nothing.
         /// </summary>
-        private void Top_Click(object sender, EventArgs e)
+        private void TitleText_Click(object sender, EventArgs e)
         {
             if (!model.IsHomeFilter)
             {
