@@ -250,11 +250,11 @@ namespace mp.Activities
 			ShowError(error);
 		}
 
-		private void EnableButtons(bool flag)
+		private void EnableButtons(bool enabled)
 		{
-			loginButton.Enabled = flag;
-			googleButton.Enabled = flag;
-			facebookButton.Enabled = flag;
+			loginButton.Enabled = enabled;
+			googleButton.Enabled = enabled;
+			facebookButton.Enabled = enabled;
 		}
 
 		private void ClearError()
@@ -389,8 +389,8 @@ namespace mp.Activities
 
 			public void OnSuccess(Java.Lang.Object result)
 			{
-				LoginResult result2 = (LoginResult)result;
-				var AccessToken = result2.AccessToken;
+				LoginResult loginResult = (LoginResult)result;
+				var AccessToken = loginResult.AccessToken;
 				activity.CheckIfCanProcessToken(AccessToken);
 			}
 		}
@@ -440,17 +440,17 @@ namespace mp.Activities
 				return;
 			}
 
-			var result2 = await tokenClient.QueryAccessToken(thirdPartyToken, oAuthGrantType);
+			var queryResult = await tokenClient.QueryAccessToken(thirdPartyToken, oAuthGrantType);
 			// If more than one user matches, the token and provider are stored in Model so that
 			// LinkSelectedAccountToThirdParty can retry with the chosen username.
-			if (result2.Item1 == System.Net.HttpStatusCode.OK && result2.Item2.MatchingUsers > 1)
+			if (queryResult.Item1 == System.Net.HttpStatusCode.OK && queryResult.Item2.MatchingUsers > 1)
 			{
 				isMoreThanOneAccount = true;
 				ShowSpinner(false);
 				Model.ProviderFriendlyName = providerFriendlyName;
 				Model.oAuthGrantType = oAuthGrantType;
 				Model.ThirdPartyToken = thirdPartyToken;
-				await LoadUserProfiles(result2.Item2.Usernames);
+				await LoadUserProfiles(queryResult.Item2.Usernames);
 			}
 			ShowSpinner(false);
 			// Both "no linked account" and "exactly one match that still failed" end in the
