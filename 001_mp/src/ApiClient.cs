@@ -37,7 +37,7 @@ public class ApiClient
     static private ManualResetEvent manualReset = new ManualResetEvent(false);
 
     // Ручная блокировка 2 - ожидание потоков, пока диалог ошибки не закрыт
-    static private ManualResetEvent manualReset2 = new ManualResetEvent(false);
+    static private ManualResetEvent errorDialogClosed = new ManualResetEvent(false);
 
     // Блокировка потоков в одной критической секции
     static private object thisLock = new Object();
@@ -65,7 +65,7 @@ public class ApiClient
     // время ожидания
     private IAsyncPolicy<ApiResponse> iAsyncPolicy;
 
-    private string tokencwv = "";
+    private string bearerToken = "";
     private CancellationTokenSource cancellationSource = new CancellationTokenSource();
     protected bool autoAuthenticate = true;
 
@@ -86,7 +86,7 @@ public class ApiClient
         baseCancellation = basicCancellationToken;
         // A null token is stored as empty so that setHeaders can test Length without a null check;
         // empty means the shared token is used.
-        tokencwv = token ?? "";
+        bearerToken = token ?? "";
         this.setPollyPolicy();
     }
 
@@ -165,7 +165,7 @@ public class ApiClient
 
         // Reset before TryEnter so that threads losing the race block until the owner calls Set in
         // its finally block.
-        manualReset2.Reset();
+        errorDialogClosed.Reset();
 
         // Вопрос пользователю задаёт только поток, захвативший Monitor,
         // остальные ждут, пока он закончит.
@@ -223,13 +223,13 @@ public class ApiClient
                 System.Threading.Monitor.Exit(thisLock);
 
                 // Сбрасываем блокировку - чтобы продолжить исполнение операций
-                manualReset2.Set();
+                errorDialogClosed.Set();
             }
         }
         else
         {
             // Не удалось захватить Монитор - ждёт
-            manualReset2.WaitOne();
+            errorDialogClosed.WaitOne();
         }
     }
 
@@ -257,11 +257,11 @@ public class ApiClient
 
     public string GetBearerToken()
     {
-        return tokencwv;
+        return bearerToken;
     }
     public void SetBearerToken(string token)
     {
-        tokencwv = token;
+        bearerToken = token;
     }
 
     private async Task<bool> checkConnectionAsync(CancellationToken basicCancellationToken)
@@ -477,7 +477,7 @@ public class ApiClient
     private async Task<AuthMode> setHeaders(HttpRequestMessage requestMessage)
     {
         AuthMode resultAccessToken = AuthMode.a;
-        string token = tokencwv;
+        string token = bearerToken;
 
         // A token set on this instance takes priority, and the shared token is never refreshed for
         // it.

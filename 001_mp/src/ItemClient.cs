@@ -23,8 +23,8 @@ class ItemClient
 	public static async Task<ItemMiniData> GetItemMiniDataAsync(long firstId, long secondId, string key, ApiOptions request, CancellationToken cancellationToken) {
 
 		ItemMiniData result = null;
-		var cst = ServiceLocator.Store.FetchPage(key, 0, request, cancellationToken);
-		var (statusCode, content) = await cst.GetItemMiniData(firstId, secondId);
+		var client = ServiceLocator.Store.FetchPage(key, 0, request, cancellationToken);
+		var (statusCode, content) = await client.GetItemMiniData(firstId, secondId);
 		if (statusCode == HttpStatusCode.OK) {
 			result = content;
 		}
@@ -37,11 +37,11 @@ class ItemClient
     /// </summary>
     public static async Task<Tuple<HttpStatusCode, RalmeMex.CreateOrUpdateResult>> UploadListingAsync(string token, RalmeMex.ListingDefinition listing, UploadProgressChangedEventHandler progressHandler, UploadFileCompletedEventHandler completedHandler, bool assignPkid) {
 
-	    ListingDefinition la = ServiceLocator.Formatter.PrepareListing(listing, false);
+	    ListingDefinition preparedListing = ServiceLocator.Formatter.PrepareListing(listing, false);
 
-		var cst = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
+		var client = ServiceLocator.Store.FetchPage(token, 0, null, default(CancellationToken));
 
-	    var (status, result) = await cst.SaveListing(la);
+	    var (status, result) = await client.SaveListing(preparedListing);
 	    if ((status == HttpStatusCode.OK) && (result != null)) {
 
 			if (assignPkid)

@@ -36,7 +36,7 @@ namespace mp.Fragments
 
         EditText _postcodeEditText;
 
-        Button _cancelText;
+        Button _cancelButton;
 
         Button _confirmButton;
 
@@ -106,7 +106,7 @@ namespace mp.Fragments
             _postcodeEditText = view.FindViewById<EditText>(Resource.Id.postcode);
             _telEditText = view.FindViewById<EditText>(Resource.Id.tel);
             _confirmButton = view.FindViewById<Button>(Resource.Id.confirmButton);
-            _cancelText = view.FindViewById<Button>(Resource.Id.cancelButton);
+            _cancelButton = view.FindViewById<Button>(Resource.Id.cancelButton);
             _payPalCheckButton = view.FindViewById<Button>(Resource.Id.paypalCheckConfirm);
             _payPalCheckCancelButton = view.FindViewById<Button>(Resource.Id.paypalCheckCancel);
             _errorText = view.FindViewById<TextView>(Resource.Id.errorText);
@@ -119,7 +119,7 @@ namespace mp.Fragments
             _confirmButton.Click += OnConfirmClick;
             _payPalCheckButton.Click += OnPayPalConfirmClick;
             _payPalCheckCancelButton.Click += OnPayPalCancelClick;
-            _cancelText.Click += OnCancelClick;
+            _cancelButton.Click += OnCancelClick;
 
             // On first creation the state comes from the arguments. On recreation it comes from
             // the saved bundle, and only then are the views refreshed here.
@@ -166,7 +166,7 @@ namespace mp.Fragments
         /// </summary>
         public async Task DoCheckout()
         {
-            var progress = GetBaseActivity();
+            var activity = GetBaseActivity();
             if (!IsOnline)
             {
                 return;
@@ -183,9 +183,9 @@ namespace mp.Fragments
                     // The details are read from the form before the spinner appears, so they match
                     // what the user saw.
                     ReadDetails();
-                    progress.ShowSpinner(true);
+                    activity.ShowSpinner(true);
 
-                    var client = ClientFact.FetchByCode(AuthorizationProvider.Get(progress), 0, progress, ClientSettings.Get(progress));
+                    var client = ClientFact.FetchByCode(AuthorizationProvider.Get(activity), 0, activity, ClientSettings.Get(activity));
                     var baseUrl = ApiClient.baseUrl;
                     // The success and cancel return addresses are both built from the API base URL
                     // and the item id.
@@ -228,7 +228,7 @@ namespace mp.Fragments
             }
             finally
             {
-                progress.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
 
             // Re-enabled after the finally block, so the button comes back once the request has
@@ -324,17 +324,17 @@ namespace mp.Fragments
         /// </summary>
         async Task LoadModel()
         {
-            var progress = GetBaseActivity();
+            var activity = GetBaseActivity();
             if (!IsOnline)
             {
                 return;
             }
 
-            progress.ShowSpinner(true);
+            activity.ShowSpinner(true);
 
             try
             {
-                await _model.Load(AuthorizationProvider.Get(progress), progress, ClientSettings.Get(progress));
+                await _model.Load(AuthorizationProvider.Get(activity), activity, ClientSettings.Get(activity));
             }
             catch (ApiException e)
             {
@@ -342,7 +342,7 @@ namespace mp.Fragments
             }
             finally
             {
-                progress.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
 
             // Connectivity is checked again after loading, and the spinner is turned off again when
@@ -352,7 +352,7 @@ namespace mp.Fragments
                 return;
             }
 
-            progress.ShowSpinner(false);
+            activity.ShowSpinner(false);
         }
 
 		public void Refresh()

@@ -78,14 +78,14 @@ namespace mp.Fragments
             ActiveUntil = view.FindViewById<TextView>(Resource.Id.TextActiveUntil);
             Ok.Click += OkClicked;
             Close.Click += CloseClicked;
-            Option3DaysRadio.Touch += Option_Clicked;
+            Option3DaysRadio.Touch += Option3DaysRadio_Touched;
             Option3Days.Click += Options3Days_Clicked;
-            Option7daysRadio.Touch += Option7Days_Clicked;
+            Option7daysRadio.Touch += Option7DaysRadio_Touched;
             Option7Days.Click += Options7Days_Clicked;
 
         }
 
-        private async void Option7Days_Clicked(object? sender, View.TouchEventArgs e)
+        private async void Option7DaysRadio_Touched(object? sender, View.TouchEventArgs e)
         {
             // Marking the touch handled keeps the RadioButton from toggling itself, so the code
             // alone decides both check states and the two buttons stay exclusive.
@@ -155,7 +155,7 @@ namespace mp.Fragments
         /// Touch handler for the 3-day radio button; each touch event (down, move, up) starts
         /// another load.
         /// </summary>
-        private async void Option_Clicked(object? sender, View.TouchEventArgs e)
+        private async void Option3DaysRadio_Touched(object? sender, View.TouchEventArgs e)
         {
             e.Handled = true;
             Option7daysRadio.Checked = false;
@@ -179,14 +179,14 @@ namespace mp.Fragments
 
         private async Task LoadData()
         {
-            var pro = GetBaseActivity();
+            var activity = GetBaseActivity();
             // Work runs only when online; if not, nothing is loaded and the view shows the model's
             // present values.
             if (IsOnline)
             {
-                pro.ShowSpinner(true);
+                activity.ShowSpinner(true);
                 Tuple<HttpStatusCode, PremiumOptionsStatusResult> premiumResult =
-                 await ClientFact.FetchPage("",0,pro,ClientSettings.Get(pro)).GetPremiumOptionsStatus(Model.ItemId);
+                 await ClientFact.FetchPage("",0,activity,ClientSettings.Get(activity)).GetPremiumOptionsStatus(Model.ItemId);
                 if (premiumResult.Item1 == System.Net.HttpStatusCode.OK)
                 {
                     PremiumOptionsStatusResult psr = premiumResult.Item2;
@@ -196,7 +196,7 @@ namespace mp.Fragments
                 // option was already chosen, for example one restored from saved state.
                 if (!Model.FeaturedActive && Model.SelectedOption != EPremiumOption.None)
                     await UpgradeFeatured();
-                pro.ShowSpinner(false);
+                activity.ShowSpinner(false);
             }
         }
 

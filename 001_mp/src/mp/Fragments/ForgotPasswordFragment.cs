@@ -39,9 +39,9 @@ namespace mp.Fragments
         private RecoveryPanel currentUIState;
 
         /// <summary>
-        /// The contento.
+        /// The content.
         /// </summary>
-        private LinearLayout contentO;
+        private LinearLayout content;
 
         /// <summary>
         /// The footer.
@@ -93,7 +93,7 @@ namespace mp.Fragments
             this.edtEmailAddress = view.FindViewById<EditText>(Resource.Id.edtEmailAddress);
             this.btnResetPassword = view.FindViewById<Button>(Resource.Id.btnResetPassword);
             this.txtMessage = view.FindViewById<TextView>(Resource.Id.txtMessage);
-            this.contentO = view.FindViewById<LinearLayout>(Resource.Id.layoutContent);
+            this.content = view.FindViewById<LinearLayout>(Resource.Id.layoutContent);
             this.footer = view.FindViewById<LinearLayout>(Resource.Id.layoutFooter);
 
             // Subscribe to clicks.
@@ -161,22 +161,21 @@ namespace mp.Fragments
             // Exactly one flag is set for each known state, so the content and footer panels are
             // never visible together. An unlisted enum value would hide both.
             bool formState = false;
-            bool errorState = false;
+            bool confirmationState = false;
 
             switch (llState)
             {
                 case RecoveryPanel.Form:
                     formState = true;
                     break;
-                // The confirmation state shows the footer panel and hides the form content. The
-                // flag name does not match what it controls here.
+                // The confirmation state shows the footer panel and hides the form content.
                 case RecoveryPanel.Confirmation:
-                    errorState = true;
+                    confirmationState = true;
                     break;
             }
 
-            this.contentO.SetVisibleOrGone(formState);
-            this.footer.SetVisibleOrGone(errorState);
+            this.content.SetVisibleOrGone(formState);
+            this.footer.SetVisibleOrGone(confirmationState);
         }
     }
 }
