@@ -344,15 +344,6 @@ namespace mp.Fragments
             {
                 activity.ShowSpinner(false);
             }
-
-            // Connectivity is checked again after loading, and the spinner is turned off again when
-            // still connected.
-            if (!IsOnline)
-            {
-                return;
-            }
-
-            activity.ShowSpinner(false);
         }
 
 		public void Refresh()
