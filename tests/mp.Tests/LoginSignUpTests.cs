@@ -202,6 +202,12 @@ namespace mp.Tests
             App.AssertHiddenString(e);
             Assert.Contains("MPHelpers.RunPostLoginTasks", e.ToString());
             Assert.Same(login, AndroidHost.CurrentActivity);
+
+            // A saved sign-in redirects through the retry, whose last failure is not lost.
+            int before = AndroidHost.Exceptions.Count;
+            AndroidHost.Act(() => typeof(LoginActivity).GetMethod("CompleteLogin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(login, null));
+            Assert.Equal(before + 1, AndroidHost.Exceptions.Count);
+            Assert.Contains("MPHelpers.RunPostLoginTasks", AndroidHost.Exceptions.Last().ToString());
         }
     }
 }

@@ -30,11 +30,11 @@ namespace mp.Activities
 		protected event EventHandler<string> AccountPicked;
 
 		/// <summary>
-		/// Runs the action, and twice more if it throws.
+		/// Runs the action, and twice more if its task fails; the last failure is rethrown.
 		/// </summary>
-		protected void RunWithRetry(Action action)
+		protected Task RunWithRetry(Func<Task> action)
 		{
-			Policy.Handle<Exception>().Retry(2).Execute(action);
+			return Policy.Handle<Exception>().RetryAsync(2).ExecuteAsync(_ => action(), CancellationToken.None, true);
 		}
 
 		/// <summary>

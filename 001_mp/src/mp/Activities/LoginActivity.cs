@@ -191,12 +191,12 @@ namespace mp.Activities
 			var httpresponse = await tokenClient.RequestPasswordToken(username, password, Model.AuthTokenType);
 			var status = httpresponse.Item1;
 			var tokenResponse = httpresponse.Item2;
-			// If connectivity is gone when the request completes, the method returns before the
+			ShowSpinner(false);
+			EnableButtons(true);
+			// If connectivity is gone when the request completes, the method returns once the
 			// spinner is hidden and the buttons are re-enabled.
 			if (!IsNetworkConnected())
 				return;
-			ShowSpinner(false);
-			EnableButtons(true);
 			if (status == HttpStatusCode.OK)
 			{
 				// A 200 status can still carry an error code or description in the body, and that
@@ -268,10 +268,10 @@ namespace mp.Activities
 			errorTextView.SetVisibleOrGone(!string.IsNullOrEmpty(error));
 		}
 
-		private void CompleteLogin()
+		private async void CompleteLogin()
 		{
-			// Redirect is wrapped in a retry, and it calls RedirectAsync without awaiting it.
-			RunWithRetry(Redirect);
+			// Redirect is wrapped in a retry, which awaits the task RedirectAsync returns.
+			await RunWithRetry(Redirect);
 		}
 
 		private async Task UploadProfilePictureAsync()
@@ -497,9 +497,9 @@ namespace mp.Activities
 			ShowError(Resources.GetString(Resource.String.unlinked_account_error_1) + providerName + Resources.GetString(Resource.String.unlinked_account_error_2));
 		}
 
-		private void Redirect()
+		private Task Redirect()
 		{
-			this.RedirectAsync();
+			return this.RedirectAsync();
 		}
 
 		private PasswordEditText passwordInput;
