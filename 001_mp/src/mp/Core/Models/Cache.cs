@@ -127,13 +127,11 @@ namespace mp.Core.Models {
 					}
 				}
 
-				// Claimed inside the lock so a second caller sees the load in progress before this
-				// one leaves the lock.
+				// Claimed and reset inside the lock so a second caller sees the load in progress,
+				// and waits for it, before this one leaves the lock.
 				m_RefreshDue = true;
+				handle.Reset(); //Non Signaled
 			}
-			// Reset happens after the lock is released, so a caller that enters the lock in
-			// between can still see the handle signalled and skip the wait.
-			handle.Reset(); //Non Signaled
 
 			try
 			{
