@@ -45,8 +45,10 @@ namespace mp.Tests
             var sf = Flats().ToSearchFilters();
             Assert.Equal((7, 2, true), (sf.RegionId, sf.Bedrooms, sf.HasPool));
             Assert.Equal(new long[] { 70, 71 }, sf.LocalityIds);
-            var back = new PageFilters(Flats().ToSavedSearch());
-            Assert.Equal((7, 2, true, 300000m), (back.RegionId, back.Bedrooms, back.HasPool, back.MaxPrice));
+            var flats = Flats();
+            flats.ExcludeAgents = true;
+            var back = new PageFilters(flats.ToSavedSearch());
+            Assert.Equal((7, 2, true, 300000m, true), (back.RegionId, back.Bedrooms, back.HasPool, back.MaxPrice, back.ExcludeAgents));
             Assert.Equal(new[] { 4, 6 }, back.PropertyTypes);
             Assert.Equal(new long[] { 70, 71 }, back.LocalityIds);
         }

@@ -517,6 +517,7 @@ namespace mp.Core.Models {
 				if (RegionId > -1) {
 					ss.NumericFilter5 = new int[]{ RegionId };
 				}
+				ss.ExcludeAgents = ExcludeAgents;
 			}
 			else {
 				ss.WantedOnly = WantedOnly;
