@@ -203,6 +203,19 @@ namespace mp.Tests
             Assert.False(System.IO.File.Exists(file));
             Assert.Equal("http://cdn/b.jpg", ((AddListingViewModel)Step<AddListingGetPhotosFragment>(wizard).GetModel()).Images.Single().url);
             Assert.Equal("Please select 3 more pictures to complete this listing", wizard.View.FindViewById<TextView>(Resource.Id.msgMorePicsNeeded).Text);
+
+            // With the most photos the message goes; deleting one brings it back, and deleting the
+            // last shows the no-photos message.
+            model.MaxPhotos = 2;
+            PutStep(wizard, new AddListingGetPhotosFragment(), model);
+            list = wizard.View.FindViewById<AndroidX.RecyclerView.Widget.RecyclerView>(Resource.Id.photoslistview);
+            Assert.Equal(Android.Views.ViewStates.Gone, wizard.View.FindViewById(Resource.Id.msgMorePicsNeeded).Visibility);
+            AndroidHost.Act(() => list.GetChildAt(0).PerformClick());
+            Assert.True(AndroidHost.SelectOptionsItem(Resource.Id.action_deleteicon));
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.msgMorePicsNeeded).Visibility);
+            AndroidHost.Act(() => list.GetChildAt(0).PerformClick());
+            Assert.True(AndroidHost.SelectOptionsItem(Resource.Id.action_deleteicon));
+            Assert.Equal(Android.Views.ViewStates.Visible, wizard.View.FindViewById(Resource.Id.msgNoPics).Visibility);
         }
 
         [Fact]

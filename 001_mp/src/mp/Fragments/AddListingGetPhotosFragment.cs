@@ -420,12 +420,13 @@ namespace mp.Fragments
         public void CheckNoPhotos()
         {
 
-            // With no photos, both messages are set and the method returns early. This branch sets
-            // no visibility, so views hidden by an earlier call stay Gone.
+            // With no photos, both messages are set and shown, and the method returns early.
             if (this.Model.Images.Count== 0)
             {
                 msgNoPics.SetText(Resource.String.frag_walkthrough_getphotos_txt_nophotos);
                 msgMorePics.Text = string.Format(this.GetString(Resource.String.frag_walkthrough_getphotos_txt_threepics), this.Model.MaxPhotos);
+                msgNoPics.Visibility = ViewStates.Visible;
+                msgMorePics.Visibility = ViewStates.Visible;
                 return;
             }
 
@@ -445,6 +446,7 @@ namespace mp.Fragments
             var pic = needed > 1 ? "pictures" : "picture";
 
             this.msgMorePics.Text = string.Format("Please select {0} more {1} to complete this listing", needed, pic);
+            this.msgMorePics.Visibility = ViewStates.Visible;
 
         }
 
