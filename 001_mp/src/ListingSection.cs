@@ -15,7 +15,7 @@ class ListingSection : PagedAdapter<ListItemModel>
 {
     readonly Context context;
     readonly bool showWatch;
-    readonly bool showChecks;
+    bool showChecks;
 
     public event EventHandler<RVClickEventArgs> ItemClick;
 
@@ -29,6 +29,14 @@ class ListingSection : PagedAdapter<ListItemModel>
         this.context = context;
         this.showWatch = showWatch;
         this.showChecks = showChecks;
+    }
+
+    /// <summary>
+    /// Shows or hides the rows' selection boxes from the next bind.
+    /// </summary>
+    public void SetShowChecks ( bool show )
+    {
+        showChecks = show;
     }
 
     public override RecyclerView.ViewHolder OnCreateViewHolder ( ViewGroup parent, int viewType )

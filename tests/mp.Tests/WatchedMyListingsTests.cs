@@ -111,6 +111,10 @@ namespace mp.Tests
         public void EditThenSaveUnwatchesTheSelectedRowsAfterTheSignedInCheck()
         {
             var (main, page) = OpenWatchedPage();
+            // Refreshing the checks on the shown rows shows their selection boxes.
+            AndroidHost.Act(() => { page.SetShowChecks(true); page.RefreshChecks(); });
+            var row = (mp.RVItemsAdapterViewHolder)page.View.FindViewById<RecyclerView>(Resource.Id.watched_page_list).FindViewHolderForAdapterPosition(0);
+            Assert.Equal(Android.Views.ViewStates.Visible, row.SelectionBox.Visibility);
             AndroidHost.Act(() => AndroidHost.SelectOptionsItem(Resource.Id.action_edit));
             TapRow(page, Resource.Id.watched_page_list, 1);
             Assert.Equal(new long[] { 9 }, page.viewModel.SelectedItems);

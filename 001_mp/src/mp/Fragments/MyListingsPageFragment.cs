@@ -304,7 +304,7 @@ namespace mp.Fragments
             if (_myListingsPageAdapter != null)
             {
                 _myListingsPageAdapter.SetItems(Context, Model.Listings, Model.SelectedItems, Model.AllSelected, true);
-                _myListingsPageAdapter.SetHasMore(Model.ShowChecks);
+                _myListingsPageAdapter.SetShowChecks(Model.ShowChecks);
                 _myListingsPageAdapter.NotifyDataSetChanged();
             }
         }
@@ -323,7 +323,7 @@ namespace mp.Fragments
         {
             if (_myListingsPageAdapter != null)
             {
-                _myListingsPageAdapter.SetHasMore(Model.ShowChecks);
+                _myListingsPageAdapter.SetShowChecks(Model.ShowChecks);
                 // Payload 1 lets the adapter rebind only the check state rather than redrawing
                 // whole rows.
                 _myListingsPageAdapter.NotifyItemRangeChanged(0, _myListingsPageAdapter.ItemCount, 1);

@@ -276,10 +276,9 @@ namespace mp.Fragments
                             viewModel.Listings,
                 viewModel.SelectedItems,
                 false, FILTER_SEARCH);
-                        // Announces an insert starting at pageNumber spanning the whole
-                        // Listings count.
+                        // Announces the page's new listings, which follow those already shown.
                         listAdapter.NotifyItemRangeInserted(
-                            pageNumber, viewModel.Listings.Count);
+                            viewModel.Listings.Count - viewModel.NewListings.Count, viewModel.NewListings.Count);
                         listItems.Invalidate();
                     }
                 }
@@ -318,7 +317,7 @@ namespace mp.Fragments
 
         public void RefreshChecks()
         {
-            listAdapter.SetHasMore(viewModel.ShowChecks);
+            listAdapter.SetShowChecks(viewModel.ShowChecks);
             // Payload 1 asks the adapter for a partial rebind of every row so check boxes update
             // without full rebinding.
             listAdapter.NotifyItemRangeChanged(0, listAdapter.ItemCount, 1);
